@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class GroupedOverlay : BaseOverlay<GroupedOverlay>
+{
+	protected override void FadeIn()
+	{
+		
+		// Makes the overlay fully visible at once instead of fading.
+		gameObject.GetComponent<CanvasGroup> ().alpha = 1;
+	}
+}

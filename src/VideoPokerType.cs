@@ -1,0 +1,10 @@
+/// <summary>
+/// JacksOrBetter is 0 and is therefore the default variant.
+/// </summary>
+public enum VideoPokerType
+{
+    JacksOrBetter,
+    DeucesWild,
+    TripleDouble
+
+}
