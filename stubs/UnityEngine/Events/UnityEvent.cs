@@ -1,0 +1,71 @@
+// Stand-in for UnityEngine.Events: UnityAction delegates, UnityEventBase, UnityEvent and UnityEvent<T0> (runtime listeners).
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine.Events
+{
+    public delegate void UnityAction();
+    public delegate void UnityAction<T0>(T0 arg0);
+    public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
+
+    [Serializable]
+    public abstract class UnityEventBase
+    {
+        private readonly List<Delegate> m_calls = new List<Delegate>();
+
+        protected void AddCall(Delegate p_call)
+        {
+            if (p_call != null) m_calls.Add(p_call);
+        }
+
+        protected void RemoveCall(Delegate p_call)
+        {
+            if (p_call != null) m_calls.RemoveAll(c => c.Equals(p_call));
+        }
+
+        public void RemoveAllListeners() { m_calls.Clear(); }
+
+        // No listeners are stored in a scene or prefab here, so there are no persistent ones.
+        public int GetPersistentEventCount() { return 0; }
+
+        /// <summary>Calls each listener added before the call began, in order; one that throws is
+        /// reported (logged) and the others still run.</summary>
+        protected void InvokeAll(Action<Delegate> p_call)
+        {
+            Delegate[] calls = m_calls.ToArray();
+            foreach (Delegate call in calls)
+            {
+                try
+                {
+                    p_call(call);
+                }
+                catch (Exception e)
+                {
+                    EngineLoop.ReportException(e);
+                }
+            }
+        }
+    }
+
+    [Serializable]
+    public class UnityEvent : UnityEventBase
+    {
+        public UnityEvent() { }
+
+        public void AddListener(UnityAction call) { AddCall(call); }
+        public void RemoveListener(UnityAction call) { RemoveCall(call); }
+        public void Invoke() { InvokeAll(c => ((UnityAction)c)()); }
+    }
+
+    // Abstract in Unity 2019; concrete here so other stand-ins may use it directly (the game only
+    // reaches it through Toggle.onValueChanged and the like).
+    [Serializable]
+    public class UnityEvent<T0> : UnityEventBase
+    {
+        public UnityEvent() { }
+
+        public void AddListener(UnityAction<T0> call) { AddCall(call); }
+        public void RemoveListener(UnityAction<T0> call) { RemoveCall(call); }
+        public void Invoke(T0 arg0) { InvokeAll(c => ((UnityAction<T0>)c)(arg0)); }
+    }
+}

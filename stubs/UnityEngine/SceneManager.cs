@@ -1,0 +1,28 @@
+// Stand-in for the Unity engine's SceneManager and Scene: loading a scene goes through EngineLoop,
+// which empties the world (but for DontDestroyOnLoad objects) and has the host build the scene.
+namespace UnityEngine.SceneManagement
+{
+    public struct Scene
+    {
+        public string name { get; internal set; }
+        public int buildIndex { get; internal set; }
+        public bool isLoaded { get; internal set; }
+        public bool IsValid() { return buildIndex >= 0; }
+    }
+
+    public static class SceneManager
+    {
+        public static void LoadScene(int p_buildIndex) { EngineLoop.LoadScene(p_buildIndex); }
+
+        public static Scene GetActiveScene()
+        {
+            return new Scene { name = "Scene" + EngineLoop.ActiveSceneIndex, buildIndex = EngineLoop.ActiveSceneIndex, isLoaded = true };
+        }
+
+        public static Scene GetSceneByName(string p_name)
+        {
+            Scene active = GetActiveScene();
+            return p_name == active.name ? active : new Scene { name = p_name, buildIndex = -1 };
+        }
+    }
+}
