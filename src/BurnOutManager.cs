@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using MIVATIX.Utility;
 
 /// <summary>
 /// Offers free coins once per tier as the player's balance falls, and only moves forward through

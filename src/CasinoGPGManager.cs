@@ -2,7 +2,6 @@ using UnityEngine;
 
 using GooglePlayGames;
 using GooglePlayGames.BasicApi;
-using GooglePlayGames.BasicApi.Multiplayer;
 
 public class CasinoGPGManager : MonoBehaviour
 {

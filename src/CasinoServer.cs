@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using Facebook.Unity;
 using FalconClient;
 using LitJson;
-using LoginCostume;
 using UnityEngine;
 
 #pragma warning disable 618

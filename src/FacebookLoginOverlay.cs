@@ -3,7 +3,6 @@ using UnityEngine.UI;
 using Facebook.Unity;
 using System.Collections.Generic;
 using FalconClient;
-using Purchasing.Common;
 
 public class FacebookLoginOverlay : BaseGameBundleOverlay<FacebookLoginOverlay> {
     int FBCount = 0;

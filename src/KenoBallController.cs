@@ -1,4 +1,3 @@
-using GameServer;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -8,7 +8,6 @@ using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 using FalconClient;
 using UnityEngine.Purchasing;
-using Stores;
 
 public class MainMenuOverlay : BaseGameBundleOverlay<MainMenuOverlay>
 {

@@ -1,8 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using PlayerData;
-using OverlayStuff;
 
 public class RouletteGameController : BaseBundledOverlay<RouletteGameController> {
 

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Coffee.UIExtensions;
 using Sirenix.OdinInspector;
 using TMPro;
 using UnityEngine;

@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using Coffee.UIExtensions;
 using Sirenix.OdinInspector;
 using TMPro;
 using UnityEngine;

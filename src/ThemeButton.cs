@@ -1,4 +1,3 @@
-using Mkey;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;

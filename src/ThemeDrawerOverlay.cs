@@ -1,4 +1,3 @@
-using Mkey;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;

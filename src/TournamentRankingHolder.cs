@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.Networking;
 using FalconClient;
 using Facebook.Unity;
 using UnityEngine.UI;
