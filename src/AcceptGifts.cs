@@ -105,9 +105,9 @@ public class AcceptGifts : MonoBehaviour
 	/// </summary>
 	public void GetGifts()
 	{
-		m_instance = BaseGameBundleOverlay<InboxOverlay>.Instance;
+		m_instance = BaseBundledOverlay<InboxOverlay>.Instance;
 		ClearAcceptGifts();
-		if ( BaseGameBundleOverlay<InboxOverlay>.Instance.currentEnum != InboxEnum.ACCEPT_TAB) return;
+		if ( BaseBundledOverlay<InboxOverlay>.Instance.currentEnum != InboxEnum.ACCEPT_TAB) return;
 
 		Falcon.Inbox.GetGifts(Falcon.CurrentUser.GetField<int>("id"),InboxGiftsCallback);
 
@@ -157,7 +157,7 @@ public class AcceptGifts : MonoBehaviour
 	{
 		m_instance.Loading.gameObject.SetActive (false);
 		m_instance.FooterOff (true);
-		if (BaseGameBundleOverlay<InboxOverlay>.Instance.currentEnum != InboxEnum.ACCEPT_TAB) return;
+		if (BaseBundledOverlay<InboxOverlay>.Instance.currentEnum != InboxEnum.ACCEPT_TAB) return;
 		if (fb_data.Count > 0) {
 			m_instance.Loading.gameObject.SetActive (false);
 			m_instance.FooterOff (true);
@@ -176,9 +176,9 @@ public class AcceptGifts : MonoBehaviour
 		{
 			m_instance.ShowEmptyAccept ();
 			checkEmpty = true;
-			BaseGameBundleOverlay<InboxOverlay>.Instance.AdjustHolder(0);
+			BaseBundledOverlay<InboxOverlay>.Instance.AdjustHolder(0);
 		}
-		BaseGameBundleOverlay<InboxOverlay>.Instance.AdjustHolder(m_giftModels.Count);
+		BaseBundledOverlay<InboxOverlay>.Instance.AdjustHolder(m_giftModels.Count);
 	}
 
 	private void AddItem(FriendChipSent p_friend, long p_gift, GiftTypeEnum p_type)
@@ -282,7 +282,7 @@ public class AcceptGifts : MonoBehaviour
 	private void FriendInvitedCallback(FalconCallbackReturn ret)
 	{
 		
-		if (BaseGameBundleOverlay<InboxOverlay>.Instance.currentEnum != InboxEnum.ACCEPT_TAB) return;
+		if (BaseBundledOverlay<InboxOverlay>.Instance.currentEnum != InboxEnum.ACCEPT_TAB) return;
 
 		if (ret.GetCallbackType() == FalconCallbackType.SUCCESS) {
 			foreach (FalconCallbackReturn item in ret.GetItems()) {
@@ -303,8 +303,8 @@ public class AcceptGifts : MonoBehaviour
 			}
 		}
 
-		BaseGameBundleOverlay<InboxOverlay>.Instance.AdjustHolder(m_giftModels.Count);
-		BaseGameBundleOverlay<InboxOverlay>.Instance.EnableScrollRect(m_giftModels.Count);
+		BaseBundledOverlay<InboxOverlay>.Instance.AdjustHolder(m_giftModels.Count);
+		BaseBundledOverlay<InboxOverlay>.Instance.EnableScrollRect(m_giftModels.Count);
 
 		// Asks for the sender's id, name and a square picture of PROFILE_PIC_SIZE by
 		// PROFILE_PIC_SIZE.
@@ -318,7 +318,7 @@ public class AcceptGifts : MonoBehaviour
 	/// </summary>
 	private void InboxGiftsCallback(FalconCallbackReturn ret)
 	{
-		if (BaseGameBundleOverlay<InboxOverlay>.Instance.currentEnum != InboxEnum.ACCEPT_TAB) return;
+		if (BaseBundledOverlay<InboxOverlay>.Instance.currentEnum != InboxEnum.ACCEPT_TAB) return;
 
 		Debug.LogError ("CUrrent"+ret.GetItems ().Count);
 
@@ -356,7 +356,7 @@ public class AcceptGifts : MonoBehaviour
 
 			}
 		}
-		BaseGameBundleOverlay<InboxOverlay>.Instance.AdjustHolder(m_giftModels.Count);
+		BaseBundledOverlay<InboxOverlay>.Instance.AdjustHolder(m_giftModels.Count);
 		// Without a Facebook login the chain ends here, and no referral or Facebook gifts load.
 		if (Facebook.Unity.FB.IsLoggedIn) {
 			Falcon.Friendship.GetAllwithTag(Falcon.CurrentUser.GetField<string>("id"), "invited", FriendInvitedCallback);

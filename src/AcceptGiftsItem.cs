@@ -88,7 +88,7 @@ public class AcceptGiftsItem : MonoBehaviour
 			this.gameObject.SetActive(true);
 		}
 		
-		m_acceptGifts = BaseGameBundleOverlay<InboxOverlay>.Instance.m_acceptGifts;
+		m_acceptGifts = BaseBundledOverlay<InboxOverlay>.Instance.m_acceptGifts;
 	}
 
 	public void GetFalconID()
@@ -170,7 +170,7 @@ public class AcceptGiftsItem : MonoBehaviour
 		AppsFlyer.trackRichEvent ("Receive Gift", evt);
 
 		// Both counters become the stored giftsCounter minus one.
-		BaseGameBundleOverlay<InboxOverlay>.Instance.UpdateGiftsNotif (PlayerPrefs.GetInt ("giftsCounter") - 1);
+		BaseBundledOverlay<InboxOverlay>.Instance.UpdateGiftsNotif (PlayerPrefs.GetInt ("giftsCounter") - 1);
 		BaseCanvas<TopBarHUD>.Instance.UpdateGiftsCounter (PlayerPrefs.GetInt ("giftsCounter") - 1);
 	}
 
@@ -203,7 +203,7 @@ public class AcceptGiftsItem : MonoBehaviour
 
 		m_acceptGifts.ApplyGift(m_gift, string.Empty, false);
 
-		BaseGameBundleOverlay<InboxOverlay>.Instance.UpdateGiftsNotif (PlayerPrefs.GetInt ("giftsCounter") - 1);
+		BaseBundledOverlay<InboxOverlay>.Instance.UpdateGiftsNotif (PlayerPrefs.GetInt ("giftsCounter") - 1);
 		BaseCanvas<TopBarHUD>.Instance.UpdateGiftsCounter (PlayerPrefs.GetInt ("giftsCounter") - 1);
 	}
 

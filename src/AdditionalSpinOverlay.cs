@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-public class AdditionalSpinOverlay : BaseGameBundleOverlay<AdditionalSpinOverlay>
+public class AdditionalSpinOverlay : BaseBundledOverlay<AdditionalSpinOverlay>
 {
     [SerializeField]
     private Image[] m_tensImages;

@@ -361,7 +361,7 @@ public class Applinking {
 		{
 			RewardData reward_data = new RewardData (m_linkdata.GetApplinkType (), "100000");
 			this.GiveRewardCallback.Invoke (reward_data);
-			BaseGameBundleOverlay<GachaOverlay>.Instance.OpenGatcha (GatchaType.BRONZE);
+			BaseBundledOverlay<GachaOverlay>.Instance.OpenGatcha (GatchaType.BRONZE);
             SaveRewardID(players_rewards + m_linkdata.prize_id + ";");
 		} 
 		else 

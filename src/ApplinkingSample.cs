@@ -36,7 +36,7 @@ public class ApplinkingSample : MonoBehaviour {
 			string redirection_param = data.GetValue<string> ();
 			switch (redirection_param) {
 			case "slots":
-				BaseGameBundleOverlay<MainMenuOverlay>.Instance.OnClickSlots();
+				BaseBundledOverlay<MainMenuOverlay>.Instance.OnClickSlots();
 				break;
 			default:
 				break;
@@ -89,7 +89,7 @@ public class ApplinkingSample : MonoBehaviour {
 			string redirection_param = data.GetValue<string> ();
 			switch (redirection_param) {
 			case "slots":
-				BaseGameBundleOverlay<MainMenuOverlay>.Instance.OnClickSlots();
+				BaseBundledOverlay<MainMenuOverlay>.Instance.OnClickSlots();
 				break;
 			default:
 				break;

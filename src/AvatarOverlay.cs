@@ -8,7 +8,7 @@ using Facebook.Unity;
 /// <summary>
 /// Avatar picker with face, flag and cute tabs, showing 8 avatars per page in a 4 by 2 grid.
 /// </summary>
-public class AvatarOverlay : BaseGameBundleOverlay<AvatarOverlay> {
+public class AvatarOverlay : BaseBundledOverlay<AvatarOverlay> {
 	public AvatarType itemType;
 	private FaceAvatar faces;
 	private CuteAvatar cutes;

@@ -107,14 +107,14 @@ public class BaseMinigameController<T> : MonoBehaviour where T : MonoBehaviour
   public virtual void GameOver(long p_amount)
   {
     // Casting to ulong wraps a negative amount into a huge value.
-    BaseGameBundleOverlay<ResultOverlay>.Instance.Open("NICE GAME", "You've won " + Tools.ConvertChips((ulong)p_amount) + " Coins");
+    BaseBundledOverlay<ResultOverlay>.Instance.Open("NICE GAME", "You've won " + Tools.ConvertChips((ulong)p_amount) + " Coins");
     MonoManager<SlotsGameController>.Instance.ApplyBonusWin(1, p_amount);
 
     if (MonoManager<PlayerDataManager>.Instance.Level > 5)
     {
       if (BaseCanvas<RateOverlay>.Instance.rated)
       {
-        BaseGameBundleOverlay<ShareSideOverlay>.Instance.Open(ShareType.Minigame);
+        BaseBundledOverlay<ShareSideOverlay>.Instance.Open(ShareType.Minigame);
       }
       else
       {
@@ -126,7 +126,7 @@ public class BaseMinigameController<T> : MonoBehaviour where T : MonoBehaviour
     Close();
 
     MonoManager<AudioManager>.Instance.PlaySound("minigameGameOver", false, 0f);
-    BaseGameBundleOverlay<ShareSideOverlay>.Instance.Open(ShareType.Minigame);
+    BaseBundledOverlay<ShareSideOverlay>.Instance.Open(ShareType.Minigame);
     if (MonoManager<PlayerDataManager>.Instance.Level > 5 && !BaseCanvas<RateOverlay>.Instance.rated)
     {
       BaseCanvas<RateOverlay>.Instance.shouldOpen = true;

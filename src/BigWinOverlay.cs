@@ -33,7 +33,7 @@ public class BigWinOverlay : BaseOverlay<BigWinOverlay>
         // Sharing is offered only above level 5.
         if (MonoManager<PlayerDataManager>.Instance.Level > 5)
         {
-            BaseGameBundleOverlay<ShareSideOverlay>.Instance.Open(ShareType.BigWin);
+            BaseBundledOverlay<ShareSideOverlay>.Instance.Open(ShareType.BigWin);
         }
 
     }

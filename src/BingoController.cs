@@ -642,7 +642,7 @@ public class BingoController : MonoBehaviour {
             Initialize();
             Run();
         } else {
-            BaseGameBundleOverlay<GetGoldOverlay>.Instance.Open();
+            BaseBundledOverlay<GetGoldOverlay>.Instance.Open();
         }       
     }
 

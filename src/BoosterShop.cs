@@ -60,7 +60,7 @@ public class BoosterShop : MonoBehaviour
    this.expBooster = true;
    this.tempDays = p_boosterIndex;
    // The button stays disabled until the purchase fails; a success leaves it off.
-   BaseGameBundleOverlay<ShopOverlay>.Instance.XPButtonInteractble(false);
+   BaseBundledOverlay<ShopOverlay>.Instance.XPButtonInteractble(false);
  }
 
  public void BuyDropBooster(int p_boosterIndex)
@@ -81,7 +81,7 @@ public class BoosterShop : MonoBehaviour
    }
    this.dropBooster = true;
    this.tempDays = p_boosterIndex;
-   BaseGameBundleOverlay<ShopOverlay>.Instance.DropButtonInteractble(false);
+   BaseBundledOverlay<ShopOverlay>.Instance.DropButtonInteractble(false);
  }
 
  public void BuyDiamondBooster(int p_boosterIndex)
@@ -102,7 +102,7 @@ public class BoosterShop : MonoBehaviour
    }
    this.diamondBooster = true;
    this.tempDays = p_boosterIndex;
-   BaseGameBundleOverlay<ShopOverlay>.Instance.DiamondButtonInteractble(false);
+   BaseBundledOverlay<ShopOverlay>.Instance.DiamondButtonInteractble(false);
  }
 
  public void OnPurchaseSucceed()
@@ -147,19 +147,19 @@ public class BoosterShop : MonoBehaviour
    if (this.expBooster)
    {
      Debug.LogError("FAILED EXP");
-     BaseGameBundleOverlay<ShopOverlay>.Instance.XPButtonInteractble(true);
+     BaseBundledOverlay<ShopOverlay>.Instance.XPButtonInteractble(true);
      this.expBooster = false;
    }
    if (this.dropBooster)
    {
      Debug.LogError("FAILED DROP");
-     BaseGameBundleOverlay<ShopOverlay>.Instance.DropButtonInteractble(true);
+     BaseBundledOverlay<ShopOverlay>.Instance.DropButtonInteractble(true);
      this.dropBooster = false;
    }
    if (this.diamondBooster)
    {
      Debug.LogError("FAILED DIAMOND");
-     BaseGameBundleOverlay<ShopOverlay>.Instance.DiamondButtonInteractble(true);
+     BaseBundledOverlay<ShopOverlay>.Instance.DiamondButtonInteractble(true);
      this.diamondBooster = false;
    }
    // Shown once, whatever kind of booster failed.

@@ -255,8 +255,8 @@ public class CasinoServer : MonoManager<CasinoServer>
         MonoManager<PlayerDataManager>.Instance.SetPlayerName(String.Empty);
         MonoManager<PlayerDataManager>.Instance.ResetPlayerData();
 
-        BaseGameBundleOverlay<MainMenuOverlay>.Instance.UpdateUserUI();
-        BaseGameBundleOverlay<MainMenuOverlay>.Instance.UpdateAvatar(string.Empty, false);
+        BaseBundledOverlay<MainMenuOverlay>.Instance.UpdateUserUI();
+        BaseBundledOverlay<MainMenuOverlay>.Instance.UpdateAvatar(string.Empty, false);
         BaseCanvas<TopBarHUD>.Instance.UpdateCoins();
         BaseCanvas<TopBarHUD>.Instance.UpdateExperience();
         BaseCanvas<TopBarHUD>.Instance.UpdateDiamonds();

@@ -11,7 +11,7 @@ using UnityEngine.UI;
 /// Carousel of six table locations for the current menu game mode. Scroll value 0.5 is the rest
 /// position, and sliding toward 0 or 1 moves one city right or left.
 /// </summary>
-public class CitiesOverlay : BaseGameBundleOverlay<CitiesOverlay>
+public class CitiesOverlay : BaseBundledOverlay<CitiesOverlay>
 {
     [SerializeField]
     private RectTransform m_content;

@@ -478,7 +478,7 @@ public class ClassicSlotsGameController : MonoManager<ClassicSlotsGameController
                 {
 					BaseCanvas<ClassicSlotsHUD>.Instance.AutoSpinCount = 0;
 
-					BaseGameBundleOverlay<GetGoldOverlay>.Instance.Open((ulong)BaseCanvas<ClassicSlotsHUD>.Instance.TotalBet * (ulong)BaseCanvas<ClassicSlotsHUD>.Instance.AutoSpinCount);
+					BaseBundledOverlay<GetGoldOverlay>.Instance.Open((ulong)BaseCanvas<ClassicSlotsHUD>.Instance.TotalBet * (ulong)BaseCanvas<ClassicSlotsHUD>.Instance.AutoSpinCount);
 
 					StopAllCoroutines();
 					BaseCanvas<ClassicSlotsHUD>.Instance.OnClickStop();
@@ -499,7 +499,7 @@ public class ClassicSlotsGameController : MonoManager<ClassicSlotsGameController
 						{
 							BaseCanvas<ClassicSlotsHUD>.Instance.AutoSpinCount = 0;
 
-							BaseGameBundleOverlay<GetGoldOverlay>.Instance.Open((ulong)BaseCanvas<ClassicSlotsHUD>.Instance.TotalBet * (ulong)BaseCanvas<ClassicSlotsHUD>.Instance.AutoSpinCount);
+							BaseBundledOverlay<GetGoldOverlay>.Instance.Open((ulong)BaseCanvas<ClassicSlotsHUD>.Instance.TotalBet * (ulong)BaseCanvas<ClassicSlotsHUD>.Instance.AutoSpinCount);
 
 							StopAllCoroutines();
 							BaseCanvas<ClassicSlotsHUD>.Instance.OnClickStop();
@@ -543,10 +543,10 @@ public class ClassicSlotsGameController : MonoManager<ClassicSlotsGameController
 			Dictionary<string, string> eventValue = new Dictionary<string, string>();
 			eventValue.Add("Jackpot Type", "Mega");
 			MonoManager<AudioManager>.Instance.PlaySound ("slotsjackpot");
-			BaseGameBundleOverlay<MegaJackpotOverlay>.Instance.Open();
+			BaseBundledOverlay<MegaJackpotOverlay>.Instance.Open();
             CasinoGPGManager.Instance.UpdatePlayerAchievement("MEGA_JACKPOT_ACHIEVEMENT_ID");
 			yield return new WaitForSeconds (4);
-			BaseGameBundleOverlay<MegaJackpotOverlay>.Instance.Close ();
+			BaseBundledOverlay<MegaJackpotOverlay>.Instance.Close ();
 		}
 	}
 

@@ -323,14 +323,14 @@ public class ClassicSlotsHUD : BaseOverlay<ClassicSlotsHUD> {
             m_autoSpinCount = 0;
             m_OnHoldTimer = 0.0f;
 
-            if (BaseGameBundleOverlay<GetGoldOverlay>.Instance == null)
+            if (BaseBundledOverlay<GetGoldOverlay>.Instance == null)
             {
-                BaseGameBundleOverlay<GetGoldOverlay>.Create(transform.parent);
+                BaseBundledOverlay<GetGoldOverlay>.Create(transform.parent);
             }
 
             if (m_bIsSpinOnHold)
             {
-				BaseGameBundleOverlay<GetGoldOverlay>.Instance.Open(m_totalBetValue * (ulong)m_autoSpinCount);
+				BaseBundledOverlay<GetGoldOverlay>.Instance.Open(m_totalBetValue * (ulong)m_autoSpinCount);
             }
 
             return;
@@ -421,12 +421,12 @@ public class ClassicSlotsHUD : BaseOverlay<ClassicSlotsHUD> {
                 m_OnHoldTimer = 0.0f;
 
                 m_bIsSpinOnHold = false;
-                if (BaseGameBundleOverlay<GetGoldOverlay>.Instance == null)
+                if (BaseBundledOverlay<GetGoldOverlay>.Instance == null)
                 {
-                    BaseGameBundleOverlay<GetGoldOverlay>.Create(transform.parent);
+                    BaseBundledOverlay<GetGoldOverlay>.Create(transform.parent);
                 }
 
-                BaseGameBundleOverlay<GetGoldOverlay>.Instance.Open(m_totalBetValue);
+                BaseBundledOverlay<GetGoldOverlay>.Instance.Open(m_totalBetValue);
                 return;
             }
 

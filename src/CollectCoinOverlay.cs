@@ -24,9 +24,9 @@ using UnityEngine.UI;
         void GetTimer()
         {
 
-            int hour = BaseGameBundleOverlay<MainMenuOverlay>.Instance.Hours;
-            int min = BaseGameBundleOverlay<MainMenuOverlay>.Instance.Minutes;
-            int secc = BaseGameBundleOverlay<MainMenuOverlay>.Instance.Seconds;
+            int hour = BaseBundledOverlay<MainMenuOverlay>.Instance.Hours;
+            int min = BaseBundledOverlay<MainMenuOverlay>.Instance.Minutes;
+            int secc = BaseBundledOverlay<MainMenuOverlay>.Instance.Seconds;
 
             // Once the time runs out, the label shows the bonus amount, 100, in place of a time.
             if (MonoManager<PlayerDataManager>.Instance.timeLeft <= 0)

@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using I2.Loc;
 
-public class CollectionOverlay : BaseGameBundleOverlay<CollectionOverlay>
+public class CollectionOverlay : BaseBundledOverlay<CollectionOverlay>
 {
     [SerializeField] CollectionItemHandler[] collections = new CollectionItemHandler[5];
 

@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-public class CouponOverlay : BaseGameBundleOverlay<CouponOverlay> {
+public class CouponOverlay : BaseBundledOverlay<CouponOverlay> {
 
     [SerializeField]
     private GameObject m_redeemPanel;

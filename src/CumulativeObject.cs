@@ -24,7 +24,7 @@ public class CumulativeObject : MonoBehaviour
 
     public void AnimateMovement()
     {
-        Vector3 targetPosition = BaseGameBundleOverlay<CumulativeOverlay>.Instance.GetHeadPosition();
+        Vector3 targetPosition = BaseBundledOverlay<CumulativeOverlay>.Instance.GetHeadPosition();
 
         // iTween calls DoneAnimation by message name, so renaming the method stops it from running
         // after the two-second move.

@@ -44,15 +44,15 @@ public class DesignHomeDecorateItem : MonoBehaviour
     {
         // A vase can only be placed after a table. Returning here skips the tap sound and leaves
         // the selection unchanged.
-        if (!BaseGameBundleOverlay<DesignHomeOverlay>.Instance.IsTablePlaced() && m_furnitureClass == FurnitureClass.Vase)
+        if (!BaseBundledOverlay<DesignHomeOverlay>.Instance.IsTablePlaced() && m_furnitureClass == FurnitureClass.Vase)
         {
             BaseCanvas<PromptOverlay>.Instance.Open("TABLE FURNITURE REQUIRED", "Can't Place Vase.");
             return;
         }
         MonoManager<AudioManager>.Instance.PlaySound("minigameTap", false, 0f);
         // The type is set before the piece is activated.
-        BaseGameBundleOverlay<DesignHomeOverlay>.Instance.SetFurniture(m_furnitureClass, m_furnitureType);
-        BaseGameBundleOverlay<DesignHomeOverlay>.Instance.SetFurnitureActive(m_furnitureClass, true);
+        BaseBundledOverlay<DesignHomeOverlay>.Instance.SetFurniture(m_furnitureClass, m_furnitureType);
+        BaseBundledOverlay<DesignHomeOverlay>.Instance.SetFurnitureActive(m_furnitureClass, true);
     }
 
     public FurnitureType GetFurnitureType()

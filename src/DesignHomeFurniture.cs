@@ -45,13 +45,13 @@ public class DesignHomeFurniture : MonoBehaviour
     {
         // A tap toggles. Tapping the already-selected, visible piece in Decorate mode removes it;
         // any other tap selects this class.
-        if (BaseGameBundleOverlay<DesignHomeOverlay>.Instance.GetSelectedFurniture() == m_furnitureClass && gameObject.activeInHierarchy && BaseGameBundleOverlay<DesignHomeOverlay>.Instance.GetMode() == DesignHomeMode.Decorate)
+        if (BaseBundledOverlay<DesignHomeOverlay>.Instance.GetSelectedFurniture() == m_furnitureClass && gameObject.activeInHierarchy && BaseBundledOverlay<DesignHomeOverlay>.Instance.GetMode() == DesignHomeMode.Decorate)
         {
-            BaseGameBundleOverlay<DesignHomeOverlay>.Instance.RemoveSelectedFurniture();
+            BaseBundledOverlay<DesignHomeOverlay>.Instance.RemoveSelectedFurniture();
         }
         else
         {
-            BaseGameBundleOverlay<DesignHomeOverlay>.Instance.SetSelectedFurniture(m_furnitureClass);
+            BaseBundledOverlay<DesignHomeOverlay>.Instance.SetSelectedFurniture(m_furnitureClass);
         }
     }
 }

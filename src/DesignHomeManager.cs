@@ -276,7 +276,7 @@ public class DesignHomeManager : BundledManager<DesignHomeManager>
         t_furnitureHistory.Insert(0, p_setting);
 
         // Called before trimming, so it is told whether the list had just grown past 10 entries.
-        BaseGameBundleOverlay<DesignHomeOverlay>.Instance.UpdateIsSharedIndex(t_furnitureHistory.Count > 10);
+        BaseBundledOverlay<DesignHomeOverlay>.Instance.UpdateIsSharedIndex(t_furnitureHistory.Count > 10);
 
         if (t_furnitureHistory.Count > 10)
         {
@@ -373,7 +373,7 @@ public class DesignHomeManager : BundledManager<DesignHomeManager>
         // The integer division truncates: 15 to 19 gives 1 and 20 to 29 gives 2. Example: 13
         // matching pieces give 10+15+5=30, so 3, and 100000*13*3 = 3,900,000 coins.
         ulong t_reward = 100000 * (ulong)totalCount * (multiplier / 10);
-        BaseGameBundleOverlay<DesignHomeOverlay>.Instance.OpenRewardScreen(t_reward, totalCount, count, bestTheme);
+        BaseBundledOverlay<DesignHomeOverlay>.Instance.OpenRewardScreen(t_reward, totalCount, count, bestTheme);
 
 
         // The cast to int overflows for rewards above int.MaxValue.

@@ -26,6 +26,6 @@ public class DesignHomeNodeButton : MonoBehaviour
     public void OnTapNodeButton()
     {
         MonoManager<AudioManager>.Instance.PlaySound("minigameTap", false, 0);
-        BaseGameBundleOverlay<DesignHomeOverlay>.Instance.SetSelectedFurniture(m_nodeClass);
+        BaseBundledOverlay<DesignHomeOverlay>.Instance.SetSelectedFurniture(m_nodeClass);
     }
 }

@@ -9,7 +9,7 @@ using Facebook.Unity;
 /// builds the room from furniture settings, submits designs and handles the screenshot share with
 /// its coin bonus.
 /// </summary>
-public class DesignHomeOverlay : BaseGameBundleOverlay<DesignHomeOverlay> {
+public class DesignHomeOverlay : BaseBundledOverlay<DesignHomeOverlay> {
 
     [Header("Footers")]
     [SerializeField] private DesignHomeLoungeFooter m_loungeFooter;
@@ -78,8 +78,8 @@ public class DesignHomeOverlay : BaseGameBundleOverlay<DesignHomeOverlay> {
         // overlay.
         if (BundledManager<DesignHomeManager>.Instance.GetFurnitureHistory().Count <= 0
             && MonoManager<PlayerDataManager>.Instance.Level >= 5
-            && !BaseGameBundleOverlay<DesignHomeTutorialOverlay>.Instance.m_isOnTutorial) {
-            BaseGameBundleOverlay<DesignHomeTutorialOverlay>.Instance.Open();
+            && !BaseBundledOverlay<DesignHomeTutorialOverlay>.Instance.m_isOnTutorial) {
+            BaseBundledOverlay<DesignHomeTutorialOverlay>.Instance.Open();
             return;
         }
         #endregion
@@ -200,9 +200,9 @@ public class DesignHomeOverlay : BaseGameBundleOverlay<DesignHomeOverlay> {
                 MonoManager<AudioManager>.Instance.StopMusic();
                 // Plays the clip name saved on open. prevBGM is null if the music was not looping
                 // at that time.
-                MonoManager<AudioManager>.Instance.PlayMusic(BaseGameBundleOverlay<DesignHomeOverlay>.Instance.prevBGM, true);
+                MonoManager<AudioManager>.Instance.PlayMusic(BaseBundledOverlay<DesignHomeOverlay>.Instance.prevBGM, true);
                 #endregion
-                BaseGameBundleOverlay<DesignHomeOverlay>.Instance.Close();
+                BaseBundledOverlay<DesignHomeOverlay>.Instance.Close();
                 break;
             case DesignHomeMode.Decorate:
             case DesignHomeMode.History:
@@ -342,7 +342,7 @@ public class DesignHomeOverlay : BaseGameBundleOverlay<DesignHomeOverlay> {
 
             // The share preview is skipped during the tutorial and for players not logged in to
             // Facebook.
-            if (FB.IsLoggedIn && !BaseGameBundleOverlay<DesignHomeTutorialOverlay>.Instance.m_isOnTutorial) {
+            if (FB.IsLoggedIn && !BaseBundledOverlay<DesignHomeTutorialOverlay>.Instance.m_isOnTutorial) {
                 ShowSharePreview();
             }
         } else {
@@ -475,7 +475,7 @@ public class DesignHomeOverlay : BaseGameBundleOverlay<DesignHomeOverlay> {
                 BaseCanvas<PromptOverlay>.Instance.Open("Already Shared!", "You have already shared this picture");
             }
         } else {
-            BaseGameBundleOverlay<GuestOverlay>.Instance.Open();
+            BaseBundledOverlay<GuestOverlay>.Instance.Open();
         }
     }
 
@@ -558,7 +558,7 @@ public class DesignHomeOverlay : BaseGameBundleOverlay<DesignHomeOverlay> {
             while (Profile.GetGameMode() != GameMode.MainMenu) {
                 BaseCanvas<TopBarHUD>.Instance.OnClickBack();
             }
-            BaseGameBundleOverlay<MainMenuOverlay>.Instance.OnClickSlots();
+            BaseBundledOverlay<MainMenuOverlay>.Instance.OnClickSlots();
         }
     }
 

@@ -135,7 +135,7 @@ public class DesignHomeReward : MonoBehaviour {
             if (!eventThemeComplete) { m_zoeyComment.text = "In addition, here's some furniture for your next design project, looking forward to next time!"; }
             else {
                 m_zoeyComment.text = "Congratulations! You've completed this event's furniture set! Here's a gold briefcase as a bonus!";
-                BaseGameBundleOverlay<GachaOverlay>.Instance.OpenGatcha(GatchaType.GOLD, null, null, false);
+                BaseBundledOverlay<GachaOverlay>.Instance.OpenGatcha(GatchaType.GOLD, null, null, false);
             }
         } else {
             Close();
@@ -144,7 +144,7 @@ public class DesignHomeReward : MonoBehaviour {
 
     public void Close() {
         // The coin popup is skipped while the tutorial overlay exists.
-        if (!BaseGameBundleOverlay<DesignHomeTutorialOverlay>.Exist()) {
+        if (!BaseBundledOverlay<DesignHomeTutorialOverlay>.Exist()) {
             BaseCanvas<DesignHomeRewardOverlay>.Instance.Open(designHomeCoinReward);
         }
         gameObject.SetActive(false);

@@ -6,7 +6,7 @@ using UnityEngine.UI;
 /// screen 10 closes the overlay. Screens must be shown in order because the dialog box is only
 /// switched on screens 0, 3 and 7.
 /// </summary>
-public class DesignHomeTutorialOverlay : BaseGameBundleOverlay<DesignHomeTutorialOverlay>
+public class DesignHomeTutorialOverlay : BaseBundledOverlay<DesignHomeTutorialOverlay>
 {
     /// <summary>
     /// Screens 3 to 6 index this array by screen number, so it needs at least 7 entries. Other
@@ -83,13 +83,13 @@ public class DesignHomeTutorialOverlay : BaseGameBundleOverlay<DesignHomeTutoria
                 CancelInvoke();
                 // Opens the room with carpet, table and chair placed, and grants one of each plus
                 // a Modern sofa. Screens 5 and 6 select and place that sofa.
-                BaseGameBundleOverlay<DesignHomeOverlay>.Instance.Open();
-                BaseGameBundleOverlay<DesignHomeOverlay>.Instance.SetFurniture(FurnitureClass.Carpet, FurnitureType.Designer);
-                BaseGameBundleOverlay<DesignHomeOverlay>.Instance.SetFurnitureActive(FurnitureClass.Carpet, true);
-                BaseGameBundleOverlay<DesignHomeOverlay>.Instance.SetFurniture(FurnitureClass.Table, FurnitureType.Modern);
-                BaseGameBundleOverlay<DesignHomeOverlay>.Instance.SetFurnitureActive(FurnitureClass.Table, true);
-                BaseGameBundleOverlay<DesignHomeOverlay>.Instance.SetFurniture(FurnitureClass.Chair, FurnitureType.Modern);
-                BaseGameBundleOverlay<DesignHomeOverlay>.Instance.SetFurnitureActive(FurnitureClass.Chair, true);
+                BaseBundledOverlay<DesignHomeOverlay>.Instance.Open();
+                BaseBundledOverlay<DesignHomeOverlay>.Instance.SetFurniture(FurnitureClass.Carpet, FurnitureType.Designer);
+                BaseBundledOverlay<DesignHomeOverlay>.Instance.SetFurnitureActive(FurnitureClass.Carpet, true);
+                BaseBundledOverlay<DesignHomeOverlay>.Instance.SetFurniture(FurnitureClass.Table, FurnitureType.Modern);
+                BaseBundledOverlay<DesignHomeOverlay>.Instance.SetFurnitureActive(FurnitureClass.Table, true);
+                BaseBundledOverlay<DesignHomeOverlay>.Instance.SetFurniture(FurnitureClass.Chair, FurnitureType.Modern);
+                BaseBundledOverlay<DesignHomeOverlay>.Instance.SetFurnitureActive(FurnitureClass.Chair, true);
 
                 BundledManager<DesignHomeManager>.Instance.AddFurniture(FurnitureType.Designer, FurnitureClass.Carpet, 1);
                 BundledManager<DesignHomeManager>.Instance.AddFurniture(FurnitureType.Modern, FurnitureClass.Table, 1);
@@ -126,14 +126,14 @@ public class DesignHomeTutorialOverlay : BaseGameBundleOverlay<DesignHomeTutoria
                 CancelInvoke();
                 // After entering decorate mode, the same carpet, table and chair as screen 1 are
                 // placed again. Keep the two lists matching.
-                BaseGameBundleOverlay<DesignHomeOverlay>.Instance.OpenDecorateMode();
+                BaseBundledOverlay<DesignHomeOverlay>.Instance.OpenDecorateMode();
 
-                BaseGameBundleOverlay<DesignHomeOverlay>.Instance.SetFurniture(FurnitureClass.Carpet, FurnitureType.Designer);
-                BaseGameBundleOverlay<DesignHomeOverlay>.Instance.SetFurnitureActive(FurnitureClass.Carpet, true);
-                BaseGameBundleOverlay<DesignHomeOverlay>.Instance.SetFurniture(FurnitureClass.Table, FurnitureType.Modern);
-                BaseGameBundleOverlay<DesignHomeOverlay>.Instance.SetFurnitureActive(FurnitureClass.Table, true);
-                BaseGameBundleOverlay<DesignHomeOverlay>.Instance.SetFurniture(FurnitureClass.Chair, FurnitureType.Modern);
-                BaseGameBundleOverlay<DesignHomeOverlay>.Instance.SetFurnitureActive(FurnitureClass.Chair, true);
+                BaseBundledOverlay<DesignHomeOverlay>.Instance.SetFurniture(FurnitureClass.Carpet, FurnitureType.Designer);
+                BaseBundledOverlay<DesignHomeOverlay>.Instance.SetFurnitureActive(FurnitureClass.Carpet, true);
+                BaseBundledOverlay<DesignHomeOverlay>.Instance.SetFurniture(FurnitureClass.Table, FurnitureType.Modern);
+                BaseBundledOverlay<DesignHomeOverlay>.Instance.SetFurnitureActive(FurnitureClass.Table, true);
+                BaseBundledOverlay<DesignHomeOverlay>.Instance.SetFurniture(FurnitureClass.Chair, FurnitureType.Modern);
+                BaseBundledOverlay<DesignHomeOverlay>.Instance.SetFurnitureActive(FurnitureClass.Chair, true);
 
                 m_prevScreen = 3;
                 DeactivateAllScreens();
@@ -148,7 +148,7 @@ public class DesignHomeTutorialOverlay : BaseGameBundleOverlay<DesignHomeTutoria
                 // m_sofaTutorial must carry an Image component. It shows the icon of the Modern
                 // sofa granted on screen 1.
                 m_sofaTutorial.gameObject.GetComponent<UnityEngine.UI.Image>().sprite = BundledManager<DesignHomeManager>.Instance.GetFurnitureIcon(FurnitureType.Modern, FurnitureClass.Sofa);
-                BaseGameBundleOverlay<DesignHomeOverlay>.Instance.SetSelectedFurniture(FurnitureClass.Sofa);
+                BaseBundledOverlay<DesignHomeOverlay>.Instance.SetSelectedFurniture(FurnitureClass.Sofa);
                 m_prevScreen = 4;
                 DeactivateAllScreens();
                 UpdateDialogText();
@@ -159,8 +159,8 @@ public class DesignHomeTutorialOverlay : BaseGameBundleOverlay<DesignHomeTutoria
             case 6:
                 MonoManager<AudioManager>.Instance.PlaySound("minigameTap");
                 CancelInvoke();
-                BaseGameBundleOverlay<DesignHomeOverlay>.Instance.SetFurniture(FurnitureClass.Sofa, FurnitureType.Modern);
-                BaseGameBundleOverlay<DesignHomeOverlay>.Instance.SetFurnitureActive(FurnitureClass.Sofa, true);
+                BaseBundledOverlay<DesignHomeOverlay>.Instance.SetFurniture(FurnitureClass.Sofa, FurnitureType.Modern);
+                BaseBundledOverlay<DesignHomeOverlay>.Instance.SetFurnitureActive(FurnitureClass.Sofa, true);
                 m_prevScreen = 5;
                 DeactivateAllScreens();
                 UpdateDialogText();
@@ -172,8 +172,8 @@ public class DesignHomeTutorialOverlay : BaseGameBundleOverlay<DesignHomeTutoria
                 MonoManager<AudioManager>.Instance.PlaySound("tapbt");
                 CancelInvoke();
                 // Submits the finished design, then closes the reward screen.
-                BaseGameBundleOverlay<DesignHomeOverlay>.Instance.OnTapSubmit();
-                BaseGameBundleOverlay<DesignHomeOverlay>.Instance.CloseRewardScreen();
+                BaseBundledOverlay<DesignHomeOverlay>.Instance.OnTapSubmit();
+                BaseBundledOverlay<DesignHomeOverlay>.Instance.CloseRewardScreen();
                 m_prevScreen = 6;
                 DeactivateAllScreens();
                 UpdateDialogText();

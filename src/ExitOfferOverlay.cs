@@ -3,7 +3,7 @@ using UnityEngine.UI;
 using UnityEngine.Purchasing;
 using System.Collections.Generic;
 
-public class ExitOfferOverlay : BaseGameBundleOverlay<ExitOfferOverlay>
+public class ExitOfferOverlay : BaseBundledOverlay<ExitOfferOverlay>
 {
     [SerializeField]
     Text priceText;
@@ -56,7 +56,7 @@ public class ExitOfferOverlay : BaseGameBundleOverlay<ExitOfferOverlay>
 		MonoManager<PlayerDataManager>.Instance.OneTimeOfferBought = true;
 		MonoManager<IAPManager>.Instance.didUserBuy = true;
 
-		BaseGameBundleOverlay<ShopOverlay>.Instance.Close ();
+		BaseBundledOverlay<ShopOverlay>.Instance.Close ();
 		base.Close();
 	}
 
@@ -80,7 +80,7 @@ public class ExitOfferOverlay : BaseGameBundleOverlay<ExitOfferOverlay>
 		IAPManager.OnPurchaseBad -= OnPurchaseFailed;
         MonoManager<AudioManager>.Instance.PlaySound("tapbt", false);
 		PlayerDataManager.isLeavingOpened = true;
-		BaseGameBundleOverlay<ShopOverlay>.Instance.Close ();
+		BaseBundledOverlay<ShopOverlay>.Instance.Close ();
         base.Close();
     }
 

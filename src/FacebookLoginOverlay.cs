@@ -4,7 +4,7 @@ using Facebook.Unity;
 using System.Collections.Generic;
 using FalconClient;
 
-public class FacebookLoginOverlay : BaseGameBundleOverlay<FacebookLoginOverlay> {
+public class FacebookLoginOverlay : BaseBundledOverlay<FacebookLoginOverlay> {
     int FBCount = 0;
     [SerializeField]
   	private Button fbbtn;
@@ -100,10 +100,10 @@ public class FacebookLoginOverlay : BaseGameBundleOverlay<FacebookLoginOverlay> 
 		else
 		{
             BaseCanvas<TopBarHUD>.Instance.UpdateFreeSpin();
-            BaseGameBundleOverlay<MainMenuOverlay>.Instance.FBApplink();
+            BaseBundledOverlay<MainMenuOverlay>.Instance.FBApplink();
             
 		}
-        BaseGameBundleOverlay<SideMenuOverlay>.Instance.Open();
+        BaseBundledOverlay<SideMenuOverlay>.Instance.Open();
 	}
 
     /// <summary>
@@ -150,14 +150,14 @@ public class FacebookLoginOverlay : BaseGameBundleOverlay<FacebookLoginOverlay> 
         loginTypeGuest.Add("LoginType", "Login as Guest");
         AppsFlyer.trackRichEvent("Player Login", loginTypeGuest);
 
-        BaseGameBundleOverlay<MainMenuOverlay>.Instance.StartTimer();
+        BaseBundledOverlay<MainMenuOverlay>.Instance.StartTimer();
         Close();
         Facebook.Unity.FB.LogOut();
     }
 
     public void StartLobby()
     {
-        BaseGameBundleOverlay<MainMenuOverlay>.Instance.Open();
+        BaseBundledOverlay<MainMenuOverlay>.Instance.Open();
     }
 
     public void AlignCasinoHost()

@@ -293,8 +293,8 @@ public class FavoriteOverlay : BaseOverlay<FavoriteOverlay>
         MonoManager<AudioManager>.Instance.PlaySound("tapbt", false, 0f);
 
 		Close();
-		BaseGameBundleOverlay<MainMenuOverlay>.Instance.Open();
-		BaseGameBundleOverlay<MainMenuOverlay>.Instance.OnClickSlots();
+		BaseBundledOverlay<MainMenuOverlay>.Instance.Open();
+		BaseBundledOverlay<MainMenuOverlay>.Instance.OnClickSlots();
 	}
 
 	public void OpenAddPanel()

@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using System;
 
-public class FreeCoinsOverlay : BaseGameBundleOverlay<FreeCoinsOverlay>
+public class FreeCoinsOverlay : BaseBundledOverlay<FreeCoinsOverlay>
 {
 	[SerializeField]
 	private Text m_totalCoinstxt;

@@ -56,9 +56,9 @@ public class FreeSpinButton : MonoBehaviour
 
         // Waits one frame before the main menu overlay calls that follow.
         yield return null;
-        BaseGameBundleOverlay<MainMenuOverlay>.Instance.OpenChecksLogin();
-        BaseGameBundleOverlay<MainMenuOverlay>.Instance.UpdateAvatar(MonoManager<PlayerDataManager>.Instance.Avatar, true);
-        BaseGameBundleOverlay<MainMenuOverlay>.Instance.UpdateUserUI();
+        BaseBundledOverlay<MainMenuOverlay>.Instance.OpenChecksLogin();
+        BaseBundledOverlay<MainMenuOverlay>.Instance.UpdateAvatar(MonoManager<PlayerDataManager>.Instance.Avatar, true);
+        BaseBundledOverlay<MainMenuOverlay>.Instance.UpdateUserUI();
 
         // On first login the spin is claimed at once through CheckTime(true); otherwise the
         // Facebook app link is handled.
@@ -69,7 +69,7 @@ public class FreeSpinButton : MonoBehaviour
         }
         else
         {
-            BaseGameBundleOverlay<MainMenuOverlay>.Instance.FBApplink();
+            BaseBundledOverlay<MainMenuOverlay>.Instance.FBApplink();
         }
     }
 
@@ -88,7 +88,7 @@ public class FreeSpinButton : MonoBehaviour
     {
         if (p_isFirst == true)
         {
-            BaseGameBundleOverlay<FreeSpinOverlay>.Instance.m_openWelcome = true;
+            BaseBundledOverlay<FreeSpinOverlay>.Instance.m_openWelcome = true;
             OnTapFreeSpin();
         }
 
@@ -123,7 +123,7 @@ public class FreeSpinButton : MonoBehaviour
         m_freeSpinButton.interactable = false;
         m_activeFreeSpin.SetActive(false);
 
-        BaseGameBundleOverlay<FreeSpinOverlay>.Instance.Open();
+        BaseBundledOverlay<FreeSpinOverlay>.Instance.Open();
 
         Falcon.Setting.LoadServerTime(ServerTimeCallback);
     }

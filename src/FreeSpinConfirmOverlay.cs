@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using System;
 
-public class FreeSpinConfirmOverlay : BaseGameBundleOverlay<FreeSpinConfirmOverlay>
+public class FreeSpinConfirmOverlay : BaseBundledOverlay<FreeSpinConfirmOverlay>
 {
     Action m_callback;
     

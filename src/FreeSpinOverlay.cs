@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using System.Collections;
 
-public class FreeSpinOverlay : BaseGameBundleOverlay<FreeSpinOverlay>
+public class FreeSpinOverlay : BaseBundledOverlay<FreeSpinOverlay>
 {
     #region SPIN PANEL
     [Header("Roulette")]
@@ -376,7 +376,7 @@ public class FreeSpinOverlay : BaseGameBundleOverlay<FreeSpinOverlay>
         {
             m_openWelcome = false;
 
-            BaseGameBundleOverlay<MainMenuOverlay>.Instance.FBApplink();
+            BaseBundledOverlay<MainMenuOverlay>.Instance.FBApplink();
         }
         
     }

@@ -3,7 +3,7 @@ using UnityEngine;
 public class GachaBox : MonoBehaviour{
 	public void ShowFirstPrize(){
 		// Always shows prize 1 of the open gacha overlay.
-		BaseGameBundleOverlay<GachaOverlay>.Instance.ShowPrize(1);
+		BaseBundledOverlay<GachaOverlay>.Instance.ShowPrize(1);
 	}
 
 	public void playSFX(){

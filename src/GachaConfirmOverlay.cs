@@ -8,7 +8,7 @@ using Sirenix.Serialization;
 /// Confirmation panel before spending on a prize box; the callback runs only when the player
 /// confirms.
 /// </summary>
-public class GachaConfirmOverlay : BaseGameBundleOverlay<GachaConfirmOverlay> {
+public class GachaConfirmOverlay : BaseBundledOverlay<GachaConfirmOverlay> {
 
     [SerializeField]
 	private GameObject[] m_gachaConfirmPanel;

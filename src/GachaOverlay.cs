@@ -9,7 +9,7 @@ using System.Collections.Generic;
 /// Prize box reveal: rolls three prizes (slot 0 furniture or diamonds, slot 1 collectible or
 /// diamonds, slot 2 coins), grants them immediately, then shows them one panel at a time.
 /// </summary>
-public class GachaOverlay : BaseGameBundleOverlay<GachaOverlay>
+public class GachaOverlay : BaseBundledOverlay<GachaOverlay>
 {
 
     [SerializeField]

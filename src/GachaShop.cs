@@ -15,13 +15,13 @@ public class GachaShop : MonoBehaviour {
 		MonoManager<AudioManager>.Instance.PlaySound("tapbt",false);
 		switch (p_gachaIndex) {
 		case 1:
-			BaseGameBundleOverlay<GachaConfirmOverlay>.Instance.Open (GatchaType.BRONZE, ConfirmCallback);
+			BaseBundledOverlay<GachaConfirmOverlay>.Instance.Open (GatchaType.BRONZE, ConfirmCallback);
 			break;
 		case 2:
-			BaseGameBundleOverlay<GachaConfirmOverlay>.Instance.Open (GatchaType.SILVER, ConfirmCallback);
+			BaseBundledOverlay<GachaConfirmOverlay>.Instance.Open (GatchaType.SILVER, ConfirmCallback);
 			break;
 		case 3:
-			BaseGameBundleOverlay<GachaConfirmOverlay>.Instance.Open (GatchaType.GOLD, ConfirmCallback);
+			BaseBundledOverlay<GachaConfirmOverlay>.Instance.Open (GatchaType.GOLD, ConfirmCallback);
 			break;
 		}
 		
@@ -55,7 +55,7 @@ public class GachaShop : MonoBehaviour {
 				MonoManager<PlayerDataManager>.Instance.DeductPlayerCoins(cost_c, "briefcase");
 				// ConfirmCallback is handed on, and each call to it charges again for
 				// currentIndex.
-				BaseGameBundleOverlay<GachaOverlay>.Instance.OpenGatcha (GatchaType.BRONZE, ConfirmCallback);
+				BaseBundledOverlay<GachaOverlay>.Instance.OpenGatcha (GatchaType.BRONZE, ConfirmCallback);
 
 				MonoManager<DeltaDNAManager>.Instance.BuyBriefcase("BRONZE");
 			}else{
@@ -66,11 +66,11 @@ public class GachaShop : MonoBehaviour {
 
 				MonoManager<PlayerDataManager>.Instance.DeductPlayerDiamonds (cost);
 				if (currentIndex == 2) {
-					BaseGameBundleOverlay<GachaOverlay>.Instance.OpenGatcha (GatchaType.SILVER, ConfirmCallback);
+					BaseBundledOverlay<GachaOverlay>.Instance.OpenGatcha (GatchaType.SILVER, ConfirmCallback);
 
 					MonoManager<DeltaDNAManager>.Instance.BuyBriefcase("SILVER");
 				}else{
-					BaseGameBundleOverlay<GachaOverlay>.Instance.OpenGatcha (GatchaType.GOLD, ConfirmCallback);
+					BaseBundledOverlay<GachaOverlay>.Instance.OpenGatcha (GatchaType.GOLD, ConfirmCallback);
 
 					MonoManager<DeltaDNAManager>.Instance.BuyBriefcase("GOLD");
 				}

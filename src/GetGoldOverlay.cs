@@ -8,7 +8,7 @@ using Sirenix.Serialization;
 /// Offer to buy coins when the balance is short: picks the smallest pack covering the shortfall and
 /// pauses the game while open.
 /// </summary>
-public class GetGoldOverlay : BaseGameBundleOverlay<GetGoldOverlay>
+public class GetGoldOverlay : BaseBundledOverlay<GetGoldOverlay>
 {
     [SerializeField] private Text priceText;
     [SerializeField] private Text m_spinTitle;

@@ -212,7 +212,7 @@ public class IAPBundleManager : MonoManager<IAPBundleManager> {
         }
 
         var gatchaType = (GatchaType)index;
-        BaseGameBundleOverlay<GachaOverlay>.Instance.OpenGatcha(gatchaType);
+        BaseBundledOverlay<GachaOverlay>.Instance.OpenGatcha(gatchaType);
     }
 
 }

@@ -79,7 +79,7 @@ public class IAPItem : MonoBehaviour
         totalText.text = string.Empty;
         transform.localScale = new Vector3(1f, 1f, 1f);
         // Index 2 is the container used for free coins, the same as in ActiveFreeCoins.
-        containerTag.sprite = BaseGameBundleOverlay<ShopOverlay>.Instance.containerTag[2];
+        containerTag.sprite = BaseBundledOverlay<ShopOverlay>.Instance.containerTag[2];
     }
 
     public void LoadTagAfterOneTimeIAP()
@@ -104,17 +104,17 @@ public class IAPItem : MonoBehaviour
 
         if (tag == hotTag || tag == "public/poker/products/shops/scr_iap_row_hot.png")
         {
-            containerTag.sprite = BaseGameBundleOverlay<ShopOverlay>.Instance.containerTag[0];
+            containerTag.sprite = BaseBundledOverlay<ShopOverlay>.Instance.containerTag[0];
             // A hot tag also hides the one-time offer row.
-            BaseGameBundleOverlay<ShopOverlay>.Instance.HideOneTimeIAP();
+            BaseBundledOverlay<ShopOverlay>.Instance.HideOneTimeIAP();
         }
         else if (tag == bestTag || tag == "public/poker/products/shops/scr_iap_row_best_deal.png")
         {
-            containerTag.sprite = BaseGameBundleOverlay<ShopOverlay>.Instance.containerTag[1];
+            containerTag.sprite = BaseBundledOverlay<ShopOverlay>.Instance.containerTag[1];
         }
         else if (tag == oneTimeTag || tag == "public/poker/products/shops/scr_iap_row_tag_limited_time.png")
         {
-            containerTag.sprite = BaseGameBundleOverlay<ShopOverlay>.Instance.containerTag[0];
+            containerTag.sprite = BaseBundledOverlay<ShopOverlay>.Instance.containerTag[0];
             // Color takes 0 to 1 per channel, so 190 and 255 are clamped to 1.
             containerTag.color = new Color(190, 255, 0, 1);
         }
@@ -123,12 +123,12 @@ public class IAPItem : MonoBehaviour
     public void OnTapPurchase()
     {
         MonoManager<AudioManager>.Instance.PlaySound("tapbt", false, 0);
-        Debug.LogError("ON PURCHASE TAP" + BaseGameBundleOverlay<ShopOverlay>.Instance.IsPurchasing);
+        Debug.LogError("ON PURCHASE TAP" + BaseBundledOverlay<ShopOverlay>.Instance.IsPurchasing);
         // IsPurchasing is shared by the shop, so only one purchase runs at a time across every
         // row.
-        if(!BaseGameBundleOverlay<ShopOverlay>.Instance.IsPurchasing)
+        if(!BaseBundledOverlay<ShopOverlay>.Instance.IsPurchasing)
         {
-        BaseGameBundleOverlay<ShopOverlay>.Instance.IsPurchasing = true;
+        BaseBundledOverlay<ShopOverlay>.Instance.IsPurchasing = true;
         // Clears the welcome flag so this purchase is not treated as the welcome offer.
         IAPManager.isWelcome = false;
         MonoManager<IAPManager>.Instance.Purchase(m_productId);
@@ -146,13 +146,13 @@ public class IAPItem : MonoBehaviour
     {
         totalText.text = "claim again in";
         mulText.text = string.Empty;
-        containerTag.sprite = BaseGameBundleOverlay<ShopOverlay>.Instance.containerTag[3];
+        containerTag.sprite = BaseBundledOverlay<ShopOverlay>.Instance.containerTag[3];
     }
 
     public void ActiveFreeCoins()
     {
         totalText.text = string.Empty;
         mulText.text = "FREE COINS";
-        containerTag.sprite = BaseGameBundleOverlay<ShopOverlay>.Instance.containerTag[2];
+        containerTag.sprite = BaseBundledOverlay<ShopOverlay>.Instance.containerTag[2];
     }
 }

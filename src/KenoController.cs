@@ -161,7 +161,7 @@ public class KenoController : MonoBehaviour
         ulong numberofbets = ulong.Parse( m_numberOfBets.ToString());
         if (m_totalbets * numberofbets > MonoManager<PlayerDataManager>.Instance.Coins)
         {
-            BaseGameBundleOverlay<GetGoldOverlay>.Instance.Open(m_totalbets * numberofbets);
+            BaseBundledOverlay<GetGoldOverlay>.Instance.Open(m_totalbets * numberofbets);
             return;
         }
         // With no numbers picked the call returns before onPlay is set, so nothing is charged or
@@ -715,7 +715,7 @@ public class KenoController : MonoBehaviour
         // A free round does not advance betCounter, so the run still gets all of its paid rounds.
         if (bonus_play)
         {
-            BaseGameBundleOverlay<ResultOverlay>.Instance.Open("Free Round!", "Starts in ...");
+            BaseBundledOverlay<ResultOverlay>.Instance.Open("Free Round!", "Starts in ...");
             StartCoroutine(KenoStart());
             return;
         }
@@ -750,7 +750,7 @@ public class KenoController : MonoBehaviour
             }
             else
             {
-                BaseGameBundleOverlay<GetGoldOverlay>.Instance.Open();
+                BaseBundledOverlay<GetGoldOverlay>.Instance.Open();
 
                 if(total_score > 0)
                 {

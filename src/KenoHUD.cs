@@ -42,7 +42,7 @@ public class KenoHUD : BaseBundledOverlay<KenoHUD>
 		BaseCanvas<TopBarHUD>.Instance.HideFooter(false);
         Profile.SetGameMode(GameMode.KenoMenu);
 		BaseCanvas<LoadingOverlay>.Instance.Play(false, GameMode.Keno);
-        BaseGameBundleOverlay<CitiesOverlay>.Instance.Open();
+        BaseBundledOverlay<CitiesOverlay>.Instance.Open();
         controller.CloseExit();
         MonoManager<AudioManager>.Instance.StopMusic();
         MonoManager<AudioManager>.Instance.PlayMusic("home", true);

@@ -9,7 +9,7 @@ using UnityEngine.SceneManagement;
 using FalconClient;
 using UnityEngine.Purchasing;
 
-public class MainMenuOverlay : BaseGameBundleOverlay<MainMenuOverlay>
+public class MainMenuOverlay : BaseBundledOverlay<MainMenuOverlay>
 {
 
     public CanvasScaler ownCanvas;
@@ -337,13 +337,13 @@ public class MainMenuOverlay : BaseGameBundleOverlay<MainMenuOverlay>
 
     public void OnClickSushiNews()
     {
-        BaseGameBundleOverlay<MainMenuOverlay>.Instance.OnClickSlots();
+        BaseBundledOverlay<MainMenuOverlay>.Instance.OnClickSlots();
 		BaseCanvas<MachineSelectionOverlay>.Instance.Open(8);
     }
 
     public void OnClickFairyNews()
     {
-        BaseGameBundleOverlay<MainMenuOverlay>.Instance.OnClickSlots();
+        BaseBundledOverlay<MainMenuOverlay>.Instance.OnClickSlots();
         BaseCanvas<MachineSelectionOverlay>.Instance.Open(10);
     }
 
@@ -357,11 +357,11 @@ public class MainMenuOverlay : BaseGameBundleOverlay<MainMenuOverlay>
 
 		Profile.SetGameMode(GameMode.BingoMainMenu);
 		BaseCanvas<TopBarHUD>.Instance.UpdateMode();
-		if (BaseGameBundleOverlay<CitiesOverlay>.Instance == null)
+		if (BaseBundledOverlay<CitiesOverlay>.Instance == null)
 		{
-			BaseGameBundleOverlay<CitiesOverlay>.Create(transform.parent);
+			BaseBundledOverlay<CitiesOverlay>.Create(transform.parent);
 		}
-		BaseGameBundleOverlay<CitiesOverlay>.Instance.Open(0);
+		BaseBundledOverlay<CitiesOverlay>.Instance.Open(0);
 	}
 
 	private IEnumerator CrapsCoroutine()
@@ -372,11 +372,11 @@ public class MainMenuOverlay : BaseGameBundleOverlay<MainMenuOverlay>
 
 		Profile.SetGameMode(GameMode.CrapsMenu);
 		BaseCanvas<TopBarHUD>.Instance.UpdateMode();
-		if (BaseGameBundleOverlay<CitiesOverlay>.Instance == null)
+		if (BaseBundledOverlay<CitiesOverlay>.Instance == null)
 		{
-            BaseGameBundleOverlay<CitiesOverlay>.Create(transform.parent);
+            BaseBundledOverlay<CitiesOverlay>.Create(transform.parent);
 		}
-		BaseGameBundleOverlay<CitiesOverlay>.Instance.Open(0);
+		BaseBundledOverlay<CitiesOverlay>.Instance.Open(0);
 	}
 
 	private IEnumerator KenoCoroutine()
@@ -387,7 +387,7 @@ public class MainMenuOverlay : BaseGameBundleOverlay<MainMenuOverlay>
 
         Profile.SetGameMode(GameMode.KenoMenu);
         BaseCanvas<TopBarHUD>.Instance.UpdateMode();
-        BaseGameBundleOverlay<CitiesOverlay>.Instance.Open(0);
+        BaseBundledOverlay<CitiesOverlay>.Instance.Open(0);
 	}
 
 	private IEnumerator BaccaratCoroutine()
@@ -398,11 +398,11 @@ public class MainMenuOverlay : BaseGameBundleOverlay<MainMenuOverlay>
 
 		Profile.SetGameMode(GameMode.BaccaratMenu);
 		BaseCanvas<TopBarHUD>.Instance.UpdateMode();
-		if (BaseGameBundleOverlay<CitiesOverlay>.Instance == null)
+		if (BaseBundledOverlay<CitiesOverlay>.Instance == null)
 		{
-			BaseGameBundleOverlay<CitiesOverlay>.Create(transform.parent);
+			BaseBundledOverlay<CitiesOverlay>.Create(transform.parent);
 		}
-		BaseGameBundleOverlay<CitiesOverlay>.Instance.Open(0);
+		BaseBundledOverlay<CitiesOverlay>.Instance.Open(0);
 	}
 
 	private IEnumerator BlackjackCoroutine()
@@ -413,11 +413,11 @@ public class MainMenuOverlay : BaseGameBundleOverlay<MainMenuOverlay>
 
 		Profile.SetGameMode(GameMode.BlackJackMenu);
 		BaseCanvas<TopBarHUD>.Instance.UpdateMode();
-		if (BaseGameBundleOverlay<CitiesOverlay>.Instance == null)
+		if (BaseBundledOverlay<CitiesOverlay>.Instance == null)
 		{
-			BaseGameBundleOverlay<CitiesOverlay>.Create(transform.parent);
+			BaseBundledOverlay<CitiesOverlay>.Create(transform.parent);
 		}
-		BaseGameBundleOverlay<CitiesOverlay>.Instance.Open(0);
+		BaseBundledOverlay<CitiesOverlay>.Instance.Open(0);
 	}
 
 	private IEnumerator VideoPokerCoroutine()
@@ -440,11 +440,11 @@ public class MainMenuOverlay : BaseGameBundleOverlay<MainMenuOverlay>
 
 		Profile.SetGameMode(GameMode.RouletteMenu);
 		BaseCanvas<TopBarHUD>.Instance.UpdateMode();
-		if (BaseGameBundleOverlay<CitiesOverlay>.Instance == null)
+		if (BaseBundledOverlay<CitiesOverlay>.Instance == null)
 		{
-			BaseGameBundleOverlay<CitiesOverlay>.Create(transform.parent);
+			BaseBundledOverlay<CitiesOverlay>.Create(transform.parent);
 		}
-		BaseGameBundleOverlay<CitiesOverlay>.Instance.Open(0);
+		BaseBundledOverlay<CitiesOverlay>.Instance.Open(0);
 	}
 
 	private IEnumerator SlotsCoroutine()
@@ -472,7 +472,7 @@ public class MainMenuOverlay : BaseGameBundleOverlay<MainMenuOverlay>
 
         Profile.SetGameMode(GameMode.DozerMenu);
 		BaseCanvas<TopBarHUD>.Instance.UpdateMode();
-        BaseGameBundleOverlay<CitiesOverlay>.Instance.Open(0);
+        BaseBundledOverlay<CitiesOverlay>.Instance.Open(0);
     }
 
     private IEnumerator TournamentHudCoroutine()
@@ -654,7 +654,7 @@ public class MainMenuOverlay : BaseGameBundleOverlay<MainMenuOverlay>
         {
             ulong coin = data.GetValue<ulong>();
             MonoManager<PlayerDataManager>.Instance.AddPlayerCoins(coin, "ApplinkRewards");
-            BaseGameBundleOverlay<FreeCoinsOverlay>.Instance.OpenReward(data, applink.m_linkdata, BaseCanvas<WelcomeOverlay>.Instance.Open);
+            BaseBundledOverlay<FreeCoinsOverlay>.Instance.OpenReward(data, applink.m_linkdata, BaseCanvas<WelcomeOverlay>.Instance.Open);
 
             Dictionary<string, string> purchase = new Dictionary<string, string>();
             purchase.Add("URL", ApplinkUrl);
@@ -747,7 +747,7 @@ public class MainMenuOverlay : BaseGameBundleOverlay<MainMenuOverlay>
 
     public void SlotsThemeRedirect(string p_theme)
     {
-        BaseGameBundleOverlay<MainMenuOverlay>.Instance.OnClickSlots();
+        BaseBundledOverlay<MainMenuOverlay>.Instance.OnClickSlots();
         BaseCanvas<MachineSelectionOverlay>.Instance.Open(BaseCanvas<ThemesOverlay>.Instance.GetThemeIndex(p_theme));
     }
 
@@ -762,7 +762,7 @@ public class MainMenuOverlay : BaseGameBundleOverlay<MainMenuOverlay>
     }
     public void RedirectSlots()
     {
-        BaseGameBundleOverlay<MainMenuOverlay>.Instance.OnClickSlots();
+        BaseBundledOverlay<MainMenuOverlay>.Instance.OnClickSlots();
     }
 
     public void RedirectClassicSlots()

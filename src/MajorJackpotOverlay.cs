@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class MajorJackpotOverlay : BaseGameBundleOverlay<MajorJackpotOverlay>
+public class MajorJackpotOverlay : BaseBundledOverlay<MajorJackpotOverlay>
 {
 	#region implemented abstract members of BaseCanvas
 

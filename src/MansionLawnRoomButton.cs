@@ -46,7 +46,7 @@ public class MansionLawnRoomButton : MonoBehaviour {
     {
         if(MonoManager<PlayerDataManager>.Instance.Level >= m_levelRequired)
         {
-            BaseGameBundleOverlay<MansionOverlay>.Instance.OpenRoom(m_roomType, true);
+            BaseBundledOverlay<MansionOverlay>.Instance.OpenRoom(m_roomType, true);
         }
         else
         {

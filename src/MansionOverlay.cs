@@ -1,7 +1,7 @@
 using UnityEngine;
 using Sirenix.OdinInspector;
 
-public class MansionOverlay : BaseGameBundleOverlay<MansionOverlay>
+public class MansionOverlay : BaseBundledOverlay<MansionOverlay>
 {
     [SerializeField]
     private MansionLawnPanel m_lawnPanel;

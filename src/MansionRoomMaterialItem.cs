@@ -39,11 +39,11 @@ public class MansionRoomMaterialItem : MonoBehaviour
 	{
 		if (m_isUnique)
 		{
-			BaseGameBundleOverlay<QuestOverlay>.Instance.Open();
+			BaseBundledOverlay<QuestOverlay>.Instance.Open();
 		}
 		else
 		{
-			BaseGameBundleOverlay<ShopOverlay>.Instance.OpenBriefCase();
+			BaseBundledOverlay<ShopOverlay>.Instance.OpenBriefCase();
 		}
 	}
 

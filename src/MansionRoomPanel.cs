@@ -112,7 +112,7 @@ public class MansionRoomPanel : MonoBehaviour
 			}
 			else
 			{
-				BaseGameBundleOverlay<GetGoldOverlay>.Instance.Open();
+				BaseBundledOverlay<GetGoldOverlay>.Instance.Open();
 			}
 		}
 		UpdateUI();
@@ -136,12 +136,12 @@ public class MansionRoomPanel : MonoBehaviour
 
 	public void OnTapQuestButton()
 	{
-		BaseGameBundleOverlay<QuestOverlay>.Instance.Open();
+		BaseBundledOverlay<QuestOverlay>.Instance.Open();
 	}
 
 	public void OnTapBriefcaseButton()
 	{
-		BaseGameBundleOverlay<ShopOverlay>.Instance.OpenBriefCase();
+		BaseBundledOverlay<ShopOverlay>.Instance.OpenBriefCase();
 	}
 
 	public void UpdateUI()

@@ -28,7 +28,7 @@ public class MansionRoomSelection : MonoBehaviour
 	{
 		if (p_isOn && m_isInsideRoom)
 		{
-			BaseGameBundleOverlay<MansionOverlay>.Instance.Open();
+			BaseBundledOverlay<MansionOverlay>.Instance.Open();
 			m_lawnRoomButton.OnTapButton();
 		}
 	}

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class MegaJackpotOverlay : BaseGameBundleOverlay<MegaJackpotOverlay> {
+public class MegaJackpotOverlay : BaseBundledOverlay<MegaJackpotOverlay> {
 	protected override void FadeIn ()
 	{
 		GetComponent<CanvasGroup> ().alpha = 1;
@@ -13,7 +13,7 @@ public class MegaJackpotOverlay : BaseGameBundleOverlay<MegaJackpotOverlay> {
 	public void jackpotshare(){
 		if (MonoManager<PlayerDataManager>.Instance.Level > 5) {
 			if (BaseCanvas<RateOverlay>.Instance.rated) {
-				BaseGameBundleOverlay<ShareSideOverlay>.Instance.Open (ShareType.MegaJackpot);
+				BaseBundledOverlay<ShareSideOverlay>.Instance.Open (ShareType.MegaJackpot);
 			} else {
 				BaseCanvas<RateOverlay>.Instance.shouldOpen = true;
 			}

@@ -148,13 +148,13 @@ public class MinigameGameOverlay : BaseOverlay<MinigameGameOverlay>
         BaseCanvas<SlotsHUD>.Instance.minigameActive = false;
         // The amount is cast to ulong for display, so a negative amount would show as a very large
         // number.
-        BaseGameBundleOverlay<ResultOverlay>.Instance.Open("NICE GAME", "You've won " + Tools.ConvertChips((ulong)p_amount) + " Coins");
+        BaseBundledOverlay<ResultOverlay>.Instance.Open("NICE GAME", "You've won " + Tools.ConvertChips((ulong)p_amount) + " Coins");
         MonoManager<SlotsGameController>.Instance.ApplyBonusWin(1, p_amount);
         if(MonoManager<PlayerDataManager>.Instance.Level > 5)
         {
             if(BaseCanvas<RateOverlay>.Instance.rated)
             {
-                BaseGameBundleOverlay<ShareSideOverlay>.Instance.Open(ShareType.Minigame);
+                BaseBundledOverlay<ShareSideOverlay>.Instance.Open(ShareType.Minigame);
             }
             else
             {
@@ -163,7 +163,7 @@ public class MinigameGameOverlay : BaseOverlay<MinigameGameOverlay>
         }
         Close();
         MonoManager<AudioManager>.Instance.PlaySound("minigameGameOver");
-        BaseGameBundleOverlay<ShareSideOverlay>.Instance.Open(ShareType.Minigame);
+        BaseBundledOverlay<ShareSideOverlay>.Instance.Open(ShareType.Minigame);
         if(MonoManager<PlayerDataManager>.Instance.Level > 5)
         {
             if(!BaseCanvas<RateOverlay>.Instance.rated)

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class MinorJackpotOverlay : BaseGameBundleOverlay<MinorJackpotOverlay> {
+public class MinorJackpotOverlay : BaseBundledOverlay<MinorJackpotOverlay> {
 	protected override void FadeIn ()
 	{
 		GetComponent<CanvasGroup> ().alpha = 1;
@@ -15,7 +15,7 @@ public class MinorJackpotOverlay : BaseGameBundleOverlay<MinorJackpotOverlay> {
 		{
 			if(BaseCanvas<RateOverlay>.Instance.rated)
 			{
-				BaseGameBundleOverlay<ShareSideOverlay>.Instance.Open(ShareType.MinorJackpot);
+				BaseBundledOverlay<ShareSideOverlay>.Instance.Open(ShareType.MinorJackpot);
 			}else
 			{
 				BaseCanvas<RateOverlay>.Instance.shouldOpen= true;

@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using System.Collections.Generic;
 
-public class MysteryGiftOverlay : BaseGameBundleOverlay<MysteryGiftOverlay> {
+public class MysteryGiftOverlay : BaseBundledOverlay<MysteryGiftOverlay> {
 
 	#region PRIVATE_VARIABLES
 
@@ -58,18 +58,18 @@ public class MysteryGiftOverlay : BaseGameBundleOverlay<MysteryGiftOverlay> {
 		// popup.
 		if(m_level == 5)
 		{
-			BaseGameBundleOverlay<DesignHomeTutorialOverlay>.Instance.Open ();
+			BaseBundledOverlay<DesignHomeTutorialOverlay>.Instance.Open ();
 		}else
 		{
 			if (m_fromLevelUp && Profile.GetOnTournament() == 0) 	
 			{
-				BaseGameBundleOverlay<ThemePopupOverlay>.Instance.Open ();
+				BaseBundledOverlay<ThemePopupOverlay>.Instance.Open ();
 				m_fromLevelUp = false;
 			}
 
 			// Game controllers are released only when no theme popup is showing, since that popup
 			// takes over the flow.
-			if (!BaseGameBundleOverlay<ThemePopupOverlay>.Exist ())
+			if (!BaseBundledOverlay<ThemePopupOverlay>.Exist ())
 			{
 				if(MonoManager<SlotsGameController>.Instance != null)
 					MonoManager<SlotsGameController>.Instance.IsInBonusOverlay = false;
@@ -99,19 +99,19 @@ public class MysteryGiftOverlay : BaseGameBundleOverlay<MysteryGiftOverlay> {
 		// Gacha
 		if (m_level == 5)	// BRONZE
 		{
-			BaseGameBundleOverlay<GachaOverlay>.Instance.OpenGatcha(GatchaType.BRONZE, null, Close, true);
+			BaseBundledOverlay<GachaOverlay>.Instance.OpenGatcha(GatchaType.BRONZE, null, Close, true);
 		}
 		else if (m_level % 5 == 0 && m_level / 5 == 1)	// BRONZE
 		{
-			BaseGameBundleOverlay<GachaOverlay>.Instance.OpenGatcha(GatchaType.BRONZE, null, Close);
+			BaseBundledOverlay<GachaOverlay>.Instance.OpenGatcha(GatchaType.BRONZE, null, Close);
 		}
 		else if (m_level % 5 == 0 && (m_level / 5 == 2 || m_level / 5 == 3))	// SILVER
 		{
-			BaseGameBundleOverlay<GachaOverlay>.Instance.OpenGatcha(GatchaType.SILVER, null, Close);
+			BaseBundledOverlay<GachaOverlay>.Instance.OpenGatcha(GatchaType.SILVER, null, Close);
 		}
 		else if (m_level % 5 == 0 && m_level / 5 > 3)	// GOLD
 		{
-			BaseGameBundleOverlay<GachaOverlay>.Instance.OpenGatcha(GatchaType.GOLD, null, Close);
+			BaseBundledOverlay<GachaOverlay>.Instance.OpenGatcha(GatchaType.GOLD, null, Close);
 		}
 
 		// The count is incremented before it is reported, so the first claim is sent as 1.

@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
-public class MysteryGiftUnlockPopupOverlay : BaseGameBundleOverlay<MysteryGiftUnlockPopupOverlay> {
+public class MysteryGiftUnlockPopupOverlay : BaseBundledOverlay<MysteryGiftUnlockPopupOverlay> {
 
 	#region	PRIVATE_VARIABLES
 
@@ -83,10 +83,10 @@ public class MysteryGiftUnlockPopupOverlay : BaseGameBundleOverlay<MysteryGiftUn
 		if (MonoManager<PlayerDataManager>.Instance.Level <= 23 &&  m_fromLevelUp && Profile.GetOnTournament() == 0) 	
 		{
 			Debug.LogError ("Themes open from gift");
-			BaseGameBundleOverlay<ThemePopupOverlay>.Instance.Open ();
-			BaseGameBundleOverlay<ThemePopupOverlay>.Instance.ChangeDownloadButton ();
+			BaseBundledOverlay<ThemePopupOverlay>.Instance.Open ();
+			BaseBundledOverlay<ThemePopupOverlay>.Instance.ChangeDownloadButton ();
 		}
-		if (!BaseGameBundleOverlay<ThemePopupOverlay>.Exist ())
+		if (!BaseBundledOverlay<ThemePopupOverlay>.Exist ())
 		{
 			if(MonoManager<SlotsGameController>.Instance != null)
 				MonoManager<SlotsGameController>.Instance.IsInBonusOverlay = false;
@@ -130,7 +130,7 @@ public class MysteryGiftUnlockPopupOverlay : BaseGameBundleOverlay<MysteryGiftUn
 		if (MonoManager<PlayerDataManager>.Instance.Level == 1) {
 			PlayerPrefs.SetString ("MysteryGiftLevelIdle", "true");
 		} else {
-			BaseGameBundleOverlay<MysteryGiftOverlay>.Instance.Open (m_fromLevelUp);
+			BaseBundledOverlay<MysteryGiftOverlay>.Instance.Open (m_fromLevelUp);
 		}
 		m_fromLevelUp = false;
 		base.Close ();

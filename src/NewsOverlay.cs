@@ -9,7 +9,7 @@ using UnityEngine.UI;
 /// News carousel of five slots; a scrollbar held at 0.5 stands for the resting position while
 /// slides are moved between fixed points.
 /// </summary>
-public class NewsOverlay : BaseGameBundleOverlay<NewsOverlay>
+public class NewsOverlay : BaseBundledOverlay<NewsOverlay>
 {
     [SerializeField]
     private Image m_newsBorderDesignContainer = null;
@@ -271,14 +271,14 @@ public class NewsOverlay : BaseGameBundleOverlay<NewsOverlay>
             switch (index) {
                 case 0:
                     BackToMainLobby();
-                    BaseGameBundleOverlay<MainMenuOverlay>.Instance.OnClickFairyNews();
+                    BaseBundledOverlay<MainMenuOverlay>.Instance.OnClickFairyNews();
                     MonoManager<DeltaDNAManager>.Instance.NewsTracking(1);
                     break;
                 case 1:
                     // When already logged in the overlay stays open instead of closing.
                     if (!Facebook.Unity.FB.IsLoggedIn)
                     {
-                        BaseGameBundleOverlay<GuestOverlay>.Instance.OnClickLogin();
+                        BaseBundledOverlay<GuestOverlay>.Instance.OnClickLogin();
                     }
                     else
                     {
@@ -288,12 +288,12 @@ public class NewsOverlay : BaseGameBundleOverlay<NewsOverlay>
                     break;
                 case 2:
                     BackToMainLobby();
-                    BaseGameBundleOverlay<MainMenuOverlay>.Instance.OnClickSlots();
+                    BaseBundledOverlay<MainMenuOverlay>.Instance.OnClickSlots();
                     MonoManager<DeltaDNAManager>.Instance.NewsTracking(3);
                     break;
                 case 3:
                     BackToMainLobby();
-                    BaseGameBundleOverlay<MainMenuOverlay>.Instance.OnClickSushiNews();
+                    BaseBundledOverlay<MainMenuOverlay>.Instance.OnClickSushiNews();
                     MonoManager<DeltaDNAManager>.Instance.NewsTracking(4);
                     break;
                 case 4:
@@ -335,7 +335,7 @@ public class NewsOverlay : BaseGameBundleOverlay<NewsOverlay>
         {
             if (!Facebook.Unity.FB.IsLoggedIn)
             {
-                BaseGameBundleOverlay<GuestOverlay>.Instance.OnClickLogin();
+                BaseBundledOverlay<GuestOverlay>.Instance.OnClickLogin();
             }
             else
             {
@@ -385,7 +385,7 @@ public class NewsOverlay : BaseGameBundleOverlay<NewsOverlay>
         if(p_link.Contains("THEME-"))
         {
             BackToMainLobby();
-            BaseGameBundleOverlay<MainMenuOverlay>.Instance.SlotsThemeRedirect(p_link.Replace("THEME-", ""));
+            BaseBundledOverlay<MainMenuOverlay>.Instance.SlotsThemeRedirect(p_link.Replace("THEME-", ""));
         }
         else
         {
@@ -396,7 +396,7 @@ public class NewsOverlay : BaseGameBundleOverlay<NewsOverlay>
                 BaseCanvas<TopBarHUD>.Instance.OnClickBack();
             }
 
-            BaseGameBundleOverlay<MainMenuOverlay>.Instance.NewsRedirection("Redirect" + p_link);
+            BaseBundledOverlay<MainMenuOverlay>.Instance.NewsRedirection("Redirect" + p_link);
         }
     }
 

@@ -2528,7 +2528,7 @@ public class PlayerDataManager : MonoManager<PlayerDataManager>
     #region Start game
     public IEnumerator StartGame()
     {
-        BaseGameBundleOverlay<SettingsOverlay>.Instance.LoadCurrentSettings();
+        BaseBundledOverlay<SettingsOverlay>.Instance.LoadCurrentSettings();
         BaseCanvas<TopBarHUD>.Instance.Open();
         BaseCanvas<TopBarHUD>.Instance.UpdateGiftLevel();
         BaseCanvas<TopBarHUD>.Instance.UpdateCoins();
@@ -2580,7 +2580,7 @@ public class PlayerDataManager : MonoManager<PlayerDataManager>
         BaseCanvas<LoadingOverlay>.Instance.Close();
         MonoManager<DeltaDNAManager>.Instance.GameLoading("END");
         if (PlayerPrefs.HasKey("MysteryGiftLevelIdle") && PlayerPrefs.GetString("MysteryGiftLevelIdle").Equals("true") && MonoManager<PlayerDataManager>.Instance.Level % 5 == 0)
-            BaseGameBundleOverlay<MysteryGiftOverlay>.Instance.Open(true);
+            BaseBundledOverlay<MysteryGiftOverlay>.Instance.Open(true);
 
         yield return null;
     }
@@ -4227,7 +4227,7 @@ public class PlayerDataManager : MonoManager<PlayerDataManager>
                 }
                 else if (l_timeSpan.TotalHours > 48)
                 {
-                    BaseGameBundleOverlay<FreeSpinOverlay>.Instance.previousLoginStreak = m_dailyLogin;
+                    BaseBundledOverlay<FreeSpinOverlay>.Instance.previousLoginStreak = m_dailyLogin;
                     m_dailyLogin = 1;
                     MonoManager<DeltaDNAManager>.Instance.RecordDailySpinReset(MonoManager<PlayerDataManager>.Instance.DailyLogin, l_currentDate.Day - MonoManager<PlayerDataManager>.Instance.LastLoginDate.Day);
                     m_loginDays = System.DateTime.Today.Day.ToString();

@@ -122,6 +122,6 @@ public class PlayerVipManager : MonoManager<PlayerVipManager>
 		// values.
 		int type = (int)vipType;
 		var gatchaType = (GatchaType)type;
-		BaseGameBundleOverlay<GachaOverlay>.Instance.OpenGatcha(gatchaType, null, null, false);
+		BaseBundledOverlay<GachaOverlay>.Instance.OpenGatcha(gatchaType, null, null, false);
 	}
 }

@@ -132,7 +132,7 @@ public class PopUpOverlay : BaseOverlay<PopUpOverlay> {
 		if(MonoManager<PlayerDataManager>.Instance.Level % 5 == 0)
 		{
 			if (claimedAfterLevelUp) {
-				BaseGameBundleOverlay<MysteryGiftUnlockPopupOverlay>.Instance.Open ();
+				BaseBundledOverlay<MysteryGiftUnlockPopupOverlay>.Instance.Open ();
 				claimedAfterLevelUp = false;
 			} else {
 				if (MonoManager<SlotsGameController>.Instance != null) {

@@ -88,7 +88,7 @@ public class ProgressiveJackpotManager : MonoManager<ProgressiveJackpotManager>
         }
         Falcon.Jackpot.UpdateWinner(name, "Slots", p_theme.ToString(), p_prizetype.ToString());
 
-        BaseGameBundleOverlay<ProgressiveOverlay>.Instance.UpdateTextDisplays(p_prizetype);
+        BaseBundledOverlay<ProgressiveOverlay>.Instance.UpdateTextDisplays(p_prizetype);
     }
 
     public void WinClassicSlotsJackpot(ClassicThemes p_theme, BettingTier p_betting)
@@ -279,13 +279,13 @@ public class ProgressiveJackpotManager : MonoManager<ProgressiveJackpotManager>
 
             // Each screen is refreshed only if it exists. The classic HUD must also be active in
             // the hierarchy.
-            if (BaseGameBundleOverlay<ProgressiveOverlay>.Exist())
+            if (BaseBundledOverlay<ProgressiveOverlay>.Exist())
             {
-                BaseGameBundleOverlay<ProgressiveOverlay>.Instance.UpdateDisplay();
+                BaseBundledOverlay<ProgressiveOverlay>.Instance.UpdateDisplay();
 
-                if (hasWinner[0]) { BaseGameBundleOverlay<ProgressiveOverlay>.Instance.UpdateWinner(PrizeType.Mega); }
-                if (hasWinner[1]) { BaseGameBundleOverlay<ProgressiveOverlay>.Instance.UpdateWinner(PrizeType.Major); }
-                if (hasWinner[2]) { BaseGameBundleOverlay<ProgressiveOverlay>.Instance.UpdateWinner(PrizeType.Minor); }
+                if (hasWinner[0]) { BaseBundledOverlay<ProgressiveOverlay>.Instance.UpdateWinner(PrizeType.Mega); }
+                if (hasWinner[1]) { BaseBundledOverlay<ProgressiveOverlay>.Instance.UpdateWinner(PrizeType.Major); }
+                if (hasWinner[2]) { BaseBundledOverlay<ProgressiveOverlay>.Instance.UpdateWinner(PrizeType.Minor); }
             }
 
             if (BaseCanvas<ThemesOverlay>.Exist())

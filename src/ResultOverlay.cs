@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-public class ResultOverlay : BaseGameBundleOverlay<ResultOverlay>
+public class ResultOverlay : BaseBundledOverlay<ResultOverlay>
 {
 	[SerializeField] private GameObject m_page1;
 	[SerializeField] private GameObject m_page2;

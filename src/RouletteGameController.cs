@@ -470,12 +470,12 @@ public class RouletteGameController : BaseBundledOverlay<RouletteGameController>
             // for the full amount needed.
             if (PlayerDataManager.Instance.Coins < RouletteHUD.Instance.m_totalBet + m_chip.GetComponent<Chip>().GetValue)
             {
-                if (BaseGameBundleOverlay<GetGoldOverlay>.Instance == null)
+                if (BaseBundledOverlay<GetGoldOverlay>.Instance == null)
                 {
-                    BaseGameBundleOverlay<GetGoldOverlay>.Create(transform.parent);
+                    BaseBundledOverlay<GetGoldOverlay>.Create(transform.parent);
                 }
                 Debug.LogError("OPEN GET GOLD ON ROULETTE GAME CONTROLLER");
-                BaseGameBundleOverlay<GetGoldOverlay>.Instance.Open(RouletteHUD.Instance.m_totalBet + m_chip.GetComponent<Chip>().GetValue);
+                BaseBundledOverlay<GetGoldOverlay>.Instance.Open(RouletteHUD.Instance.m_totalBet + m_chip.GetComponent<Chip>().GetValue);
 
                 Destroy(m_chip);
                 m_targetChipParent = null;

@@ -588,20 +588,20 @@ public class SlotsGameController : MonoManager<SlotsGameController>
         m_doneSpinning = true;
         BaseCanvas<SlotsHUD>.Instance.InitPaytable();
 
-        if (BaseGameBundleOverlay<ProgressiveOverlay>.Exist())
-            BaseGameBundleOverlay<ProgressiveOverlay>.Instance.Close();
+        if (BaseBundledOverlay<ProgressiveOverlay>.Exist())
+            BaseBundledOverlay<ProgressiveOverlay>.Instance.Close();
 
         if (BaseCanvas<SlotsMessageOverlay>.Exist())
             BaseCanvas<SlotsMessageOverlay>.Instance.Close();
 
-        if(BaseGameBundleOverlay<CumulativeOverlay>.Exist())        
-            BaseGameBundleOverlay<CumulativeOverlay>.Instance.Close();
+        if(BaseBundledOverlay<CumulativeOverlay>.Exist())        
+            BaseBundledOverlay<CumulativeOverlay>.Instance.Close();
 
         switch(m_themeType)
         {
             case ThemeType.Cumulative:
 
-                BaseGameBundleOverlay<CumulativeOverlay>.Instance.Open();
+                BaseBundledOverlay<CumulativeOverlay>.Instance.Open();
 
                 break;
             case ThemeType.ProgressiveJackpot:
@@ -629,7 +629,7 @@ public class SlotsGameController : MonoManager<SlotsGameController>
         if (!NonMonoManager<SlotsDataManager>.Instance.CheckIfFirstOpened((int)Profile.GetTheme()) && Profile.GetTheme() != (Themes)System.Enum.Parse(typeof(Themes), RemoteSettingsManager.FirstTheme) && freeSpinOnFirstOpen)
         {
             Debug.LogError("First Opened");
-            BaseGameBundleOverlay<FreeSpinConfirmOverlay>.Instance.Open(FirstFreeSpin, 6f);
+            BaseBundledOverlay<FreeSpinConfirmOverlay>.Instance.Open(FirstFreeSpin, 6f);
             NonMonoManager<SlotsDataManager>.Instance.SetFirstOpened((int)Profile.GetTheme());
         }
         else
@@ -1414,7 +1414,7 @@ public class SlotsGameController : MonoManager<SlotsGameController>
                 break;
             case ThemeType.Cumulative:
                 // Each Cumulative spin adds twice BetValue to the overlay's reward.
-                BaseGameBundleOverlay<CumulativeOverlay>.Instance.AddReward((long)BaseCanvas<SlotsHUD>.Instance.BetValue * 2);
+                BaseBundledOverlay<CumulativeOverlay>.Instance.AddReward((long)BaseCanvas<SlotsHUD>.Instance.BetValue * 2);
                 break;
         }
         #endregion
@@ -1920,7 +1920,7 @@ public class SlotsGameController : MonoManager<SlotsGameController>
                 // Cumulative progress is added only after the 2-second collect animation.
                 yield return new WaitForSeconds(2f);
                 // update cumulative
-                BaseGameBundleOverlay<CumulativeOverlay>.Instance.AddProgress(cumulativeCount);
+                BaseBundledOverlay<CumulativeOverlay>.Instance.AddProgress(cumulativeCount);
             }
         }
 
@@ -1960,9 +1960,9 @@ public class SlotsGameController : MonoManager<SlotsGameController>
             eventValue.Add("Jackpot Type", "Mega");
             AppsFlyer.trackRichEvent("Slots Result: Jackpot", eventValue);
             MonoManager<AudioManager>.Instance.PlaySound("slotsjackpot", false);
-            BaseGameBundleOverlay<MegaJackpotOverlay>.Instance.Open();
+            BaseBundledOverlay<MegaJackpotOverlay>.Instance.Open();
             yield return new WaitForSeconds(4f);
-            BaseGameBundleOverlay<MegaJackpotOverlay>.Instance.Close();
+            BaseBundledOverlay<MegaJackpotOverlay>.Instance.Close();
         }
 
         if (m_bIsJackpotMajor)
@@ -1971,9 +1971,9 @@ public class SlotsGameController : MonoManager<SlotsGameController>
             eventValue.Add("Jackpot Type", "Major");
             AppsFlyer.trackRichEvent("Slots Result: Jackpot", eventValue);
             MonoManager<AudioManager>.Instance.PlaySound("slotsjackpot", false);
-            BaseGameBundleOverlay<MajorJackpotOverlay>.Instance.Open();
+            BaseBundledOverlay<MajorJackpotOverlay>.Instance.Open();
             yield return new WaitForSeconds(3f);
-            BaseGameBundleOverlay<MajorJackpotOverlay>.Instance.Close();
+            BaseBundledOverlay<MajorJackpotOverlay>.Instance.Close();
         }
 
         if (m_bIsJackpotMinor)
@@ -1982,9 +1982,9 @@ public class SlotsGameController : MonoManager<SlotsGameController>
             eventValue.Add("Jackpot Type", "Minor");
             AppsFlyer.trackRichEvent("Slots Result: Jackpot", eventValue);
             MonoManager<AudioManager>.Instance.PlaySound("slotsjackpot", false);
-            BaseGameBundleOverlay<MinorJackpotOverlay>.Instance.Open();
+            BaseBundledOverlay<MinorJackpotOverlay>.Instance.Open();
             yield return new WaitForSeconds(3f);
-            BaseGameBundleOverlay<MinorJackpotOverlay>.Instance.Close();
+            BaseBundledOverlay<MinorJackpotOverlay>.Instance.Close();
         }
 
         // Each of these loops waits until an overlay clears m_bIsInBonusOverlay, which
@@ -2023,7 +2023,7 @@ public class SlotsGameController : MonoManager<SlotsGameController>
 
                 // Waits for any earlier minigame overlay to be destroyed so two are never open at
                 // once.
-                while (BaseGameBundleOverlay<MinigameOverlay>.Exist())
+                while (BaseBundledOverlay<MinigameOverlay>.Exist())
                 {
                     yield return null;
                 }
@@ -2061,7 +2061,7 @@ public class SlotsGameController : MonoManager<SlotsGameController>
         if (m_bIsScatter)
         {
             MonoManager<AudioManager>.Instance.PlaySound("FreeSpin", false);
-            BaseGameBundleOverlay<AdditionalSpinOverlay>.Instance.Open();
+            BaseBundledOverlay<AdditionalSpinOverlay>.Instance.Open();
             m_bIsInBonusOverlay = true;
         }
 
@@ -2234,7 +2234,7 @@ public class SlotsGameController : MonoManager<SlotsGameController>
                     if(Profile.GetBetIndex() == 0)
                     {
                         BaseCanvas<SlotsHUD>.Instance.AutoSpinCount = 0;
-                        BaseGameBundleOverlay<GetGoldOverlay>.Instance.Open(BaseCanvas<SlotsHUD>.Instance.TotalBet * (ulong)BaseCanvas<SlotsHUD>.Instance.AutoSpinCount);
+                        BaseBundledOverlay<GetGoldOverlay>.Instance.Open(BaseCanvas<SlotsHUD>.Instance.TotalBet * (ulong)BaseCanvas<SlotsHUD>.Instance.AutoSpinCount);
                         StopAllCoroutines();
                         BaseCanvas<SlotsHUD>.Instance.OnClickStop();
                         BaseCanvas<SlotsHUD>.Instance.EnableInput(true);
@@ -2246,7 +2246,7 @@ public class SlotsGameController : MonoManager<SlotsGameController>
                             if (Profile.GetBetIndex() == 0)
                             {
                                 BaseCanvas<SlotsHUD>.Instance.AutoSpinCount = 0;
-                                BaseGameBundleOverlay<GetGoldOverlay>.Instance.Open(BaseCanvas<SlotsHUD>.Instance.TotalBet * (ulong)BaseCanvas<SlotsHUD>.Instance.AutoSpinCount);
+                                BaseBundledOverlay<GetGoldOverlay>.Instance.Open(BaseCanvas<SlotsHUD>.Instance.TotalBet * (ulong)BaseCanvas<SlotsHUD>.Instance.AutoSpinCount);
                                 StopAllCoroutines();
                                 BaseCanvas<SlotsHUD>.Instance.OnClickStop();
                                 BaseCanvas<SlotsHUD>.Instance.EnableInput(true);
@@ -2642,7 +2642,7 @@ public class SlotsGameController : MonoManager<SlotsGameController>
         switch (m_themeType)
         {
             case ThemeType.Cumulative:
-                BaseGameBundleOverlay<CumulativeOverlay>.Instance.Close();
+                BaseBundledOverlay<CumulativeOverlay>.Instance.Close();
                 break;
             case ThemeType.ProgressiveJackpot:
                 break;
@@ -2657,7 +2657,7 @@ public class SlotsGameController : MonoManager<SlotsGameController>
         Reset();
         this.gameObject.SetActive(false);
 
-        BaseGameBundleOverlay<JackpotSideOverlay>.Instance.Close();
+        BaseBundledOverlay<JackpotSideOverlay>.Instance.Close();
     }
 
     void StopWheelAnimations()

@@ -154,7 +154,7 @@ public class SpriteStorage : MonoManager<SpriteStorage>
                 // download does not open it again.
                 if (BaseCanvas<TopBarHUD>.Instance.activatePopup)
                 {
-                    BaseGameBundleOverlay<ThemePopupOverlay>.Instance.Open(p_level - 1);
+                    BaseBundledOverlay<ThemePopupOverlay>.Instance.Open(p_level - 1);
                     BaseCanvas<TopBarHUD>.Instance.activatePopup = false;
                 }
             }

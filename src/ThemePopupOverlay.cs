@@ -5,7 +5,7 @@ using UnityEngine.UI;
 /// Popup shown when a theme unlocks; it shows that theme's sprite and tapping it leads to the theme
 /// in the themes menu.
 /// </summary>
-public class ThemePopupOverlay : BaseGameBundleOverlay<ThemePopupOverlay>
+public class ThemePopupOverlay : BaseBundledOverlay<ThemePopupOverlay>
 {
     [SerializeField]
     private Image m_themeImage;
@@ -135,7 +135,7 @@ public class ThemePopupOverlay : BaseGameBundleOverlay<ThemePopupOverlay>
                 BaseBundledOverlay<KenoHUD>.Instance.Close();
                 // Keno also closes its cities overlay, which would otherwise stay on top of the
                 // menu.
-                BaseGameBundleOverlay<CitiesOverlay>.Instance.Close();
+                BaseBundledOverlay<CitiesOverlay>.Instance.Close();
                 break;
             case GameMode.Craps:
                 BaseBundledOverlay<CrapsHUD>.Instance.Close();

@@ -130,16 +130,16 @@ public class TopBarHUD : BaseOverlay<TopBarHUD>
 			if(BaseCanvas<SpecialOfferOverlay>.Instance.gameObject.activeInHierarchy)
 				return;
 
-			if(BaseGameBundleOverlay<MysteryGiftUnlockPopupOverlay>.Instance.gameObject.activeInHierarchy)
+			if(BaseBundledOverlay<MysteryGiftUnlockPopupOverlay>.Instance.gameObject.activeInHierarchy)
 				return;
 
 			if(BaseCanvas<TournamentResultOverlay>.Instance.gameObject.activeInHierarchy)
 				return;
 
-			if(BaseCanvas<TutorialOverlay>.Exist() && BaseCanvas<TutorialOverlay>.Instance.gameObject.activeInHierarchy || BaseGameBundleOverlay<DesignHomeTutorialOverlay>.Instance.m_isOnTutorial)
+			if(BaseCanvas<TutorialOverlay>.Exist() && BaseCanvas<TutorialOverlay>.Instance.gameObject.activeInHierarchy || BaseBundledOverlay<DesignHomeTutorialOverlay>.Instance.m_isOnTutorial)
 				return;
 
-			if(BaseGameBundleOverlay<FreeSpinConfirmOverlay>.Exist() && BaseGameBundleOverlay<FreeSpinConfirmOverlay>.Instance.gameObject.activeInHierarchy)
+			if(BaseBundledOverlay<FreeSpinConfirmOverlay>.Exist() && BaseBundledOverlay<FreeSpinConfirmOverlay>.Instance.gameObject.activeInHierarchy)
 				return;
 
             // The order of this chain is the priority. The first visible overlay that matches
@@ -154,13 +154,13 @@ public class TopBarHUD : BaseOverlay<TopBarHUD>
 			{
 				BaseCanvas<LevelUpOverlay>.Instance.Close();
 			}
-			else if(BaseGameBundleOverlay<ThemePopupOverlay>.Exist() && BaseGameBundleOverlay<ThemePopupOverlay>.Instance.gameObject.activeInHierarchy)
+			else if(BaseBundledOverlay<ThemePopupOverlay>.Exist() && BaseBundledOverlay<ThemePopupOverlay>.Instance.gameObject.activeInHierarchy)
 			{
-				BaseGameBundleOverlay<ThemePopupOverlay>.Instance.Close();
+				BaseBundledOverlay<ThemePopupOverlay>.Instance.Close();
 			}
-			else if(BaseGameBundleOverlay<GetGoldOverlay>.Exist() && BaseGameBundleOverlay<GetGoldOverlay>.Instance.gameObject.activeInHierarchy)
+			else if(BaseBundledOverlay<GetGoldOverlay>.Exist() && BaseBundledOverlay<GetGoldOverlay>.Instance.gameObject.activeInHierarchy)
 			{
-				BaseGameBundleOverlay<GetGoldOverlay>.Instance.Close();
+				BaseBundledOverlay<GetGoldOverlay>.Instance.Close();
 			}
 			else if(BaseCanvas<BurnOutCanvas>.Exist() && BaseCanvas<BurnOutCanvas>.Instance.gameObject.activeInHierarchy)
 			{
@@ -178,19 +178,19 @@ public class TopBarHUD : BaseOverlay<TopBarHUD>
 			{
 				BaseCanvas<ConfirmationOverlay>.Instance.OnClickNo();
 			}
-			else if(BaseGameBundleOverlay<GuestOverlay>.Exist() && BaseGameBundleOverlay<GuestOverlay>.Instance.gameObject.activeInHierarchy)
+			else if(BaseBundledOverlay<GuestOverlay>.Exist() && BaseBundledOverlay<GuestOverlay>.Instance.gameObject.activeInHierarchy)
 			{
-				BaseGameBundleOverlay<GuestOverlay>.Instance.Close();
+				BaseBundledOverlay<GuestOverlay>.Instance.Close();
 			}
-			else if(BaseGameBundleOverlay<NewsOverlay>.Exist() && BaseGameBundleOverlay<NewsOverlay>.Instance.gameObject.activeInHierarchy)
+			else if(BaseBundledOverlay<NewsOverlay>.Exist() && BaseBundledOverlay<NewsOverlay>.Instance.gameObject.activeInHierarchy)
 			{
-				BaseGameBundleOverlay<NewsOverlay>.Instance.Close();
+				BaseBundledOverlay<NewsOverlay>.Instance.Close();
 			}
-			else if (BaseGameBundleOverlay<InboxOverlay>.Exist() && BaseGameBundleOverlay<InboxOverlay>.Instance.gameObject.activeInHierarchy)
+			else if (BaseBundledOverlay<InboxOverlay>.Exist() && BaseBundledOverlay<InboxOverlay>.Instance.gameObject.activeInHierarchy)
 			{
-				BaseGameBundleOverlay<InboxOverlay>.Instance.Close();
+				BaseBundledOverlay<InboxOverlay>.Instance.Close();
 			}
-			else if(BaseGameBundleOverlay<ShopOverlay>.Exist() && BaseGameBundleOverlay<ShopOverlay>.Instance.gameObject.activeInHierarchy)
+			else if(BaseBundledOverlay<ShopOverlay>.Exist() && BaseBundledOverlay<ShopOverlay>.Instance.gameObject.activeInHierarchy)
 			{
                 // Inside the shop, inner windows are closed one at a time, in this order, before
                 // the shop itself closes.
@@ -198,43 +198,43 @@ public class TopBarHUD : BaseOverlay<TopBarHUD>
                 {
                     VIPShop.instance.infoWindow.SetActive(false);
                 }
-                else if (BaseGameBundleOverlay<GachaConfirmOverlay>.Exist() && BaseGameBundleOverlay<GachaConfirmOverlay>.Instance.gameObject.activeInHierarchy)
+                else if (BaseBundledOverlay<GachaConfirmOverlay>.Exist() && BaseBundledOverlay<GachaConfirmOverlay>.Instance.gameObject.activeInHierarchy)
                 {
-                    BaseGameBundleOverlay<GachaConfirmOverlay>.Instance.Close();
+                    BaseBundledOverlay<GachaConfirmOverlay>.Instance.Close();
                 }
-                else if (BaseGameBundleOverlay<GachaOverlay>.Exist() && BaseGameBundleOverlay<GachaOverlay>.Instance.gameObject.activeInHierarchy)
+                else if (BaseBundledOverlay<GachaOverlay>.Exist() && BaseBundledOverlay<GachaOverlay>.Instance.gameObject.activeInHierarchy)
                 {
                     // While prize slot 3 is showing, back closes the gacha. Otherwise it skips the
                     // animation toward that point.
-                    if(BaseGameBundleOverlay<GachaOverlay>.Instance.PrizesObject[3].activeInHierarchy)
+                    if(BaseBundledOverlay<GachaOverlay>.Instance.PrizesObject[3].activeInHierarchy)
                     {
-                        BaseGameBundleOverlay<GachaOverlay>.Instance.Close();
+                        BaseBundledOverlay<GachaOverlay>.Instance.Close();
                     }
                     else
                     {
-                        BaseGameBundleOverlay<GachaOverlay>.Instance.Skip();
+                        BaseBundledOverlay<GachaOverlay>.Instance.Skip();
                     }
                 }
-                else if (BaseGameBundleOverlay<CouponOverlay>.Exist() && BaseGameBundleOverlay<CouponOverlay>.Instance.gameObject.activeInHierarchy)
+                else if (BaseBundledOverlay<CouponOverlay>.Exist() && BaseBundledOverlay<CouponOverlay>.Instance.gameObject.activeInHierarchy)
                 {
-                    BaseGameBundleOverlay<CouponOverlay>.Instance.Close();
+                    BaseBundledOverlay<CouponOverlay>.Instance.Close();
                 }
-                else if (BaseGameBundleOverlay<ExitOfferOverlay>.Exist() && BaseGameBundleOverlay<ExitOfferOverlay>.Instance.gameObject.activeInHierarchy)
+                else if (BaseBundledOverlay<ExitOfferOverlay>.Exist() && BaseBundledOverlay<ExitOfferOverlay>.Instance.gameObject.activeInHierarchy)
                 {
-                    BaseGameBundleOverlay<ExitOfferOverlay>.Instance.Close();
+                    BaseBundledOverlay<ExitOfferOverlay>.Instance.Close();
                 }
 				else
 				{
-                    BaseGameBundleOverlay<ShopOverlay>.Instance.OnClickClose();
+                    BaseBundledOverlay<ShopOverlay>.Instance.OnClickClose();
 				}
 			}
-			else if(BaseGameBundleOverlay<SettingsOverlay>.Exist() && BaseGameBundleOverlay<SettingsOverlay>.Instance.gameObject.activeInHierarchy)
+			else if(BaseBundledOverlay<SettingsOverlay>.Exist() && BaseBundledOverlay<SettingsOverlay>.Instance.gameObject.activeInHierarchy)
 			{
-                BaseGameBundleOverlay<SettingsOverlay>.Instance.OnClickClose();
+                BaseBundledOverlay<SettingsOverlay>.Instance.OnClickClose();
 			}
-			else if(BaseGameBundleOverlay<SideMenuOverlay>.Exist() && SideMenuOverlay.isOpen)
+			else if(BaseBundledOverlay<SideMenuOverlay>.Exist() && SideMenuOverlay.isOpen)
 			{
-				BaseGameBundleOverlay<SideMenuOverlay>.Instance.Close();
+				BaseBundledOverlay<SideMenuOverlay>.Instance.Close();
 			}
             else if (m_backMenuBar.gameObject.activeSelf)
             {
@@ -244,9 +244,9 @@ public class TopBarHUD : BaseOverlay<TopBarHUD>
 			{
 				BaseCanvas<MachineSelectionOverlay>.Instance.Close();
 			}
-			else if(BaseGameBundleOverlay<CollectionOverlay>.Exist() && BaseGameBundleOverlay<CollectionOverlay>.Instance.gameObject.activeInHierarchy)
+			else if(BaseBundledOverlay<CollectionOverlay>.Exist() && BaseBundledOverlay<CollectionOverlay>.Instance.gameObject.activeInHierarchy)
 			{
-                BaseGameBundleOverlay<CollectionOverlay>.Instance.Close();
+                BaseBundledOverlay<CollectionOverlay>.Instance.Close();
 			}
 			else if(BaseCanvas<WelcomeOverlay>.Exist() && BaseCanvas<WelcomeOverlay>.Instance.gameObject.activeInHierarchy)
 			{
@@ -269,20 +269,20 @@ public class TopBarHUD : BaseOverlay<TopBarHUD>
                 	OnClickBack();
 				}
             }
-			else if(BaseGameBundleOverlay<AvatarOverlay>.Exist() && BaseGameBundleOverlay<AvatarOverlay>.Instance.gameObject.activeInHierarchy)
+			else if(BaseBundledOverlay<AvatarOverlay>.Exist() && BaseBundledOverlay<AvatarOverlay>.Instance.gameObject.activeInHierarchy)
 			{
-                if(BaseGameBundleOverlay<AvatarOverlay>.Instance.ConfirmWindow.gameObject.activeInHierarchy)
+                if(BaseBundledOverlay<AvatarOverlay>.Instance.ConfirmWindow.gameObject.activeInHierarchy)
                 {
-                    BaseGameBundleOverlay<AvatarOverlay>.Instance.ConfirmWindow.Close();
+                    BaseBundledOverlay<AvatarOverlay>.Instance.ConfirmWindow.Close();
                 }
 				else
                 {
-	                BaseGameBundleOverlay<AvatarOverlay>.Instance.Close();
+	                BaseBundledOverlay<AvatarOverlay>.Instance.Close();
                 }
 			}
-			else if(BaseGameBundleOverlay<QuestOverlay>.Exist() && BaseGameBundleOverlay<QuestOverlay>.Instance.gameObject.activeInHierarchy)
+			else if(BaseBundledOverlay<QuestOverlay>.Exist() && BaseBundledOverlay<QuestOverlay>.Instance.gameObject.activeInHierarchy)
 			{
-				BaseGameBundleOverlay<QuestOverlay>.Instance.Close();
+				BaseBundledOverlay<QuestOverlay>.Instance.Close();
 			}
 			else if(BaseCanvas<ThemesOverlay>.Instance.AddPanel.activeInHierarchy)
             {
@@ -302,20 +302,20 @@ public class TopBarHUD : BaseOverlay<TopBarHUD>
                     BaseCanvas<ClassicSlotsHUD>.Instance.Paytable.GetComponent<ClassicPaytable>().m_paytableParent.SetActive(false);             
                 }
             }
-            else if(BaseGameBundleOverlay<DesignHomeOverlay>.Exist() && BaseGameBundleOverlay<DesignHomeOverlay>.Instance.gameObject.activeInHierarchy)
+            else if(BaseBundledOverlay<DesignHomeOverlay>.Exist() && BaseBundledOverlay<DesignHomeOverlay>.Instance.gameObject.activeInHierarchy)
 			{
-				if (BaseGameBundleOverlay<DesignHomeOverlay>.Instance.FurnitureInfo.activeInHierarchy || BaseGameBundleOverlay<DesignHomeOverlay>.Instance.DesignHomeInfo.activeInHierarchy)
+				if (BaseBundledOverlay<DesignHomeOverlay>.Instance.FurnitureInfo.activeInHierarchy || BaseBundledOverlay<DesignHomeOverlay>.Instance.DesignHomeInfo.activeInHierarchy)
 				{
-                    BaseGameBundleOverlay<DesignHomeOverlay>.Instance.OnClickCloseInfo();
+                    BaseBundledOverlay<DesignHomeOverlay>.Instance.OnClickCloseInfo();
 				}
-				else if(BaseGameBundleOverlay<DesignHomeOverlay>.Instance.DecorateFooter.activeInHierarchy)
+				else if(BaseBundledOverlay<DesignHomeOverlay>.Instance.DecorateFooter.activeInHierarchy)
 				{
 					// Records whether any furniture piece is showing, so back can reset furniture
 					// placement instead of leaving decorate mode.
 					bool anyFurnitureActive = false;
-					foreach(KeyValuePair<FurnitureClass, DesignHomeFurniture> pair in BaseGameBundleOverlay<DesignHomeOverlay>.Instance.Furnitures)
+					foreach(KeyValuePair<FurnitureClass, DesignHomeFurniture> pair in BaseBundledOverlay<DesignHomeOverlay>.Instance.Furnitures)
 					{
-						if(BaseGameBundleOverlay<DesignHomeOverlay>.Instance.Furnitures[pair.Key].gameObject.activeInHierarchy)
+						if(BaseBundledOverlay<DesignHomeOverlay>.Instance.Furnitures[pair.Key].gameObject.activeInHierarchy)
 						{
 							anyFurnitureActive = true;
 							break;
@@ -324,7 +324,7 @@ public class TopBarHUD : BaseOverlay<TopBarHUD>
 
 					// The reward and info screens return straight away, so only one layer is
 					// closed per key press.
-					if(BaseGameBundleOverlay<DesignHomeOverlay>.Instance.RewardScreen.gameObject.activeInHierarchy)
+					if(BaseBundledOverlay<DesignHomeOverlay>.Instance.RewardScreen.gameObject.activeInHierarchy)
 					{
 						//When on Share screen
 						if(BaseCanvas<ShareRoomOverlay>.Exist() && BaseCanvas<ShareRoomOverlay>.Instance.gameObject.activeInHierarchy)
@@ -333,22 +333,22 @@ public class TopBarHUD : BaseOverlay<TopBarHUD>
 						}
 						else
 						{
-							BaseGameBundleOverlay<DesignHomeOverlay>.Instance.RewardScreen.gameObject.SetActive(false);
+							BaseBundledOverlay<DesignHomeOverlay>.Instance.RewardScreen.gameObject.SetActive(false);
 						}
 						return;
 					}
-					else if(BaseGameBundleOverlay<DesignHomeOverlay>.Instance.InfoScreen.activeInHierarchy)
+					else if(BaseBundledOverlay<DesignHomeOverlay>.Instance.InfoScreen.activeInHierarchy)
 					{
-						BaseGameBundleOverlay<DesignHomeOverlay>.Instance.InfoScreen.SetActive(false);
+						BaseBundledOverlay<DesignHomeOverlay>.Instance.InfoScreen.SetActive(false);
 						return;
 					}
 					else if(anyFurnitureActive)
 					{
-						BaseGameBundleOverlay<DesignHomeOverlay>.Instance.ResetFurnitures();
+						BaseBundledOverlay<DesignHomeOverlay>.Instance.ResetFurnitures();
 					}
 					else
 					{
-						BaseGameBundleOverlay<DesignHomeOverlay>.Instance.OnTapBackButton();
+						BaseBundledOverlay<DesignHomeOverlay>.Instance.OnTapBackButton();
 					}
 				}
 				else
@@ -587,8 +587,8 @@ public class TopBarHUD : BaseOverlay<TopBarHUD>
             case GameMode.BaccaratMenu:
             case GameMode.RouletteMenu:
 			case GameMode.CrapsMenu:
-                BaseGameBundleOverlay<CitiesOverlay>.Instance.Close();
-                BaseGameBundleOverlay<MainMenuOverlay>.Instance.Open();
+                BaseBundledOverlay<CitiesOverlay>.Instance.Close();
+                BaseBundledOverlay<MainMenuOverlay>.Instance.Open();
 				BaseCanvas<LoadingOverlay>.Instance.Play(false, _prevMode);
 				Profile.SetGameMode(GameMode.TableGamesSubLobby);
 				NewMainMenu.instance.TableGames();
@@ -597,8 +597,8 @@ public class TopBarHUD : BaseOverlay<TopBarHUD>
             case GameMode.KenoMenu:
             case GameMode.DozerMenu:
 			case GameMode.BingoMainMenu:
-                BaseGameBundleOverlay<CitiesOverlay>.Instance.Close();
-                BaseGameBundleOverlay<MainMenuOverlay>.Instance.Open();
+                BaseBundledOverlay<CitiesOverlay>.Instance.Close();
+                BaseBundledOverlay<MainMenuOverlay>.Instance.Open();
 				BaseCanvas<LoadingOverlay>.Instance.Play(false, _prevMode);
 				Profile.SetGameMode(GameMode.OtherGamesSubLobby);
 				NewMainMenu.instance.OtherGames();
@@ -609,11 +609,11 @@ public class TopBarHUD : BaseOverlay<TopBarHUD>
 				Profile.SetGameMode(GameMode.BingoMainMenu);
 				BaseCanvas<LoadingOverlay>.Instance.Play(false, _prevMode);
 				BaseBundledOverlay<BingoMenuOverlay>.Instance.Close();
-                BaseGameBundleOverlay<CitiesOverlay>.Instance.Open();
+                BaseBundledOverlay<CitiesOverlay>.Instance.Open();
                 break;
             case GameMode.VideoPokerMenu:
                 BaseBundledOverlay<VideoPokerMenuOverlay>.Instance.Close();
-                BaseGameBundleOverlay<MainMenuOverlay>.Instance.Open();
+                BaseBundledOverlay<MainMenuOverlay>.Instance.Open();
 				BaseCanvas<LoadingOverlay>.Instance.Play(false, _prevMode);
 				Profile.SetGameMode(GameMode.OtherGamesSubLobby); 
 				NewMainMenu.instance.OtherGames();
@@ -621,14 +621,14 @@ public class TopBarHUD : BaseOverlay<TopBarHUD>
             case GameMode.SlotsMenu:
 				BaseCanvas<LoadingOverlay>.Instance.Play(false, _prevMode);
                 BaseCanvas<ThemesOverlay>.Instance.Close();
-                BaseGameBundleOverlay<MainMenuOverlay>.Instance.Open();
+                BaseBundledOverlay<MainMenuOverlay>.Instance.Open();
 				NewMainMenu.instance.GoToMainLobby();
                 break;
             case GameMode.ClassicSlotMenu:
                 BaseCanvas<LoadingOverlay>.Instance.Play(false, _prevMode);
                 Debug.LogError("CLOSE CLASSIC SLOTS MENU");
                 BaseCanvas<ClassicThemeOverlay>.Instance.Close();
-                BaseGameBundleOverlay<MainMenuOverlay>.Instance.Open();
+                BaseBundledOverlay<MainMenuOverlay>.Instance.Open();
                 NewMainMenu.instance.GoToMainLobby();
                 break;
             case GameMode.TournamentLobby:
@@ -638,7 +638,7 @@ public class TopBarHUD : BaseOverlay<TopBarHUD>
 					BaseCanvas<ThemesOverlay>.Instance.Close();
 				}
 				BaseCanvas<TournamentLobby>.Instance.Close();
-                BaseGameBundleOverlay<MainMenuOverlay>.Instance.Open();
+                BaseBundledOverlay<MainMenuOverlay>.Instance.Open();
 				NewMainMenu.instance.GoToMainLobby();
 				Profile.SetOnTournament(0);
 				break;
@@ -665,7 +665,7 @@ public class TopBarHUD : BaseOverlay<TopBarHUD>
 
                     BaseCanvas<LoadingOverlay>.Instance.Play(false, _prevMode);
                     Profile.SetGameMode(GameMode.BaccaratMenu);
-                    BaseGameBundleOverlay<CitiesOverlay>.Instance.Open();
+                    BaseBundledOverlay<CitiesOverlay>.Instance.Open();
                     BaseBundledOverlay<BaccaratHUD>.Instance.Close();
                 }
 				else if(BaseCanvas<ConfirmationOverlay>.Exist() && BaseCanvas<ConfirmationOverlay>.Instance.gameObject.activeInHierarchy)
@@ -691,7 +691,7 @@ public class TopBarHUD : BaseOverlay<TopBarHUD>
                     0);
 
                 Profile.SetGameMode(GameMode.BlackJackMenu);
-                BaseGameBundleOverlay<CitiesOverlay>.Instance.Open();
+                BaseBundledOverlay<CitiesOverlay>.Instance.Open();
 				BaseCanvas<LoadingOverlay>.Instance.Play(false, _prevMode);
 				BaseBundledOverlay<BlackjackHUD>.Instance.Close();
                 break;
@@ -709,7 +709,7 @@ public class TopBarHUD : BaseOverlay<TopBarHUD>
                     0);
 
                 Profile.SetGameMode(GameMode.RouletteMenu);
-                BaseGameBundleOverlay<CitiesOverlay>.Instance.Open();
+                BaseBundledOverlay<CitiesOverlay>.Instance.Open();
 				BaseCanvas<LoadingOverlay>.Instance.Play(false, _prevMode);
 				BaseBundledOverlay<RouletteGameController>.Instance.Close();
                 BaseBundledOverlay<RouletteHUD>.Instance.Close();
@@ -768,7 +768,7 @@ public class TopBarHUD : BaseOverlay<TopBarHUD>
 					{
 						BaseCanvas<TopBarHUD>.Instance.OnClickBack();
 					}
-					BaseGameBundleOverlay<MainMenuOverlay>.Instance.OnClickTournament();
+					BaseBundledOverlay<MainMenuOverlay>.Instance.OnClickTournament();
 				}
 				else
 				{
@@ -803,7 +803,7 @@ public class TopBarHUD : BaseOverlay<TopBarHUD>
 
 				Profile.SetGameMode(GameMode.DozerMenu);
                 BaseBundledOverlay<DozerController>.Instance.Close();
-                BaseGameBundleOverlay<CitiesOverlay>.Instance.Open();
+                BaseBundledOverlay<CitiesOverlay>.Instance.Open();
 				BaseCanvas<LoadingOverlay>.Instance.Play(false, _prevMode);
 				break;
 			case GameMode.Craps:
@@ -840,15 +840,15 @@ public class TopBarHUD : BaseOverlay<TopBarHUD>
                 break;
             //Mansion Related
 			case GameMode.MansionLawn:
-                BaseGameBundleOverlay<MansionOverlay>.Instance.Close();
-                BaseGameBundleOverlay<MainMenuOverlay>.Instance.Open();
+                BaseBundledOverlay<MansionOverlay>.Instance.Close();
+                BaseBundledOverlay<MainMenuOverlay>.Instance.Open();
 				break;
 			case GameMode.MansionRoom:
-                BaseGameBundleOverlay<MansionOverlay>.Instance.Open();
+                BaseBundledOverlay<MansionOverlay>.Instance.Open();
 				Profile.SetGameMode(GameMode.MansionLawn);
 				break;
 			case GameMode.MansionUpgrade:
-                BaseGameBundleOverlay<MansionOverlay>.Instance.CloseUpgrade();
+                BaseBundledOverlay<MansionOverlay>.Instance.CloseUpgrade();
 				break;
 			//Sub-Lobby
 			case GameMode.TableGamesSubLobby:
@@ -860,9 +860,9 @@ public class TopBarHUD : BaseOverlay<TopBarHUD>
 			case GameMode.DesignHome:
 				// Design home handles its own back step. Only when the overlay is actually gone is
 				// the mode restored to the one saved by SaveGameMode.
-				BaseGameBundleOverlay<DesignHomeOverlay>.Instance.OnTapBackButton();
+				BaseBundledOverlay<DesignHomeOverlay>.Instance.OnTapBackButton();
 
-				if(!BaseGameBundleOverlay<DesignHomeOverlay>.Exist() || !BaseGameBundleOverlay<DesignHomeOverlay>.Instance.gameObject.activeInHierarchy)
+				if(!BaseBundledOverlay<DesignHomeOverlay>.Exist() || !BaseBundledOverlay<DesignHomeOverlay>.Instance.gameObject.activeInHierarchy)
 				{
 					Profile.SetGameMode(m_prevMode);
 				}
@@ -871,7 +871,7 @@ public class TopBarHUD : BaseOverlay<TopBarHUD>
 				break;
 			case GameMode.Favorites:
 				BaseCanvas<FavoriteOverlay>.Instance.Close();
-                BaseGameBundleOverlay<MainMenuOverlay>.Instance.Open();
+                BaseBundledOverlay<MainMenuOverlay>.Instance.Open();
 				NewMainMenu.instance.GoToMainLobby();
 				UpdateMode();
 				break;
@@ -898,50 +898,50 @@ public class TopBarHUD : BaseOverlay<TopBarHUD>
     /// </summary>
     void FavoriteBackButton()
     {
-        BaseGameBundleOverlay<MainMenuOverlay>.Instance.Open();
+        BaseBundledOverlay<MainMenuOverlay>.Instance.Open();
         Profile.SetGameMode(m_prevMode);
         Debug.LogError("===CURRENT MODE:" + m_prevMode);
         switch (m_prevMode)
         {
             case GameMode.BaccaratMenu:
-                BaseGameBundleOverlay<MainMenuOverlay>.Instance.OnClickBaccarat();
+                BaseBundledOverlay<MainMenuOverlay>.Instance.OnClickBaccarat();
                 break;
 
             case GameMode.BingoMainMenu:
-                BaseGameBundleOverlay<MainMenuOverlay>.Instance.OnClickBingo();
+                BaseBundledOverlay<MainMenuOverlay>.Instance.OnClickBingo();
                 break;
 
             case GameMode.BingoMenu:
                 BaseBundledOverlay<BingoMenuOverlay>.Instance.Open();
-                BaseGameBundleOverlay<MainMenuOverlay>.Instance.Close();
+                BaseBundledOverlay<MainMenuOverlay>.Instance.Close();
                 break;
 
             case GameMode.BlackJackMenu:
-                BaseGameBundleOverlay<MainMenuOverlay>.Instance.OnClickBlackJack();
+                BaseBundledOverlay<MainMenuOverlay>.Instance.OnClickBlackJack();
                 break;
 
             case GameMode.CrapsMenu:
-                BaseGameBundleOverlay<MainMenuOverlay>.Instance.OnClickCraps();
+                BaseBundledOverlay<MainMenuOverlay>.Instance.OnClickCraps();
                 break;
 
             case GameMode.DozerMenu:
-                BaseGameBundleOverlay<MainMenuOverlay>.Instance.OnClickDozer();
+                BaseBundledOverlay<MainMenuOverlay>.Instance.OnClickDozer();
                 break;
 
             case GameMode.KenoMenu:
-                BaseGameBundleOverlay<MainMenuOverlay>.Instance.OnClickKeno();
+                BaseBundledOverlay<MainMenuOverlay>.Instance.OnClickKeno();
                 break;
 
             case GameMode.RouletteMenu:
-                BaseGameBundleOverlay<MainMenuOverlay>.Instance.OnClickRoulette();
+                BaseBundledOverlay<MainMenuOverlay>.Instance.OnClickRoulette();
                 break;
 
             case GameMode.SlotsMenu:
-                BaseGameBundleOverlay<MainMenuOverlay>.Instance.OnClickSlots();
+                BaseBundledOverlay<MainMenuOverlay>.Instance.OnClickSlots();
                 break;
 
             case GameMode.VideoPokerMenu:
-                BaseGameBundleOverlay<MainMenuOverlay>.Instance.OnClickVideoPoker();
+                BaseBundledOverlay<MainMenuOverlay>.Instance.OnClickVideoPoker();
                 break;
         }
     }
@@ -1073,17 +1073,17 @@ public class TopBarHUD : BaseOverlay<TopBarHUD>
 
 		// The main menu is reopened only when it isn't already active and the player is outside
 		// the lobby.
-		if((int) Profile.GetGameMode() != (int) GameMode.Standby && !BaseGameBundleOverlay<MainMenuOverlay>.Instance.gameObject.activeSelf)
+		if((int) Profile.GetGameMode() != (int) GameMode.Standby && !BaseBundledOverlay<MainMenuOverlay>.Instance.gameObject.activeSelf)
 		{
-			BaseGameBundleOverlay<MainMenuOverlay>.Instance.Open();
+			BaseBundledOverlay<MainMenuOverlay>.Instance.Open();
 			NewMainMenu.instance.GoToMainLobby();
 		}
-		BaseGameBundleOverlay<MainMenuOverlay>.Instance.OnClickFavorites();
+		BaseBundledOverlay<MainMenuOverlay>.Instance.OnClickFavorites();
         m_themedrawer.OnClickOpenFavorites();
 
-		if(BaseGameBundleOverlay<CitiesOverlay>.Exist() != null)
+		if(BaseBundledOverlay<CitiesOverlay>.Exist() != null)
 		{
-			BaseGameBundleOverlay<CitiesOverlay>.Instance.Close();
+			BaseBundledOverlay<CitiesOverlay>.Instance.Close();
 		}
 
 		if(BaseBundledOverlay<VideoPokerMenuOverlay>.Exist() != null)
@@ -1129,11 +1129,11 @@ public class TopBarHUD : BaseOverlay<TopBarHUD>
 		MonoManager<AudioManager>.Instance.PlaySound("tapbt");
 
 		// The shop is created under this bar's parent the first time it is needed.
-		if(BaseGameBundleOverlay<ShopOverlay>.Instance == null)
+		if(BaseBundledOverlay<ShopOverlay>.Instance == null)
 		{
-			BaseGameBundleOverlay<ShopOverlay>.Create(this.transform.parent);
+			BaseBundledOverlay<ShopOverlay>.Create(this.transform.parent);
 		}
-        BaseGameBundleOverlay<ShopOverlay>.Instance.Open();
+        BaseBundledOverlay<ShopOverlay>.Instance.Open();
 
 		Dictionary<string, string> eventValue = new Dictionary<string, string>();
 		eventValue.Add("Going", "IAP Store");
@@ -1151,7 +1151,7 @@ public class TopBarHUD : BaseOverlay<TopBarHUD>
         }
         	
 		MonoManager<AudioManager>.Instance.PlaySound("tapbt");
-        BaseGameBundleOverlay<SideMenuOverlay>.Instance.OpenPanel();
+        BaseBundledOverlay<SideMenuOverlay>.Instance.OpenPanel();
 		Dictionary<string, string> eventValue = new Dictionary<string, string>();
 		eventValue.Add("Going", "Settings");
 		AppsFlyer.trackRichEvent("Location: Settings Menu", eventValue);
@@ -1161,7 +1161,7 @@ public class TopBarHUD : BaseOverlay<TopBarHUD>
 	{
 		if(!FB.IsLoggedIn)
 		{
-			BaseGameBundleOverlay<GuestOverlay>.Instance.Open();
+			BaseBundledOverlay<GuestOverlay>.Instance.Open();
 			return;
 		}
 
@@ -1180,11 +1180,11 @@ public class TopBarHUD : BaseOverlay<TopBarHUD>
 		// Guests get the login prompt instead of the inbox.
 		if(!FB.IsLoggedIn)
 		{
-			BaseGameBundleOverlay<GuestOverlay>.Instance.Open();
+			BaseBundledOverlay<GuestOverlay>.Instance.Open();
 			return;
 		}
 		
-		BaseGameBundleOverlay<InboxOverlay>.Instance.Open();
+		BaseBundledOverlay<InboxOverlay>.Instance.Open();
 		// Opening the inbox clears the stored notice flag and hides the badge until the next check
 		// sets it again.
 		PlayerPrefs.SetInt("notifTrue", 0);
@@ -1199,7 +1199,7 @@ public class TopBarHUD : BaseOverlay<TopBarHUD>
 
 	public void OnClickDailyChallenges()
 	{
-		BaseGameBundleOverlay<QuestOverlay>.Instance.Open();
+		BaseBundledOverlay<QuestOverlay>.Instance.Open();
 	}
 
 	public void OnClickLeaderboard()
@@ -1220,25 +1220,25 @@ public class TopBarHUD : BaseOverlay<TopBarHUD>
 	public void OnClickQuest()
 	{
 		MonoManager<AudioManager>.Instance.PlaySound("tapbt");
-		BaseGameBundleOverlay<QuestOverlay>.Instance.Open();
+		BaseBundledOverlay<QuestOverlay>.Instance.Open();
 	}
 
 	public void OnClickGiftCase()
 	{
 		MonoManager<AudioManager>.Instance.PlaySound("tapbt");
-		BaseGameBundleOverlay<ShopOverlay>.Instance.OpenBriefCase();
+		BaseBundledOverlay<ShopOverlay>.Instance.OpenBriefCase();
 	}
 
 	public void OnClickCollections()
 	{
 		MonoManager<AudioManager>.Instance.PlaySound("tapbt");
-		BaseGameBundleOverlay<CollectionOverlay>.Instance.Open();
+		BaseBundledOverlay<CollectionOverlay>.Instance.Open();
 	}
 
     public void OnClickBoosters()
 	{
 		MonoManager<AudioManager>.Instance.PlaySound("tapbt");
-		BaseGameBundleOverlay<ShopOverlay>.Instance.OpenBooster();
+		BaseBundledOverlay<ShopOverlay>.Instance.OpenBooster();
 	}
 
 	public void OnClickBackMenu()
@@ -1256,7 +1256,7 @@ public class TopBarHUD : BaseOverlay<TopBarHUD>
 	{
 		if(MonoManager<PlayerDataManager>.Instance.MysteryGifts.Count > 0)
 		{
-			BaseGameBundleOverlay<MysteryGiftUnlockPopupOverlay>.Instance.Open(false);
+			BaseBundledOverlay<MysteryGiftUnlockPopupOverlay>.Instance.Open(false);
 		}
 		else
 		{
@@ -1281,7 +1281,7 @@ public class TopBarHUD : BaseOverlay<TopBarHUD>
 			{
 				MonoManager<AudioManager>.Instance.PlaySound("tapbt");
 
-				BaseGameBundleOverlay<DesignHomeOverlay>.Instance.Open();
+				BaseBundledOverlay<DesignHomeOverlay>.Instance.Open();
 				SetActiveDrawer(false);
 			}
 		}
@@ -1294,7 +1294,7 @@ public class TopBarHUD : BaseOverlay<TopBarHUD>
 
     public void OnClickVIP()
     {
-        BaseGameBundleOverlay<ShopOverlay>.Instance.OpenVIP();
+        BaseBundledOverlay<ShopOverlay>.Instance.OpenVIP();
     }
 
 	void UpdateCoinsDelegate(bool p_bAnimate)
@@ -1657,11 +1657,11 @@ public class TopBarHUD : BaseOverlay<TopBarHUD>
 
 	public void ComingSoon()
 	{
-		if(!BaseGameBundleOverlay<NewsOverlay>.Exist()){
-			BaseGameBundleOverlay<NewsOverlay>.Create(transform.parent);
+		if(!BaseBundledOverlay<NewsOverlay>.Exist()){
+			BaseBundledOverlay<NewsOverlay>.Create(transform.parent);
 		}
 		MonoManager<AudioManager>.Instance.PlaySound("tapbt");
-		BaseGameBundleOverlay<NewsOverlay>.Instance.Open();
+		BaseBundledOverlay<NewsOverlay>.Instance.Open();
 	}
 
 	public void UpdateFreeCoins(DateTime current)
@@ -1947,7 +1947,7 @@ public class TopBarHUD : BaseOverlay<TopBarHUD>
             {
                 yeh = true;
                 Debug.LogError("ERROR: IMAGE QUESTION MARK");
-                BaseGameBundleOverlay<NewsOverlay>.Instance.LoadingNews(true);
+                BaseBundledOverlay<NewsOverlay>.Instance.LoadingNews(true);
                 FalconClient.Falcon.Banner.Load(LoadWelcomeScreensCallback);
                 NewsImage = false;
                 StopCoroutine(NewsIMage());
@@ -2192,7 +2192,7 @@ public class TopBarHUD : BaseOverlay<TopBarHUD>
 					PlayerPrefs.SetInt("notifTrue", 0);
 				}
 				UpdateNewsCounter(counter);
-				BaseGameBundleOverlay<InboxOverlay>.Instance.UpdateNewsNotif(counter);
+				BaseBundledOverlay<InboxOverlay>.Instance.UpdateNewsNotif(counter);
 			}
 
 			if(PlayerPrefs.GetInt("notifTrue") == 1)
@@ -2216,7 +2216,7 @@ public class TopBarHUD : BaseOverlay<TopBarHUD>
 			if (p_ret.GetItems().Count > 0){
 				UpdateGiftsCounter(p_ret.GetItems().Count);
 				PlayerPrefs.SetInt("notifTrue", 1);
-				BaseGameBundleOverlay<InboxOverlay>.Instance.UpdateGiftsNotif(p_ret.GetItems().Count);
+				BaseBundledOverlay<InboxOverlay>.Instance.UpdateGiftsNotif(p_ret.GetItems().Count);
             }
 
 			if(PlayerPrefs.GetInt("notifTrue") == 1)
@@ -2366,7 +2366,7 @@ public class TopBarHUD : BaseOverlay<TopBarHUD>
 
     public void OnClickClassicSlots()
     {
-        BaseGameBundleOverlay<MainMenuOverlay>.Instance.Close();
+        BaseBundledOverlay<MainMenuOverlay>.Instance.Close();
         m_themedrawer.OpenPanel();
         m_themedrawer.NewsRedirectToClassicSlots();
     }
@@ -2380,11 +2380,11 @@ public class TopBarHUD : BaseOverlay<TopBarHUD>
     {
         MonoManager<AudioManager>.Instance.PlaySound("tapbt");
 
-        if (!BaseGameBundleOverlay<AvatarOverlay>.Instance)
+        if (!BaseBundledOverlay<AvatarOverlay>.Instance)
         {
-            BaseGameBundleOverlay<AvatarOverlay>.Create(this.transform.parent);
+            BaseBundledOverlay<AvatarOverlay>.Create(this.transform.parent);
         }
 
-        BaseGameBundleOverlay<AvatarOverlay>.Instance.Open();
+        BaseBundledOverlay<AvatarOverlay>.Instance.Open();
     }
 }

@@ -269,7 +269,7 @@ public class WelcomeOverlay : BaseOverlay<WelcomeOverlay>
     /// </summary>
     private void FreeCoins()
     {
-        BaseGameBundleOverlay<ShopOverlay>.Instance.Open();
+        BaseBundledOverlay<ShopOverlay>.Instance.Open();
         NonMonoManager<WelcomeScreenManager>.Instance.ClearQueue();
         Close();
     }
@@ -293,9 +293,9 @@ public class WelcomeOverlay : BaseOverlay<WelcomeOverlay>
 
             // The main menu is opened first, unless the game is in classic mode or the menu is
             // already showing, so the redirect has a menu to act on.
-            if (Profile.GetGameMode() != Defs.GAME_MODE.CLASSIC && !BaseGameBundleOverlay<MainMenuOverlay>.Instance.gameObject.activeSelf)
+            if (Profile.GetGameMode() != Defs.GAME_MODE.CLASSIC && !BaseBundledOverlay<MainMenuOverlay>.Instance.gameObject.activeSelf)
             {
-                BaseGameBundleOverlay<MainMenuOverlay>.Instance.Open();
+                BaseBundledOverlay<MainMenuOverlay>.Instance.Open();
             }
 
             // An unknown table type redirects nowhere, but the queue is still cleared and the
@@ -303,38 +303,38 @@ public class WelcomeOverlay : BaseOverlay<WelcomeOverlay>
             switch (type)
             {
                 case "craps":
-                    BaseGameBundleOverlay<MainMenuOverlay>.Instance.RedirectCraps();
+                    BaseBundledOverlay<MainMenuOverlay>.Instance.RedirectCraps();
                     break;
 
                 case "slots":
-                    BaseGameBundleOverlay<MainMenuOverlay>.Instance.OnClickSlots();
+                    BaseBundledOverlay<MainMenuOverlay>.Instance.OnClickSlots();
                     break;
 
                 case "bingo":
-                    BaseGameBundleOverlay<MainMenuOverlay>.Instance.RedirectBingo();
+                    BaseBundledOverlay<MainMenuOverlay>.Instance.RedirectBingo();
                     break;
 
                 case "blackjack":
-                    BaseGameBundleOverlay<MainMenuOverlay>.Instance.RedirectBlackjack();
+                    BaseBundledOverlay<MainMenuOverlay>.Instance.RedirectBlackjack();
                     break;
 
                 case "videopoker":
-                    BaseGameBundleOverlay<MainMenuOverlay>.Instance.RedirectVideoPoker();
+                    BaseBundledOverlay<MainMenuOverlay>.Instance.RedirectVideoPoker();
                     break;
 
                 case "keno":
-                    BaseGameBundleOverlay<MainMenuOverlay>.Instance.RedirectKeno();
+                    BaseBundledOverlay<MainMenuOverlay>.Instance.RedirectKeno();
                     break;
 
                 case "dozer":
-                    BaseGameBundleOverlay<MainMenuOverlay>.Instance.RedirectDozer();
+                    BaseBundledOverlay<MainMenuOverlay>.Instance.RedirectDozer();
                     break;
 
                 case "baccarat":
-                    BaseGameBundleOverlay<MainMenuOverlay>.Instance.RedirectBacarrat();
+                    BaseBundledOverlay<MainMenuOverlay>.Instance.RedirectBacarrat();
                     break;
                 case "roulette":
-                    BaseGameBundleOverlay<MainMenuOverlay>.Instance.RedirectRoulette();
+                    BaseBundledOverlay<MainMenuOverlay>.Instance.RedirectRoulette();
                     break;
             }
 
@@ -350,7 +350,7 @@ public class WelcomeOverlay : BaseOverlay<WelcomeOverlay>
     private void SpinIAP()
     {
         IAPManager.isWelcome = true;
-        BaseGameBundleOverlay<FreeSpinOverlay>.Instance.RespinButton();
+        BaseBundledOverlay<FreeSpinOverlay>.Instance.RespinButton();
     }
 
     /// <summary>

@@ -47,7 +47,7 @@ namespace UnityEngine
         public WWW(string p_url) : this(p_url, (HttpContent)null, null) { }
         public WWW(string p_url, WWWForm p_form) : this(p_url, p_form.ToContent(), null) { }
         public WWW(string p_url, byte[] p_postData) : this(p_url, new ByteArrayContent(p_postData ?? new byte[0]), null) { }
-        public WWW(string p_url, byte[] p_postData, Dictionary<string, string> p_headers) : this(p_url, new ByteArrayContent(p_postData ?? new byte[0]), p_headers) { }
+        public WWW(string p_url, byte[] p_postData, Dictionary<string, string> p_headers) : this(p_url, p_postData == null ? null : new ByteArrayContent(p_postData), p_headers) { }
 
         private WWW(string p_url, HttpContent p_content, Dictionary<string, string> p_headers)
         {
