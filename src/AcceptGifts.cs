@@ -284,7 +284,7 @@ public class AcceptGifts : MonoBehaviour
 		
 		if (BaseBundledOverlay<InboxOverlay>.Instance.currentEnum != InboxEnum.ACCEPT_TAB) return;
 
-		if (ret.GetCallbackType() == FalconCallbackType.SUCCESS) {
+		if (ret.GetCallbackType() == CallbackType.SUCCESS) {
 			foreach (FalconCallbackReturn item in ret.GetItems()) {
 				string f_id = item.Get<string> ("id");
 				FriendChipSent f = new FriendChipSent ();
@@ -472,7 +472,7 @@ public class AcceptGifts : MonoBehaviour
 	}
 
 	private void sendChipsCallback (FalconCallbackReturn result){
-		if (result.GetCallbackType () == FalconCallbackType.SUCCESS) {
+		if (result.GetCallbackType () == CallbackType.SUCCESS) {
 			foreach (FalconCallbackReturn item in result.GetItems()) {
 				string f_id = item.Get<string > ("id");
 				// Ids that are null or "0" are skipped.

@@ -100,7 +100,7 @@ public class AcceptGiftsItem : MonoBehaviour
 	{		
 		// CheckTag runs only when the lookup returns items, so otherwise this row is never
 		// activated here.
-		if (ret.GetCallbackType () == FalconCallbackType.SUCCESS && ret.GetItems().Count>0) {
+		if (ret.GetCallbackType () == CallbackType.SUCCESS && ret.GetItems().Count>0) {
 			foreach (FalconCallbackReturn item in ret.GetItems()) {
 				friend_id = item.Get<string> ("id");
 				Falcon.Friendship.CheckTag(Falcon.CurrentUser.GetField<string>("id"), friend_id, OnGetTagCallback);
@@ -113,7 +113,7 @@ public class AcceptGiftsItem : MonoBehaviour
 
 	void OnGetTagCallback(FalconCallbackReturn ret)
 	{
-		if (ret.GetCallbackType () == FalconCallbackType.SUCCESS) {
+		if (ret.GetCallbackType () == CallbackType.SUCCESS) {
 			if( !ret.HasError() && ret.GetItems().Count!=0){
 				foreach (FalconCallbackReturn item in ret.GetItems()) {
 					m_tag = item.Get<string> ("tag");

@@ -293,7 +293,7 @@ public class Applinking {
     
 	private void onGetLinkReward(FalconCallbackReturn p_ret)
 	{		
-		if (p_ret.GetCallbackType () == CallbackType.TYPE_SUCCESS) 
+		if (p_ret.GetCallbackType () == CallbackType.SUCCESS) 
 		{
 			this.prev_prize_id = m_linkdata.prize_id;
 			if (p_ret.Any ()) 
@@ -326,7 +326,7 @@ public class Applinking {
      
 	private void onGetFBShareRewardCallback(FalconCallbackReturn ret)
 	{
-		if (ret.GetCallbackType () == CallbackType.TYPE_SUCCESS) 
+		if (ret.GetCallbackType () == CallbackType.SUCCESS) 
 		{
 			try 
 			{

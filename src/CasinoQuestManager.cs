@@ -315,7 +315,7 @@ public class CasinoQuestManager : MonoManager<CasinoQuestManager>
         }
         playerData.PlayerQuest = playerQuest;
 
-        if (p_ret.GetCallbackType() == FalconCallbackType.Success)
+        if (p_ret.GetCallbackType() == CallbackType.SUCCESS)
         {
             // If the server returns several items, only the last item's comma list is used.
             string[] ids = new string[3];
@@ -333,7 +333,7 @@ public class CasinoQuestManager : MonoManager<CasinoQuestManager>
 
     private void LoadDailyQuestsCallback(FalconCallbackReturn p_ret)
     {
-        if (p_ret.GetCallbackType() == FalconCallbackType.Success)
+        if (p_ret.GetCallbackType() == CallbackType.SUCCESS)
         {
             foreach (FalconCallbackReturn item in p_ret.GetItems())
             {
@@ -365,7 +365,7 @@ public class CasinoQuestManager : MonoManager<CasinoQuestManager>
 
     private void LoadWeeklyQuestsIdCallback(FalconCallbackReturn p_ret)
     {
-        if (p_ret.GetCallbackType() == FalconCallbackType.Success)
+        if (p_ret.GetCallbackType() == CallbackType.SUCCESS)
         {
             string[] ids = new string[3];
             DateTime updatedAt = new DateTime();
@@ -405,7 +405,7 @@ public class CasinoQuestManager : MonoManager<CasinoQuestManager>
 
     private void LoadWeeklyQuestsCallback(FalconCallbackReturn p_ret)
     {
-        if (p_ret.GetCallbackType() == FalconCallbackType.Success)
+        if (p_ret.GetCallbackType() == CallbackType.SUCCESS)
         {
             foreach (FalconCallbackReturn item in p_ret.GetItems())
             {
@@ -518,7 +518,7 @@ public class CasinoQuestManager : MonoManager<CasinoQuestManager>
 
     private void LoadMansionQuestsCallback(FalconCallbackReturn p_ret)
     {
-        if (p_ret.GetCallbackType() == FalconCallbackType.Success)
+        if (p_ret.GetCallbackType() == CallbackType.SUCCESS)
         {
             foreach (FalconCallbackReturn item in p_ret.GetItems())
             {
@@ -550,7 +550,7 @@ public class CasinoQuestManager : MonoManager<CasinoQuestManager>
 
     private void LoadRepeatedMansionQuestsCallback(FalconCallbackReturn p_ret)
     {
-        if (p_ret.GetCallbackType() == FalconCallbackType.Success)
+        if (p_ret.GetCallbackType() == CallbackType.SUCCESS)
         {
             // Counted before parsing, so the counter advances even if the item list is empty.
             falconLoopCounter++;

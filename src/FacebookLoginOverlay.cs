@@ -43,7 +43,7 @@ public class FacebookLoginOverlay : BaseBundledOverlay<FacebookLoginOverlay> {
     {
         // Only a CERTAIN callback is acted on; a missing or unreadable "success" value counts as
         // not banned.
-        if (p_ret.GetCallbackType () == CallbackType.CERTAIN) {
+        if (p_ret.GetCallbackType () == CallbackType.SUCCESS) {
 
             string result = "";
             try{

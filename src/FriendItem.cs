@@ -57,7 +57,7 @@ public class FriendItem : MonoBehaviour
 
 	private void FacebookUserCallback(FalconCallbackReturn dict)
 	{
-		if (dict.GetCallbackType() == FalconCallbackReturn.CallbackType.kOnSuccess)
+		if (dict.GetCallbackType() == CallbackType.SUCCESS)
 		{
 			if (dict.HasError())
 			{

@@ -595,7 +595,7 @@ public class MainMenuOverlay : BaseBundledOverlay<MainMenuOverlay>
     private void LoadWelcomeScreensCallback(FalconCallbackReturn p_ret)
     {
         Debug.LogWarning("Eka");
-        if(p_ret.GetCallbackType() == FalconCallbackType.SUCCESS)
+        if(p_ret.GetCallbackType() == CallbackType.SUCCESS)
         {
             Debug.LogWarning("Gab SUccess" + p_ret);
             foreach(FalconCallbackReturn ret in p_ret.GetItems())

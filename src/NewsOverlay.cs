@@ -442,7 +442,7 @@ public class NewsOverlay : BaseBundledOverlay<NewsOverlay>
     private void LoadWelcomeScreensCallback(FalconCallbackReturn p_ret)
     {
         Debug.LogWarning("Lumo");
-        if (p_ret.GetCallbackType() == FalconCallbackReturn.CallbackType.kOnSuccess)
+        if (p_ret.GetCallbackType() == CallbackType.SUCCESS)
         {
             Debug.LogWarning("Tavi SUccess" + p_ret);
             foreach (FalconCallbackReturn vRet in p_ret.GetItems())

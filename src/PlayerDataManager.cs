@@ -525,7 +525,7 @@ public class PlayerDataManager : MonoManager<PlayerDataManager>
         {
             m_loginDays = value;
             if (Tools.CheckForInternet())
-                FalconClient.Falcon.UserSetting.SaveData(LOGIN_DAYS_TAG, m_loginDays, "usersetting/add_loginDays",
+                FalconClient.Falcon.UserSetting.SaveData(LOGIN_DAYS_TAG, m_loginDays, "usersettings/add_loginDays",
                     (p_callback) => { SaveSettingsCallback(p_callback); }, string.Empty);
         }
     }
@@ -779,7 +779,7 @@ public class PlayerDataManager : MonoManager<PlayerDataManager>
         {
             dailyQuestBonusClaim = value;
             if (Tools.CheckForInternet())
-                FalconClient.Falcon.UserSetting.SaveData("dailyBonusClaim", dailyQuestBonusClaim.ToString(), "usersettings/add_userclaimdqb",
+                FalconClient.Falcon.UserSetting.SaveData("dqbonus", dailyQuestBonusClaim.ToString(), "usersettings/add_userclaimdqb",
                     (p_callback) => { SaveSettingsCallback(p_callback); }, string.Empty);
         }
     }
@@ -795,7 +795,7 @@ public class PlayerDataManager : MonoManager<PlayerDataManager>
         {
             weeklyQuestBonusClaim = value;
             if (Tools.CheckForInternet())
-                FalconClient.Falcon.UserSetting.SaveData("weeklyBonusClaim", weeklyQuestBonusClaim.ToString(), "usersettings/add_userclaimwqb",
+                FalconClient.Falcon.UserSetting.SaveData("wqbonus", weeklyQuestBonusClaim.ToString(), "usersettings/add_userclaimwqb",
                     (p_callback) => { SaveSettingsCallback(p_callback); }, string.Empty);
         }
     }
@@ -1111,7 +1111,7 @@ public class PlayerDataManager : MonoManager<PlayerDataManager>
     const string AVATAR_TAG = "avatar";
     const string CURRENT_AVATAR_TAG = "currentAvatar";
     const string PLAYER_AVATARS_TAG = "pavatar";
-    const string LAST_LOGIN_TAG = "lastLoginDate";
+    const string LAST_LOGIN_TAG = "lastLogin";
     const string CLASSIC_SLOT1_TAG = "classicSlot1ExpirationDate";
     const string CLASSIC_SLOT2_TAG = "classicSlot2ExpirationDate";
     const string EXPIRED_XPBOOSTER_TAG = "expExpirationDate";
@@ -1125,7 +1125,7 @@ public class PlayerDataManager : MonoManager<PlayerDataManager>
     const string CUMULATIVE_REWARD_TAG = "cumulative_reward";
 
     const string FREE_COINS_TAG = "freeCoinsTimer";
-    const string FREE_COINS_LOBBY_TAG = "freeCoinsLobbyTimer";
+    const string FREE_COINS_LOBBY_TAG = "freeCoin";
 
     const string PLAYER_STATS_TAG = "player_stats";
     const string COIN_TAG = "coins";
@@ -1133,7 +1133,7 @@ public class PlayerDataManager : MonoManager<PlayerDataManager>
     const string EXPERIENCE_TAG = "exp";
     const string FAVORITES_TAG = "favorites";
     const string UNLOCK_TAG = "unlock";
-    const string LEVEL_TAG = "player_level";
+    const string LEVEL_TAG = "playerLevel";
     const string TOTAL_GAME_PLAYED_TAG = "total_game_played";
     const string TOTAL_WINS_TAG = "total_wins";
     const string TOTAL_AMOUNT_WON = "total_amount_won";
@@ -1144,11 +1144,11 @@ public class PlayerDataManager : MonoManager<PlayerDataManager>
 
     const string DATA_VERSION_TAG = "data_version";
     const string DATA_VERSION_VALUE_TAG = "data_version_value";
-    const string DATA_CYCLE_TAG = "data_cycle";
+    const string DATA_CYCLE_TAG = "dataCycle";
 
     const string SETTINGS_TAG = "settings";
     const string MUSIC_TAG = "music";
-    const string SFX_TAG = "sound_effect";
+    const string SFX_TAG = "sfx";
     const string NOTIFICATION_TAG = "notification";
     const string GAME_PLAYED_TAG = "game_played";
     const string GAMES_WON_TAG = "games_won";
@@ -1199,10 +1199,10 @@ public class PlayerDataManager : MonoManager<PlayerDataManager>
     //Timer
     const string COINS_LAST_CLAIMED = "CoinsLastClaimed";
     const string CHEST_LAST_CLAIMED = "ChestLastClaimed";
-    const string SHOP_TIER = "ShopTier";
+    const string SHOP_TIER = "shoptier";
     const string BURN_OUT_TIER = "BurnOutTier";
-    const string AUTO_DAUB = "Auto-Daub";
-    const string TUTORIAL_DONE_TAG = "tutorialDone";
+    const string AUTO_DAUB = "autodaub";
+    const string TUTORIAL_DONE_TAG = "tutorial";
     const string DAYS_LOGIN_TAG = "daysLogin";
     const string ONE_TIME_IAP_BOUGHT = "oneTimeIAP";
 
@@ -3636,7 +3636,7 @@ public class PlayerDataManager : MonoManager<PlayerDataManager>
         }
 
         if (Tools.CheckForInternet())
-            FalconClient.Falcon.UserSetting.SaveData("coin", m_fCoins.ToString(), "usersettings/add_coins",
+            FalconClient.Falcon.UserSetting.SaveData("coins", m_fCoins.ToString(), "usersettings/add_coins",
                 (p_callback) => { SaveSettingsCallback(p_callback); }, COIN_TAG);
     }
 
@@ -3655,7 +3655,7 @@ public class PlayerDataManager : MonoManager<PlayerDataManager>
         ValidateCoins(p_log);
 
         if (Tools.CheckForInternet())
-            FalconClient.Falcon.UserSetting.SaveData("coin", m_fCoins.ToString(), "usersettings/add_coins",
+            FalconClient.Falcon.UserSetting.SaveData("coins", m_fCoins.ToString(), "usersettings/add_coins",
                 (p_callback) => { SaveSettingsCallback(p_callback); }, COIN_TAG);
         else
         {
@@ -4139,7 +4139,7 @@ public class PlayerDataManager : MonoManager<PlayerDataManager>
             {
                 FalconClient.Falcon.UserSetting.SaveData("dataCycle", m_bDidCycle.ToString(), "usersettings/add_datacycle",
                                                      (p_callback) => { SaveSettingsCallback(p_callback); }, string.Empty);
-                FalconClient.Falcon.UserSetting.SaveData("dataVersion", m_iDataVersion.ToString(), "usersettings/add_dataverval",
+                FalconClient.Falcon.UserSetting.SaveData("data_version_value", m_iDataVersion.ToString(), "usersettings/add_dataverval",
                                                      (p_callback) => { SaveSettingsCallback(p_callback); }, string.Empty);
             }
         }
@@ -4150,7 +4150,7 @@ public class PlayerDataManager : MonoManager<PlayerDataManager>
             {
                 FalconClient.Falcon.UserSetting.SaveData("dataCycle", m_bDidCycle.ToString(), "usersettings/add_datacycle",
                                                      (p_callback) => { SaveSettingsCallback(p_callback); }, string.Empty);
-                FalconClient.Falcon.UserSetting.SaveData("dataVersion", m_iDataVersion.ToString(), "usersettings/add_dataverval",
+                FalconClient.Falcon.UserSetting.SaveData("data_version_value", m_iDataVersion.ToString(), "usersettings/add_dataverval",
                                                      (p_callback) => { SaveSettingsCallback(p_callback); }, string.Empty);
             }
         }
@@ -4160,7 +4160,7 @@ public class PlayerDataManager : MonoManager<PlayerDataManager>
     {
         m_bDidCycle = false;
         if (Tools.CheckForInternet())
-            FalconClient.Falcon.UserSetting.SaveData("dataVersion", m_iDataVersion.ToString(), "usersettings/add_dataverval",
+            FalconClient.Falcon.UserSetting.SaveData("data_version_value", m_iDataVersion.ToString(), "usersettings/add_dataverval",
                                                  (p_callback) => { SaveSettingsCallback(p_callback); }, string.Empty);
     }
 
@@ -4180,7 +4180,7 @@ public class PlayerDataManager : MonoManager<PlayerDataManager>
     public void FBLoginBonusClaim()
     {
         m_bDidFBLoginBonusClaim = true;
-        FalconClient.Falcon.UserSetting.SaveData("fbLogin", m_bDidFBLoginBonusClaim.ToString(), "usersettings/add_fblogin",
+        FalconClient.Falcon.UserSetting.SaveData("fb_login", m_bDidFBLoginBonusClaim.ToString(), "usersettings/add_fblogin",
                 (p_callback) => { SaveSettingsCallback(p_callback); }, string.Empty);
     }
 
@@ -4222,7 +4222,7 @@ public class PlayerDataManager : MonoManager<PlayerDataManager>
                         m_loginDays += "_" + System.DateTime.Today.Day.ToString();
                     }
 
-                    FalconClient.Falcon.UserSetting.SaveData(LOGIN_DAYS_TAG, m_loginDays, "usersetting/add_loginDays",
+                    FalconClient.Falcon.UserSetting.SaveData(LOGIN_DAYS_TAG, m_loginDays, "usersettings/add_loginDays",
                                                         (p_callback1) => { SaveSettingsCallback(p_callback1); }, string.Empty);
                 }
                 else if (l_timeSpan.TotalHours > 48)
@@ -4260,7 +4260,7 @@ public class PlayerDataManager : MonoManager<PlayerDataManager>
     void WelcomeResetCallback(FalconCallbackReturn p_ret)
     {
         Debug.LogError("welcome reset callback");
-        if (p_ret.GetCallbackType() == FalconReturnTypes.OK)
+        if (p_ret.GetCallbackType() == CallbackType.SUCCESS)
         {
             Debug.LogError("werwerwer");
             foreach (FalconCallbackReturn item in p_ret.GetItems())
@@ -4278,7 +4278,7 @@ public class PlayerDataManager : MonoManager<PlayerDataManager>
 
     void WelcomeTimerCallback(FalconCallbackReturn p_ret)
     {
-        if (p_ret.GetCallbackType() == FalconReturnTypes.OK)
+        if (p_ret.GetCallbackType() == CallbackType.SUCCESS)
         {
             foreach (FalconCallbackReturn item in p_ret.GetItems())
             {
@@ -4302,7 +4302,7 @@ public class PlayerDataManager : MonoManager<PlayerDataManager>
 
     void SaveSettingsCallback(FalconCallbackReturn ret)
     {
-        if (ret.GetCallbackType() == FalconReturnTypes.OK)
+        if (ret.GetCallbackType() == CallbackType.SUCCESS)
         {
             if (ret.HasError())
             {
@@ -4351,7 +4351,7 @@ public class PlayerDataManager : MonoManager<PlayerDataManager>
         FalconClient.Falcon.UserSetting.SaveData(ONE_TIME_OFFER_BOUGHT, oneTimeOfferBought.ToString(), "usersettings/add_onetimeoffer",
                                                 (p_callback) => { SaveSettingsCallback(p_callback); }, string.Empty);
 
-        FalconClient.Falcon.UserSetting.SaveData("oneTimeIAPBought", oneTimeIAPBought.ToString(), "usersettings/add_onetimeiap",
+        FalconClient.Falcon.UserSetting.SaveData("oneTimeIAP", oneTimeIAPBought.ToString(), "usersettings/add_onetimeiap",
                                                 (p_callback) => { SaveSettingsCallback(p_callback); }, string.Empty);
 
         FalconClient.Falcon.UserSetting.SaveData(COLLECTIBLES_TAG, Json.Serialize(m_collectibles), "usersettings/add_collectibles",
@@ -4393,7 +4393,7 @@ public class PlayerDataManager : MonoManager<PlayerDataManager>
         FalconClient.Falcon.UserSetting.SaveData("biggestCoins", m_biggestCoins.ToString(), "usersettings/add_biggestcoins",
                                                 (p_callback) => { SaveSettingsCallback(p_callback); }, COIN_TAG);
 
-        FalconClient.Falcon.UserSetting.SaveData("coin", m_fCoins.ToString(), "usersettings/add_coins",
+        FalconClient.Falcon.UserSetting.SaveData("coins", m_fCoins.ToString(), "usersettings/add_coins",
             (p_callback) => { SaveSettingsCallback(p_callback); }, string.Empty);
 
         FalconClient.Falcon.UserSetting.SaveData(FAVORITES_TAG, Json.Serialize(m_favorites), "usersettings/add_favorites",
@@ -4414,7 +4414,7 @@ public class PlayerDataManager : MonoManager<PlayerDataManager>
         FalconClient.Falcon.UserSetting.SaveData("dataCycle", m_bDidCycle.ToString(), "usersettings/add_datacycle",
                                                 (p_callback) => { SaveSettingsCallback(p_callback); }, string.Empty);
 
-        FalconClient.Falcon.UserSetting.SaveData("dataVersion", m_iDataVersion.ToString(), "usersettings/add_dataverval",
+        FalconClient.Falcon.UserSetting.SaveData("data_version_value", m_iDataVersion.ToString(), "usersettings/add_dataverval",
                                                 (p_callback) => { SaveSettingsCallback(p_callback); }, string.Empty);
 
         FalconClient.Falcon.UserSetting.SaveData("shoptier", m_shopTier.ToString(), "usersettings/add_shopTier",

@@ -23,7 +23,7 @@ public bool DoneLoading = false;
 	/// are read, and stays unchanged on failure.
 	/// </summary>
 	void LoadRankingTableCallback(FalconCallbackReturn p_result) {
-		if (p_result.GetCallbackType() == FalconCallbackType.FCT_SUCCESS) {
+		if (p_result.GetCallbackType() == CallbackType.SUCCESS) {
 			m_rankingTitle = new Dictionary<int, RankingTitleData>();
 			foreach( FalconCallbackReturn info in p_result.GetItems() ) {
 				int id = info.Get<int>("rankingid");

@@ -219,7 +219,7 @@ public class PlayerTagManager : MonoBehaviour {
 
 	public static void LoadPlayerTagCallback(FalconCallbackReturn p_ret)
 	{
-		if (p_ret.GetCallbackType () == FalconCallbackType.CT_SUCCESS)
+		if (p_ret.GetCallbackType () == CallbackType.SUCCESS)
 		{
 			// If the stored value can't be read as a string, the player is reset to a new user and
 			// the tag PlayerPrefs are cleared.

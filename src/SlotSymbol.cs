@@ -19,5 +19,6 @@ public enum SlotSymbol : short
     Cumulative,
     Mega,
     Major,
-    Minor
+    Minor,
+    EmptyWild
 }

@@ -1903,7 +1903,7 @@ public class TopBarHUD : BaseOverlay<TopBarHUD>
 	private void LoadWelcomeScreensCallback(FalconCallbackReturn p_ret)
 	{
 		Debug.LogWarning("Eka");
-		if(p_ret.GetCallbackType() == FalconCallbackReturn.FalconCallbackType.SUCCESS)
+		if(p_ret.GetCallbackType() == CallbackType.SUCCESS)
 		{
 			Debug.LogWarning("Gab SUccess" + p_ret);
 			foreach(FalconCallbackReturn _ret in p_ret.GetItems())
@@ -2072,7 +2072,7 @@ public class TopBarHUD : BaseOverlay<TopBarHUD>
 
     private void PopUpNewsCallBack(FalconCallbackReturn p_ret)
     {
-        if (p_ret.GetCallbackType() == FalconCallbackReturn.FalconCallbackType.SUCCESS)
+        if (p_ret.GetCallbackType() == CallbackType.SUCCESS)
         {
             foreach (FalconCallbackReturn _ret in p_ret.GetItems())
             {
@@ -2099,7 +2099,7 @@ public class TopBarHUD : BaseOverlay<TopBarHUD>
 
     private void PopUpGiftsCallBack(FalconCallbackReturn p_ret)
 	{
-		if(p_ret.GetCallbackType() == FalconCallbackReturn.FalconCallbackType.SUCCESS){
+		if(p_ret.GetCallbackType() == CallbackType.SUCCESS){
             if (p_ret.GetItems().Count > 0)
             {
                 Debug.LogError("unclaimed gifts " + p_ret.GetItems().Count);
@@ -2168,7 +2168,7 @@ public class TopBarHUD : BaseOverlay<TopBarHUD>
 	}
 
 	private void CheckNewsCallback(FalconCallbackReturn p_ret){
-		if(p_ret.GetCallbackType() == FalconCallbackReturn.FalconCallbackType.SUCCESS)
+		if(p_ret.GetCallbackType() == CallbackType.SUCCESS)
 		{
             Debug.Log("<color=blue> [MSG] ASDASD " + p_ret.GetItems().Count + "</color>");
             Debug.Log("<color=blue> [MSG] ASDASD " + PlayerPrefs.GetInt("newsCounter") + "</color>");
@@ -2210,7 +2210,7 @@ public class TopBarHUD : BaseOverlay<TopBarHUD>
 	}
 
 	private void CheckGiftCallback(FalconCallbackReturn p_ret){
-		if(p_ret.GetCallbackType() == FalconCallbackReturn.FalconCallbackType.SUCCESS)
+		if(p_ret.GetCallbackType() == CallbackType.SUCCESS)
 		{
 			// Any pending gift sets the flag. An empty gift list never clears it.
 			if (p_ret.GetItems().Count > 0){

@@ -98,7 +98,7 @@ public class TournamentRankingHolder : MonoBehaviour
 
     private void RandomAvatarCallback(FalconCallbackReturn p_ret)
     {
-        if (p_ret.GetCallbackType() == FalconCallbackReturn.CallbackType.DataPayLoad)
+        if (p_ret.GetCallbackType() == CallbackType.SUCCESS)
         {
             if (PlayerDataManager.Instance.PlayerTournamentRanking.Count > 0)
             {
@@ -569,7 +569,7 @@ public class TournamentRankingHolder : MonoBehaviour
 
     private void GetRandomAvatarCallback(FalconCallbackReturn p_ret)
     {
-        if (p_ret.GetCallbackType() == FalconCallbackReturn.CallbackType.DataPayLoad)
+        if (p_ret.GetCallbackType() == CallbackType.SUCCESS)
         {
             if (currentUrlAvatars.Count != 0)
             {

@@ -535,8 +535,9 @@ namespace UnityEngine
             return fields;
         }
 
-        /// <summary>What a scene or prefab would have filled in: a blank placeholder for each null
-        /// serialized engine-object reference of the game's own component (a child object holding a component).</summary>
+        /// <summary>What a scene or prefab would have filled in, for each null serialized field of the
+        /// game's own component: a blank placeholder for an engine-object reference (a child object
+        /// holding the component), an empty array or list, a new serializable object.</summary>
         internal static void FillPlaceholders(object p_target)
         {
             Type type = p_target.GetType();
@@ -547,9 +548,20 @@ namespace UnityEngine
             {
                 foreach (FieldInfo field in SerializedFields(type))
                 {
-                    if (!typeof(Object).IsAssignableFrom(field.FieldType) || !ReferenceEquals(field.GetValue(p_target), null)) continue;
-                    Object placeholder = Placeholder(field.FieldType, field.Name, owner);
-                    if (!ReferenceEquals(placeholder, null)) field.SetValue(p_target, placeholder);
+                    if (!ReferenceEquals(field.GetValue(p_target), null)) continue;
+                    Type fieldType = field.FieldType;
+                    if (typeof(Object).IsAssignableFrom(fieldType))
+                    {
+                        Object placeholder = Placeholder(fieldType, field.Name, owner);
+                        if (!ReferenceEquals(placeholder, null)) field.SetValue(p_target, placeholder);
+                    }
+                    else if (fieldType.IsArray && fieldType.GetArrayRank() == 1)
+                        field.SetValue(p_target, Array.CreateInstance(fieldType.GetElementType(), 0));
+                    else if (fieldType.IsGenericType && fieldType.GetGenericTypeDefinition() == typeof(List<>))
+                        field.SetValue(p_target, Activator.CreateInstance(fieldType));
+                    else if (fieldType.IsClass && fieldType.IsSerializable && fieldType != typeof(string) && !fieldType.IsAbstract
+                             && !typeof(Delegate).IsAssignableFrom(fieldType) && fieldType.GetConstructor(Type.EmptyTypes) != null)
+                        field.SetValue(p_target, Activator.CreateInstance(fieldType));
                 }
             }
             finally

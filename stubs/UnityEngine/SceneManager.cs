@@ -8,6 +8,10 @@ namespace UnityEngine.SceneManagement
         public int buildIndex { get; internal set; }
         public bool isLoaded { get; internal set; }
         public bool IsValid() { return buildIndex >= 0; }
+        public static bool operator ==(Scene a, Scene b) { return a.buildIndex == b.buildIndex && a.name == b.name; }
+        public static bool operator !=(Scene a, Scene b) { return !(a == b); }
+        public override bool Equals(object p_other) { return p_other is Scene other && this == other; }
+        public override int GetHashCode() { return buildIndex; }
     }
 
     public static class SceneManager

@@ -1,0 +1,128 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.UI;
+using Object = UnityEngine.Object;
+
+namespace Host
+{
+    /// <summary>
+    /// Does the engine's part: starts the game server's stand-in, builds scene 0, pumps frames and
+    /// reads the player's input as typed lines:
+    ///   click &lt;object name&gt;          the Button of that name is clicked
+    ///   call &lt;Type&gt;.&lt;Method&gt; [args]  what a scene-bound button or animation event would call
+    ///   key &lt;KeyCode&gt;               a key goes down (Escape is the back button)
+    ///   frames &lt;n&gt;                 n frames pass (60 frames = one second)
+    ///   show                       the active canvases and their visible texts
+    ///   quit
+    /// Options: --offline (no internet), --verbose (the game's log on stderr).
+    /// </summary>
+    public static class Program
+    {
+        private const int c_framesPerCommand = 60;
+
+        public static int Main(string[] p_args)
+        {
+            bool offline = p_args.Contains("--offline");
+            EngineLoop.Log = p_args.Contains("--verbose") ? Console.Error : TextWriter.Null;
+            GameServer.GameServer server = null;
+            if (offline) Environment.SetEnvironmentVariable("CASINO_OFFLINE", "1");
+            else
+            {
+                server = GameServer.GameServer.Start(0);
+                Environment.SetEnvironmentVariable("CASINO_SERVER_URL", server.BaseUrl);
+            }
+            EngineLoop.SceneBuilder = BootScene.Build;
+            EngineLoop.Boot(0);
+            Pump(600);
+            Show();
+            string line;
+            while (!EngineLoop.QuitRequested && (line = Console.ReadLine()) != null)
+            {
+                string[] words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+                if (words.Length == 0 || words[0].StartsWith("#")) continue;
+                Console.WriteLine("> " + line.Trim());
+                try
+                {
+                    if (!Run(words)) break;
+                }
+                catch (Exception e)
+                {
+                    Console.WriteLine("  " + (e.InnerException ?? e).Message);
+                }
+            }
+            EngineLoop.Quit();
+            server?.Dispose();
+            return 0;
+        }
+
+        private static bool Run(string[] p_words)
+        {
+            switch (p_words[0])
+            {
+                case "quit": return false;
+                case "show": Show(); return true;
+                case "frames": Pump(int.Parse(p_words[1])); return true;
+                case "key":
+                    Input.Press((KeyCode)Enum.Parse(typeof(KeyCode), p_words[1], true));
+                    break;
+                case "click": Click(string.Join(" ", p_words.Skip(1))); break;
+                case "call": Call(p_words[1], p_words.Skip(2).ToArray()); break;
+                default: Console.WriteLine("  unknown command"); return true;
+            }
+            Pump(c_framesPerCommand);
+            return true;
+        }
+
+        /// <summary>Frames pass; real time passes too while a web request is waited on.</summary>
+        private static void Pump(int p_frames)
+        {
+            EngineLoop.RunUntil(() => EngineLoop.QuitRequested, p_frames);
+        }
+
+        private static void Click(string p_name)
+        {
+            Button button = Object.FindObjectsOfType<Button>().FirstOrDefault(b => b.name == p_name && b.IsInteractable());
+            if (button == null) throw new ArgumentException("no active button named " + p_name);
+            button.onClick.Invoke();
+        }
+
+        private static void Call(string p_target, string[] p_args)
+        {
+            int dot = p_target.LastIndexOf('.');
+            string typeName = p_target.Substring(0, dot), methodName = p_target.Substring(dot + 1);
+            Type type = typeof(GameLoader).Assembly.GetTypes().FirstOrDefault(t => t.Name == typeName)
+                ?? throw new ArgumentException("no type " + typeName);
+            MethodInfo method = type.GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)
+                .FirstOrDefault(m => m.Name == methodName && m.GetParameters().Length == p_args.Length)
+                ?? throw new ArgumentException("no method " + p_target + " taking " + p_args.Length + " arguments");
+            object target = method.IsStatic ? null : Object.FindObjectsOfType<MonoBehaviour>().FirstOrDefault(type.IsInstanceOfType)
+                ?? throw new ArgumentException("no live " + typeName);
+            object[] values = method.GetParameters().Select((p, i) => Convert(p_args[i], p.ParameterType)).ToArray();
+            object result = method.Invoke(target, values);
+            if (method.ReturnType != typeof(void)) Console.WriteLine("  = " + result);
+        }
+
+        private static object Convert(string p_value, Type p_type)
+        {
+            if (p_type.IsEnum) return Enum.Parse(p_type, p_value, true);
+            return System.Convert.ChangeType(p_value, p_type, System.Globalization.CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>Prints each active canvas and the texts visible on it.</summary>
+        private static void Show()
+        {
+            foreach (Canvas canvas in Object.FindObjectsOfType<Canvas>())
+            {
+                if (canvas.transform.parent != null && canvas.transform.parent.GetComponentInParent<Canvas>() != null) continue;
+                Console.WriteLine("[" + canvas.name + "]");
+                foreach (Text text in canvas.GetComponentsInChildren<Text>())
+                    if (!string.IsNullOrEmpty(text.text)) Console.WriteLine("  " + text.name + ": " + text.text);
+                foreach (Button button in canvas.GetComponentsInChildren<Button>())
+                    if (button.IsInteractable()) Console.WriteLine("  (button) " + button.name);
+            }
+        }
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty subclass so this popup gets its own BaseSpecialPopup instance.
+/// </summary>
+public class EightBallPayoutOverlay:BaseSpecialPopup<EightBallPayoutOverlay>
+{
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty subclass; everything comes from BaseSpecialPopup with itself as argument.
+/// </summary>
+public class HardSixOverlay:BaseSpecialPopup<HardSixOverlay>
+{
+}
