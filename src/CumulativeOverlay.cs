@@ -68,19 +68,24 @@ public class CumulativeOverlay : BaseBundledOverlay<CumulativeOverlay>
     {
         m_progress += p_count;
 
-        if (m_progress >= m_goal)
+        if (m_progress < m_goal)
         {
-            MonoManager<PlayerDataManager>.Instance.AddPlayerCoins((ulong)m_reward, "Slots Cumulative");
-            MonoManager<AudioManager>.Instance.PlaySound("gen_youwin");
-            BaseCanvas<TopBarHUD>.Instance.SpawnCoins(m_headImage.transform.position, 10);
-            BaseBundledOverlay<ResultOverlay>.Instance.Open("GOAL REACHED", "You've won " + Tools.ConvertChips((ulong)m_reward) + " Coins");
-
-            m_progress = 0;
-            m_reward = 0;
+            Save();
+            UpdateDisplay();
+            return;
         }
 
+        // The meter and pot are emptied and saved before the pot is paid, so it is paid once.
+        ulong won = (ulong)m_reward;
+        m_progress = 0;
+        m_reward = 0;
         Save();
         UpdateDisplay();
+
+        MonoManager<PlayerDataManager>.Instance.AddPlayerCoins(won, "Slots Cumulative");
+        MonoManager<AudioManager>.Instance.PlaySound("gen_youwin");
+        BaseCanvas<TopBarHUD>.Instance.SpawnCoins(m_headImage.transform.position, 10);
+        BaseBundledOverlay<ResultOverlay>.Instance.Open("GOAL REACHED", "You've won " + Tools.ConvertChips(won) + " Coins");
     }
 
     private void Save()

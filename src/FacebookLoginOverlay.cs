@@ -41,7 +41,7 @@ public class FacebookLoginOverlay : BaseBundledOverlay<FacebookLoginOverlay> {
     ///</summary>
     void BanCallback(FalconCallbackReturn p_ret)
     {
-        // Only a CERTAIN callback is acted on; a missing or unreadable "success" value counts as
+        // Only a successful callback is acted on; a missing or unreadable "success" value counts as
         // not banned.
         if (p_ret.GetCallbackType () == CallbackType.SUCCESS) {
 

@@ -34,7 +34,7 @@ public class LeaderboardsOverlay : BaseOverlay<LeaderboardsOverlay>
 
     #region Public methods
     /// <summary>
-    /// Opens on the board last shown (coins the first time) and loads it again.
+    /// Opens on the coins board (a closed overlay is destroyed, so each opening starts there).
     /// </summary>
     public override void Open()
     {

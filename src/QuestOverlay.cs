@@ -37,7 +37,7 @@ public class QuestOverlay : BaseBundledOverlay<QuestOverlay>
 
     #region Public methods
     /// <summary>
-    /// Opens on the tab last shown (daily the first time).
+    /// Opens on the daily tab (a closed overlay is destroyed, so each opening starts there).
     /// </summary>
     public override void Open()
     {

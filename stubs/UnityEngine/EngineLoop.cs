@@ -167,6 +167,7 @@ namespace UnityEngine
         {
             if (p_component is Behaviour behaviour && !p_component.gameObject.m_isAsset) s_behaviours.Add(behaviour);
             FillPlaceholders(p_component);
+            ApplyPrefabData(p_component);
             if (p_component is Behaviour b && p_component.gameObject.activeInHierarchy) AwakeAndEnable(b);
         }
 
@@ -568,6 +569,63 @@ namespace UnityEngine
             {
                 s_fillDepth--;
             }
+        }
+
+        /// <summary>What the prefab of a game component holds that no code sets: the data asset
+        /// Resources/Prefabs/&lt;class name&gt;.json of the component's class or of a base class (the
+        /// base's first) lists the components the prefab's object also holds ("$add") and serialized
+        /// field values, where a number given for an array or list of engine objects is how many
+        /// blank placeholders it holds, and {"$add": [...]} for a reference adds those components to
+        /// its placeholder's object.</summary>
+        private static void ApplyPrefabData(Component p_component)
+        {
+            var types = new List<Type>();
+            for (Type t = p_component.GetType(); t != null && t.Assembly != typeof(EngineLoop).Assembly; t = t.BaseType) types.Insert(0, t);
+            foreach (Type type in types)
+            {
+                string file = Path.Combine(Resources.Root, "Prefabs", type.Name.Split('`')[0] + ".json");
+                if (!File.Exists(file)) continue;
+                foreach (Newtonsoft.Json.Linq.JProperty value in Newtonsoft.Json.Linq.JObject.Parse(File.ReadAllText(file)).Properties())
+                {
+                    if (value.Name == "$add")
+                    {
+                        AddComponents(p_component.gameObject, value.Value, file);
+                        continue;
+                    }
+                    FieldInfo field = SerializedFields(p_component.GetType()).FirstOrDefault(f => f.Name == value.Name && f.DeclaringType == type)
+                        ?? throw new InvalidDataException(file + ": " + type.Name + " has no serialized field " + value.Name);
+                    if (value.Value is Newtonsoft.Json.Linq.JObject placeholderData && field.GetValue(p_component) is Object placeholder)
+                    {
+                        GameObject holder = placeholder as GameObject ?? ((Component)placeholder).gameObject;
+                        AddComponents(holder, placeholderData["$add"], file);
+                        continue;
+                    }
+                    Type elementType = field.FieldType.IsArray ? field.FieldType.GetElementType()
+                        : field.FieldType.IsGenericType && field.FieldType.GetGenericTypeDefinition() == typeof(List<>) ? field.FieldType.GetGenericArguments()[0] : null;
+                    if (elementType != null && typeof(Object).IsAssignableFrom(elementType) && value.Value.Type == Newtonsoft.Json.Linq.JTokenType.Integer)
+                    {
+                        var placeholders = Array.CreateInstance(elementType, (int)value.Value);
+                        for (int i = 0; i < placeholders.Length; i++) placeholders.SetValue(Placeholder(elementType, field.Name + i, p_component.gameObject), i);
+                        field.SetValue(p_component, field.FieldType.IsArray ? placeholders : Activator.CreateInstance(field.FieldType, placeholders));
+                    }
+                    else field.SetValue(p_component, value.Value.ToObject(field.FieldType, Newtonsoft.Json.JsonSerializer.Create(JsonUtility.Settings)));
+                }
+            }
+        }
+
+        private static void AddComponents(GameObject p_go, Newtonsoft.Json.Linq.JToken p_names, string p_file)
+        {
+            foreach (string name in p_names.ToObject<string[]>())
+            {
+                Type added = FindType(name) ?? throw new InvalidDataException(p_file + ": no type " + name);
+                if (p_go.GetComponent(added) == null) p_go.AddComponent(added);
+            }
+        }
+
+        private static Type FindType(string p_name)
+        {
+            return AppDomain.CurrentDomain.GetAssemblies().SelectMany(a => a.GetTypes())
+                .FirstOrDefault(t => t.Name == p_name && typeof(Component).IsAssignableFrom(t) && !t.IsAbstract);
         }
 
         /// <summary>A blank object of that type: a child GameObject (holding the component) under the

@@ -12,6 +12,7 @@ namespace UnityEngine
         internal bool m_activeSelf = true;
         internal bool m_isAsset;
         internal bool m_dontDestroyOnLoad;
+        private readonly HashSet<Type> m_adding = new HashSet<Type>();
         private readonly Transform m_transform;
 
         public string tag = "Untagged";
@@ -63,9 +64,17 @@ namespace UnityEngine
         public Component AddComponent(Type p_type)
         {
             if (typeof(Transform).IsAssignableFrom(p_type)) return m_transform;
-            foreach (RequireComponent required in p_type.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (Type requiredType in new[] { required.m_Type0, required.m_Type1 })
-                    if (requiredType != null && GetComponent(requiredType) == null) AddComponent(requiredType);
+            m_adding.Add(p_type);
+            try
+            {
+                foreach (RequireComponent required in p_type.GetCustomAttributes(typeof(RequireComponent), true))
+                    foreach (Type requiredType in new[] { required.m_Type0, required.m_Type1 })
+                        if (requiredType != null && !m_adding.Contains(requiredType) && GetComponent(requiredType) == null) AddComponent(requiredType);
+            }
+            finally
+            {
+                m_adding.Remove(p_type);
+            }
             var component = (Component)Activator.CreateInstance(p_type, true);
             component.m_gameObject = this;
             m_components.Add(component);
