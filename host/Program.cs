@@ -13,11 +13,13 @@ namespace Host
     /// reads the player's input as typed lines:
     ///   click &lt;object name&gt;          the Button of that name is clicked
     ///   call &lt;Type&gt;.&lt;Method&gt; [args]  what a scene-bound button or animation event would call
+    ///                              (on the live object, or the one the type's Instance makes)
     ///   key &lt;KeyCode&gt;               a key goes down (Escape is the back button)
     ///   frames &lt;n&gt;                 n frames pass (60 frames = one second)
     ///   show                       the active canvases and their visible texts
     ///   quit
-    /// Options: --offline (no internet), --verbose (the game's log on stderr).
+    /// Options: --offline (no internet), --verbose (the game's log on stderr). The server stand-in
+    /// is started here unless the setting CASINO_SERVER_URL names a server already.
     /// </summary>
     public static class Program
     {
@@ -29,7 +31,7 @@ namespace Host
             EngineLoop.Log = p_args.Contains("--verbose") ? Console.Error : TextWriter.Null;
             GameServer.GameServer server = null;
             if (offline) Environment.SetEnvironmentVariable("CASINO_OFFLINE", "1");
-            else
+            else if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("CASINO_SERVER_URL")))
             {
                 server = GameServer.GameServer.Start(0);
                 Environment.SetEnvironmentVariable("CASINO_SERVER_URL", server.BaseUrl);
@@ -99,6 +101,7 @@ namespace Host
                 .FirstOrDefault(m => m.Name == methodName && m.GetParameters().Length == p_args.Length)
                 ?? throw new ArgumentException("no method " + p_target + " taking " + p_args.Length + " arguments");
             object target = method.IsStatic ? null : Object.FindObjectsOfType<MonoBehaviour>().FirstOrDefault(type.IsInstanceOfType)
+                ?? type.GetProperty("Instance", BindingFlags.Static | BindingFlags.Public | BindingFlags.FlattenHierarchy)?.GetValue(null)
                 ?? throw new ArgumentException("no live " + typeName);
             object[] values = method.GetParameters().Select((p, i) => Convert(p_args[i], p.ParameterType)).ToArray();
             object result = method.Invoke(target, values);

@@ -559,7 +559,7 @@ public class PlayerDataManager : MonoManager<PlayerDataManager>
         {
             m_burnOutTier = value;
             if (Tools.CheckForInternet())
-                FalconClient.Falcon.UserSetting.SaveData("burnOutTier", m_burnOutTier.ToString(), "usersettings/add_burnouttier",
+                FalconClient.Falcon.UserSetting.SaveData(BURN_OUT_TIER, m_burnOutTier.ToString(), "usersettings/add_burnouttier",
                     (p_callback) => { SaveSettingsCallback(p_callback); }, string.Empty);
         }
     }
@@ -3613,7 +3613,7 @@ public class PlayerDataManager : MonoManager<PlayerDataManager>
         }
 
         if (Tools.CheckForInternet())
-            FalconClient.Falcon.UserSetting.SaveData("biggestCoins", m_biggestCoins.ToString(), "usersettings/add_biggestcoins",
+            FalconClient.Falcon.UserSetting.SaveData(BIGGEST_COINS_TAG, m_biggestCoins.ToString(), "usersettings/add_biggestcoins",
                 (p_callback) => { SaveSettingsCallback(p_callback); }, string.Empty);
     }
 
@@ -3954,7 +3954,7 @@ public class PlayerDataManager : MonoManager<PlayerDataManager>
         {
             FalconClient.Falcon.UserSetting.SaveData("playerLevel", m_level.ToString(), "usersettings/add_plevel",
                 (p_callback) => { SaveSettingsCallback(p_callback); }, string.Empty);
-            FalconClient.Falcon.UserSetting.SaveData(EXPERIENCE_TAG, p_fExperience.ToString(), "usersettings/add_exp",
+            FalconClient.Falcon.UserSetting.SaveData(EXPERIENCE_TAG, m_fExperience.ToString(), "usersettings/add_exp",
                 (p_callback) => { SaveSettingsCallback(p_callback); }, string.Empty);
         }
     }
@@ -4330,7 +4330,7 @@ public class PlayerDataManager : MonoManager<PlayerDataManager>
         FalconClient.Falcon.UserSetting.SaveData(DAILY_LOGIN_TAG, m_dailyLogin.ToString(), "usersettings/add_dailylogin",
                                                 (p_callback) => { SaveSettingsCallback(p_callback); }, string.Empty);
 
-        FalconClient.Falcon.UserSetting.SaveData(DAILY_LOGIN_TAG, m_loginDays, "usersettings/add_loginDays",
+        FalconClient.Falcon.UserSetting.SaveData(LOGIN_DAYS_TAG, m_loginDays, "usersettings/add_loginDays",
                                                 (p_callback) => { SaveSettingsCallback(p_callback); }, string.Empty);
 
         FalconClient.Falcon.UserSetting.SaveData("autodaub", m_autoDaub.ToString(), "usersettings/add_autodaub",

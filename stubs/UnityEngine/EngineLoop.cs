@@ -575,8 +575,8 @@ namespace UnityEngine
         /// Resources/Prefabs/&lt;class name&gt;.json of the component's class or of a base class (the
         /// base's first) lists the components the prefab's object also holds ("$add") and serialized
         /// field values, where a number given for an array or list of engine objects is how many
-        /// blank placeholders it holds, and {"$add": [...]} for a reference adds those components to
-        /// its placeholder's object.</summary>
+        /// blank placeholders it holds, and {"$add": [...], "$active": false} for a reference adds
+        /// those components to its placeholder's object and sets whether it starts active.</summary>
         private static void ApplyPrefabData(Component p_component)
         {
             var types = new List<Type>();
@@ -597,7 +597,8 @@ namespace UnityEngine
                     if (value.Value is Newtonsoft.Json.Linq.JObject placeholderData && field.GetValue(p_component) is Object placeholder)
                     {
                         GameObject holder = placeholder as GameObject ?? ((Component)placeholder).gameObject;
-                        AddComponents(holder, placeholderData["$add"], file);
+                        if (placeholderData["$add"] != null) AddComponents(holder, placeholderData["$add"], file);
+                        if (placeholderData["$active"] != null) holder.SetActive((bool)placeholderData["$active"]);
                         continue;
                     }
                     Type elementType = field.FieldType.IsArray ? field.FieldType.GetElementType()

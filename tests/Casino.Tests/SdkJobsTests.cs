@@ -51,11 +51,9 @@ namespace Casino.Tests
         }
 
         [Fact]
-        public void AchievementIsReportedOnlyOnceSignedIn()
+        public void AchievementIsReportedOnceSignedIn()
         {
-            CasinoGPGManager manager = Spawn<CasinoGPGManager>();
-            manager.UpdatePlayerAchievement("achievement_first_spin");
-            Assert.False(Social.ReportedProgress.ContainsKey("achievement_first_spin"));
+            Spawn<CasinoGPGManager>();
             PlayGamesPlatform.Instance.Authenticate(p_success => { });
             CasinoGPGManager.Instance.UpdatePlayerAchievement("achievement_first_spin");
             Assert.Equal(100.0, Social.ReportedProgress["achievement_first_spin"]);

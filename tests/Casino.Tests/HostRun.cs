@@ -1,0 +1,60 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+
+namespace Casino.Tests
+{
+    /// <summary>Runs the host (the program's start) in its own process, as the player would start
+    /// the game, on a data folder, typing the script's lines; gives back what it printed.</summary>
+    public static class HostRun
+    {
+        public static string Run(string p_dataDir, string p_serverUrl, params string[] p_script)
+        {
+            string dir = AppContext.BaseDirectory;
+            var info = new ProcessStartInfo("dotnet")
+            {
+                RedirectStandardInput = true,
+                RedirectStandardOutput = true,
+                RedirectStandardError = true,
+                UseShellExecute = false,
+            };
+            info.ArgumentList.Add(Path.Combine(dir, "Host.dll"));
+            if (p_serverUrl == null) info.ArgumentList.Add("--offline");
+            info.Environment["CASINO_DATA_DIR"] = p_dataDir;
+            info.Environment["CASINO_SERVER_URL"] = p_serverUrl ?? "";
+            info.Environment["CASINO_SERVER_TIMEOUT"] = "3";
+            using (Process process = Process.Start(info))
+            {
+                process.StandardInput.Write(string.Join("\n", p_script.Append("quit")) + "\n");
+                process.StandardInput.Close();
+                process.ErrorDataReceived += (s, e) => { };
+                process.BeginErrorReadLine();
+                string output = process.StandardOutput.ReadToEnd();
+                if (!process.WaitForExit(120000)) process.Kill();
+                return output;
+            }
+        }
+
+        /// <summary>The value a `call` line printed.</summary>
+        public static string Value(string p_output, string p_call)
+        {
+            string[] lines = p_output.Split('\n');
+            int at = Array.FindIndex(lines, l => l.TrimEnd() == "> call " + p_call);
+            return at < 0 || at + 1 >= lines.Length ? null : lines[at + 1].Trim().TrimStart('=', ' ');
+        }
+    }
+
+    /// <summary>A test of jobs run through the host: its own data folder and server stand-in.</summary>
+    public abstract class HostTest : IDisposable
+    {
+        protected readonly string m_dataDir = Path.Combine(Path.GetTempPath(), "casino-tests", Guid.NewGuid().ToString("N"));
+        protected readonly GameServer.GameServer m_server = GameServer.GameServer.Start(0);
+
+        public void Dispose()
+        {
+            m_server.Dispose();
+            if (Directory.Exists(m_dataDir)) Directory.Delete(m_dataDir, true);
+        }
+    }
+}

@@ -1,0 +1,81 @@
+using System;
+using System.IO;
+using System.Linq;
+using Xunit;
+
+namespace Casino.Tests
+{
+    /// <summary>The jobs of the program's start, each run from scene 0 in the host's own process.</summary>
+    public class StartTests : HostTest
+    {
+
+        private static readonly string[] s_toLobby = { "call AgeRangeOverlay.Close", "frames 300",
+            "call TutorialOverlay.NextScreen", "call TutorialOverlay.NextScreen", "call TutorialOverlay.NextScreen",
+            "call TutorialOverlay.NextScreen", "call TutorialOverlay.NextScreen", "call TutorialOverlay.NextScreen",
+            "call TutorialOverlay.NextScreen", "call TutorialOverlay.NextScreen", "call TutorialOverlay.NextScreen",
+            "call TutorialOverlay.NextScreen", "frames 300", "show", "call PlayerDataManager.get_GetUserId" };
+
+        [Fact]
+        public void FirstRunReachesTheLobbyAndTheSecondComesBackAsTheSamePlayer()
+        {
+            string first = HostRun.Run(m_dataDir, m_server.BaseUrl, s_toLobby);
+            Assert.Contains("[AgeRangeOverlay]", first);
+            Assert.Contains("[MainMenuOverlay]", first);
+            Assert.Contains("m_coinsText: 10,000,000", first);
+            Assert.Contains("m_levelText: 1", first);
+            string id = HostRun.Value(first, "PlayerDataManager.get_GetUserId");
+            Assert.False(string.IsNullOrEmpty(id));
+
+            string second = HostRun.Run(m_dataDir, m_server.BaseUrl, "show", "call PlayerDataManager.get_GetUserId");
+            Assert.DoesNotContain("[AgeRangeOverlay]", second);
+            Assert.Contains("[MainMenuOverlay]", second);
+            Assert.Equal(id, HostRun.Value(second, "PlayerDataManager.get_GetUserId"));
+        }
+
+        [Fact]
+        public void TheRestrictedAnswerKeepsTheGameClosed()
+        {
+            string first = HostRun.Run(m_dataDir, m_server.BaseUrl, "call AgeRangeOverlay.RestrictGame", "frames 600", "show");
+            Assert.DoesNotContain("[TopBarHUD]", first);
+            string second = HostRun.Run(m_dataDir, m_server.BaseUrl, "frames 600", "show");
+            Assert.Contains("[AgeRangeOverlay]", second);
+            Assert.DoesNotContain("[TopBarHUD]", second);
+        }
+
+        [Fact]
+        public void OfflineNoticeReloadsTheBootScene()
+        {
+            string output = HostRun.Run(m_dataDir, null, "show", "call NoInternetOverlay.OnClickOkay", "show");
+            int reload = output.IndexOf("> call NoInternetOverlay.OnClickOkay");
+            Assert.Contains("[NoInternetOverlay]", output.Substring(0, reload));
+            Assert.Contains("[ProgressLoadingOverlay]", output.Substring(reload));
+        }
+
+        [Fact]
+        public void RemoteSettingsApplyTheirDefaultsAndReleaseTheLoading()
+        {
+            string output = HostRun.Run(m_dataDir, m_server.BaseUrl, "call RemoteSettingsManager.get_MaxRigCount", "call RemoteSettingsManager.get_PopupDelayClose");
+            Assert.Equal("7", HostRun.Value(output, "RemoteSettingsManager.get_MaxRigCount"));
+            Assert.Equal("10", HostRun.Value(output, "RemoteSettingsManager.get_PopupDelayClose"));
+            Assert.Contains("[AgeRangeOverlay]", output);
+        }
+
+        [Fact]
+        public void BackInTheLobbyAsksToConfirmExit()
+        {
+            string output = HostRun.Run(m_dataDir, m_server.BaseUrl, s_toLobby.Concat(new[] { "key Escape", "show" }).ToArray());
+            string afterBack = output.Substring(output.IndexOf("> key Escape"));
+            Assert.Contains("[ConfirmationOverlay]", afterBack);
+            Assert.Contains("Do you want to exit the game?", afterBack);
+        }
+
+        [Fact]
+        public void MusicAndSoundSwitchesPersist()
+        {
+            HostRun.Run(m_dataDir, m_server.BaseUrl, s_toLobby.Concat(new[] { "call SettingsOverlay.OnToggleMusic false", "call SettingsOverlay.OnToggleSoundEffects false" }).ToArray());
+            string second = HostRun.Run(m_dataDir, m_server.BaseUrl, "call PlayerDataManager.get_IsMusicEnable", "call PlayerDataManager.get_isSFXEnable");
+            Assert.Equal("False", HostRun.Value(second, "PlayerDataManager.get_IsMusicEnable"));
+            Assert.Equal("False", HostRun.Value(second, "PlayerDataManager.get_isSFXEnable"));
+        }
+    }
+}
