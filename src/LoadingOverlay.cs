@@ -19,18 +19,7 @@ public class LoadingOverlay : BaseOverlay<LoadingOverlay>
     [SerializeField] private GameObject m_loadingScreen;
     [SerializeField] private GameObject m_tapScreen;
 
-    private GameMode m_targetMode;
     private Coroutine m_transition;
-    #endregion
-
-    #region Properties
-    /// <summary>
-    /// The mode the last Play led to.
-    /// </summary>
-    public GameMode TargetMode
-    {
-        get { return m_targetMode; }
-    }
     #endregion
 
     #region Public methods
@@ -41,7 +30,6 @@ public class LoadingOverlay : BaseOverlay<LoadingOverlay>
     /// </summary>
     public void Play(bool p_isLongLoad, GameMode p_mode)
     {
-        m_targetMode = p_mode;
         m_loadingScreen.SetActive(true);
         m_tapScreen.SetActive(false);
         Show();
@@ -61,6 +49,14 @@ public class LoadingOverlay : BaseOverlay<LoadingOverlay>
         m_loadingScreen.SetActive(false);
         m_tapScreen.SetActive(true);
         Show();
+    }
+
+    /// <summary>
+    /// A tap on the tap screen counts for the tap-for-coins game the top bar pays out.
+    /// </summary>
+    public void OnClickTap()
+    {
+        NonMonoManager<MinigameLoadingManager>.Instance.AddTap();
     }
     #endregion
 

@@ -29,6 +29,22 @@ namespace Casino.Tests
         }
 
         [Fact]
+        public void MusicSwitchedOffMutesTheTrackAndOnAgainResumesIt()
+        {
+            MonoManager<AudioManager>.Instance.PlayMusic("home");
+            AudioSource music = MonoManager<AudioManager>.Instance.GetComponent<AudioSource>();
+            EngineLoop.Frame();
+            Assert.False(music.mute);
+            MonoManager<PlayerDataManager>.Instance.EnableMusic(false);
+            EngineLoop.Frame();
+            Assert.True(music.mute);
+            Assert.True(music.isPlaying);
+            MonoManager<PlayerDataManager>.Instance.EnableMusic(true);
+            EngineLoop.Frame();
+            Assert.False(music.mute);
+        }
+
+        [Fact]
         public void ChipsAreGroupedBelowAMillionAndShortenedFromIt()
         {
             Assert.Equal("999,999", Tools.ConvertChips(999999));

@@ -36,12 +36,18 @@ namespace Casino.Tests
             }
         }
 
-        /// <summary>The value a `call` line printed.</summary>
+        /// <summary>The value a `call` line printed (the first such line).</summary>
         public static string Value(string p_output, string p_call)
         {
+            return Values(p_output, p_call).FirstOrDefault();
+        }
+
+        /// <summary>The values each `call` line of that text printed, in order.</summary>
+        public static string[] Values(string p_output, string p_call)
+        {
             string[] lines = p_output.Split('\n');
-            int at = Array.FindIndex(lines, l => l.TrimEnd() == "> call " + p_call);
-            return at < 0 || at + 1 >= lines.Length ? null : lines[at + 1].Trim().TrimStart('=', ' ');
+            return Enumerable.Range(0, lines.Length - 1).Where(i => lines[i].TrimEnd() == "> call " + p_call)
+                .Select(i => lines[i + 1].Trim().TrimStart('=', ' ')).ToArray();
         }
     }
 

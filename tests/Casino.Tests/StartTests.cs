@@ -61,10 +61,12 @@ namespace Casino.Tests
         }
 
         [Fact]
-        public void BackInTheLobbyAsksToConfirmExit()
+        public void BackStepsOutBySubLobbyAndAsksToConfirmExitInTheLobby()
         {
-            string output = HostRun.Run(m_dataDir, m_server.BaseUrl, s_toLobby.Concat(new[] { "key Escape", "show" }).ToArray());
-            string afterBack = output.Substring(output.IndexOf("> key Escape"));
+            string output = HostRun.Run(m_dataDir, m_server.BaseUrl, s_toLobby.Concat(new[] { "call MainMenuOverlay.RedirectTableGames",
+                "call Profile.GetGameMode", "key Escape", "call Profile.GetGameMode", "key Escape", "show" }).ToArray());
+            Assert.Equal(new[] { "TableGamesSubLobby", "Standby" }, HostRun.Values(output, "Profile.GetGameMode"));
+            string afterBack = output.Substring(output.LastIndexOf("> key Escape"));
             Assert.Contains("[ConfirmationOverlay]", afterBack);
             Assert.Contains("Do you want to exit the game?", afterBack);
         }
