@@ -1,6 +1,6 @@
 // Stand-in for Unity IAP's UnityEngine.Purchasing types the scripts use: Product (its receipt) and
 // MiniJson (JsonDecode). There is no store: no Product is ever bought here, so a product has no
-// receipt unless a test makes one with its own receipt text.
+// receipt.
 using System.Collections.Generic;
 
 namespace UnityEngine.Purchasing
@@ -11,12 +11,6 @@ namespace UnityEngine.Purchasing
         public string receipt { get; private set; }
 
         internal Product() { }
-
-        /// <summary>For tests only: a product carrying the receipt text the test passes.</summary>
-        public static Product WithReceiptForTest(string p_receipt)
-        {
-            return new Product { receipt = p_receipt };
-        }
     }
 
     public static class MiniJson

@@ -36,14 +36,7 @@ namespace UnityEngine
             get { return Environment.GetEnvironmentVariable("CASINO_OFFLINE") == "1" ? NetworkReachability.NotReachable : NetworkReachability.ReachableViaLocalAreaNetwork; }
         }
 
-        /// <summary>The last address the game asked the system to open.</summary>
-        public static string lastOpenedURL { get; private set; }
-
-        public static void OpenURL(string p_url)
-        {
-            lastOpenedURL = p_url;
-            Debug.Log("OpenURL: " + p_url);
-        }
+        public static void OpenURL(string p_url) { Debug.Log("OpenURL: " + p_url); }
 
         public static void Quit() { EngineLoop.QuitRequested = true; }
 

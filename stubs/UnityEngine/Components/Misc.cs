@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's GUIStyle and Handheld (the activity indicator and vibration are kept as state).
+// Stand-in for the Unity engine's GUIStyle and Handheld (there is no device indicator to show).
 namespace UnityEngine
 {
     public class GUIStyle
@@ -8,19 +8,10 @@ namespace UnityEngine
         public GUIStyle() { }
     }
 
-    public class Handheld
+    public static class Handheld
     {
-        private static AndroidActivityIndicatorStyle s_style = AndroidActivityIndicatorStyle.DontShow;
-
-        /// <summary>Whether StartActivityIndicator was called and not yet stopped (not a Unity member).</summary>
-        public static bool activityIndicatorShown { get; private set; }
-        /// <summary>How many times Vibrate was called (not a Unity member).</summary>
-        public static int vibrateCount { get; private set; }
-
-        public static void SetActivityIndicatorStyle(AndroidActivityIndicatorStyle style) { s_style = style; }
-        public static int GetActivityIndicatorStyle() { return (int)s_style; }
-        public static void StartActivityIndicator() { activityIndicatorShown = true; }
-        public static void StopActivityIndicator() { activityIndicatorShown = false; }
-        public static void Vibrate() { vibrateCount++; }
+        public static void SetActivityIndicatorStyle(AndroidActivityIndicatorStyle style) { }
+        public static void StartActivityIndicator() { }
+        public static void StopActivityIndicator() { }
     }
 }

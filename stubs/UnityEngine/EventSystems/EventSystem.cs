@@ -1,4 +1,5 @@
-// Stand-in for UnityEngine.EventSystems.EventSystem: current, the selected object, pointer-over-UI (set by host/tests).
+// Stand-in for UnityEngine.EventSystems.EventSystem: current and the selected object; there is no
+// pointer, so it is never over UI.
 namespace UnityEngine.EventSystems
 {
     public class EventSystem : UIBehaviour
@@ -7,14 +8,6 @@ namespace UnityEngine.EventSystems
         private bool m_standIn;
         private GameObject m_currentSelected;
         private bool m_selecting;
-
-        public GameObject firstSelectedGameObject;
-        public bool sendNavigationEvents = true;
-        public int pixelDragThreshold = 10;
-
-        /// <summary>Not a Unity member: the object the pointer is over (null: the pointer is over no UI).
-        /// Set by the host or a test; IsPointerOverGameObject reads it.</summary>
-        public GameObject pointerOverGameObject;
 
         public EventSystem()
         {
@@ -53,8 +46,8 @@ namespace UnityEngine.EventSystems
             m_selecting = false;
         }
 
-        public bool IsPointerOverGameObject() { return pointerOverGameObject != null; }
+        public bool IsPointerOverGameObject() { return false; }
 
-        public bool IsPointerOverGameObject(int pointerId) { return pointerOverGameObject != null; }
+        public bool IsPointerOverGameObject(int pointerId) { return false; }
     }
 }
