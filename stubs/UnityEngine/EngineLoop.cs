@@ -74,14 +74,15 @@ namespace UnityEngine
             for (int i = 0; i < p_count; i++) Frame();
         }
 
-        /// <summary>Pumps frames until the condition holds (true) or the frames run out (false). Real
-        /// time passes between frames only while a web request is waited on.</summary>
+        /// <summary>Pumps frames until the condition holds (true) or the frames run out (false). While
+        /// a web request is waited on, each frame also lasts its time step in real time, as on a
+        /// device; otherwise frames run at once.</summary>
         public static bool RunUntil(Func<bool> p_condition, int p_maxFrames)
         {
             for (int i = 0; i < p_maxFrames; i++)
             {
                 if (p_condition()) return true;
-                if (WWW.s_pending > 0) System.Threading.Thread.Sleep(1);
+                if (WWW.s_pending > 0) System.Threading.Thread.Sleep((int)(FrameTime * 1000f));
                 Frame();
             }
             return p_condition();

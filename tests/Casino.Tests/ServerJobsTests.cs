@@ -50,7 +50,7 @@ namespace Casino.Tests
         public void ServerThatDoesNotAnswerEndsInTheTimeoutPath()
         {
             m_server.Silent = true;
-            string output = HostRun.Run(m_dataDir, m_server.BaseUrl, "call AgeRangeOverlay.Close", "frames 900", "show");
+            string output = HostRun.Run(m_dataDir, m_server.BaseUrl, "call AgeRangeOverlay.Close", "frames 400", "show");
             Assert.Contains("[NoInternetOverlay]", output.Substring(output.IndexOf("> show")));
         }
     }
