@@ -101,7 +101,10 @@ public class LevelUpOverlay : BaseOverlay<LevelUpOverlay>
         }
     }
 
-    private void ResumeGame()
+    /// <summary>
+    /// Lets the round that waited on this popup (or on the offer that follows it) go on.
+    /// </summary>
+    public static void ResumeGame()
     {
         switch (Profile.GetGameMode())
         {

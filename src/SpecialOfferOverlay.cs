@@ -53,20 +53,7 @@ public class SpecialOfferOverlay : BaseOverlay<SpecialOfferOverlay>
         }
         m_isClosing = true;
         base.Close();
-
-        switch (Profile.GetGameMode())
-        {
-            case GameMode.Slots:
-                MonoManager<SlotsGameController>.Instance.IsInBonusOverlay = false;
-                break;
-            case GameMode.ClassicSlot:
-                MonoManager<ClassicSlotsGameController>.Instance.IsInLevelUp = false;
-                break;
-            case GameMode.Roulette:
-                BaseBundledOverlay<RouletteHUD>.Instance.ResumeTween();
-                break;
-        }
-        NonMonoManager<BurnOutManager>.Instance.CheckBurnOut();
+        LevelUpOverlay.ResumeGame();
     }
     #endregion
 }
