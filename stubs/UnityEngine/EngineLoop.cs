@@ -575,9 +575,11 @@ namespace UnityEngine
         /// <summary>What the prefab of a game component holds that no code sets: the data asset
         /// Resources/Prefabs/&lt;class name&gt;.json of the component's class or of a base class (the
         /// base's first) lists the components the prefab's object also holds ("$add") and serialized
-        /// field values, where a number given for an array or list of engine objects is how many
-        /// blank placeholders it holds, and {"$add": [...], "$active": false} for a reference adds
-        /// those components to its placeholder's object and sets whether it starts active.</summary>
+        /// field values. For an array or list of engine objects, a number is how many blank
+        /// placeholders it holds, and an array gives one placeholder an element; for a reference
+        /// or an element, an object {"$name": ..., "$add": [...], "$active": false, field: value ...}
+        /// names its placeholder's object, adds those components to it, sets whether it starts
+        /// active and sets the placeholder component's own serialized fields.</summary>
         private static void ApplyPrefabData(Component p_component)
         {
             var types = new List<Type>();
@@ -585,34 +587,54 @@ namespace UnityEngine
             foreach (Type type in types)
             {
                 string file = Path.Combine(Resources.Root, "Prefabs", type.Name.Split('`')[0] + ".json");
-                if (!File.Exists(file)) continue;
-                foreach (Newtonsoft.Json.Linq.JProperty value in Newtonsoft.Json.Linq.JObject.Parse(File.ReadAllText(file)).Properties())
-                {
-                    if (value.Name == "$add")
-                    {
-                        AddComponents(p_component.gameObject, value.Value, file);
-                        continue;
-                    }
-                    FieldInfo field = SerializedFields(p_component.GetType()).FirstOrDefault(f => f.Name == value.Name && f.DeclaringType == type)
-                        ?? throw new InvalidDataException(file + ": " + type.Name + " has no serialized field " + value.Name);
-                    if (value.Value is Newtonsoft.Json.Linq.JObject placeholderData && field.GetValue(p_component) is Object placeholder)
-                    {
-                        GameObject holder = placeholder as GameObject ?? ((Component)placeholder).gameObject;
-                        if (placeholderData["$add"] != null) AddComponents(holder, placeholderData["$add"], file);
-                        if (placeholderData["$active"] != null) holder.SetActive((bool)placeholderData["$active"]);
-                        continue;
-                    }
-                    Type elementType = field.FieldType.IsArray ? field.FieldType.GetElementType()
-                        : field.FieldType.IsGenericType && field.FieldType.GetGenericTypeDefinition() == typeof(List<>) ? field.FieldType.GetGenericArguments()[0] : null;
-                    if (elementType != null && typeof(Object).IsAssignableFrom(elementType) && value.Value.Type == Newtonsoft.Json.Linq.JTokenType.Integer)
-                    {
-                        var placeholders = Array.CreateInstance(elementType, (int)value.Value);
-                        for (int i = 0; i < placeholders.Length; i++) placeholders.SetValue(Placeholder(elementType, field.Name + i, p_component.gameObject), i);
-                        field.SetValue(p_component, field.FieldType.IsArray ? placeholders : Activator.CreateInstance(field.FieldType, placeholders));
-                    }
-                    else field.SetValue(p_component, value.Value.ToObject(field.FieldType, Newtonsoft.Json.JsonSerializer.Create(JsonUtility.Settings)));
-                }
+                if (File.Exists(file)) ApplyValues(p_component, Newtonsoft.Json.Linq.JObject.Parse(File.ReadAllText(file)), type, file);
             }
+        }
+
+        private static void ApplyValues(Component p_component, Newtonsoft.Json.Linq.JObject p_data, Type p_declaring, string p_file)
+        {
+            foreach (Newtonsoft.Json.Linq.JProperty value in p_data.Properties())
+            {
+                if (value.Name == "$add")
+                {
+                    AddComponents(p_component.gameObject, value.Value, p_file);
+                    continue;
+                }
+                if (value.Name == "$name" || value.Name == "$active") continue;
+                FieldInfo field = SerializedFields(p_component.GetType()).FirstOrDefault(f => f.Name == value.Name && (p_declaring == null || f.DeclaringType == p_declaring))
+                    ?? throw new InvalidDataException(p_file + ": " + p_component.GetType().Name + " has no serialized field " + value.Name);
+                if (value.Value is Newtonsoft.Json.Linq.JObject placeholderData && field.GetValue(p_component) is Object placeholder)
+                {
+                    ApplyPlaceholder(placeholder, placeholderData, p_file);
+                    continue;
+                }
+                Type elementType = field.FieldType.IsArray ? field.FieldType.GetElementType()
+                    : field.FieldType.IsGenericType && field.FieldType.GetGenericTypeDefinition() == typeof(List<>) ? field.FieldType.GetGenericArguments()[0] : null;
+                var elements = value.Value as Newtonsoft.Json.Linq.JArray;
+                if (elementType != null && typeof(Object).IsAssignableFrom(elementType) && (value.Value.Type == Newtonsoft.Json.Linq.JTokenType.Integer || elements != null))
+                {
+                    var placeholders = Array.CreateInstance(elementType, elements?.Count ?? (int)value.Value);
+                    for (int i = 0; i < placeholders.Length; i++)
+                    {
+                        Object element = Placeholder(elementType, field.Name + i, p_component.gameObject);
+                        placeholders.SetValue(element, i);
+                        if (elements?[i] is Newtonsoft.Json.Linq.JObject elementData && !ReferenceEquals(element, null)) ApplyPlaceholder(element, elementData, p_file);
+                    }
+                    field.SetValue(p_component, field.FieldType.IsArray ? placeholders : Activator.CreateInstance(field.FieldType, placeholders));
+                }
+                else field.SetValue(p_component, value.Value.ToObject(field.FieldType, Newtonsoft.Json.JsonSerializer.Create(JsonUtility.Settings)));
+            }
+        }
+
+        private static void ApplyPlaceholder(Object p_placeholder, Newtonsoft.Json.Linq.JObject p_data, string p_file)
+        {
+            GameObject holder = p_placeholder as GameObject ?? (p_placeholder as Component)?.gameObject;
+            if (holder == null) return;
+            if (p_data["$name"] != null) holder.name = (string)p_data["$name"];
+            if (p_placeholder is Component component && !(component is Transform))
+                ApplyValues(component, p_data, null, p_file);
+            else if (p_data["$add"] != null) AddComponents(holder, p_data["$add"], p_file);
+            if (p_data["$active"] != null) holder.SetActive((bool)p_data["$active"]);
         }
 
         private static void AddComponents(GameObject p_go, Newtonsoft.Json.Linq.JToken p_names, string p_file)
