@@ -9,6 +9,13 @@ namespace Casino.Tests
     /// the game, on a data folder, typing the script's lines; gives back what it printed.</summary>
     public static class HostRun
     {
+        /// <summary>A first start's lines from scene 0 to the lobby.</summary>
+        public static readonly string[] ToLobby = { "call AgeRangeOverlay.Close", "frames 300",
+            "call TutorialOverlay.NextScreen", "call TutorialOverlay.NextScreen", "call TutorialOverlay.NextScreen",
+            "call TutorialOverlay.NextScreen", "call TutorialOverlay.NextScreen", "call TutorialOverlay.NextScreen",
+            "call TutorialOverlay.NextScreen", "call TutorialOverlay.NextScreen", "call TutorialOverlay.NextScreen",
+            "call TutorialOverlay.NextScreen", "frames 300", "show", "call PlayerDataManager.get_GetUserId" };
+
         public static string Run(string p_dataDir, string p_serverUrl, params string[] p_script)
         {
             string dir = AppContext.BaseDirectory;

@@ -9,16 +9,10 @@ namespace Casino.Tests
     public class StartTests : HostTest
     {
 
-        private static readonly string[] s_toLobby = { "call AgeRangeOverlay.Close", "frames 300",
-            "call TutorialOverlay.NextScreen", "call TutorialOverlay.NextScreen", "call TutorialOverlay.NextScreen",
-            "call TutorialOverlay.NextScreen", "call TutorialOverlay.NextScreen", "call TutorialOverlay.NextScreen",
-            "call TutorialOverlay.NextScreen", "call TutorialOverlay.NextScreen", "call TutorialOverlay.NextScreen",
-            "call TutorialOverlay.NextScreen", "frames 300", "show", "call PlayerDataManager.get_GetUserId" };
-
         [Fact]
         public void FirstRunReachesTheLobbyAndTheSecondComesBackAsTheSamePlayer()
         {
-            string first = HostRun.Run(m_dataDir, m_server.BaseUrl, s_toLobby);
+            string first = HostRun.Run(m_dataDir, m_server.BaseUrl, HostRun.ToLobby);
             Assert.Contains("[AgeRangeOverlay]", first);
             Assert.Contains("[MainMenuOverlay]", first);
             Assert.Contains("m_coinsText: 10,000,000", first);
@@ -63,7 +57,7 @@ namespace Casino.Tests
         [Fact]
         public void BackStepsOutBySubLobbyAndAsksToConfirmExitInTheLobby()
         {
-            string output = HostRun.Run(m_dataDir, m_server.BaseUrl, s_toLobby.Concat(new[] { "call MainMenuOverlay.RedirectTableGames",
+            string output = HostRun.Run(m_dataDir, m_server.BaseUrl, HostRun.ToLobby.Concat(new[] { "call MainMenuOverlay.RedirectTableGames",
                 "call Profile.GetGameMode", "key Escape", "call Profile.GetGameMode", "key Escape", "show" }).ToArray());
             Assert.Equal(new[] { "TableGamesSubLobby", "Standby" }, HostRun.Values(output, "Profile.GetGameMode"));
             string afterBack = output.Substring(output.LastIndexOf("> key Escape"));
@@ -74,7 +68,7 @@ namespace Casino.Tests
         [Fact]
         public void MusicAndSoundSwitchesPersist()
         {
-            HostRun.Run(m_dataDir, m_server.BaseUrl, s_toLobby.Concat(new[] { "call SettingsOverlay.OnToggleMusic false", "call SettingsOverlay.OnToggleSoundEffects false" }).ToArray());
+            HostRun.Run(m_dataDir, m_server.BaseUrl, HostRun.ToLobby.Concat(new[] { "call SettingsOverlay.OnToggleMusic false", "call SettingsOverlay.OnToggleSoundEffects false" }).ToArray());
             string second = HostRun.Run(m_dataDir, m_server.BaseUrl, "call PlayerDataManager.get_IsMusicEnable", "call PlayerDataManager.get_isSFXEnable");
             Assert.Equal("False", HostRun.Value(second, "PlayerDataManager.get_IsMusicEnable"));
             Assert.Equal("False", HostRun.Value(second, "PlayerDataManager.get_isSFXEnable"));
