@@ -31,6 +31,7 @@ namespace Casino.Tests
             info.Environment["CASINO_DATA_DIR"] = p_dataDir;
             info.Environment["CASINO_SERVER_URL"] = p_serverUrl ?? "";
             info.Environment["CASINO_SERVER_TIMEOUT"] = "3";
+            info.Environment["CASINO_RANDOM_SEED"] = "7";
             using (Process process = Process.Start(info))
             {
                 process.StandardInput.Write(string.Join("\n", p_script.Append("quit")) + "\n");

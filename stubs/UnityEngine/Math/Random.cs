@@ -5,7 +5,9 @@ namespace UnityEngine
 {
     public static class Random
     {
-        private static System.Random s_Random = new System.Random();
+        // The setting CASINO_RANDOM_SEED fixes the engine's seed at start, so a run repeats.
+        private static System.Random s_Random = int.TryParse(Environment.GetEnvironmentVariable("CASINO_RANDOM_SEED"), out int seed)
+            ? new System.Random(seed) : new System.Random();
 
         public static void InitState(int seed)
         {
