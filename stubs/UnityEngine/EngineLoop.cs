@@ -591,7 +591,7 @@ namespace UnityEngine
             }
         }
 
-        private static void ApplyValues(Component p_component, Newtonsoft.Json.Linq.JObject p_data, Type p_declaring, string p_file)
+        private static void ApplyValues(Component p_component, Newtonsoft.Json.Linq.JObject p_data, Type p_declaring, string p_file, Component p_owner = null)
         {
             foreach (Newtonsoft.Json.Linq.JProperty value in p_data.Properties())
             {
@@ -600,12 +600,12 @@ namespace UnityEngine
                     AddComponents(p_component.gameObject, value.Value, p_file);
                     continue;
                 }
-                if (value.Name == "$name" || value.Name == "$active") continue;
+                if (value.Name.StartsWith("$")) continue;
                 FieldInfo field = SerializedFields(p_component.GetType()).FirstOrDefault(f => f.Name == value.Name && (p_declaring == null || f.DeclaringType == p_declaring))
                     ?? throw new InvalidDataException(p_file + ": " + p_component.GetType().Name + " has no serialized field " + value.Name);
                 if (value.Value is Newtonsoft.Json.Linq.JObject placeholderData && field.GetValue(p_component) is Object placeholder)
                 {
-                    ApplyPlaceholder(placeholder, placeholderData, p_file);
+                    ApplyPlaceholder(placeholder, placeholderData, p_file, p_owner ?? p_component);
                     continue;
                 }
                 Type elementType = field.FieldType.IsArray ? field.FieldType.GetElementType()
@@ -618,7 +618,7 @@ namespace UnityEngine
                     {
                         Object element = Placeholder(elementType, field.Name + i, p_component.gameObject);
                         placeholders.SetValue(element, i);
-                        if (elements?[i] is Newtonsoft.Json.Linq.JObject elementData && !ReferenceEquals(element, null)) ApplyPlaceholder(element, elementData, p_file);
+                        if (elements?[i] is Newtonsoft.Json.Linq.JObject elementData && !ReferenceEquals(element, null)) ApplyPlaceholder(element, elementData, p_file, p_owner ?? p_component);
                     }
                     field.SetValue(p_component, field.FieldType.IsArray ? placeholders : Activator.CreateInstance(field.FieldType, placeholders));
                 }
@@ -626,15 +626,65 @@ namespace UnityEngine
             }
         }
 
-        private static void ApplyPlaceholder(Object p_placeholder, Newtonsoft.Json.Linq.JObject p_data, string p_file)
+        private static void ApplyPlaceholder(Object p_placeholder, Newtonsoft.Json.Linq.JObject p_data, string p_file, Component p_owner)
         {
             GameObject holder = p_placeholder as GameObject ?? (p_placeholder as Component)?.gameObject;
             if (holder == null) return;
             if (p_data["$name"] != null) holder.name = (string)p_data["$name"];
             if (p_placeholder is Component component && !(component is Transform))
-                ApplyValues(component, p_data, null, p_file);
+                ApplyValues(component, p_data, null, p_file, p_owner);
             else if (p_data["$add"] != null) AddComponents(holder, p_data["$add"], p_file);
+            foreach (Newtonsoft.Json.Linq.JProperty call in p_data.Properties().Where(p => p.Name.StartsWith("$on")))
+                BindPersistentCall(holder, p_placeholder as Component, call, p_owner, p_file);
+            if (p_data["$group"] != null) BindToggleGroup(holder, (string)p_data["$group"], p_owner);
             if (p_data["$active"] != null) holder.SetActive((bool)p_data["$active"]);
+        }
+
+        /// <summary>A scene-bound call: "$onClick" (or "$onValueChanged" ...) names the event of a
+        /// component on the object, and its value "Method" or "Type.Method" the handler, on the
+        /// prefab's component or the live object of that type; "$arg" is the call's argument, else the
+        /// event's own value, else the placeholder component when the handler takes it.</summary>
+        private static void BindPersistentCall(GameObject p_holder, Component p_element, Newtonsoft.Json.Linq.JProperty p_call, Component p_owner, string p_file)
+        {
+            string eventName = p_call.Name.Substring(1);
+            Newtonsoft.Json.Linq.JToken arg = (p_call.Parent as Newtonsoft.Json.Linq.JObject)?["$arg"];
+            Events.UnityEventBase unityEvent = p_holder.m_components.Select(c =>
+                    (c.GetType().GetProperty(eventName)?.GetValue(c) ?? c.GetType().GetField(eventName)?.GetValue(c)) as Events.UnityEventBase)
+                .FirstOrDefault(e => e != null) ?? throw new InvalidDataException(p_file + ": " + p_holder.name + " has no event " + eventName);
+            unityEvent.m_persistentCalls.Add(new Events.PersistentCall { Owner = p_owner, Element = p_element, Handler = (string)p_call.Value, Argument = arg });
+        }
+
+        internal static void InvokePersistentCall(Events.PersistentCall p_call, object[] p_args)
+        {
+            int dot = p_call.Handler.LastIndexOf('.');
+            string typeName = dot < 0 ? null : p_call.Handler.Substring(0, dot), methodName = p_call.Handler.Substring(dot + 1);
+            Component target = typeName == null || p_call.Owner.GetType().Name == typeName ? p_call.Owner
+                : s_behaviours.FirstOrDefault(b => !b.m_destroyed && b.GetType().Name == typeName);
+            Type type = target?.GetType() ?? AppDomain.CurrentDomain.GetAssemblies().SelectMany(a => a.GetTypes()).First(t => t.Name == typeName);
+            MethodInfo method = type.GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)
+                .First(m => m.Name == methodName && m.GetParameters().Length <= 1 && (m.IsStatic || target != null));
+            ParameterInfo[] parameters = method.GetParameters();
+            object value = parameters.Length == 0 ? null : p_call.Argument != null ? p_call.Argument.ToObject(parameters[0].ParameterType)
+                : p_args.Length > 0 ? p_args[0] : p_call.Element;
+            method.Invoke(method.IsStatic ? null : target, parameters.Length == 0 ? null : new[] { value });
+        }
+
+        /// <summary>"$group": the toggle joins the ToggleGroup that the prefab's component holds in
+        /// the field of that name, or the one on its child object of that name (made if missing).</summary>
+        private static void BindToggleGroup(GameObject p_holder, string p_group, Component p_owner)
+        {
+            var group = SerializedFields(p_owner.GetType()).FirstOrDefault(f => f.Name == p_group)?.GetValue(p_owner) as UI.ToggleGroup;
+            if (group == null)
+            {
+                Transform child = p_owner.transform.Find(p_group);
+                if (child == null)
+                {
+                    child = new GameObject(p_group, p_owner.gameObject.m_isAsset).transform;
+                    child.SetParent(p_owner.transform, false);
+                }
+                group = child.GetComponent<UI.ToggleGroup>() ?? child.gameObject.AddComponent<UI.ToggleGroup>();
+            }
+            foreach (UI.Toggle toggle in p_holder.GetComponents<UI.Toggle>()) toggle.group = group;
         }
 
         private static void AddComponents(GameObject p_go, Newtonsoft.Json.Linq.JToken p_names, string p_file)
@@ -766,7 +816,15 @@ namespace UnityEngine
                 case null: return null;
                 case string _: return p_value;
                 case Object obj: return p_map.TryGetValue(obj, out Object mapped) ? mapped : obj;
-                case UnityEventBase unityEvent: return Activator.CreateInstance(unityEvent.GetType());
+                case UnityEventBase unityEvent:
+                    var eventCopy = (UnityEventBase)Activator.CreateInstance(unityEvent.GetType());
+                    eventCopy.m_persistentCalls.AddRange(unityEvent.m_persistentCalls.Select(c => new Events.PersistentCall
+                    {
+                        Owner = c.Owner != null && p_map.TryGetValue(c.Owner, out Object owner) ? (Component)owner : c.Owner,
+                        Element = c.Element != null && p_map.TryGetValue(c.Element, out Object element) ? (Component)element : c.Element,
+                        Handler = c.Handler, Argument = c.Argument,
+                    }));
+                    return eventCopy;
                 case Array array:
                     var arrayCopy = Array.CreateInstance(array.GetType().GetElementType(), array.Length);
                     for (int i = 0; i < array.Length; i++) arrayCopy.SetValue(CopyValue(array.GetValue(i), p_map, p_depth + 1), i);

@@ -1,4 +1,5 @@
-// Stand-in for UnityEngine.Events: UnityAction delegates, UnityEventBase, UnityEvent and UnityEvent<T0> (runtime listeners).
+// Stand-in for UnityEngine.Events: UnityAction delegates, UnityEventBase, UnityEvent and UnityEvent<T0>
+// (runtime listeners, and the persistent ones a scene or prefab holds, which prefab data adds).
 using System;
 using System.Collections.Generic;
 
@@ -12,6 +13,8 @@ namespace UnityEngine.Events
     public abstract class UnityEventBase
     {
         private readonly List<Delegate> m_calls = new List<Delegate>();
+        // The calls the scene or prefab set up: RemoveAllListeners leaves them, as in Unity.
+        [NonSerialized] internal List<PersistentCall> m_persistentCalls = new List<PersistentCall>();
 
         protected void AddCall(Delegate p_call)
         {
@@ -25,13 +28,23 @@ namespace UnityEngine.Events
 
         public void RemoveAllListeners() { m_calls.Clear(); }
 
-        // No listeners are stored in a scene or prefab here, so there are no persistent ones.
-        public int GetPersistentEventCount() { return 0; }
+        public int GetPersistentEventCount() { return m_persistentCalls.Count; }
 
         /// <summary>Calls each listener added before the call began, in order; one that throws is
         /// reported (logged) and the others still run.</summary>
-        protected void InvokeAll(Action<Delegate> p_call)
+        protected void InvokeAll(Action<Delegate> p_call, params object[] p_args)
         {
+            foreach (PersistentCall call in m_persistentCalls.ToArray())
+            {
+                try
+                {
+                    EngineLoop.InvokePersistentCall(call, p_args);
+                }
+                catch (Exception e)
+                {
+                    EngineLoop.ReportException(e is System.Reflection.TargetInvocationException ? e.InnerException : e);
+                }
+            }
             Delegate[] calls = m_calls.ToArray();
             foreach (Delegate call in calls)
             {
@@ -45,6 +58,16 @@ namespace UnityEngine.Events
                 }
             }
         }
+    }
+
+    /// <summary>A call the scene or prefab set up: the handler ("Method" on Owner, or "Type.Method"
+    /// on the live object of that type), its fixed argument, and the component it was set on.</summary>
+    internal sealed class PersistentCall
+    {
+        internal Component Owner;
+        internal Component Element;
+        internal string Handler;
+        internal Newtonsoft.Json.Linq.JToken Argument;
     }
 
     [Serializable]
@@ -66,6 +89,6 @@ namespace UnityEngine.Events
 
         public void AddListener(UnityAction<T0> call) { AddCall(call); }
         public void RemoveListener(UnityAction<T0> call) { RemoveCall(call); }
-        public void Invoke(T0 arg0) { InvokeAll(c => ((UnityAction<T0>)c)(arg0)); }
+        public void Invoke(T0 arg0) { InvokeAll(c => ((UnityAction<T0>)c)(arg0), arg0); }
     }
 }

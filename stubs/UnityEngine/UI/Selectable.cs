@@ -106,8 +106,8 @@ namespace UnityEngine.UI
         internal override void OnCloned()
         {
             base.OnCloned();
-            // Listeners added at run time belong to the original only.
-            m_OnClick = new ButtonClickedEvent();
+            // Listeners added at run time belong to the original only; the prefab's own calls are copied.
+            m_OnClick = new ButtonClickedEvent { m_persistentCalls = m_OnClick.m_persistentCalls };
         }
     }
 }

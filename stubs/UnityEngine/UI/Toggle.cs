@@ -79,7 +79,7 @@ namespace UnityEngine.UI
         internal override void OnCloned()
         {
             base.OnCloned();
-            m_OnValueChanged = new ToggleEvent();
+            m_OnValueChanged = new ToggleEvent { m_persistentCalls = m_OnValueChanged.m_persistentCalls };
             if (m_Group != null) m_Group.RegisterToggle(this);
         }
     }
