@@ -13,7 +13,8 @@ namespace Host
     /// reads the player's input as typed lines:
     ///   click &lt;object name&gt;          the Button of that name is clicked
     ///   call &lt;Type&gt;.&lt;Method&gt; [args]  what a scene-bound button or animation event would call
-    ///                              (on the live object, or the one the type's Instance makes)
+    ///                              (on the live object, or the one the type's Instance makes);
+    ///                              a component argument is the live one of that object name
     ///   key &lt;KeyCode&gt;               a key goes down (Escape is the back button)
     ///   frames &lt;n&gt;                 n frames pass (60 frames = one second)
     ///   show                       the active canvases and their visible texts
@@ -111,6 +112,9 @@ namespace Host
         private static object Convert(string p_value, Type p_type)
         {
             if (p_type.IsEnum) return Enum.Parse(p_type, p_value, true);
+            if (typeof(Component).IsAssignableFrom(p_type))
+                return Object.FindObjectsOfType<Component>().FirstOrDefault(c => p_type.IsInstanceOfType(c) && c.name == p_value)
+                    ?? throw new ArgumentException("no live " + p_type.Name + " named " + p_value);
             return System.Convert.ChangeType(p_value, p_type, System.Globalization.CultureInfo.InvariantCulture);
         }
 

@@ -197,8 +197,9 @@ public class SpriteStorage : MonoManager<SpriteStorage>
         System.GC.Collect();
         Resources.UnloadUnusedAssets();
 
-        // Entries stay null where the atlas has no sprite for that payout symbol.
-        Sprite[] theme = new Sprite[SlotsConstants.SLOT_PAYOUT.Length];
+        // One entry per SlotSymbol, as cells and the paytable index it by symbol (the jackpot and
+        // cumulative symbols too); entries stay null where the atlas has no sprite for that symbol.
+        Sprite[] theme = new Sprite[System.Enum.GetValues(typeof(SlotSymbol)).Length];
 
         string url = SERVER_PATH + m_targetPlatform + "/level" + p_level.ToString();
 

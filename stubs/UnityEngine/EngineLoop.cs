@@ -579,7 +579,8 @@ namespace UnityEngine
         /// placeholders it holds, and an array gives one placeholder an element; for a reference
         /// or an element, an object {"$name": ..., "$add": [...], "$active": false, field: value ...}
         /// names its placeholder's object, adds those components to it, sets whether it starts
-        /// active and sets the placeholder component's own serialized fields.</summary>
+        /// active and sets the placeholder component's own serialized fields; an element's
+        /// "$parent" names the field holding the object it sits under, or a child row.</summary>
         private static void ApplyPrefabData(Component p_component)
         {
             var types = new List<Type>();
@@ -600,8 +601,9 @@ namespace UnityEngine
                     AddComponents(p_component.gameObject, value.Value, p_file);
                     continue;
                 }
-                if (value.Name == "$name" || value.Name == "$active") continue;
+                if (value.Name == "$name" || value.Name == "$active" || value.Name == "$parent") continue;
                 FieldInfo field = SerializedFields(p_component.GetType()).FirstOrDefault(f => f.Name == value.Name && (p_declaring == null || f.DeclaringType == p_declaring))
+                    ?? SerializedFields(p_component.GetType()).FirstOrDefault(f => f.Name == value.Name && f.DeclaringType.IsAssignableFrom(p_declaring))
                     ?? throw new InvalidDataException(p_file + ": " + p_component.GetType().Name + " has no serialized field " + value.Name);
                 if (value.Value is Newtonsoft.Json.Linq.JObject placeholderData && field.GetValue(p_component) is Object placeholder)
                 {
@@ -616,7 +618,7 @@ namespace UnityEngine
                     var placeholders = Array.CreateInstance(elementType, elements?.Count ?? (int)value.Value);
                     for (int i = 0; i < placeholders.Length; i++)
                     {
-                        Object element = Placeholder(elementType, field.Name + i, p_component.gameObject);
+                        Object element = Placeholder(elementType, field.Name + i, ParentOf(p_component, elements?[i]));
                         placeholders.SetValue(element, i);
                         if (elements?[i] is Newtonsoft.Json.Linq.JObject elementData && !ReferenceEquals(element, null)) ApplyPlaceholder(element, elementData, p_file);
                     }
@@ -624,6 +626,22 @@ namespace UnityEngine
                 }
                 else field.SetValue(p_component, value.Value.ToObject(field.FieldType, Newtonsoft.Json.JsonSerializer.Create(JsonUtility.Settings)));
             }
+        }
+
+        /// <summary>The object an element's placeholder sits under: the component's own, the one
+        /// another of its fields holds ("$parent": that field's name), or else a child object of
+        /// that name under the component's own (a row).</summary>
+        private static GameObject ParentOf(Component p_component, Newtonsoft.Json.Linq.JToken p_data)
+        {
+            string parent = (string)(p_data as Newtonsoft.Json.Linq.JObject)?["$parent"];
+            if (parent == null) return p_component.gameObject;
+            FieldInfo field = SerializedFields(p_component.GetType()).FirstOrDefault(f => f.Name == parent);
+            if (field != null) return field.GetValue(p_component) as GameObject ?? ((Component)field.GetValue(p_component)).gameObject;
+            Transform row = p_component.transform.Find(parent);
+            if (row != null) return row.gameObject;
+            var child = new GameObject(parent, p_component.gameObject.m_isAsset);
+            child.transform.SetParent(p_component.transform, false);
+            return child;
         }
 
         private static void ApplyPlaceholder(Object p_placeholder, Newtonsoft.Json.Linq.JObject p_data, string p_file)
