@@ -1,0 +1,49 @@
+using System.Linq;
+using Xunit;
+
+namespace Casino.Tests
+{
+    /// <summary>The five-reel slots' jobs, each run from the lobby through the handlers the
+    /// scene's buttons call, in the host's own process on a fixed seed.</summary>
+    public class SlotsTests : HostTest
+    {
+        /// <summary>The lobby's slots menu, then the theme's stake level.</summary>
+        private static readonly string[] s_openSushiRoll = { "call MainMenuOverlay.OnClickSlots",
+            "call ThemesOverlay.OnTapTheme SushiRoll", "call MachineSelectionOverlay.OnTapCategory 0", "frames 200" };
+
+        private string Play(params string[] p_lines)
+        {
+            return HostRun.Run(m_dataDir, m_server.BaseUrl, HostRun.ToLobby.Concat(p_lines).ToArray());
+        }
+
+        [Fact]
+        public void ThemesOpenByLevelOrStayLockedAndFavouritesAreKept()
+        {
+            string output = Play("call MainMenuOverlay.OnClickSlots", "call ThemesOverlay.OnTapTheme WitchForest",
+                "call MachineSelectionOverlay.OnTapCategory 0", "show", "call MachineSelectionOverlay.Close",
+                "call ThemesOverlay.OpenAddPrompt Fairy", "frames 150", "call ThemesOverlay.AddFavorite", "call ThemesOverlay.Close",
+                "call MainMenuOverlay.OnClickFavorites", "show", "call FavoriteOverlay.OnClickFavoriteTheme Fairy",
+                "call MachineSelectionOverlay.OnTapCategory 0", "frames 200", "call Profile.GetTheme", "show");
+            // WitchForest needs level 6; a new player's 5 diamonds do not buy its 10-diamond stake.
+            Assert.Contains("m_popupText: Not enough diamonds", output);
+            Assert.Contains("UNLOCKS\nAT LEVEL 6", output);
+            string favourites = output.Substring(output.IndexOf("[FavoriteOverlay]"));
+            Assert.Contains("(button) Fairy", favourites.Substring(0, favourites.IndexOf("> call")));
+            Assert.Equal("Fairy", HostRun.Value(output, "Profile.GetTheme"));
+            Assert.Contains("m_linesLabel: 15", output);
+        }
+
+        [Fact]
+        public void ASpinTakesTheBetAndPaysTheShownWin()
+        {
+            string output = Play(s_openSushiRoll.Concat(new[] { "call PlayerDataManager.get_Coins", "call SlotsHUD.OnClickSpin",
+                "frames 600", "show", "call PlayerDataManager.get_Coins" }).ToArray());
+            ulong[] coins = HostRun.Values(output, "PlayerDataManager.get_Coins").Select(ulong.Parse).ToArray();
+            string hud = output.Substring(output.LastIndexOf("[SlotsHUD]"));
+            Assert.Contains("m_totalBetLabel: 1,000", hud);
+            ulong win = ulong.Parse(hud.Split('\n').First(l => l.Contains("m_totalWinLabel:")).Split(':')[1].Replace(",", ""));
+            Assert.True(win > 0);
+            Assert.Equal(coins[0] - 1000 + win, coins[1]);
+        }
+    }
+}
