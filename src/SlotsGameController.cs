@@ -2028,7 +2028,7 @@ public class SlotsGameController : MonoManager<SlotsGameController>
                     yield return null;
                 }
 
-                BaseCanvas<MinigameGameOverlay>.Instance.Open(m_dataHolder.m_minigameData);
+                OpenThemeMinigame();
 
                 if (m_freeSpinAnimation.activeSelf)
                 {
@@ -2439,6 +2439,91 @@ public class SlotsGameController : MonoManager<SlotsGameController>
         if (m_minigameBG.gameObject.activeSelf)
         {
             m_minigameBG.gameObject.SetActive(false);
+        }
+    }
+
+    /// <summary>
+    /// Opens the bonus minigame of the theme being played (themes 0 to 17), built from the prefab
+    /// of its level, the theme's index plus one. It ends through ApplyBonusWin.
+    /// </summary>
+    private void OpenThemeMinigame()
+    {
+        int level = (int)Profile.GetTheme() + 1;
+        ulong bet = BaseCanvas<SlotsHUD>.Instance.TotalBet;
+        switch (Profile.GetTheme())
+        {
+            case Themes.WitchForest:
+                ForestFriendsController.s_level = level;
+                ForestFriendsController.Instance.Open(m_bonusCounter, bet);
+                break;
+            case Themes.WildWest:
+                HighNoonController.s_level = level;
+                HighNoonController.Instance.Open(m_bonusCounter, bet);
+                break;
+            case Themes.BeachParty:
+                SurfsUpController.s_level = level;
+                SurfsUpController.Instance.Open(m_bonusCounter, bet);
+                break;
+            case Themes.TreasuresEgypt:
+                NileMysteryController.s_level = level;
+                NileMysteryController.Instance.Open(m_bonusCounter, bet);
+                break;
+            case Themes.KnightSaga:
+                KnightsQuestController.s_level = level;
+                KnightsQuestController.Instance.Open(m_bonusCounter, bet);
+                break;
+            case Themes.PirateQuest:
+                JGCardsTemplate.BlackPearlController.s_level = level;
+                JGCardsTemplate.BlackPearlController.Instance.Open(m_bonusCounter, bet);
+                break;
+            case Themes.JewelRush:
+                GemSearchController.s_level = level;
+                GemSearchController.Instance.Open(m_bonusCounter, bet);
+                break;
+            case Themes.PocketHeroes:
+                MonsterHatchController.s_level = level;
+                MonsterHatchController.Instance.Open(m_bonusCounter, bet);
+                break;
+            case Themes.SushiRoll:
+                WasabiBlitzController.s_level = level;
+                WasabiBlitzController.Instance.Open(m_bonusCounter, bet);
+                break;
+            case Themes.SugarLand:
+                SugarRushController.s_level = level;
+                SugarRushController.Instance.Open(m_bonusCounter, bet);
+                break;
+            case Themes.Fairy:
+                FaerieRingsController.s_level = level;
+                FaerieRingsController.Instance.Open(m_bonusCounter, bet);
+                break;
+            case Themes.Viking:
+                TavernBrawlController.s_level = level;
+                TavernBrawlController.Instance.Open(m_bonusCounter, bet);
+                break;
+            case Themes.Clash:
+                PotionPumpController.s_level = level;
+                PotionPumpController.Instance.Open(m_bonusCounter, bet);
+                break;
+            case Themes.Detective:
+                CrimeSceneInvestigationController.s_level = level;
+                CrimeSceneInvestigationController.Instance.Open(m_bonusCounter, bet);
+                break;
+            case Themes.Ocean:
+                ClownfishCatchController.s_level = level;
+                ClownfishCatchController.Instance.Open(m_bonusCounter, bet);
+                break;
+            case Themes.Wolf:
+                RedHoodController.s_level = level;
+                RedHoodController.Instance.Open(m_bonusCounter, bet);
+                break;
+            case Themes.Easter:
+                JGCardsTemplate.BurrowBopController.s_level = level;
+                JGCardsTemplate.BurrowBopController.Instance.Open(m_bonusCounter, bet);
+                break;
+            case Themes.CincoMayo:
+                PinataPopController.s_level = level;
+                PinataPopController.Instance.Open(m_bonusCounter, bet);
+                break;
         }
     }
 

@@ -579,7 +579,8 @@ namespace UnityEngine
         /// placeholders it holds, and an array gives one placeholder an element; for a reference
         /// or an element, an object {"$name": ..., "$add": [...], "$active": false, field: value ...}
         /// names its placeholder's object, adds those components to it, sets whether it starts
-        /// active and sets the placeholder component's own serialized fields.</summary>
+        /// active and sets the placeholder component's own serialized fields. A class's data may
+        /// also set a base class's field where the classes sharing that base differ.</summary>
         private static void ApplyPrefabData(Component p_component)
         {
             var types = new List<Type>();
@@ -602,6 +603,7 @@ namespace UnityEngine
                 }
                 if (value.Name == "$name" || value.Name == "$active") continue;
                 FieldInfo field = SerializedFields(p_component.GetType()).FirstOrDefault(f => f.Name == value.Name && (p_declaring == null || f.DeclaringType == p_declaring))
+                    ?? SerializedFields(p_declaring ?? p_component.GetType()).FirstOrDefault(f => f.Name == value.Name)
                     ?? throw new InvalidDataException(p_file + ": " + p_component.GetType().Name + " has no serialized field " + value.Name);
                 if (value.Value is Newtonsoft.Json.Linq.JObject placeholderData && field.GetValue(p_component) is Object placeholder)
                 {
@@ -624,6 +626,15 @@ namespace UnityEngine
                 }
                 else field.SetValue(p_component, value.Value.ToObject(field.FieldType, Newtonsoft.Json.JsonSerializer.Create(JsonUtility.Settings)));
             }
+        }
+
+        /// <summary>A prefab built from its data file: an object outside the scene, named and given
+        /// components ("$add", each filled from its class's prefab data) as a placeholder is.</summary>
+        internal static GameObject PrefabFromData(string p_name, string p_file)
+        {
+            var prefab = new GameObject(p_name, true);
+            ApplyPlaceholder(prefab, Newtonsoft.Json.Linq.JObject.Parse(File.ReadAllText(p_file)), p_file);
+            return prefab;
         }
 
         private static void ApplyPlaceholder(Object p_placeholder, Newtonsoft.Json.Linq.JObject p_data, string p_file)

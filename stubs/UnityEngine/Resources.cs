@@ -1,6 +1,8 @@
 // Stand-in for the Unity engine's Resources, ScriptableObject and TextAsset. Data assets are files
 // under the game's Resources folder (copied beside the program): a TextAsset is the file's text, a
-// ScriptableObject is filled from its JSON. Art and prefabs with no file are blank placeholders.
+// ScriptableObject is filled from its JSON, a prefab (GameObject) from its data: {"$add": [...]}
+// names the root's components, each set up from its class's prefab data. Art and prefabs with no
+// file are blank placeholders.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -58,6 +60,8 @@ namespace UnityEngine
                 return file == null ? null : new TextAsset(File.ReadAllText(file)) { name = assetName };
             if (typeof(ScriptableObject).IsAssignableFrom(p_type))
                 return file == null ? null : JsonUtility.FromJsonAsset(File.ReadAllText(file), p_type, assetName);
+            if (p_type == typeof(GameObject) && file != null)
+                return EngineLoop.PrefabFromData(assetName, file);
             return AssetBundle.BlankAsset(assetName, p_type);
         }
 
