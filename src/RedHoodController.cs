@@ -149,10 +149,7 @@ public class RedHoodController : BaseProgressiveMultiplierController<RedHoodCont
                     }
                     else
                     {
-                        // Using <= here lets the first special index end the game as a wolf too.
-                        // Example: 5 prizes, 1 death, 2 specials: draws 5 and 6 are wolves, and
-                        // only 7 is a basket.
-                        if (result <= secondRoundPrizes.Count + deathCount[1])
+                        if (result < secondRoundPrizes.Count + deathCount[1])
                         {
                             wolfEnd.SetActive(true);
                             // Returns before the total is redrawn and before the other prizes are
@@ -191,7 +188,7 @@ public class RedHoodController : BaseProgressiveMultiplierController<RedHoodCont
                     }
                     else
                     {
-                        if (result <= thirdRoundPrizes.Count + deathCount[2])
+                        if (result < thirdRoundPrizes.Count + deathCount[2])
                         {
                             wolfEnd.SetActive(true);
                             StartCoroutine(ShowResults());
@@ -225,7 +222,7 @@ public class RedHoodController : BaseProgressiveMultiplierController<RedHoodCont
                     }
                     else
                     {
-                        if (result <= fourthRoundPrizes.Count + deathCount[3])
+                        if (result < fourthRoundPrizes.Count + deathCount[3])
                         {
                             wolfEnd.SetActive(true);
                             StartCoroutine(ShowResults());

@@ -52,7 +52,7 @@ public class TavernBrawlController : BaseLifeLimitedController<TavernBrawlContro
     /// <param name="item">Item.</param>
     public override void OnItemSelected(LifeLimitedItem item)
     {
-
+        item.ToggleButtonInteractable(false);
         // A roll below wrongCount counts as a miss; any higher roll picks the prize at index
         // randIndex - wrongCount. Example: 3 prizes left and wrongCount 2 give a range of 0 to 4,
         // so a roll of 3 picks prizesLeft[1]. If both counts are zero the range is empty, Range
@@ -89,8 +89,6 @@ public class TavernBrawlController : BaseLifeLimitedController<TavernBrawlContro
         // Check if remaining chances is 0. Show results if true 
         if (charges <= 0)
         {
-            // This check runs on every tap, so a tap after charges reach zero starts ShowResults
-            // again unless the items are disabled elsewhere.
             StartCoroutine(ShowResults());
         }
     }

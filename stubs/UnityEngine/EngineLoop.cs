@@ -579,8 +579,7 @@ namespace UnityEngine
         /// placeholders it holds, and an array gives one placeholder an element; for a reference
         /// or an element, an object {"$name": ..., "$add": [...], "$active": false, field: value ...}
         /// names its placeholder's object, adds those components to it, sets whether it starts
-        /// active and sets the placeholder component's own serialized fields. A class's data may
-        /// also set a base class's field where the classes sharing that base differ.</summary>
+        /// active and sets the placeholder component's own serialized fields.</summary>
         private static void ApplyPrefabData(Component p_component)
         {
             var types = new List<Type>();
@@ -603,7 +602,7 @@ namespace UnityEngine
                 }
                 if (value.Name == "$name" || value.Name == "$active") continue;
                 FieldInfo field = SerializedFields(p_component.GetType()).FirstOrDefault(f => f.Name == value.Name && (p_declaring == null || f.DeclaringType == p_declaring))
-                    ?? SerializedFields(p_declaring ?? p_component.GetType()).FirstOrDefault(f => f.Name == value.Name)
+                    ?? SerializedFields(p_component.GetType()).FirstOrDefault(f => f.Name == value.Name && f.DeclaringType.IsAssignableFrom(p_declaring))
                     ?? throw new InvalidDataException(p_file + ": " + p_component.GetType().Name + " has no serialized field " + value.Name);
                 if (value.Value is Newtonsoft.Json.Linq.JObject placeholderData && field.GetValue(p_component) is Object placeholder)
                 {
