@@ -628,6 +628,15 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>A prefab built from its data file: an object outside the scene, named and given
+        /// components ("$add", each filled from its class's prefab data) as a placeholder is.</summary>
+        internal static GameObject PrefabFromData(string p_name, string p_file)
+        {
+            var prefab = new GameObject(p_name, true);
+            ApplyPlaceholder(prefab, Newtonsoft.Json.Linq.JObject.Parse(File.ReadAllText(p_file)), p_file, null);
+            return prefab;
+        }
+
         /// <summary>The object an element's placeholder sits under: the component's own, the one
         /// another of its fields holds ("$parent": that field's name), or else a child object of
         /// that name under the component's own (a row).</summary>
