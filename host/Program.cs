@@ -15,6 +15,8 @@ namespace Host
     ///   call &lt;Type&gt;.&lt;Method&gt; [args]  what a scene-bound button or animation event would call
     ///                              (on the live object, or the one the type's Instance makes)
     ///   key &lt;KeyCode&gt;               a key goes down (Escape is the back button)
+    ///   touch &lt;object name&gt; [dx dy] a finger goes down on that object, moves by dx, dy (world
+    ///                              units) and lifts, a frame each
     ///   frames &lt;n&gt;                 n frames pass (60 frames = one second)
     ///   show                       the active canvases and their visible texts
     ///   quit
@@ -71,6 +73,7 @@ namespace Host
                     Input.Press((KeyCode)Enum.Parse(typeof(KeyCode), p_words[1], true));
                     break;
                 case "click": Click(string.Join(" ", p_words.Skip(1))); break;
+                case "touch": Touch(p_words[1], p_words.Skip(2).Select(w => float.Parse(w, System.Globalization.CultureInfo.InvariantCulture)).ToArray()); break;
                 case "call": Call(p_words[1], p_words.Skip(2).ToArray()); break;
                 default: Console.WriteLine("  unknown command"); return true;
             }
@@ -89,6 +92,19 @@ namespace Host
             Button button = Object.FindObjectsOfType<Button>().FirstOrDefault(b => b.name == p_name && b.IsInteractable());
             if (button == null) throw new ArgumentException("no active button named " + p_name);
             button.onClick.Invoke();
+        }
+
+        private static void Touch(string p_name, float[] p_move)
+        {
+            Transform target = Object.FindObjectsOfType<Transform>().FirstOrDefault(t => t.name == p_name)
+                ?? throw new ArgumentException("no active object named " + p_name);
+            Vector3 from = Camera.main.WorldToScreenPoint(target.position);
+            Vector3 to = Camera.main.WorldToScreenPoint(target.position + (p_move.Length == 2 ? new Vector3(p_move[0], p_move[1], 0f) : Vector3.zero));
+            Input.PressTouch(from, TouchPhase.Began);
+            Pump(1);
+            Input.PressTouch(to, TouchPhase.Moved);
+            Pump(1);
+            Input.PressTouch(to, TouchPhase.Ended);
         }
 
         private static void Call(string p_target, string[] p_args)

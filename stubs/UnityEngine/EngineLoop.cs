@@ -600,9 +600,19 @@ namespace UnityEngine
                     AddComponents(p_component.gameObject, value.Value, p_file);
                     continue;
                 }
+                if (value.Name == "$children")
+                {
+                    AddChildren(p_component.gameObject, value.Value, p_file, p_owner ?? p_component);
+                    continue;
+                }
                 if (value.Name.StartsWith("$")) continue;
                 FieldInfo field = SerializedFields(p_component.GetType()).FirstOrDefault(f => f.Name == value.Name && (p_declaring == null || f.DeclaringType == p_declaring))
                     ?? throw new InvalidDataException(p_file + ": " + p_component.GetType().Name + " has no serialized field " + value.Name);
+                if (Reference(value.Value, field.FieldType, p_owner ?? p_component, p_file, out object reference))
+                {
+                    field.SetValue(p_component, reference);
+                    continue;
+                }
                 if (value.Value is Newtonsoft.Json.Linq.JObject placeholderData && field.GetValue(p_component) is Object placeholder)
                 {
                     ApplyPlaceholder(placeholder, placeholderData, p_file, p_owner ?? p_component);
@@ -633,11 +643,54 @@ namespace UnityEngine
             if (p_data["$name"] != null) holder.name = (string)p_data["$name"];
             if (p_placeholder is Component component && !(component is Transform))
                 ApplyValues(component, p_data, null, p_file, p_owner);
-            else if (p_data["$add"] != null) AddComponents(holder, p_data["$add"], p_file);
+            else
+            {
+                if (p_data["$add"] != null) AddComponents(holder, p_data["$add"], p_file);
+                if (p_data["$children"] != null) AddChildren(holder, p_data["$children"], p_file, p_owner);
+            }
+            if (p_data["$tag"] != null) holder.tag = (string)p_data["$tag"];
+            if (p_data["$position"] != null) holder.transform.localPosition = p_data["$position"].ToObject<Vector3>(Newtonsoft.Json.JsonSerializer.Create(JsonUtility.Settings));
             foreach (Newtonsoft.Json.Linq.JProperty call in p_data.Properties().Where(p => p.Name.StartsWith("$on")))
                 BindPersistentCall(holder, p_placeholder as Component, call, p_owner, p_file);
             if (p_data["$group"] != null) BindToggleGroup(holder, (string)p_data["$group"], p_owner);
             if (p_data["$active"] != null) holder.SetActive((bool)p_data["$active"]);
+        }
+
+        /// <summary>"$children": objects made under the object, each an element (its "$name", "$add",
+        /// "$tag", "$position" ...) whose fields go to the first component it adds.</summary>
+        private static void AddChildren(GameObject p_parent, Newtonsoft.Json.Linq.JToken p_elements, string p_file, Component p_owner)
+        {
+            foreach (Newtonsoft.Json.Linq.JObject element in p_elements)
+            {
+                var child = new GameObject((string)element["$name"] ?? "GameObject", p_parent.m_isAsset);
+                child.transform.SetParent(p_parent.transform, false);
+                string[] added = element["$add"]?.ToObject<string[]>() ?? new string[0];
+                if (added.Length > 0) AddComponents(child, element["$add"], p_file);
+                ApplyPlaceholder(added.Length > 0 ? child.GetComponent(FindType(added[0])) : child, element, p_file, p_owner);
+            }
+        }
+
+        /// <summary>A reference the prefab's editor set to one of its own objects: a string is that
+        /// object's path under the prefab's object, and a JSON object of such paths fills a dictionary.</summary>
+        private static bool Reference(Newtonsoft.Json.Linq.JToken p_value, Type p_type, Component p_owner, string p_file, out object p_reference)
+        {
+            p_reference = null;
+            if (p_value.Type == Newtonsoft.Json.Linq.JTokenType.String && typeof(Object).IsAssignableFrom(p_type))
+            {
+                Transform found = p_owner.transform.Find((string)p_value) ?? throw new InvalidDataException(p_file + ": no object " + p_value);
+                p_reference = p_type == typeof(GameObject) ? found.gameObject : typeof(Transform).IsAssignableFrom(p_type) ? found : (object)found.GetComponent(p_type);
+                return true;
+            }
+            if (!(p_value is Newtonsoft.Json.Linq.JObject paths) || !p_type.IsGenericType || p_type.GetGenericTypeDefinition() != typeof(Dictionary<,>)
+                || !typeof(Object).IsAssignableFrom(p_type.GetGenericArguments()[1])) return false;
+            var dictionary = (System.Collections.IDictionary)Activator.CreateInstance(p_type);
+            foreach (Newtonsoft.Json.Linq.JProperty entry in paths.Properties())
+            {
+                Reference(entry.Value, p_type.GetGenericArguments()[1], p_owner, p_file, out object element);
+                dictionary[Convert.ChangeType(entry.Name, p_type.GetGenericArguments()[0], System.Globalization.CultureInfo.InvariantCulture)] = element;
+            }
+            p_reference = dictionary;
+            return true;
         }
 
         /// <summary>A scene-bound call: "$onClick" (or "$onValueChanged" ...) names the event of a
