@@ -383,9 +383,18 @@ public class CrapsGameController : BaseBundledOverlay<CrapsGameController>
         CrapsHUD.Instance.AllowInput(true);
     }
 
+    /// <summary>
+    /// Places the last roll's chips again, each through the same checks as a dropped chip.
+    /// </summary>
     public void Rebet()
     {
         Debug.LogError(m_firstDieValue.ToString() + " " + m_secondDieValue.ToString());
+        for (int i = 0; i < m_rebetChipParents.Count; i++)
+        {
+            m_targetChipParent = m_rebetChipParents[i];
+            HoldChip(m_rebetChips[i]);
+            PlaceBet();
+        }
     }
 
     #endregion
@@ -564,7 +573,8 @@ public class CrapsGameController : BaseBundledOverlay<CrapsGameController>
 
 
 
-
+        m_rebetChipParents.Clear();
+        m_rebetChips.Clear();
         foreach (Transform child in m_betPoints)
         {
             CrapsBetPoint temp_betPoint = child.GetComponent<CrapsBetPoint>();
@@ -575,9 +585,7 @@ public class CrapsGameController : BaseBundledOverlay<CrapsGameController>
                 {
                     foreach (Transform childChip in child)
                     {
-                        // Every chip of every bet with chips is appended on each roll, and these
-                        // lists are never cleared in this class, so they keep growing across
-                        // rolls.
+                        // Every chip of every bet with chips on this roll, for Rebet.
                         m_rebetChipParents.Add(child);
                         m_rebetChips.Add(childChip.GetComponent<Chip>().m_chipValueIndex); 
                     }
@@ -898,9 +906,9 @@ public class CrapsGameController : BaseBundledOverlay<CrapsGameController>
                     {
                         Debug.LogError("WIN! " + child.gameObject.name);
                         // Payout is rounded to cents then truncated: a 10-coin chip at Payout 1.5
-                        // with multiplier 1 gives (10*1.5*1*100+0.5)/100 = 15, plus the 10 staked,
-                        // so 25 is added to the score.
-                        m_score += (ulong)((double)temp_betPoint.ChipValue * temp_betPoint.Payout * temp_multiplier * 100 + 0.5) /100 + (temp_betPoint.ChipValue);
+                        // with multiplier 1 gives (10*1.5*1*100+0.5)/100 = 15 added to the score.
+                        // The stake was never taken from the coins, so it is not paid back.
+                        m_score += (ulong)((double)temp_betPoint.ChipValue * temp_betPoint.Payout * temp_multiplier * 100 + 0.5) /100;
                         Debug.LogError("Win: " + m_score.ToString());
                         MonoManager<AudioManager>.Instance.PlaySound("gen_youwin", false, 1f);
                         temp_betPoint.LoseAllChips();
