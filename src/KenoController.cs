@@ -859,9 +859,9 @@ public class KenoController : MonoBehaviour
         if (m_spots < 10)
         {
             onPlay = true;
-            // Range(1, 80) returns 1 to 79, so index 0 (number 1) is never picked; the key checked
-            // is rand + 1, the tile number at that index.
-            int rand = UnityEngine.Random.Range(1, 80);
+            // Range(0, 80) returns a tile index, 0 to 79; the key checked is rand + 1, the tile
+            // number at that index.
+            int rand = UnityEngine.Random.Range(0, 80);
             int drawNumber = rand + 1;
 
             if (PlayerNumbers.ContainsKey(drawNumber.ToString()))

@@ -575,11 +575,12 @@ namespace UnityEngine
         /// <summary>What the prefab of a game component holds that no code sets: the data asset
         /// Resources/Prefabs/&lt;class name&gt;.json of the component's class or of a base class (the
         /// base's first) lists the components the prefab's object also holds ("$add") and serialized
-        /// field values. For an array or list of engine objects, a number is how many blank
+        /// field values (those of a generic base class in its subclass's file). For an array or list of engine objects, a number is how many blank
         /// placeholders it holds, and an array gives one placeholder an element; for a reference
         /// or an element, an object {"$name": ..., "$add": [...], "$active": false, field: value ...}
         /// names its placeholder's object, adds those components to it, sets whether it starts
-        /// active and sets the placeholder component's own serialized fields.</summary>
+        /// active and sets the placeholder component's own serialized fields; "$children" lists
+        /// child objects made under it, each in the same form.</summary>
         private static void ApplyPrefabData(Component p_component)
         {
             var types = new List<Type>();
@@ -601,7 +602,7 @@ namespace UnityEngine
                     continue;
                 }
                 if (value.Name.StartsWith("$")) continue;
-                FieldInfo field = SerializedFields(p_component.GetType()).FirstOrDefault(f => f.Name == value.Name && (p_declaring == null || f.DeclaringType == p_declaring))
+                FieldInfo field = SerializedFields(p_component.GetType()).FirstOrDefault(f => f.Name == value.Name && (p_declaring == null || f.DeclaringType == p_declaring || f.DeclaringType.IsGenericType && f.DeclaringType.IsAssignableFrom(p_declaring)))
                     ?? throw new InvalidDataException(p_file + ": " + p_component.GetType().Name + " has no serialized field " + value.Name);
                 if (value.Value is Newtonsoft.Json.Linq.JObject placeholderData && field.GetValue(p_component) is Object placeholder)
                 {
@@ -634,6 +635,12 @@ namespace UnityEngine
             if (p_placeholder is Component component && !(component is Transform))
                 ApplyValues(component, p_data, null, p_file, p_owner);
             else if (p_data["$add"] != null) AddComponents(holder, p_data["$add"], p_file);
+            foreach (Newtonsoft.Json.Linq.JObject childData in (p_data["$children"] as Newtonsoft.Json.Linq.JArray ?? new Newtonsoft.Json.Linq.JArray()).OfType<Newtonsoft.Json.Linq.JObject>())
+            {
+                var child = new GameObject((string)childData["$name"] ?? "Child", holder.m_isAsset);
+                child.transform.SetParent(holder.transform, false);
+                ApplyPlaceholder(child, childData, p_file, p_owner);
+            }
             foreach (Newtonsoft.Json.Linq.JProperty call in p_data.Properties().Where(p => p.Name.StartsWith("$on")))
                 BindPersistentCall(holder, p_placeholder as Component, call, p_owner, p_file);
             if (p_data["$group"] != null) BindToggleGroup(holder, (string)p_data["$group"], p_owner);
@@ -659,6 +666,7 @@ namespace UnityEngine
             int dot = p_call.Handler.LastIndexOf('.');
             string typeName = dot < 0 ? null : p_call.Handler.Substring(0, dot), methodName = p_call.Handler.Substring(dot + 1);
             Component target = typeName == null || p_call.Owner.GetType().Name == typeName ? p_call.Owner
+                : p_call.Element?.GetType().Name == typeName ? p_call.Element
                 : s_behaviours.FirstOrDefault(b => !b.m_destroyed && b.GetType().Name == typeName);
             Type type = target?.GetType() ?? AppDomain.CurrentDomain.GetAssemblies().SelectMany(a => a.GetTypes()).First(t => t.Name == typeName);
             MethodInfo method = type.GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)
