@@ -575,12 +575,13 @@ namespace UnityEngine
         /// <summary>What the prefab of a game component holds that no code sets: the data asset
         /// Resources/Prefabs/&lt;class name&gt;.json of the component's class or of a base class (the
         /// base's first) lists the components the prefab's object also holds ("$add") and serialized
-        /// field values. For an array or list of engine objects, a number is how many blank
+        /// field values (those of a generic base class in its subclass's file). For an array or list of engine objects, a number is how many blank
         /// placeholders it holds, and an array gives one placeholder an element; for a reference
         /// or an element, an object {"$name": ..., "$add": [...], "$active": false, field: value ...}
         /// names its placeholder's object, adds those components to it, sets whether it starts
         /// active and sets the placeholder component's own serialized fields; an element's
-        /// "$parent" names the field holding the object it sits under, or a child row.</summary>
+        /// "$parent" names the field holding the object it sits under, or a child row;
+        /// "$children" lists child objects made under it, each in the same form.</summary>
         private static void ApplyPrefabData(Component p_component)
         {
             var types = new List<Type>();
@@ -739,6 +740,7 @@ namespace UnityEngine
             int dot = p_call.Handler.LastIndexOf('.');
             string typeName = dot < 0 ? null : p_call.Handler.Substring(0, dot), methodName = p_call.Handler.Substring(dot + 1);
             Component target = typeName == null || p_call.Owner.GetType().Name == typeName ? p_call.Owner
+                : p_call.Element?.GetType().Name == typeName ? p_call.Element
                 : s_behaviours.FirstOrDefault(b => !b.m_destroyed && b.GetType().Name == typeName);
             Type type = target?.GetType() ?? AppDomain.CurrentDomain.GetAssemblies().SelectMany(a => a.GetTypes()).First(t => t.Name == typeName);
             MethodInfo method = type.GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)
