@@ -3,13 +3,15 @@ using System.Collections;
 using System.Collections.Generic;
 using MiniJSON;
 using UnityEngine;
+using UnityEngine.Purchasing;
 
 /// <summary>
 /// The game's purchase manager: the store products (chips, price and shop tag of each product id,
-/// from Resources/IAPProducts), the VIP coin rewards, and the purchase flow. The billing service
-/// pays for nothing, so every purchase is answered as not paid with OnPurchaseBad.
+/// from Resources/IAPProducts), the VIP coin rewards, and the purchase flow through the store. A
+/// paid purchase credits the product's chips times the shop tier multiplier and raises
+/// OnPurchaseSucceed; an unpaid one raises OnPurchaseBad.
 /// </summary>
-public class IAPManager : MonoManager<IAPManager>
+public class IAPManager : MonoManager<IAPManager>, IStoreListener
 {
     #region Events
     /// <summary>
@@ -63,12 +65,14 @@ public class IAPManager : MonoManager<IAPManager>
     private List<string> m_coinPacks = new List<string>();
     private Dictionary<VIPType, ulong> m_vipDailyCoins = new Dictionary<VIPType, ulong>();
     private int m_vipDays;
+    private IStoreController m_storeController;
     #endregion
 
     protected override void Awake()
     {
         base.Awake();
         LoadProducts();
+        UnityPurchasing.Initialize(this);
     }
 
     #region Products
@@ -170,18 +174,47 @@ public class IAPManager : MonoManager<IAPManager>
 
     #region Purchase
     /// <summary>
-    /// Asks the store to buy the product. The store answers on a later frame; it takes no payment,
-    /// so the answer is always OnPurchaseBad.
+    /// Asks the store to buy the product; the store answers on a later frame.
     /// </summary>
     public void Purchase(string p_productId)
     {
-        StartCoroutine(PurchaseCoroutine());
+        StartCoroutine(PurchaseCoroutine(p_productId));
     }
 
-    private IEnumerator PurchaseCoroutine()
+    private IEnumerator PurchaseCoroutine(string p_productId)
     {
         yield return null;
 
+        m_storeController.InitiatePurchase(p_productId);
+    }
+
+    public void OnInitialized(IStoreController p_controller)
+    {
+        m_storeController = p_controller;
+    }
+
+    /// <summary>
+    /// A paid purchase: its chips times the shop tier multiplier are credited (and saved) before the
+    /// purchase screens hear of it.
+    /// </summary>
+    public PurchaseProcessingResult ProcessPurchase(PurchaseEventArgs p_args)
+    {
+        ulong chips = GetChips(p_args.purchasedProduct.definition.id);
+        if (chips > 0)
+        {
+            float multiplier = NonMonoManager<SettingsManager>.Instance.GetShopTierData(MonoManager<PlayerDataManager>.Instance.ShopTier).Multiplier;
+            MonoManager<PlayerDataManager>.Instance.AddPlayerCoins((ulong)(chips * multiplier), "iap");
+        }
+
+        if (OnPurchaseSucceed != null)
+        {
+            OnPurchaseSucceed();
+        }
+        return PurchaseProcessingResult.Complete;
+    }
+
+    public void OnPurchaseFailed(Product p_product, PurchaseFailureReason p_reason)
+    {
         if (OnPurchaseBad != null)
         {
             OnPurchaseBad();

@@ -4,7 +4,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// The shop, in four pages: coin packs (one IAPItem row a store product), briefcases, boosters
-/// and VIP. Only one purchase runs at a time (IsPurchasing); the store's result ends it. Leaving
+/// and VIP. Only one purchase runs at a time (IsPurchasing); the store's result ends it (a failure with the failure prompt). Leaving
 /// the shop shows the exit offer once a session while the one-time offer is not bought.
 /// </summary>
 public class ShopOverlay : BaseBundledOverlay<ShopOverlay>
@@ -50,7 +50,7 @@ public class ShopOverlay : BaseBundledOverlay<ShopOverlay>
     {
         base.OnDestroy();
         IAPManager.OnPurchaseSucceed -= OnPurchaseFinished;
-        IAPManager.OnPurchaseBad -= OnPurchaseFinished;
+        IAPManager.OnPurchaseBad -= OnPurchaseFailed;
     }
     #endregion
 
@@ -119,7 +119,7 @@ public class ShopOverlay : BaseBundledOverlay<ShopOverlay>
     public override void Close()
     {
         IAPManager.OnPurchaseSucceed -= OnPurchaseFinished;
-        IAPManager.OnPurchaseBad -= OnPurchaseFinished;
+        IAPManager.OnPurchaseBad -= OnPurchaseFailed;
         IsPurchasing = false;
         base.Close();
     }
@@ -135,7 +135,7 @@ public class ShopOverlay : BaseBundledOverlay<ShopOverlay>
         {
             base.Open();
             IAPManager.OnPurchaseSucceed += OnPurchaseFinished;
-            IAPManager.OnPurchaseBad += OnPurchaseFinished;
+            IAPManager.OnPurchaseBad += OnPurchaseFailed;
             // Rows are built while the shop is active, since each one starts loading its tag.
             BuildProductRows();
         }
@@ -170,6 +170,18 @@ public class ShopOverlay : BaseBundledOverlay<ShopOverlay>
     {
         IsPurchasing = false;
         BaseCanvas<TopBarHUD>.Instance.UpdateCoins();
+    }
+
+    /// <summary>
+    /// A row's purchase not paid: the failure prompt.
+    /// </summary>
+    private void OnPurchaseFailed()
+    {
+        if (IsPurchasing)
+        {
+            BaseCanvas<PromptOverlay>.Instance.Open("Error!", "Purchase Failed.");
+        }
+        OnPurchaseFinished();
     }
     #endregion
 }

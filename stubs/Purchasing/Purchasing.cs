@@ -1,6 +1,6 @@
 // Stand-in for Unity IAP's UnityEngine.Purchasing types the scripts use: Product (its receipt) and
 // MiniJson (JsonDecode). There is no store: no Product is ever bought here, so a product has no
-// receipt.
+// receipt (see Store.cs).
 using System.Collections.Generic;
 
 namespace UnityEngine.Purchasing
@@ -8,7 +8,10 @@ namespace UnityEngine.Purchasing
     public class Product
     {
         /// <summary>The store's receipt JSON; null when the product was not bought.</summary>
-        public string receipt { get; private set; }
+        public string receipt { get; internal set; }
+
+        /// <summary>The product's store definition (its id).</summary>
+        public ProductDefinition definition { get; internal set; }
 
         internal Product() { }
     }
