@@ -57,6 +57,8 @@ public class GameLoader : MonoBehaviour {
 
 	void Start()
 	{
+        // The coin bonus and chest timers count down one second at a time.
+        InvokeRepeating("RefreshTimer", 1f, 1f);
         isAutoClose = RemoteSettingsManager.PopupAutoClose;
         delayClose = RemoteSettingsManager.PopupDelayClose;
 
