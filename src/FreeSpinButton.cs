@@ -43,9 +43,9 @@ public class FreeSpinButton : MonoBehaviour
     private IEnumerator FreeSpin()
     {
         Debug.LogError(MonoManager<PlayerDataManager>.Instance.FreeSpinClaimed + " " + MonoManager<PlayerDataManager>.Instance.LastLoginDate);
-        // Remaining wait is claim time plus two minutes minus last login; a claim at 10:00 and
-        // login at 10:01 gives 00:01:00, and a negative result unlocks at once.
-        m_span = MonoManager<PlayerDataManager>.Instance.FreeSpinClaimed.AddMinutes(2) - MonoManager<PlayerDataManager>.Instance.LastLoginDate;
+        // Remaining wait is claim time plus two hours minus last login; a claim at 10:00 and
+        // login at 10:01 gives 01:59:00, and a negative result unlocks at once.
+        m_span = MonoManager<PlayerDataManager>.Instance.FreeSpinClaimed.AddHours(2) - MonoManager<PlayerDataManager>.Instance.LastLoginDate;
         // Cancels any earlier DecreaseTime repeat so a second UpdateFreeSpin does not tick twice
         // per second.
         CancelInvoke();
@@ -138,7 +138,7 @@ public class FreeSpinButton : MonoBehaviour
             dt = now;
             MonoManager<PlayerDataManager>.Instance.FreeSpinClaimed = now;
 
-            // After a claim the wait is two hours, unlike the two minutes used in FreeSpin.
+            // After a claim the wait is two hours, as in FreeSpin.
             m_span = new TimeSpan(2, 0, 0);
             InvokeRepeating("DecreaseTime", m_span.Milliseconds, 1);
             UpdateText();
