@@ -195,15 +195,21 @@ public class IAPManager : MonoManager<IAPManager>, IStoreListener
 
     /// <summary>
     /// A paid purchase: its chips times the shop tier multiplier are credited (and saved) before the
-    /// purchase screens hear of it.
+    /// purchase screens hear of it; a bought respin spins the wheel again with its bonus.
     /// </summary>
     public PurchaseProcessingResult ProcessPurchase(PurchaseEventArgs p_args)
     {
-        ulong chips = GetChips(p_args.purchasedProduct.definition.id);
+        string productId = p_args.purchasedProduct.definition.id;
+        ulong chips = GetChips(productId);
         if (chips > 0)
         {
             float multiplier = NonMonoManager<SettingsManager>.Instance.GetShopTierData(MonoManager<PlayerDataManager>.Instance.ShopTier).Multiplier;
             MonoManager<PlayerDataManager>.Instance.AddPlayerCoins((ulong)(chips * multiplier), "iap");
+        }
+        if (productId == FreeSpinOverlay.RESPIN_PRODUCT_ID)
+        {
+            BaseBundledOverlay<FreeSpinOverlay>.Instance.HasRespin = true;
+            BaseBundledOverlay<FreeSpinOverlay>.Instance.Open();
         }
 
         if (OnPurchaseSucceed != null)

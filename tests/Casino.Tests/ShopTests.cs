@@ -125,6 +125,20 @@ namespace Casino.Tests
         }
 
         [Fact]
+        public void PaidRespinSpinsTheWheelAgainAndPaysTheTierBonus()
+        {
+            FreeSpinOverlay wheel = BaseBundledOverlay<FreeSpinOverlay>.Instance;
+            wheel.CollectButton();
+            ulong afterSpin = Player.Coins;
+            UnityPurchasing.PaysForTest = true;
+            wheel.RespinButton();
+            Pump(600);
+            wheel.CollectButton();
+            Pump(60);
+            Assert.True(Player.Coins - afterSpin >= 10000UL + 100000000UL);
+        }
+
+        [Fact]
         public void BannerBundleIsUnpaidUnlessTheStorePaysThenGrantsItsContents()
         {
             var banner = new System.Collections.Generic.Dictionary<string, object> { { "productID", "com.meldazo.glamourcasinohd.bundle1" },
