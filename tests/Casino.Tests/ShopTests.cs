@@ -78,6 +78,18 @@ namespace Casino.Tests
             Assert.Contains("NOW GET YOUR COIN BONUS!", After(output, "frames 216000"));
             Assert.Equal(new[] { "10300000", "10300100" }, HostRun.Values(output, "PlayerDataManager.get_Coins"));
         }
+
+        [Fact]
+        public void WatchingTheAdClaimsTheLevelGiftsCoins()
+        {
+            string output = Run(new[] { "call FreeSpinOverlay.NotNowButton" }.Concat(Enumerable.Repeat("call PlayerDataManager.AddPlayerExp 100000000 spin", 9))
+                .Concat(new[] { "call LevelUpOverlay.Close", "show", "call MysteryGiftUnlockPopupOverlay.OnTapClaim", "show", "call PlayerDataManager.get_Coins" }).ToArray());
+            Assert.Contains("m_messageText: WATCH A VIDEO TO CLAIM", After(output, "call LevelUpOverlay.Close"));
+            string claimed = After(output, "call MysteryGiftUnlockPopupOverlay.OnTapClaim");
+            Assert.Contains("m_amountText: 2.25M", claimed);
+            long briefcaseCoins = long.Parse(claimed.Split('\n').First(l => l.Contains("m_coinText:")).Split(':')[1].Trim().Replace(",", ""));
+            Assert.Equal((10000000 + 2250000 + briefcaseCoins).ToString(), HostRun.Value(output, "PlayerDataManager.get_Coins"));
+        }
     }
 
     /// <summary>Jobs run in this process from the boot scene to the lobby: purchases the test itself lets
