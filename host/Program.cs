@@ -19,7 +19,8 @@ namespace Host
     ///   show                       the active canvases and their visible texts
     ///   quit
     /// Options: --offline (no internet), --verbose (the game's log on stderr). The server stand-in
-    /// is started here unless the setting CASINO_SERVER_URL names a server already.
+    /// is started here unless the setting CASINO_SERVER_URL names a server already; it keeps its
+    /// data in server.json in the data folder.
     /// </summary>
     public static class Program
     {
@@ -33,7 +34,7 @@ namespace Host
             if (offline) Environment.SetEnvironmentVariable("CASINO_OFFLINE", "1");
             else if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("CASINO_SERVER_URL")))
             {
-                server = GameServer.GameServer.Start(0);
+                server = GameServer.GameServer.Start(0, null, Path.Combine(Application.persistentDataPath, "server.json"));
                 Environment.SetEnvironmentVariable("CASINO_SERVER_URL", server.BaseUrl);
             }
             EngineLoop.SceneBuilder = BootScene.Build;

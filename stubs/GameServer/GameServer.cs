@@ -27,12 +27,16 @@ namespace GameServer
         private TaskCompletionSource<bool> m_silentGate;
         private readonly HashSet<HttpListenerContext> m_held = new HashSet<HttpListenerContext>();
         private volatile bool m_disposed;
+        private readonly string m_dataFile;
+        private readonly object m_fileLock = new object();
+        private string m_written;
 
         public int Port { get; }
         public string BaseUrl { get { return "http://127.0.0.1:" + Port + "/"; } }
 
-        private GameServer(HttpListener p_listener, int p_port, ServerState p_state)
+        private GameServer(HttpListener p_listener, int p_port, ServerState p_state, string p_dataFile)
         {
+            m_dataFile = p_dataFile;
             m_listener = p_listener;
             Port = p_port;
             m_state = p_state;
@@ -42,12 +46,14 @@ namespace GameServer
 
         /// <summary>
         /// Starts the server on 127.0.0.1:port (0 picks a free port), its state seeded from
-        /// seedFile or, when null, from seed.json beside this assembly.
+        /// seedFile or, when null, from seed.json beside this assembly. With a dataFile, what was
+        /// saved there is read over the seed, and the data is written there whenever it changes.
         /// </summary>
-        public static GameServer Start(int port, string seedFile = null)
+        public static GameServer Start(int port, string seedFile = null, string dataFile = null)
         {
             string path = seedFile ?? Path.Combine(Path.GetDirectoryName(typeof(GameServer).Assembly.Location), "seed.json");
             ServerState state = ServerState.FromSeed(File.ReadAllText(path));
+            if (dataFile != null) SavedState.Read(state, dataFile);
             for (int attempt = 0; ; attempt++)
             {
                 int chosen = port != 0 ? port : FreePort();
@@ -56,7 +62,7 @@ namespace GameServer
                 try
                 {
                     listener.Start();
-                    return new GameServer(listener, chosen, state);
+                    return new GameServer(listener, chosen, state, dataFile);
                 }
                 catch (HttpListenerException)
                 {
@@ -183,6 +189,7 @@ namespace GameServer
 
                 ServerRequest request = ServerRequest.Read(p_context.Request);
                 ServerReply reply = m_routes.Answer(request);
+                if (m_dataFile != null) lock (m_fileLock) m_written = SavedState.Write(m_state, m_dataFile, m_written);
                 byte[] body = reply.Bytes;
                 HttpListenerResponse response = p_context.Response;
                 response.StatusCode = reply.HttpStatus;

@@ -16,6 +16,9 @@ namespace Casino.Tests
             "call TutorialOverlay.NextScreen", "call TutorialOverlay.NextScreen", "call TutorialOverlay.NextScreen",
             "call TutorialOverlay.NextScreen", "frames 300", "show", "call PlayerDataManager.get_GetUserId" };
 
+        /// <summary>The server URL that lets the host start its own server on the data folder.</summary>
+        public const string OwnServer = "";
+
         public static string Run(string p_dataDir, string p_serverUrl, params string[] p_script)
         {
             string dir = AppContext.BaseDirectory;

@@ -12,7 +12,7 @@ namespace Casino.Tests
         [Fact]
         public void FirstRunReachesTheLobbyAndTheSecondComesBackAsTheSamePlayer()
         {
-            string first = HostRun.Run(m_dataDir, m_server.BaseUrl, HostRun.ToLobby);
+            string first = HostRun.Run(m_dataDir, HostRun.OwnServer, HostRun.ToLobby.Concat(new[] { "call PlayerDataManager.AddPlayerCoins 1234 test", "call SettingsOverlay.OnToggleMusic false" }).ToArray());
             Assert.Contains("[AgeRangeOverlay]", first);
             Assert.Contains("[MainMenuOverlay]", first);
             Assert.Contains("m_coinsText: 10,000,000", first);
@@ -20,10 +20,13 @@ namespace Casino.Tests
             string id = HostRun.Value(first, "PlayerDataManager.get_GetUserId");
             Assert.False(string.IsNullOrEmpty(id));
 
-            string second = HostRun.Run(m_dataDir, m_server.BaseUrl, "show", "call PlayerDataManager.get_GetUserId");
+            string second = HostRun.Run(m_dataDir, HostRun.OwnServer, "show", "call PlayerDataManager.get_GetUserId", "call PlayerDataManager.get_Coins", "call PlayerDataManager.get_IsMusicEnable");
             Assert.DoesNotContain("[AgeRangeOverlay]", second);
+            Assert.DoesNotContain("[TutorialOverlay]", second);
             Assert.Contains("[MainMenuOverlay]", second);
             Assert.Equal(id, HostRun.Value(second, "PlayerDataManager.get_GetUserId"));
+            Assert.Equal("10001234", HostRun.Value(second, "PlayerDataManager.get_Coins"));
+            Assert.Equal("False", HostRun.Value(second, "PlayerDataManager.get_IsMusicEnable"));
         }
 
         [Fact]
