@@ -1,7 +1,9 @@
 // Stand-in for the Facebook SDK's FB class. There is no Facebook: Init always succeeds, login gives a
 // local test profile (settings CASINO_FB_USER_ID and CASINO_FB_USER_NAME, defaults "10000001" and
-// "Test Player"), Graph calls are answered from that profile (its friend lists are empty), and
-// dialogs (app requests, shares) report success and change nothing else. App links answer "no link".
+// "Test Player"), Graph calls are answered from that profile (its friends are the setting
+// CASINO_FB_FRIENDS, "id:name,id:name", none by default; it has no app requests), and dialogs (app
+// requests, shares) report success and change nothing else. The app was opened from the link the
+// setting CASINO_FB_APP_LINK names, else from none.
 // Every callback runs at the start of the next frame, as the SDK answers later than the call.
 using System;
 using System.Collections.Generic;
@@ -96,8 +98,9 @@ namespace Facebook.Unity
                 profile.Id = token.UserId;
                 return FacebookResult.Success(profile.ToDictionary());
             }
-            if (p_method == HttpMethod.GET && ofUser && parts.Length == 2
-                && (parts[1] == "friends" || parts[1] == "invitable_friends" || parts[1] == "apprequests"))
+            if (p_method == HttpMethod.GET && ofUser && parts.Length == 2 && (parts[1] == "friends" || parts[1] == "invitable_friends"))
+                return FacebookResult.Success(new Dictionary<string, object> { { "data", Profile.Friends().Select(f => (object)f.ToDictionary()).ToList() } });
+            if (p_method == HttpMethod.GET && ofUser && parts.Length == 2 && parts[1] == "apprequests")
                 return FacebookResult.Success(new Dictionary<string, object> { { "data", new List<object>() } });
             return FacebookResult.Success(new Dictionary<string, object>());
         }
@@ -140,10 +143,16 @@ namespace Facebook.Unity
             return result;
         }
 
-        /// <summary>The app was not opened from a link: Url, TargetUrl and Ref are empty.</summary>
+        /// <summary>The link the app was opened from (the setting CASINO_FB_APP_LINK), else none:
+        /// Url, TargetUrl and Ref are empty.</summary>
         public static void GetAppLink(FacebookDelegate<IAppLinkResult> p_callback)
         {
-            Answer(p_callback, NoAppLink);
+            Answer(p_callback, () =>
+            {
+                FacebookResult result = NoAppLink();
+                result.Url = Environment.GetEnvironmentVariable("CASINO_FB_APP_LINK") ?? string.Empty;
+                return result;
+            });
         }
 
         internal static FacebookResult NoAppLink()
@@ -199,6 +208,14 @@ namespace Facebook.Unity
         {
             public string Id;
             public string Name;
+
+            /// <summary>The profile's friends: the setting CASINO_FB_FRIENDS, "id:name,id:name".</summary>
+            public static List<Profile> Friends()
+            {
+                string friends = Environment.GetEnvironmentVariable("CASINO_FB_FRIENDS") ?? string.Empty;
+                return friends.Split(',', StringSplitOptions.RemoveEmptyEntries).Select(f => f.Split(':'))
+                    .Select(f => new Profile { Id = f[0].Trim(), Name = f.Length > 1 ? f[1].Trim() : f[0].Trim() }).ToList();
+            }
 
             public static Profile Current()
             {

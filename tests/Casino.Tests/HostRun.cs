@@ -21,6 +21,12 @@ namespace Casino.Tests
 
         public static string Run(string p_dataDir, string p_serverUrl, params string[] p_script)
         {
+            return Run(p_dataDir, p_serverUrl, null, p_script);
+        }
+
+        /// <summary>The same, with these settings (environment variables) given to the host.</summary>
+        public static string Run(string p_dataDir, string p_serverUrl, System.Collections.Generic.IDictionary<string, string> p_settings, params string[] p_script)
+        {
             string dir = AppContext.BaseDirectory;
             var info = new ProcessStartInfo("dotnet")
             {
@@ -35,6 +41,7 @@ namespace Casino.Tests
             info.Environment["CASINO_SERVER_URL"] = p_serverUrl ?? "";
             info.Environment["CASINO_SERVER_TIMEOUT"] = "3";
             info.Environment["CASINO_RANDOM_SEED"] = "7";
+            foreach (var setting in p_settings ?? new System.Collections.Generic.Dictionary<string, string>()) info.Environment[setting.Key] = setting.Value;
             using (Process process = Process.Start(info))
             {
                 process.StandardInput.Write(string.Join("\n", p_script.Append("quit")) + "\n");
