@@ -30,6 +30,7 @@ namespace GameServer
             if (!File.Exists(p_file)) return;
             JObject saved = JObject.Parse(File.ReadAllText(p_file));
             p_state.NextUserId = (int)saved["next_user_id"];
+            p_state.Users.Clear();
             foreach (JObject row in saved["users"])
             {
                 var user = new User((int)row["id"], (string)row["token"], (bool)row["guest"])
@@ -43,6 +44,7 @@ namespace GameServer
                 p_state.Users.Add(user);
             }
             p_state.NextFriendLinkId = (int)saved["next_friend_link_id"];
+            p_state.Friends.Clear();
             foreach (JObject row in saved["friends"])
                 p_state.Friends.Add(new FriendLink((int)row["id"], (long)row["user_id"], (long)row["friend_id"], (string)row["tag"], (string)row["status"]));
             foreach (JObject row in saved["jackpots"])

@@ -72,6 +72,15 @@ namespace GameServer
                 state.Images[(string)image["name"]] = new[] { (int)image["width"], (int)image["height"] };
 
             state.Inbox.AddRange(Rows(seed["inbox"]));
+            // Accounts that exist before any login (a Facebook player and the friends it invited).
+            foreach (JObject user in Rows(seed["users"]))
+            {
+                var account = new User((int)user["id"], Guid.NewGuid().ToString("N"), false) { FacebookId = (string)user["facebook_id"] };
+                account.Fields["name"] = account.Fields["first_name"] = (string)user["name"];
+                state.Users.Add(account);
+            }
+            foreach (JObject link in Rows(seed["friends"]))
+                state.Friends.Add(new FriendLink(state.NextFriendLinkId++, (long)link["user_id"], (long)link["friend_id"], (string)link["tag"], (string)link["status"]));
             foreach (JObject jackpot in Rows(seed["jackpots"]))
                 state.Jackpots.Add(new Jackpot(state.Jackpots.Count + 1, jackpot));
             foreach (JObject ban in Rows(seed["banned_devices"]))

@@ -35,8 +35,9 @@ namespace Casino.Tests
                 "call PlayerDataManager.get_Coins", "call AcceptGifts.CloseResult", "show" }).ToArray());
             string claimed = output.Substring(output.IndexOf("> call AcceptGifts.ClaimSendAll"));
             Assert.Contains("Received <i>1,000,000</i> coins from <i>Admin</i>", claimed);
-            Assert.Equal("16500000", HostRun.Values(output, "PlayerDataManager.get_Coins").Last());
-            Assert.DoesNotContain("m_name: Admin", output.Substring(output.IndexOf("> call AcceptGifts.CloseResult")));
+            Assert.Contains("Received <i>100,000</i> coins from <i>[Admin] Refer a Friend</i>", claimed);
+            Assert.Equal("16600000", HostRun.Values(output, "PlayerDataManager.get_Coins").Last());
+            Assert.DoesNotContain("m_name:", output.Substring(output.IndexOf("> call AcceptGifts.CloseResult")));
         }
 
         [Fact]
