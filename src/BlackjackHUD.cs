@@ -39,6 +39,7 @@ public class BlackjackHUD : BaseBundledOverlay<BlackjackHUD>
 
     private bool m_hitSoft17;
     private List<Card> m_shoe = new List<Card>();
+    private int m_shoeDecks;
     private List<BJCard> m_dealerCards = new List<BJCard>();
     private List<List<BJCard>> m_hands = new List<List<BJCard>>();
     private List<ulong> m_handBets = new List<ulong>();
@@ -73,7 +74,10 @@ public class BlackjackHUD : BaseBundledOverlay<BlackjackHUD>
         MonoManager<AudioManager>.Instance.PlayMusic("BlackjackBGM", true);
 
         SetDealerMode(PlayerPrefs.GetInt("BJDealerMode", 1) > 0);
-        m_shoe = Card.NewShoe(PlayerPrefs.GetInt("BJDeckCount", 1));
+        m_shoeDecks = PlayerPrefs.GetInt("BJDeckCount", 1);
+        m_shoe = Card.NewShoe(m_shoeDecks);
+        // This city's statistics, which SetStatistics adds each hand to.
+        MonoManager<PlayerDataManager>.Instance.GetStatistics();
 
         int location = (int)Profile.GetLocation();
         for (int i = 0; i < m_chipTexts.Length; i++)
@@ -172,10 +176,12 @@ public class BlackjackHUD : BaseBundledOverlay<BlackjackHUD>
         m_messageText.text = string.Empty;
         ClearCards();
 
-        // A new shoe once three quarters of it are dealt.
-        if (m_shoe.Count < PlayerPrefs.GetInt("BJDeckCount", 1) * Card.DECK_SIZE / 4)
+        // A new shoe once three quarters of it are dealt, or when the settings changed its decks.
+        int decks = PlayerPrefs.GetInt("BJDeckCount", 1);
+        if (decks != m_shoeDecks || m_shoe.Count < decks * Card.DECK_SIZE / 4)
         {
-            m_shoe = Card.NewShoe(PlayerPrefs.GetInt("BJDeckCount", 1));
+            m_shoeDecks = decks;
+            m_shoe = Card.NewShoe(decks);
         }
 
         m_hands.Add(new List<BJCard>());
