@@ -69,6 +69,8 @@ public class BaccaratController : MonoBehaviour
         m_infoPanel.SetActive(false);
         m_winText.text = "0";
         ClearTable();
+        // This city's statistics, which SetStatistics adds each round to.
+        MonoManager<PlayerDataManager>.Instance.GetStatistics();
     }
 
     /// <summary>
