@@ -106,6 +106,8 @@ public class VideoPokerHUD : BaseBundledOverlay<VideoPokerHUD>
 
         m_type = Profile.GetVideoPokerType();
         m_titleText.text = Constants.VideoPokerTypeTitles[(int)m_type];
+        // This variant's statistics, which SetStatistics adds each hand to.
+        MonoManager<PlayerDataManager>.Instance.GetStatistics();
 
         m_denominationIndex = 0;
         for (int i = 0; i < Constants.vpDen.Length; i++)

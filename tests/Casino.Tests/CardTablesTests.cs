@@ -69,6 +69,33 @@ namespace Casino.Tests
             Assert.Equal("9990000", HostRun.Value(output, "PlayerDataManager.get_Coins"));
             Assert.Equal("0", HostRun.Value(output, "PlayerDataManager.get_GamesPlayed"));
         }
+
+        // On seed 7 the second hand dealt is two pairs: all five are held.
+        private static readonly string[] s_twoPairsHeld = { "call MainMenuOverlay.OnClickVideoPoker", "frames 120", "click JacksOrBetter",
+            "frames 120", "click Deal", "click Deal", "click Deal", "click Card0", "click Card1", "click Card2", "click Card3", "click Card4",
+            "click Deal", "show", "call PlayerDataManager.get_Coins" };
+
+        [Fact]
+        public void VideoPokerHandIsDealtHeldDrawnAndPaidByItsTable()
+        {
+            string output = Play(s_twoPairsHeld.Concat(new[] { "call PlayerDataManager.get_GamesPlayed" }).ToArray());
+            Assert.Contains("Title: JACKS OR BETTER", output);
+            Assert.Contains("m_payValueTexts7: 2", output);
+            Assert.Contains("Result: TWO PAIRS", output);
+            Assert.Contains("Win: 200,000", output);
+            Assert.Equal("10000000", HostRun.Value(output, "PlayerDataManager.get_Coins"));
+            Assert.Equal("2", HostRun.Value(output, "PlayerDataManager.get_GamesPlayed"));
+        }
+
+        [Fact]
+        public void VideoPokerWinIsDoubledOrLostOnHiLo()
+        {
+            string output = Play(s_twoPairsHeld.Concat(new[] { "click DoubleUp", "show", "call VideoPokerHilo.OnClickHigh",
+                "call PlayerDataManager.get_Coins", "call VideoPokerHilo.OnClickHigh", "show", "call VideoPokerHilo.Close", "call PlayerDataManager.get_Coins" }).ToArray());
+            Assert.Contains("HiloStake: 200,000", output);
+            Assert.Contains("HiloMessage: YOU LOSE", output);
+            Assert.Equal(new[] { "10000000", "10200000", "9800000" }, HostRun.Values(output, "PlayerDataManager.get_Coins"));
+        }
     }
 
     /// <summary>The rules the card tables rest on, on known hands.</summary>
@@ -105,6 +132,34 @@ namespace Casino.Tests
         private static object Get(object p_target, string p_field)
         {
             return p_target.GetType().GetField(p_field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(p_target);
+        }
+
+        /// <summary>Five cards given as rank and suit index (0-3).</summary>
+        private static CardCombination Rank(VideoPokerType p_type, params (int rank, int suit)[] p_cards)
+        {
+            return Card.Evaluate(p_cards.Select(c => new Card(c.suit * 13 + c.rank - 1)).ToList(), p_type);
+        }
+
+        [Fact]
+        public void VideoPokerRanksKnownHandsInEachVariant()
+        {
+            var jacks = new[] { (11, 0), (11, 1), (4, 2), (7, 3), (9, 0) };
+            var twoDeucesKings = new[] { (2, 0), (2, 1), (13, 2), (13, 3), (5, 0) };
+            var wildRoyal = new[] { (2, 1), (10, 0), (11, 0), (12, 0), (13, 0) };
+            var royal = new[] { (1, 0), (10, 0), (11, 0), (12, 0), (13, 0) };
+            var acesWithTwo = new[] { (1, 0), (1, 1), (1, 2), (1, 3), (2, 0) };
+            var sevens = new[] { (7, 0), (7, 1), (7, 2), (7, 3), (9, 0) };
+            Assert.Equal(CardCombination.JacksOrBetter, Rank(VideoPokerType.JacksOrBetter, jacks));
+            Assert.Equal(CardCombination.None, Rank(VideoPokerType.DeucesWild, jacks));
+            Assert.Equal(CardCombination.TwoPairs, Rank(VideoPokerType.JacksOrBetter, twoDeucesKings));
+            Assert.Equal(CardCombination.FourOfAKind, Rank(VideoPokerType.DeucesWild, twoDeucesKings));
+            Assert.Equal(CardCombination.WildRoyalFlush, Rank(VideoPokerType.DeucesWild, wildRoyal));
+            Assert.Equal(CardCombination.None, Rank(VideoPokerType.JacksOrBetter, wildRoyal));
+            Assert.Equal(CardCombination.RoyalFlush, Rank(VideoPokerType.DeucesWild, royal));
+            Assert.Equal(CardCombination.FourAcesWithTwoToFour, Rank(VideoPokerType.TripleDouble, acesWithTwo));
+            Assert.Equal(CardCombination.FourOfAKind, Rank(VideoPokerType.JacksOrBetter, acesWithTwo));
+            Assert.Equal(CardCombination.FourFiveToKings, Rank(VideoPokerType.TripleDouble, sevens));
+            Assert.Equal(CardCombination.Straight, Rank(VideoPokerType.JacksOrBetter, (1, 0), (2, 1), (3, 2), (4, 3), (5, 0)));
         }
 
         [Fact]
