@@ -48,13 +48,15 @@ namespace Casino.Tests
         [Fact]
         public void BaccaratRoundOnBankerDealsAndSettles()
         {
-            string output = Play(s_toBaccarat.Concat(new[] { "frames 780", "show", "call PlayerDataManager.get_Coins",
-                "call PlayerDataManager.get_GamesPlayed", "call PlayerDataManager.get_Level" }).ToArray());
+            string output = Play(s_toBaccarat.Concat(new[] { "frames 780", "show", "frames 200", "click BankerSpot", "frames 1200", "show",
+                "call PlayerDataManager.get_Coins", "call PlayerDataManager.get_GamesPlayed", "call PlayerDataManager.get_Level" }).ToArray());
             Assert.Contains("BankerBet: 10,000", output);
             Assert.Contains("Message: PLAYER WINS 5 - 3", output);
-            Assert.Equal("9990000", HostRun.Value(output, "PlayerDataManager.get_Coins"));
-            Assert.Equal("1", HostRun.Value(output, "PlayerDataManager.get_GamesPlayed"));
-            Assert.Equal("2", HostRun.Value(output, "PlayerDataManager.get_Level"));
+            Assert.Contains("Message: BANKER WINS 1 - 9", output);
+            Assert.Contains("Win: 19,500", output);   // the Banker's win less 5%
+            Assert.Equal("9999500", HostRun.Value(output, "PlayerDataManager.get_Coins"));
+            Assert.Equal("2", HostRun.Value(output, "PlayerDataManager.get_GamesPlayed"));
+            Assert.Equal("3", HostRun.Value(output, "PlayerDataManager.get_Level"));
         }
 
         [Fact]
