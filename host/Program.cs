@@ -15,6 +15,7 @@ namespace Host
     ///   call &lt;Type&gt;.&lt;Method&gt; [args]  what a scene-bound button or animation event would call
     ///                              (on the live object, or the one the type's Instance makes);
     ///                              a component argument is the live one of that object name
+    ///   add &lt;Type&gt;                an object holding that component joins the scene (a tool's scene)
     ///   key &lt;KeyCode&gt;               a key goes down (Escape is the back button)
     ///   touch &lt;object name&gt; [dx dy] a finger goes down on that object, moves by dx, dy (world
     ///                              units) and lifts, a frame each
@@ -77,6 +78,7 @@ namespace Host
                 case "click": Click(string.Join(" ", p_words.Skip(1))); break;
                 case "touch": Touch(p_words[1], p_words.Skip(2).Select(w => float.Parse(w, System.Globalization.CultureInfo.InvariantCulture)).ToArray()); break;
                 case "call": Call(p_words[1], p_words.Skip(2).ToArray()); break;
+                case "add": Add(p_words[1]); break;
                 default: Console.WriteLine("  unknown command"); return true;
             }
             Pump(c_framesPerCommand);
@@ -124,6 +126,15 @@ namespace Host
             object[] values = method.GetParameters().Select((p, i) => Convert(p_args[i], p.ParameterType)).ToArray();
             object result = method.Invoke(target, values);
             if (method.ReturnType != typeof(void)) Console.WriteLine("  = " + result);
+        }
+
+        /// <summary>An object holding that component joins the scene, as a scene that held it would
+        /// (a tool's scene, e.g. the SpinSimulator).</summary>
+        private static void Add(string p_typeName)
+        {
+            Type type = typeof(GameLoader).Assembly.GetTypes().FirstOrDefault(t => t.Name == p_typeName && typeof(MonoBehaviour).IsAssignableFrom(t))
+                ?? throw new ArgumentException("no component " + p_typeName);
+            new GameObject(p_typeName).AddComponent(type);
         }
 
         private static object Convert(string p_value, Type p_type)
