@@ -111,6 +111,7 @@ namespace Host
         private static object Convert(string p_value, Type p_type)
         {
             if (p_type.IsEnum) return Enum.Parse(p_type, p_value, true);
+            if (typeof(Component).IsAssignableFrom(p_type)) return Object.FindObjectsOfType<Component>().FirstOrDefault(c => p_type.IsInstanceOfType(c) && c.name == p_value) ?? throw new ArgumentException("no live " + p_type.Name + " named " + p_value);
             return System.Convert.ChangeType(p_value, p_type, System.Globalization.CultureInfo.InvariantCulture);
         }
 

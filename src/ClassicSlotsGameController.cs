@@ -203,7 +203,7 @@ public class ClassicSlotsGameController : MonoManager<ClassicSlotsGameController
 			}
 		}
         
-        StartCoroutine("CoroutineSpinWheel");
+        CoroutineSpinWheel();
     }
 
 	/// <summary>
@@ -275,13 +275,13 @@ public class ClassicSlotsGameController : MonoManager<ClassicSlotsGameController
 		    case 0:
 				// TotalBet and the table value are divided before the float cast, so when they are
 				// integers the ratio is truncated; any bet below the maximum gives 0.
-				scale = ((float)(BaseCanvas<SlotsHUD>.Instance.TotalBet / SlotsConstants.SLOTS_BET_VALUES[0, SlotsConstants.SLOTS_BET_VALUES.GetLength(1)-1]) * 0.05f);
+				scale = ((float)(BaseCanvas<ClassicSlotsHUD>.Instance.TotalBet / SlotsConstants.SLOTS_BET_VALUES[0, SlotsConstants.SLOTS_BET_VALUES.GetLength(1)-1]) * 0.05f);
 				break;
 		    case 1:
-				scale = ((float)( BaseCanvas<SlotsHUD>.Instance.TotalBet / SlotsConstants.SLOTS_BET_VALUES[1, SlotsConstants.SLOTS_BET_VALUES.GetLength(1) - 1]) * 0.075f);
+				scale = ((float)( BaseCanvas<ClassicSlotsHUD>.Instance.TotalBet / SlotsConstants.SLOTS_BET_VALUES[1, SlotsConstants.SLOTS_BET_VALUES.GetLength(1) - 1]) * 0.075f);
 				break;
 		    case 2:
-				scale = ((float)(BaseCanvas<SlotsHUD>.Instance.TotalBet / SlotsConstants.SLOTS_BET_VALUES[2, SlotsConstants.SLOTS_BET_VALUES.GetLength(1) - 1]) * 0.1f);
+				scale = ((float)(BaseCanvas<ClassicSlotsHUD>.Instance.TotalBet / SlotsConstants.SLOTS_BET_VALUES[2, SlotsConstants.SLOTS_BET_VALUES.GetLength(1) - 1]) * 0.1f);
 				break;
 		}
         // The bet is deducted here, before the reels move, so a spin interrupted later does not

@@ -298,12 +298,12 @@ namespace UnityEngine
         }
 
         /// <summary>The instance method of that name on the type or its bases (Invoke, SendMessage, StartCoroutine(string)).</summary>
-        internal static MethodInfo FindMethod(Type p_type, string p_name)
+        internal static MethodInfo FindMethod(Type p_type, string p_name, int p_maxParameters = 1)
         {
             for (Type t = p_type; t != null; t = t.BaseType)
             {
                 MethodInfo method = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-                    .FirstOrDefault(m => m.Name == p_name && m.GetParameters().Length <= 1);
+                    .FirstOrDefault(m => m.Name == p_name && m.GetParameters().Length <= p_maxParameters);
                 if (method != null) return method;
             }
             return null;
@@ -449,7 +449,7 @@ namespace UnityEngine
                 }
                 if (entry.repeat > 0f) entry.time += entry.repeat;
                 else entry.cancelled = true;
-                MethodInfo method = FindMethod(entry.owner.GetType(), entry.method);
+                MethodInfo method = FindMethod(entry.owner.GetType(), entry.method, 0);
                 if (method == null) Debug.LogError("Trying to Invoke method: " + entry.owner.GetType().Name + "." + entry.method + " couldn't be called.");
                 else Invoke(method, entry.owner, null);
             }
@@ -540,11 +540,11 @@ namespace UnityEngine
         /// <summary>What a scene or prefab would have filled in, for each null serialized field of the
         /// game's own component: a blank placeholder for an engine-object reference (a child object
         /// holding the component), an empty array or list, a new serializable object.</summary>
-        internal static void FillPlaceholders(object p_target)
+        internal static void FillPlaceholders(object p_target, GameObject p_owner = null)
         {
             Type type = p_target.GetType();
             if (type.Assembly == typeof(EngineLoop).Assembly || s_fillDepth >= c_maxFillDepth) return;
-            GameObject owner = (p_target as Component)?.gameObject;
+            GameObject owner = (p_target as Component)?.gameObject ?? p_owner;
             s_fillDepth++;
             try
             {
@@ -579,7 +579,8 @@ namespace UnityEngine
         /// placeholders it holds, and an array gives one placeholder an element; for a reference
         /// or an element, an object {"$name": ..., "$add": [...], "$active": false, field: value ...}
         /// names its placeholder's object, adds those components to it, sets whether it starts
-        /// active and sets the placeholder component's own serialized fields.</summary>
+        /// active and sets the placeholder component's own serialized fields; in an array, a name
+        /// is the object of that name already made for an earlier field.</summary>
         private static void ApplyPrefabData(Component p_component)
         {
             var types = new List<Type>();
@@ -587,17 +588,17 @@ namespace UnityEngine
             foreach (Type type in types)
             {
                 string file = Path.Combine(Resources.Root, "Prefabs", type.Name.Split('`')[0] + ".json");
-                if (File.Exists(file)) ApplyValues(p_component, Newtonsoft.Json.Linq.JObject.Parse(File.ReadAllText(file)), type, file);
+                if (File.Exists(file)) ApplyValues(p_component, p_component.gameObject, Newtonsoft.Json.Linq.JObject.Parse(File.ReadAllText(file)), type, file);
             }
         }
 
-        private static void ApplyValues(Component p_component, Newtonsoft.Json.Linq.JObject p_data, Type p_declaring, string p_file)
+        private static void ApplyValues(object p_component, GameObject p_owner, Newtonsoft.Json.Linq.JObject p_data, Type p_declaring, string p_file)
         {
             foreach (Newtonsoft.Json.Linq.JProperty value in p_data.Properties())
             {
                 if (value.Name == "$add")
                 {
-                    AddComponents(p_component.gameObject, value.Value, p_file);
+                    AddComponents(p_owner, value.Value, p_file);
                     continue;
                 }
                 if (value.Name == "$name" || value.Name == "$active") continue;
@@ -616,11 +617,27 @@ namespace UnityEngine
                     var placeholders = Array.CreateInstance(elementType, elements?.Count ?? (int)value.Value);
                     for (int i = 0; i < placeholders.Length; i++)
                     {
-                        Object element = Placeholder(elementType, field.Name + i, p_component.gameObject);
+                        // A name instead of an element: the object of that name this prefab already holds.
+                        Transform named = elements?[i].Type == Newtonsoft.Json.Linq.JTokenType.String ? p_owner.transform.Find((string)elements[i]) : null;
+                        Object element = named == null ? Placeholder(elementType, field.Name + i, p_owner)
+                            : elementType == typeof(GameObject) ? named.gameObject : (Object)named.GetComponent(elementType);
                         placeholders.SetValue(element, i);
                         if (elements?[i] is Newtonsoft.Json.Linq.JObject elementData && !ReferenceEquals(element, null)) ApplyPlaceholder(element, elementData, p_file);
                     }
                     field.SetValue(p_component, field.FieldType.IsArray ? placeholders : Activator.CreateInstance(field.FieldType, placeholders));
+                }
+                else if (elementType != null && elements != null && elementType.IsClass && elementType != typeof(string))
+                {
+                    // Elements of a serializable class: each its own fields, placeholders under this object.
+                    var items = Array.CreateInstance(elementType, elements.Count);
+                    for (int i = 0; i < items.Length; i++)
+                    {
+                        object item = Activator.CreateInstance(elementType);
+                        FillPlaceholders(item, p_owner);
+                        ApplyValues(item, p_owner, (Newtonsoft.Json.Linq.JObject)elements[i], null, p_file);
+                        items.SetValue(item, i);
+                    }
+                    field.SetValue(p_component, field.FieldType.IsArray ? items : Activator.CreateInstance(field.FieldType, items));
                 }
                 else field.SetValue(p_component, value.Value.ToObject(field.FieldType, Newtonsoft.Json.JsonSerializer.Create(JsonUtility.Settings)));
             }
@@ -632,7 +649,7 @@ namespace UnityEngine
             if (holder == null) return;
             if (p_data["$name"] != null) holder.name = (string)p_data["$name"];
             if (p_placeholder is Component component && !(component is Transform))
-                ApplyValues(component, p_data, null, p_file);
+                ApplyValues(component, component.gameObject, p_data, null, p_file);
             else if (p_data["$add"] != null) AddComponents(holder, p_data["$add"], p_file);
             if (p_data["$active"] != null) holder.SetActive((bool)p_data["$active"]);
         }

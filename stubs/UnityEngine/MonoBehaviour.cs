@@ -25,6 +25,11 @@ namespace UnityEngine
         public Coroutine StartCoroutine(string p_methodName, object p_value)
         {
             MethodInfo method = EngineLoop.FindMethod(GetType(), p_methodName);
+            if (method == null || !typeof(IEnumerator).IsAssignableFrom(method.ReturnType))
+            {
+                Debug.LogError("Coroutine '" + p_methodName + "' couldn't be started!");
+                return null;
+            }
             object[] args = method.GetParameters().Length == 0 ? null : new[] { p_value };
             var routine = (IEnumerator)method.Invoke(this, args);
             if (m_gameObject == null || !m_gameObject.activeInHierarchy) return StartCoroutine(routine);
