@@ -52,7 +52,7 @@ namespace Host
                 }
                 catch (Exception e)
                 {
-                    Console.WriteLine("  " + (e.InnerException ?? e).Message);
+                    Console.WriteLine("  " + (e.InnerException ?? e));
                 }
             }
             EngineLoop.Quit();

@@ -1,0 +1,161 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+using Xunit;
+
+namespace Casino.Tests
+{
+    /// <summary>The classic three-reel slots: lobby, theme, spin, pay, auto-spin. The start's lines
+    /// are the host's own, run in this process on seed 7 so the reels can be read afterwards.</summary>
+    public class ClassicSlotsTests : EngineTest
+    {
+        private readonly GameServer.GameServer m_server = GameServer.GameServer.Start(0);
+
+        /// <summary>The lines from the lobby's classic entry to the machine of that theme (the first
+        /// click downloads the theme, the second plays it).</summary>
+        private static readonly string[] ToClassic1 = { "call TopBarHUD.OnClickClassicSlots", "frames 120",
+            "call ClassicThemeOverlay.OnClickSlotsTheme Classic1", "call ClassicThemeOverlay.OnClickSlotsTheme Classic1", "frames 200" };
+
+        private string RunHost(params string[] p_lines)
+        {
+            Environment.SetEnvironmentVariable("CASINO_SERVER_URL", m_server.BaseUrl);
+            UnityEngine.Random.InitState(7);
+            TextReader input = Console.In;
+            TextWriter output = Console.Out;
+            var printed = new StringWriter();
+            Console.SetIn(new StringReader(string.Join("\n", HostRun.ToLobby.Concat(p_lines)) + "\n"));
+            Console.SetOut(printed);
+            try
+            {
+                Host.Program.Main(new string[0]);
+            }
+            finally
+            {
+                Console.SetIn(input);
+                Console.SetOut(output);
+                Environment.SetEnvironmentVariable("CASINO_SERVER_URL", null);
+                m_server.Dispose();
+            }
+            string[] lines = printed.ToString().Split('\n');
+            Assert.Empty(lines.Where((l, i) => i > 0 && lines[i - 1].StartsWith("> call") && l.StartsWith("  ") && !l.StartsWith("  = ")));
+            return printed.ToString();
+        }
+
+        private static T Field<T>(object p_target, string p_name)
+        {
+            return (T)p_target.GetType().GetField(p_name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(p_target);
+        }
+
+        /// <summary>The shipped pay table of that line count: each entry's symbols and payout.</summary>
+        private static List<Tuple<string[], long>> PayTable(int p_lines)
+        {
+            JObject pay = JObject.Parse(File.ReadAllText(Path.Combine(UnityEngine.Resources.Root, "Classic", "ClassicPay" + p_lines + ".json")));
+            return JArray.Parse((string)pay["Table"]).Select(e => Tuple.Create(JArray.Parse((string)e["SlotSymbol"]).Select(s => (string)s).ToArray(), (long)e["Payout"])).ToList();
+        }
+
+        [Fact]
+        public void TheLobbysClassicEntryOpensTheThemesAndAThemeItsMachineWithItsLineCount()
+        {
+            string output = RunHost("call TopBarHUD.OnClickClassicSlots", "frames 120", "show",
+                "call ClassicThemeOverlay.OnClickSlotsTheme Classic2", "call ClassicThemeOverlay.OnClickSlotsTheme Classic2", "frames 200", "show",
+                "call Profile.GetLineCount", "call Profile.GetCurrentChapter", "call Profile.GetGameMode");
+
+            string themes = output.Substring(output.IndexOf("> call TopBarHUD.OnClickClassicSlots"));
+            Assert.Contains("[ClassicThemeOverlay]", themes);
+            Assert.Contains("(button) Classic2", themes);
+            string machine = output.Substring(output.LastIndexOf("> show"));
+            Assert.Contains("[ClassicSlotsHUD]", machine);
+            Assert.Contains("m_totalBetLabel: 100,000", machine);
+            Assert.Contains("m_jackpotText: 5,000,000", machine);
+            Assert.Equal("3", HostRun.Value(output, "Profile.GetLineCount"));
+            Assert.Equal("2", HostRun.Value(output, "Profile.GetCurrentChapter"));
+            Assert.Equal("ClassicSlot", HostRun.Value(output, "Profile.GetGameMode"));
+        }
+    
+        [Fact]
+        public void ASpinTakesTheBetAndPaysItsLineTimesTheLineBetByTheShippedTable()
+        {
+            var lines = new List<string>(ToClassic1);
+            for (int i = 0; i < 8; i++)
+                lines.AddRange(new[] { "call PlayerDataManager.get_Coins", "call ClassicSlotsHUD.OnClickSpin", "frames 300", "call LevelUpOverlay.OnClickClose", "frames 200" });
+            lines.AddRange(new[] { "call PlayerDataManager.get_Coins", "show" });
+            string output = RunHost(lines.ToArray());
+
+            long[] coins = HostRun.Values(output, "PlayerDataManager.get_Coins").Select(long.Parse).ToArray();
+            Assert.Equal(10000000 - 100000, coins[1]);
+            ClassicSlotsHUD hud = BaseCanvas<ClassicSlotsHUD>.Instance;
+            ClassicSlotSymbol[,] reels = Field<ClassicSlotSymbol[,]>(MonoManager<ClassicSlotsGameController>.Instance, "m_reels");
+            string[] line = { reels[0, 1].ToString(), reels[1, 1].ToString(), reels[2, 1].ToString() };
+            long pays = PayTable(1).Where(e => line.All(s => e.Item1.Contains(s))).Select(e => e.Item2).DefaultIfEmpty(0).Max();
+            Assert.Equal(new[] { "Low1", "Low1", "Low0" }, line);
+            Assert.Equal(6, pays);
+            Assert.Equal(100000, hud.BetValue);
+            Assert.Equal(coins[7] - 100000 + pays * hud.BetValue, coins[8]);
+            Assert.Contains("m_totalWinLabel: 600,000", output.Substring(output.LastIndexOf("> show")));
+            Assert.DoesNotContain("BigWinOverlay", output);
+        }
+
+        [Fact]
+        public void WildsSubstituteAndMultiplyAndThreeJackpotsBringTheBigWinAndTheMegaOverlay()
+        {
+            var lines = new List<string>(ToClassic1);
+            for (int i = 0; i < 8; i++) lines.Add("call ClassicSlotsHUD.OnClickLessBet");
+            RunHost(lines.ToArray());
+            ClassicSlotsGameController controller = MonoManager<ClassicSlotsGameController>.Instance;
+            PlayerDataManager player = MonoManager<PlayerDataManager>.Instance;
+            ClassicSlotSymbol[,] reels = Field<ClassicSlotSymbol[,]>(controller, "m_reels");
+            MethodInfo checkResult = typeof(ClassicSlotsGameController).GetMethod("CheckResult", BindingFlags.Instance | BindingFlags.NonPublic);
+            Assert.Equal(1000, BaseCanvas<ClassicSlotsHUD>.Instance.BetValue);
+
+            // The result the reels landed on, as SpinWheelSequence hands it on.
+            ulong before = player.Coins;
+            reels[0, 1] = ClassicSlotSymbol.Wild1;
+            reels[1, 1] = ClassicSlotSymbol.Low0;
+            reels[2, 1] = ClassicSlotSymbol.Wild2;
+            checkResult.Invoke(controller, null);
+            controller.StartCoroutine("ShowResultSequence");
+            Assert.True(EngineLoop.RunUntil(() => BaseCanvas<BigWinOverlay>.Exist() != null && BaseCanvas<BigWinOverlay>.Exist().isActiveAndEnabled, 300));
+            Assert.Equal(before + 30 * 2 * 3 * 1000, player.Coins);
+            Assert.True(EngineLoop.RunUntil(() => BaseCanvas<BigWinOverlay>.Exist() == null, 600));
+            EngineLoop.Frames(300);
+            Assert.Null(BaseBundledOverlay<MegaJackpotOverlay>.Exist());
+
+            before = player.Coins;
+            controller.m_totalWin = 0;
+            reels[0, 1] = reels[1, 1] = reels[2, 1] = ClassicSlotSymbol.Jackpot;
+            checkResult.Invoke(controller, null);
+            controller.StartCoroutine("ShowResultSequence");
+            Assert.True(EngineLoop.RunUntil(() => BaseBundledOverlay<MegaJackpotOverlay>.Exist() != null && BaseBundledOverlay<MegaJackpotOverlay>.Exist().isActiveAndEnabled, 900));
+            Assert.Equal(before + 1000 * 1000, player.Coins);
+        }
+
+        [Fact]
+        public void AutoSpinGoesOnUntilStoppedOrOutOfCoins()
+        {
+            var lines = new List<string>(ToClassic1);
+            for (int i = 0; i < 8; i++) lines.Add("call ClassicSlotsHUD.OnClickLessBet");
+            lines.Add("call ClassicSlotsHUD.OnClickAutoSpin");
+            for (int i = 0; i < 4; i++) lines.AddRange(new[] { "frames 200", "call PlayerDataManager.get_Coins" });
+            lines.AddRange(new[] { "call ClassicSlotsHUD.OnClickStop", "frames 600", "call PlayerDataManager.get_Coins", "frames 600", "call PlayerDataManager.get_Coins" });
+            string output = RunHost(lines.ToArray());
+
+            long[] coins = HostRun.Values(output, "PlayerDataManager.get_Coins").Select(long.Parse).ToArray();
+            Assert.True(coins.Take(4).Distinct().Count() >= 3);
+            Assert.Equal(coins[4], coins[5]);
+
+            // A player whose burn-out offers are spent, left with two and a half spins.
+            PlayerDataManager player = MonoManager<PlayerDataManager>.Instance;
+            player.BurnOutTier = 2;
+            player.DeductPlayerCoins(player.Coins - 2500, "Test");
+            ClassicSlotsHUD hud = BaseCanvas<ClassicSlotsHUD>.Instance;
+            hud.OnClickAutoSpin();
+            Assert.True(EngineLoop.RunUntil(() => hud.AutoSpinCount == 0, 3000));
+            Assert.True(player.Coins < hud.TotalBet);
+            Assert.True(BaseBundledOverlay<GetGoldOverlay>.Exist().isActiveAndEnabled);
+        }
+    }
+}
