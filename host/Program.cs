@@ -13,7 +13,8 @@ namespace Host
     /// reads the player's input as typed lines:
     ///   click &lt;object name&gt;          the Button of that name is clicked
     ///   call &lt;Type&gt;.&lt;Method&gt; [args]  what a scene-bound button or animation event would call
-    ///                              (on the live object, or the one the type's Instance makes)
+    ///                              (on the live object, or the one the type's Instance makes;
+    ///                              a component argument is the one on the object of that name)
     ///   key &lt;KeyCode&gt;               a key goes down (Escape is the back button)
     ///   frames &lt;n&gt;                 n frames pass (60 frames = one second)
     ///   show                       the active canvases and their visible texts
