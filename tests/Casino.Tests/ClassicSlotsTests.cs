@@ -75,7 +75,7 @@ namespace Casino.Tests
             Assert.Equal("2", HostRun.Value(output, "Profile.GetCurrentChapter"));
             Assert.Equal("ClassicSlot", HostRun.Value(output, "Profile.GetGameMode"));
         }
-    
+
         [Fact]
         public void ASpinTakesTheBetAndPaysItsLineTimesTheLineBetByTheShippedTable()
         {
