@@ -298,12 +298,12 @@ namespace UnityEngine
         }
 
         /// <summary>The instance method of that name on the type or its bases (Invoke, SendMessage, StartCoroutine(string)).</summary>
-        internal static MethodInfo FindMethod(Type p_type, string p_name)
+        internal static MethodInfo FindMethod(Type p_type, string p_name, int p_maxParameters = 1)
         {
             for (Type t = p_type; t != null; t = t.BaseType)
             {
                 MethodInfo method = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-                    .FirstOrDefault(m => m.Name == p_name && m.GetParameters().Length <= 1);
+                    .FirstOrDefault(m => m.Name == p_name && m.GetParameters().Length <= p_maxParameters);
                 if (method != null) return method;
             }
             return null;
@@ -449,7 +449,7 @@ namespace UnityEngine
                 }
                 if (entry.repeat > 0f) entry.time += entry.repeat;
                 else entry.cancelled = true;
-                MethodInfo method = FindMethod(entry.owner.GetType(), entry.method);
+                MethodInfo method = FindMethod(entry.owner.GetType(), entry.method, 0);
                 if (method == null) Debug.LogError("Trying to Invoke method: " + entry.owner.GetType().Name + "." + entry.method + " couldn't be called.");
                 else Invoke(method, entry.owner, null);
             }
@@ -540,11 +540,11 @@ namespace UnityEngine
         /// <summary>What a scene or prefab would have filled in, for each null serialized field of the
         /// game's own component: a blank placeholder for an engine-object reference (a child object
         /// holding the component), an empty array or list, a new serializable object.</summary>
-        internal static void FillPlaceholders(object p_target)
+        internal static void FillPlaceholders(object p_target, GameObject p_owner = null)
         {
             Type type = p_target.GetType();
             if (type.Assembly == typeof(EngineLoop).Assembly || s_fillDepth >= c_maxFillDepth) return;
-            GameObject owner = (p_target as Component)?.gameObject;
+            GameObject owner = (p_target as Component)?.gameObject ?? p_owner;
             s_fillDepth++;
             try
             {
@@ -581,7 +581,9 @@ namespace UnityEngine
         /// names its placeholder's object, adds those components to it, sets whether it starts
         /// active and sets the placeholder component's own serialized fields; an element's
         /// "$parent" names the field holding the object it sits under, or a child row;
-        /// "$children" lists child objects made under it, each in the same form.</summary>
+        /// "$children" lists child objects made under it, each in the same form; in an array, a name
+        /// is the object of that name already made for an earlier field, and elements of a
+        /// serializable class give their own fields.</summary>
         private static void ApplyPrefabData(Component p_component)
         {
             var types = new List<Type>();
@@ -589,36 +591,37 @@ namespace UnityEngine
             foreach (Type type in types)
             {
                 string file = Path.Combine(Resources.Root, "Prefabs", type.Name.Split('`')[0] + ".json");
-                if (File.Exists(file)) ApplyValues(p_component, Newtonsoft.Json.Linq.JObject.Parse(File.ReadAllText(file)), type, file);
+                if (File.Exists(file)) ApplyValues(p_component, p_component.gameObject, Newtonsoft.Json.Linq.JObject.Parse(File.ReadAllText(file)), type, file);
             }
         }
 
-        private static void ApplyValues(Component p_component, Newtonsoft.Json.Linq.JObject p_data, Type p_declaring, string p_file, Component p_owner = null)
+        private static void ApplyValues(object p_component, GameObject p_holder, Newtonsoft.Json.Linq.JObject p_data, Type p_declaring, string p_file, Component p_owner = null)
         {
+            Component owner = p_owner ?? p_component as Component;
             foreach (Newtonsoft.Json.Linq.JProperty value in p_data.Properties())
             {
                 if (value.Name == "$add")
                 {
-                    AddComponents(p_component.gameObject, value.Value, p_file);
+                    AddComponents(p_holder, value.Value, p_file);
                     continue;
                 }
                 if (value.Name == "$children")
                 {
-                    AddChildren(p_component.gameObject, value.Value, p_file, p_owner ?? p_component);
+                    AddChildren(p_holder, value.Value, p_file, owner);
                     continue;
                 }
                 if (value.Name.StartsWith("$")) continue;
                 FieldInfo field = SerializedFields(p_component.GetType()).FirstOrDefault(f => f.Name == value.Name && (p_declaring == null || f.DeclaringType == p_declaring))
                     ?? SerializedFields(p_component.GetType()).FirstOrDefault(f => f.Name == value.Name && f.DeclaringType.IsAssignableFrom(p_declaring))
                     ?? throw new InvalidDataException(p_file + ": " + p_component.GetType().Name + " has no serialized field " + value.Name);
-                if (Reference(value.Value, field.FieldType, p_owner ?? p_component, p_file, out object reference))
+                if (Reference(value.Value, field.FieldType, owner, p_file, out object reference))
                 {
                     field.SetValue(p_component, reference);
                     continue;
                 }
                 if (value.Value is Newtonsoft.Json.Linq.JObject placeholderData && field.GetValue(p_component) is Object placeholder)
                 {
-                    ApplyPlaceholder(placeholder, placeholderData, p_file, p_owner ?? p_component);
+                    ApplyPlaceholder(placeholder, placeholderData, p_file, owner);
                     continue;
                 }
                 Type elementType = field.FieldType.IsArray ? field.FieldType.GetElementType()
@@ -629,11 +632,27 @@ namespace UnityEngine
                     var placeholders = Array.CreateInstance(elementType, elements?.Count ?? (int)value.Value);
                     for (int i = 0; i < placeholders.Length; i++)
                     {
-                        Object element = Placeholder(elementType, field.Name + i, ParentOf(p_component, elements?[i]));
+                        // A name instead of an element: the object of that name this prefab already holds.
+                        Transform named = elements?[i].Type == Newtonsoft.Json.Linq.JTokenType.String ? owner.transform.Find((string)elements[i]) : null;
+                        Object element = named == null ? Placeholder(elementType, field.Name + i, ParentOf(p_component, p_holder, elements?[i]))
+                            : elementType == typeof(GameObject) ? named.gameObject : (Object)named.GetComponent(elementType);
                         placeholders.SetValue(element, i);
-                        if (elements?[i] is Newtonsoft.Json.Linq.JObject elementData && !ReferenceEquals(element, null)) ApplyPlaceholder(element, elementData, p_file, p_owner ?? p_component);
+                        if (elements?[i] is Newtonsoft.Json.Linq.JObject elementData && !ReferenceEquals(element, null)) ApplyPlaceholder(element, elementData, p_file, owner);
                     }
                     field.SetValue(p_component, field.FieldType.IsArray ? placeholders : Activator.CreateInstance(field.FieldType, placeholders));
+                }
+                else if (elementType != null && elements != null && elementType.IsClass && elementType != typeof(string))
+                {
+                    // Elements of a serializable class: each its own fields, placeholders under this object.
+                    var items = Array.CreateInstance(elementType, elements.Count);
+                    for (int i = 0; i < items.Length; i++)
+                    {
+                        object item = Activator.CreateInstance(elementType);
+                        FillPlaceholders(item, p_holder);
+                        ApplyValues(item, p_holder, (Newtonsoft.Json.Linq.JObject)elements[i], null, p_file, owner);
+                        items.SetValue(item, i);
+                    }
+                    field.SetValue(p_component, field.FieldType.IsArray ? items : Activator.CreateInstance(field.FieldType, items));
                 }
                 else field.SetValue(p_component, value.Value.ToObject(field.FieldType, Newtonsoft.Json.JsonSerializer.Create(JsonUtility.Settings)));
             }
@@ -651,16 +670,16 @@ namespace UnityEngine
         /// <summary>The object an element's placeholder sits under: the component's own, the one
         /// another of its fields holds ("$parent": that field's name), or else a child object of
         /// that name under the component's own (a row).</summary>
-        private static GameObject ParentOf(Component p_component, Newtonsoft.Json.Linq.JToken p_data)
+        private static GameObject ParentOf(object p_component, GameObject p_holder, Newtonsoft.Json.Linq.JToken p_data)
         {
             string parent = (string)(p_data as Newtonsoft.Json.Linq.JObject)?["$parent"];
-            if (parent == null) return p_component.gameObject;
+            if (parent == null) return p_holder;
             FieldInfo field = SerializedFields(p_component.GetType()).FirstOrDefault(f => f.Name == parent);
             if (field != null) return field.GetValue(p_component) as GameObject ?? ((Component)field.GetValue(p_component)).gameObject;
-            Transform row = p_component.transform.Find(parent);
+            Transform row = p_holder.transform.Find(parent);
             if (row != null) return row.gameObject;
-            var child = new GameObject(parent, p_component.gameObject.m_isAsset);
-            child.transform.SetParent(p_component.transform, false);
+            var child = new GameObject(parent, p_holder.m_isAsset);
+            child.transform.SetParent(p_holder.transform, false);
             return child;
         }
 
@@ -670,7 +689,7 @@ namespace UnityEngine
             if (holder == null) return;
             if (p_data["$name"] != null) holder.name = (string)p_data["$name"];
             if (p_placeholder is Component component && !(component is Transform))
-                ApplyValues(component, p_data, null, p_file, p_owner);
+                ApplyValues(component, component.gameObject, p_data, null, p_file, p_owner);
             else
             {
                 if (p_data["$add"] != null) AddComponents(holder, p_data["$add"], p_file);
