@@ -1,4 +1,5 @@
 using System.Linq;
+using UnityEngine;
 using Xunit;
 
 namespace Casino.Tests
@@ -104,6 +105,30 @@ namespace Casino.Tests
                 .Concat(CrapsChip("PassLine")).Concat(CrapsChip("Place8")).Concat(s_roll).Concat(s_roll)
                 .Concat(new[] { "call CrapsHUD.get_TotalBet", "call CrapsGameController.Rebet", "call CrapsHUD.get_TotalBet" }).ToArray());
             Assert.Equal(new[] { "0", "10000" }, HostRun.Values(output, "CrapsHUD.get_TotalBet"));
+        }
+    }
+
+    /// <summary>The American layout the table's prefab data holds.</summary>
+    public class RouletteLayoutTests : EngineTest
+    {
+        [Fact]
+        public void EverySpotPaysByHowManyOfThe38PocketsItCovers()
+        {
+            Transform spots = (Transform)typeof(RouletteGameController).GetField("m_betPoints", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                .GetValue(Spawn<RouletteGameController>());
+            RouletteBetPoint[] points = spots.GetComponentsInChildren<RouletteBetPoint>(true);
+            int[] expected = { 35, 17, 11, 8, 6, 5, 2, 1, 1 };
+            foreach (RouletteBetPoint point in points)
+            {
+                Assert.Equal((ulong)expected[(int)point.m_rateType], point.Rate);
+                Assert.Equal("BetPoint", point.tag);
+            }
+            var kinds = points.GroupBy(p => p.m_rateType).ToDictionary(g => g.Key, g => g.Count());
+            Assert.Equal(new[] { 38, 62, 15, 22, 1, 11, 6, 4, 2 }, Enumerable.Range(0, 9).Select(k => kinds[(RouletteBetPoint.RateType)k]));
+            Assert.Equal(Enumerable.Range(0, 38), points.Where(p => p.m_rateType == RouletteBetPoint.RateType.RATE_TYPE_A).Select(p => p.m_betNumbers[0]).OrderBy(n => n));
+            // Each pocket is covered by the even-money spots of its colour, parity and half once each (none for 0 and 00).
+            foreach (int pocket in Enumerable.Range(0, 38))
+                Assert.Equal(pocket == 0 || pocket == 37 ? 0 : 3, points.Count(p => p.Rate == 1 && p.m_betNumbers.Contains(pocket)));
         }
     }
 }
