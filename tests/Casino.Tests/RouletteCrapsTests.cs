@@ -99,6 +99,18 @@ namespace Casino.Tests
         }
 
         [Fact]
+        public void CrapsOneRollBetsPayTheirOddsOnTwelve()
+        {
+            // Seed 7's third roll is 12: field 3 x, twelve 30 to 1, any craps 7 to 1, C and E 3.5 to 1,
+            // don't pass 1 to 1; the seven loses.
+            string output = Run(new[] { "call MainMenuOverlay.OnClickCraps", "click City1" }.Concat(CrapsChip("PassLine")).Concat(s_roll).Concat(s_roll)
+                .Concat(new[] { "call PlayerDataManager.get_Coins" }).Concat(CrapsChip("Field")).Concat(CrapsChip("AnyCraps"))
+                .Concat(CrapsChip("Craps12")).Concat(CrapsChip("CrapsEleven")).Concat(CrapsChip("Seven")).Concat(CrapsChip("DontPass"))
+                .Concat(s_roll).Concat(new[] { "call PlayerDataManager.get_Coins" }).ToArray());
+            Assert.Equal(new[] { "9990000", "10425000" }, HostRun.Values(output, "PlayerDataManager.get_Coins"));
+        }
+
+        [Fact]
         public void CrapsRebetPlacesTheLastRollsChipsAgain()
         {
             string output = Run(new[] { "call MainMenuOverlay.OnClickCraps", "click City1" }
