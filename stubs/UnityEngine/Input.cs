@@ -66,6 +66,7 @@ namespace UnityEngine
             s_pressed.Clear();
             s_touches.Clear();
             s_nextTouches.Clear();
+            s_pointer = Vector3.zero;
         }
     }
 }
