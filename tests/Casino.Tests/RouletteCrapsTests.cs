@@ -102,12 +102,13 @@ namespace Casino.Tests
         public void CrapsOneRollBetsPayTheirOddsOnTwelve()
         {
             // Seed 7's third roll is 12: field 3 x, twelve 30 to 1, any craps 7 to 1, C and E 3.5 to 1,
-            // don't pass 1 to 1; the seven loses.
+            // don't pass 1 to 1; the seven loses; the twelve's popup opens.
             string output = Run(new[] { "call MainMenuOverlay.OnClickCraps", "click City1" }.Concat(CrapsChip("PassLine")).Concat(s_roll).Concat(s_roll)
                 .Concat(new[] { "call PlayerDataManager.get_Coins" }).Concat(CrapsChip("Field")).Concat(CrapsChip("AnyCraps"))
                 .Concat(CrapsChip("Craps12")).Concat(CrapsChip("CrapsEleven")).Concat(CrapsChip("Seven")).Concat(CrapsChip("DontPass"))
-                .Concat(s_roll).Concat(new[] { "call PlayerDataManager.get_Coins" }).ToArray());
+                .Concat(new[] { "touch SwipeArea -2 0", "frames 62", "show", "call PlayerDataManager.get_Coins" }).ToArray());
             Assert.Equal(new[] { "9990000", "10425000" }, HostRun.Values(output, "PlayerDataManager.get_Coins"));
+            Assert.Contains("[TwelveOverlay]", output);
         }
 
         [Fact]
