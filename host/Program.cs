@@ -11,7 +11,7 @@ namespace Host
     /// <summary>
     /// Does the engine's part: starts the game server's stand-in, builds scene 0, pumps frames and
     /// reads the player's input as typed lines:
-    ///   click &lt;object name&gt;          the Button of that name is clicked
+    ///   click &lt;object name&gt;          the Button (or else Toggle) of that name is clicked
     ///   call &lt;Type&gt;.&lt;Method&gt; [args]  what a scene-bound button or animation event would call
     ///                              (on the live object, or the one the type's Instance makes)
     ///   key &lt;KeyCode&gt;               a key goes down (Escape is the back button)
@@ -87,8 +87,10 @@ namespace Host
         private static void Click(string p_name)
         {
             Button button = Object.FindObjectsOfType<Button>().FirstOrDefault(b => b.name == p_name && b.IsInteractable());
-            if (button == null) throw new ArgumentException("no active button named " + p_name);
-            button.onClick.Invoke();
+            Toggle toggle = Object.FindObjectsOfType<Toggle>().FirstOrDefault(t => t.name == p_name && t.IsActive() && t.IsInteractable());
+            if (button == null && toggle == null) throw new ArgumentException("no active button named " + p_name);
+            if (button != null) button.onClick.Invoke();
+            else toggle.OnPointerClick(null);
         }
 
         private static void Call(string p_target, string[] p_args)
@@ -105,7 +107,8 @@ namespace Host
                 ?? throw new ArgumentException("no live " + typeName);
             object[] values = method.GetParameters().Select((p, i) => Convert(p_args[i], p.ParameterType)).ToArray();
             object result = method.Invoke(target, values);
-            if (method.ReturnType != typeof(void)) Console.WriteLine("  = " + result);
+            if (method.ReturnType != typeof(void))
+                Console.WriteLine("  = " + (result is System.Collections.ICollection items ? string.Join(", ", items.Cast<object>()) : result));
         }
 
         private static object Convert(string p_value, Type p_type)

@@ -672,9 +672,19 @@ namespace UnityEngine
             MethodInfo method = type.GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)
                 .First(m => m.Name == methodName && m.GetParameters().Length <= 1 && (m.IsStatic || target != null));
             ParameterInfo[] parameters = method.GetParameters();
-            object value = parameters.Length == 0 ? null : p_call.Argument != null ? p_call.Argument.ToObject(parameters[0].ParameterType)
+            object value = parameters.Length == 0 ? null : p_call.Argument != null ? ArgumentValue(p_call, parameters[0].ParameterType)
                 : p_args.Length > 0 ? p_args[0] : p_call.Element;
             method.Invoke(method.IsStatic ? null : target, parameters.Length == 0 ? null : new[] { value });
+        }
+
+        /// <summary>"$arg": a value, or for an engine object the prefab component's field holding it,
+        /// "field" or "field[index]".</summary>
+        private static object ArgumentValue(Events.PersistentCall p_call, Type p_type)
+        {
+            if (!typeof(Object).IsAssignableFrom(p_type)) return p_call.Argument.ToObject(p_type);
+            string[] path = ((string)p_call.Argument).TrimEnd(']').Split('[');
+            object value = SerializedFields(p_call.Owner.GetType()).First(f => f.Name == path[0]).GetValue(p_call.Owner);
+            return path.Length > 1 ? ((IList)value)[int.Parse(path[1])] : value;
         }
 
         /// <summary>"$group": the toggle joins the ToggleGroup that the prefab's component holds in

@@ -78,3 +78,92 @@ namespace Casino.Tests
         }
     }
 }
+
+namespace Casino.Tests
+{
+    /// <summary>Bingo from the lobby, run in the host: city 1, where a card costs 5,000. The balls
+    /// come from BingoSet's own random source, which no seed fixes; the cards are dealt on seed 7.</summary>
+    public class BingoTests : HostTest
+    {
+        private string Bingo(params string[] p_lines)
+        {
+            return HostRun.Run(m_dataDir, m_server.BaseUrl, HostRun.ToLobby
+                .Concat(new[] { "call MainMenuOverlay.OnClickBingo", "frames 120", "click City1", "frames 120" })
+                .Concat(p_lines).ToArray());
+        }
+
+        private static string[] Shown(string p_output, string p_text)
+        {
+            return Regex.Matches(p_output, "^  " + p_text + ": (.*)$", RegexOptions.Multiline).Select(m => m.Groups[1].Value.Trim()).ToArray();
+        }
+
+        /// <summary>Claims on card 1 after each ball, each followed by the lines its drawn cells
+        /// complete and the coins.</summary>
+        private static string[] Claims(int p_count)
+        {
+            return Enumerable.Range(0, p_count).SelectMany(i => new[] { "click Bingo", "call BingoCard.CheckCard",
+                "call PlayerDataManager.get_Coins", "frames 120" }).ToArray();
+        }
+
+        [Fact]
+        public void FourCardsAreChargedDealtAndBallsAreDrawn()
+        {
+            string output = Bingo("show", "call BingoMenuOverlay.OpenBingoGame 3", "frames 1200", "show");
+            Assert.Equal(new[] { "5,000", "10,000", "15,000", "20,000" }, Shown(output, @"TicketButtonTxt\d"));
+            Assert.Equal("9,980,000", Shown(output, "m_coinsText").Last());
+            Match[] cells = Regex.Matches(output, @"^  Card(\d)([BINGO])\d: (\w+)$", RegexOptions.Multiline).ToArray();
+            Assert.Equal(100, cells.Length);
+            Assert.Equal(4, cells.Count(c => c.Groups[3].Value == "FREE"));
+            Assert.All(cells.Where(c => c.Groups[3].Value != "FREE"), c =>
+                Assert.Equal("BINGO".IndexOf(c.Groups[2].Value), (int.Parse(c.Groups[3].Value) - 1) / 15));
+            Assert.True(int.Parse(Shown(output, "m_counterText").Last()) < 33);
+            Assert.Matches("^[BINGO] \\d+$", Shown(output, "m_ballText").Last());
+        }
+
+        [Fact]
+        public void AClaimPaysOnlyWhenTheCardsMarkedCellsCompleteAPattern()
+        {
+            string output = Bingo(new[] { "click AutoDaubAd", "call BingoMenuOverlay.OpenBingoGame 0", "frames 360" }.Concat(Claims(36)).ToArray());
+            string[] blocks = output.Split("> click Bingo").Skip(1).ToArray();
+            string[] lines = HostRun.Values(output, "BingoCard.CheckCard"), coins = HostRun.Values(output, "PlayerDataManager.get_Coins");
+            ulong before = 9995000;
+            bool won = false;
+            for (int i = 0; i < blocks.Length; i++)
+            {
+                bool claimed = !blocks[i].Contains("no active button"), paid = ulong.Parse(coins[i]) > before;
+                Assert.Equal(claimed && !won && lines[i] != "", paid);
+                if (paid) Assert.Contains(ulong.Parse(coins[i]) - before, new ulong[] { 5000, 10000, 15000, 20000, 25000 });
+                won |= paid;
+                before = ulong.Parse(coins[i]);
+            }
+            Assert.Contains(Enumerable.Range(0, blocks.Length), i => !blocks[i].Contains("no active button") && lines[i] == "");
+        }
+
+        [Fact]
+        public void AutoDaubComesFromTheAdNotAnUnpaidPurchaseAndARoundSpendsOne()
+        {
+            string output = Bingo("call BingoMenuOverlay.BuyAutoDaub", "call PlayerDataManager.get_AutoDaub", "click AutoDaubAd", "show",
+                "call BingoMenuOverlay.OpenBingoGame 0", "frames 600", "call PlayerDataManager.get_AutoDaub", "show");
+            Assert.Equal(new[] { "0", "4" }, HostRun.Values(output, "PlayerDataManager.get_AutoDaub"));
+            Assert.Contains("There is an error purchasing our product.", output);
+            Assert.Equal("5", Shown(output, "autoDaubText").Last());
+            Assert.True(int.Parse(Shown(output, "m_counterText").Last()) < 33);
+        }
+
+        [Fact]
+        public void PlayAgainChargesANewRoundAndClosingStopsTheDraw()
+        {
+            string output = Bingo("call BingoMenuOverlay.OpenBingoGame 0", "frames 7200", "show", "call BingoController.PlayAgain", "frames 600", "show",
+                "call BingoHUD.Close", "call ConfirmationOverlay.OnClickYes", "frames 600", "show", "call BingoCard.get_name");
+            string[] counter = Shown(output, "m_counterText"), coins = Shown(output, "m_coinsText");
+            Assert.Equal("0", counter[0]);
+            Assert.True(int.Parse(counter[1]) < 33);
+            ulong won = ulong.Parse(Regex.Match(output, "Total Coins Won = ([\\d,]+)").Groups[1].Value.Replace(",", "").PadLeft(1, '0'));
+            Assert.Equal((9990000 + won).ToString("N0", System.Globalization.CultureInfo.InvariantCulture), coins[coins.Length - 2]);
+            string closed = output.Substring(output.IndexOf("> call ConfirmationOverlay.OnClickYes"));
+            Assert.Contains("[BingoMenuOverlay]", closed);
+            Assert.DoesNotContain("[BingoHUD]", closed);
+            Assert.Equal("no live BingoCard", HostRun.Value(closed, "BingoCard.get_name"));
+        }
+    }
+}
