@@ -13,7 +13,8 @@ namespace Host
     /// reads the player's input as typed lines:
     ///   click &lt;object name&gt;          the Button (or else Toggle) of that name is clicked
     ///   call &lt;Type&gt;.&lt;Method&gt; [args]  what a scene-bound button or animation event would call
-    ///                              (on the live object, or the one the type's Instance makes)
+    ///                              (on the live object, or the one the type's Instance makes);
+    ///                              a public field's name reads it
     ///   key &lt;KeyCode&gt;               a key goes down (Escape is the back button)
     ///   frames &lt;n&gt;                 n frames pass (60 frames = one second)
     ///   show                       the active canvases and their visible texts
@@ -100,11 +101,19 @@ namespace Host
             Type type = typeof(GameLoader).Assembly.GetTypes().FirstOrDefault(t => t.Name == typeName)
                 ?? throw new ArgumentException("no type " + typeName);
             MethodInfo method = type.GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)
-                .FirstOrDefault(m => m.Name == methodName && m.GetParameters().Length == p_args.Length)
-                ?? throw new ArgumentException("no method " + p_target + " taking " + p_args.Length + " arguments");
-            object target = method.IsStatic ? null : Object.FindObjectsOfType<MonoBehaviour>().FirstOrDefault(type.IsInstanceOfType)
+                .FirstOrDefault(m => m.Name == methodName && m.GetParameters().Length == p_args.Length);
+            // With no such method, a public field of that name (with no arguments) is read.
+            FieldInfo field = method == null && p_args.Length == 0 ? type.GetField(methodName, BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public) : null;
+            if (method == null && field == null) throw new ArgumentException("no method " + p_target + " taking " + p_args.Length + " arguments");
+            object target = (method?.IsStatic ?? field.IsStatic) ? null : Object.FindObjectsOfType<MonoBehaviour>().FirstOrDefault(type.IsInstanceOfType)
                 ?? type.GetProperty("Instance", BindingFlags.Static | BindingFlags.Public | BindingFlags.FlattenHierarchy)?.GetValue(null)
                 ?? throw new ArgumentException("no live " + typeName);
+            if (field != null)
+            {
+                object read = field.GetValue(target);
+                Console.WriteLine("  = " + (read is System.Collections.ICollection list ? string.Join(", ", list.Cast<object>()) : read));
+                return;
+            }
             object[] values = method.GetParameters().Select((p, i) => Convert(p_args[i], p.ParameterType)).ToArray();
             object result = method.Invoke(target, values);
             if (method.ReturnType != typeof(void))

@@ -12,7 +12,11 @@ public class DozerCoin : MonoBehaviour
 
     private void Start()
     {
-        GameManager.Instance.CoinsList.Add(this);
+        // A coin the table came with is listed already.
+        if (!GameManager.Instance.CoinsList.Contains(this))
+        {
+            GameManager.Instance.CoinsList.Add(this);
+        }
     }
 
     private void OnDestroy()

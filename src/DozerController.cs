@@ -24,6 +24,8 @@ public class DozerController : BaseBundledOverlay<DozerController>
 
     public override void Close()
     {
+        // The table's coins are saved as the pusher is left.
+        GameManager.Instance.Save();
         Screen.sleepTimeout = SleepTimeout.SystemSetting;
         base.Close();
     }

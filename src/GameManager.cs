@@ -29,6 +29,18 @@ public class GameManager : MonoBehaviour
         Instance = this;
     }
 
+    /// <summary>
+    /// Opening the pusher again brings back the coins saved when it was last left; on the first
+    /// play the table keeps the coins it came with.
+    /// </summary>
+    private void Start()
+    {
+        if (!SaveManager.Instance.FirstPlay())
+        {
+            LoadCoins(SaveManager.Instance.LoadData());
+        }
+    }
+
     private void OnDestroy()
     {
         if (Instance == this)
@@ -42,8 +54,50 @@ public class GameManager : MonoBehaviour
         if (p_paused)
         {
             m_pauseTime = Time.realtimeSinceStartup;
+            Save();
         }
     }
+
+    #region Save
+    /// <summary>
+    /// Saves the table's coins (when the pusher is left or the app pauses) under the level
+    /// PlayerPrefs "SelectedLevel" names, as the save's path does; the count is the coins on the
+    /// table and the score the player's coins.
+    /// </summary>
+    public void Save()
+    {
+        ScoreData scoreData = new ScoreData();
+        scoreData.Level = PlayerPrefs.GetInt("SelectedLevel").ToString();
+        scoreData.CoinsCount = CoinsList.Count.ToString();
+        scoreData.Score = MonoManager<PlayerDataManager>.Instance.Coins.ToString();
+        SaveManager.Instance.SaveData(scoreData, new PrizeRootTypeList());
+    }
+
+    /// <summary>
+    /// Replaces the table's coins with the saved ones, each in its saved place; a new coin lists
+    /// itself when it starts.
+    /// </summary>
+    private void LoadCoins(UserData p_userData)
+    {
+        for (int i = 0; i < CoinsList.Count; i++)
+        {
+            Destroy(CoinsList[i].gameObject);
+        }
+        CoinsList.Clear();
+
+        for (int i = 0; i < p_userData.Coins.Count; i++)
+        {
+            CoinData data = p_userData.Coins[i];
+            DozerCoin coin = new GameObject(data.CoinName).AddComponent<DozerCoin>();
+            coin.transform.SetParent(transform, false);
+            coin.coinType = data.CoinType;
+            coin.prizeType = (PrizeType)data.PrizeType;
+            coin.prizeSubType = (PrizeSubType)data.PrizeSubType;
+            coin.transform.position = new Vector3(data.PositionX, data.PositionY, data.PositionZ);
+            coin.transform.rotation = new Quaternion(data.RotationX, data.RotationY, data.RotationZ, data.RotationW);
+        }
+    }
+    #endregion
 
     /// <summary>
     /// When the game last went into pause (seconds since start), for the offline reward.

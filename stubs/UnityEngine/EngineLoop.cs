@@ -579,8 +579,8 @@ namespace UnityEngine
         /// placeholders it holds, and an array gives one placeholder an element; for a reference
         /// or an element, an object {"$name": ..., "$add": [...], "$active": false, field: value ...}
         /// names its placeholder's object, adds those components to it, sets whether it starts
-        /// active and sets the placeholder component's own serialized fields; "$children" lists
-        /// child objects made under it, each in the same form.</summary>
+        /// active and sets the placeholder component's own serialized fields; "$children" (there or
+        /// at the top) lists child objects made under it, each in the same form.</summary>
         private static void ApplyPrefabData(Component p_component)
         {
             var types = new List<Type>();
@@ -599,6 +599,11 @@ namespace UnityEngine
                 if (value.Name == "$add")
                 {
                     AddComponents(p_component.gameObject, value.Value, p_file);
+                    continue;
+                }
+                if (value.Name == "$children")
+                {
+                    AddChildren(p_component.gameObject, value.Value, p_file, p_owner ?? p_component);
                     continue;
                 }
                 if (value.Name.StartsWith("$")) continue;
@@ -634,17 +639,26 @@ namespace UnityEngine
             if (p_data["$name"] != null) holder.name = (string)p_data["$name"];
             if (p_placeholder is Component component && !(component is Transform))
                 ApplyValues(component, p_data, null, p_file, p_owner);
-            else if (p_data["$add"] != null) AddComponents(holder, p_data["$add"], p_file);
-            foreach (Newtonsoft.Json.Linq.JObject childData in (p_data["$children"] as Newtonsoft.Json.Linq.JArray ?? new Newtonsoft.Json.Linq.JArray()).OfType<Newtonsoft.Json.Linq.JObject>())
+            else
             {
-                var child = new GameObject((string)childData["$name"] ?? "Child", holder.m_isAsset);
-                child.transform.SetParent(holder.transform, false);
-                ApplyPlaceholder(child, childData, p_file, p_owner);
+                if (p_data["$add"] != null) AddComponents(holder, p_data["$add"], p_file);
+                AddChildren(holder, p_data["$children"], p_file, p_owner);
             }
             foreach (Newtonsoft.Json.Linq.JProperty call in p_data.Properties().Where(p => p.Name.StartsWith("$on")))
                 BindPersistentCall(holder, p_placeholder as Component, call, p_owner, p_file);
             if (p_data["$group"] != null) BindToggleGroup(holder, (string)p_data["$group"], p_owner);
             if (p_data["$active"] != null) holder.SetActive((bool)p_data["$active"]);
+        }
+
+        /// <summary>"$children": child objects made under the object, each in the form of an element.</summary>
+        private static void AddChildren(GameObject p_holder, Newtonsoft.Json.Linq.JToken p_children, string p_file, Component p_owner)
+        {
+            foreach (Newtonsoft.Json.Linq.JObject childData in (p_children as Newtonsoft.Json.Linq.JArray ?? new Newtonsoft.Json.Linq.JArray()).OfType<Newtonsoft.Json.Linq.JObject>())
+            {
+                var child = new GameObject((string)childData["$name"] ?? "Child", p_holder.m_isAsset);
+                child.transform.SetParent(p_holder.transform, false);
+                ApplyPlaceholder(child, childData, p_file, p_owner);
+            }
         }
 
         /// <summary>A scene-bound call: "$onClick" (or "$onValueChanged" ...) names the event of a

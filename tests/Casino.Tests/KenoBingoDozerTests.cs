@@ -1,4 +1,5 @@
 using System.Linq;
+using UnityEngine;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -164,6 +165,83 @@ namespace Casino.Tests
             Assert.Contains("[BingoMenuOverlay]", closed);
             Assert.DoesNotContain("[BingoHUD]", closed);
             Assert.Equal("no live BingoCard", HostRun.Value(closed, "BingoCard.get_name"));
+        }
+    }
+}
+
+namespace Casino.Tests
+{
+    /// <summary>The coin pusher from the lobby, run in the host: city 1.</summary>
+    public class DozerTests : HostTest
+    {
+        private static readonly string[] s_toDozer = { "call MainMenuOverlay.OnClickDozer", "frames 120", "click City1", "frames 120" };
+
+        [Fact]
+        public void MenusOpenAndCloseAndTheInfoWindowPausesPlayUntilBack()
+        {
+            string output = HostRun.Run(m_dataDir, m_server.BaseUrl, HostRun.ToLobby.Concat(s_toDozer).Concat(new[] {
+                "click Info", "call GameManager.gameMode", "show", "key Escape", "call GameManager.gameMode", "show",
+                "click Menu", "show", "click CoinHelp", "show", "click BackCoinHelp", "click CoinShop", "show",
+                "click BackCoinShop", "click BackMenu", "show" }).ToArray());
+            Assert.Equal(new[] { "ViewMenu", "Playing" }, HostRun.Values(output, "GameManager.gameMode"));
+            string[] shows = output.Split("> show").Skip(2).ToArray();
+            Assert.DoesNotContain("(button) m_settingsButton", shows[0]);
+            Assert.Contains("(button) m_settingsButton", shows[1]);
+            Assert.Contains("(button) CoinHelp", shows[2]);
+            Assert.Contains("(button) BackCoinHelp", shows[3]);
+            Assert.DoesNotContain("(button) CoinShop", shows[3]);
+            Assert.Contains("(button) BackCoinShop", shows[4]);
+            Assert.Contains("(button) CoinShop", shows[4]);
+            Assert.DoesNotContain("(button) Back", shows[5]);
+            Assert.Contains("(button) Shake", shows[5]);
+        }
+
+        [Fact]
+        public void TheTablesCoinsAreSavedOnLeavingAndBackOnReopening()
+        {
+            string first = HostRun.Run(m_dataDir, m_server.BaseUrl, HostRun.ToLobby.Concat(s_toDozer)
+                .Concat(new[] { "call GameManager.CoinsList", "key Escape", "frames 120", "show" }).ToArray());
+            Assert.Equal("TableCoin0 (DozerCoin), TableCoin1 (DozerCoin), TableCoin2 (DozerCoin)", HostRun.Value(first, "GameManager.CoinsList"));
+            Assert.Contains("[CitiesOverlay]", first.Substring(first.LastIndexOf("> show")));
+            string saved = System.IO.File.ReadAllText(System.IO.Path.Combine(m_dataDir, "PlayerData2.txt"));
+            Assert.Equal(new[] { "0", "0", "1" }, Regex.Matches(saved, "\"CoinType\": (\\d+)").Select(m => m.Groups[1].Value));
+            Assert.Equal(new[] { "0", "0", "1" }, Regex.Matches(saved, "\"PrizeType\": (\\d+)").Select(m => m.Groups[1].Value));
+
+            string second = HostRun.Run(m_dataDir, m_server.BaseUrl, HostRun.ToLobby.Skip(2).Concat(s_toDozer)
+                .Concat(new[] { "call GameManager.CoinsList" }).ToArray());
+            Assert.Equal("Coin 0 (DozerCoin), Coin 1 (DozerCoin), Coin 2 (DozerCoin)", HostRun.Value(second, "GameManager.CoinsList"));
+        }
+    }
+
+    /// <summary>The pusher's round report and its save on pause, in-process: the report is an
+    /// analytics event kept in memory, and the host has no pause.</summary>
+    public class DozerRoundTests : EngineTest
+    {
+        [Fact]
+        public void ShakesAndWallsAreCountedAndLeavingReportsTheRoundAndZeroesThem()
+        {
+            Spawn<UnityEngine.Camera>("Main Camera").tag = "MainCamera";
+            DozerUI ui = Spawn<DozerUI>();
+            EngineLoop.Frames(2);
+            foreach (string button in new[] { "Shake", "Shake", "Wall" })
+                ui.transform.Find(button).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+            Assert.Equal(new[] { 2, 1 }, new[] { ui.shakeTimes, ui.wallTimes });
+            ui.transform.Find("Lobby").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+            DeltaDNA.GameEvent round = DeltaDNA.DDNA.Instance.RecordedEvents.Last(e => e.Name == "dozerRoundPlayed");
+            Assert.Equal(2, round.Parameters["noOfShake"]);
+            Assert.Equal(1, round.Parameters["noOfWall"]);
+            Assert.Equal(new[] { 0, 0 }, new[] { ui.shakeTimes, ui.wallTimes });
+        }
+
+        [Fact]
+        public void TheTablesCoinsAreSavedWhenTheAppPauses()
+        {
+            Spawn<GameManager>();
+            EngineLoop.Frames(2);
+            EngineLoop.SetFocus(false);
+            string saved = System.IO.File.ReadAllText(System.IO.Path.Combine(DataDir, "PlayerData2.txt"));
+            Assert.Equal(3, Regex.Matches(saved, "\"CoinName\"").Count);
+            Assert.Contains("\"CoinsCount\": \"3\"", saved);
         }
     }
 }
