@@ -575,8 +575,9 @@ namespace UnityEngine
         /// <summary>What the prefab of a game component holds that no code sets: the data asset
         /// Resources/Prefabs/&lt;class name&gt;.json of the component's class or of a base class (the
         /// base's first) lists the components the prefab's object also holds ("$add") and serialized
-        /// field values (those of a generic base class in its subclass's file). For an array or list of engine objects, a number is how many blank
-        /// placeholders it holds, and an array gives one placeholder an element; for a reference
+        /// field values (those of a generic base class in its subclass's file). For an array or list
+        /// of engine objects, a number is how many blank placeholders it holds, and an array gives
+        /// one placeholder an element; for a reference
         /// or an element, an object {"$name": ..., "$add": [...], "$active": false, field: value ...}
         /// names its placeholder's object, adds those components to it, sets whether it starts
         /// active and sets the placeholder component's own serialized fields; "$children" (there or
