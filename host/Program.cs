@@ -14,7 +14,8 @@ namespace Host
     ///   click &lt;object name&gt;          the Button (or Toggle) of that name is clicked
     ///   call &lt;Type&gt;.&lt;Method&gt; [args]  what a scene-bound button or animation event would call
     ///                              (on the live object, or the one the type's Instance makes);
-    ///                              a component argument is the live one of that object name
+    ///                              a component argument is the live one of that object name;
+    ///                              a public field's name reads it
     ///   add &lt;Type&gt;                an object holding that component joins the scene (a tool's scene)
     ///   key &lt;KeyCode&gt;               a key goes down (Escape is the back button)
     ///   touch &lt;object name&gt; [dx dy] a finger goes down on that object, moves by dx, dy (world
@@ -94,7 +95,7 @@ namespace Host
         private static void Click(string p_name)
         {
             Button button = Object.FindObjectsOfType<Button>().FirstOrDefault(b => b.name == p_name && b.IsInteractable());
-            Toggle toggle = button != null ? null : Object.FindObjectsOfType<Toggle>().FirstOrDefault(t => t.name == p_name && t.IsInteractable());
+            Toggle toggle = button != null ? null : Object.FindObjectsOfType<Toggle>().FirstOrDefault(t => t.name == p_name && t.IsActive() && t.IsInteractable());
             if (button == null && toggle == null) throw new ArgumentException("no active button named " + p_name);
             if (toggle != null) toggle.OnPointerClick(null);
             else button.onClick.Invoke();
@@ -120,14 +121,23 @@ namespace Host
             Type type = typeof(GameLoader).Assembly.GetTypes().FirstOrDefault(t => t.Name == typeName)
                 ?? throw new ArgumentException("no type " + typeName);
             MethodInfo method = type.GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)
-                .FirstOrDefault(m => m.Name == methodName && m.GetParameters().Length == p_args.Length)
-                ?? throw new ArgumentException("no method " + p_target + " taking " + p_args.Length + " arguments");
-            object target = method.IsStatic ? null : Object.FindObjectsOfType<MonoBehaviour>().FirstOrDefault(type.IsInstanceOfType)
+                .FirstOrDefault(m => m.Name == methodName && m.GetParameters().Length == p_args.Length);
+            // With no such method, a public field of that name (with no arguments) is read.
+            FieldInfo field = method == null && p_args.Length == 0 ? type.GetField(methodName, BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public) : null;
+            if (method == null && field == null) throw new ArgumentException("no method " + p_target + " taking " + p_args.Length + " arguments");
+            object target = (method?.IsStatic ?? field.IsStatic) ? null : Object.FindObjectsOfType<MonoBehaviour>().FirstOrDefault(type.IsInstanceOfType)
                 ?? type.GetProperty("Instance", BindingFlags.Static | BindingFlags.Public | BindingFlags.FlattenHierarchy)?.GetValue(null)
                 ?? throw new ArgumentException("no live " + typeName);
+            if (field != null)
+            {
+                object read = field.GetValue(target);
+                Console.WriteLine("  = " + (read is System.Collections.ICollection list ? string.Join(", ", list.Cast<object>()) : read));
+                return;
+            }
             object[] values = method.GetParameters().Select((p, i) => Convert(p_args[i], p.ParameterType)).ToArray();
             object result = method.Invoke(target, values);
-            if (method.ReturnType != typeof(void)) Console.WriteLine("  = " + result);
+            if (method.ReturnType != typeof(void))
+                Console.WriteLine("  = " + (result is System.Collections.ICollection items ? string.Join(", ", items.Cast<object>()) : result));
         }
 
         /// <summary>An object holding that component joins the scene, as a scene that held it would

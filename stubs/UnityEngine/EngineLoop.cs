@@ -575,13 +575,14 @@ namespace UnityEngine
         /// <summary>What the prefab of a game component holds that no code sets: the data asset
         /// Resources/Prefabs/&lt;class name&gt;.json of the component's class or of a base class (the
         /// base's first) lists the components the prefab's object also holds ("$add") and serialized
-        /// field values (those of a generic base class in its subclass's file). For an array or list of engine objects, a number is how many blank
-        /// placeholders it holds, and an array gives one placeholder an element; for a reference
+        /// field values (those of a generic base class in its subclass's file). For an array or list
+        /// of engine objects, a number is how many blank placeholders it holds, and an array gives
+        /// one placeholder an element; for a reference
         /// or an element, an object {"$name": ..., "$add": [...], "$active": false, field: value ...}
         /// names its placeholder's object, adds those components to it, sets whether it starts
         /// active and sets the placeholder component's own serialized fields; an element's
         /// "$parent" names the field holding the object it sits under, or a child row;
-        /// "$children" lists child objects made under it, each in the same form; in an array, a name
+        /// "$children" (there or at the top) lists child objects made under it, each in the same form; in an array, a name
         /// is the object of that name already made for an earlier field, and elements of a
         /// serializable class give their own fields.</summary>
         private static void ApplyPrefabData(Component p_component)
@@ -707,7 +708,7 @@ namespace UnityEngine
         /// "$tag", "$position" ...) whose fields go to the first component it adds.</summary>
         private static void AddChildren(GameObject p_parent, Newtonsoft.Json.Linq.JToken p_elements, string p_file, Component p_owner)
         {
-            foreach (Newtonsoft.Json.Linq.JObject element in p_elements)
+            foreach (Newtonsoft.Json.Linq.JObject element in p_elements ?? new Newtonsoft.Json.Linq.JArray())
             {
                 var child = new GameObject((string)element["$name"] ?? "GameObject", p_parent.m_isAsset);
                 child.transform.SetParent(p_parent.transform, false);
@@ -765,9 +766,19 @@ namespace UnityEngine
             MethodInfo method = type.GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)
                 .First(m => m.Name == methodName && m.GetParameters().Length <= 1 && (m.IsStatic || target != null));
             ParameterInfo[] parameters = method.GetParameters();
-            object value = parameters.Length == 0 ? null : p_call.Argument != null ? p_call.Argument.ToObject(parameters[0].ParameterType)
+            object value = parameters.Length == 0 ? null : p_call.Argument != null ? ArgumentValue(p_call, parameters[0].ParameterType)
                 : p_args.Length > 0 ? p_args[0] : p_call.Element;
             method.Invoke(method.IsStatic ? null : target, parameters.Length == 0 ? null : new[] { value });
+        }
+
+        /// <summary>"$arg": a value, or for an engine object the prefab component's field holding it,
+        /// "field" or "field[index]".</summary>
+        private static object ArgumentValue(Events.PersistentCall p_call, Type p_type)
+        {
+            if (!typeof(Object).IsAssignableFrom(p_type)) return p_call.Argument.ToObject(p_type);
+            string[] path = ((string)p_call.Argument).TrimEnd(']').Split('[');
+            object value = SerializedFields(p_call.Owner.GetType()).First(f => f.Name == path[0]).GetValue(p_call.Owner);
+            return path.Length > 1 ? ((IList)value)[int.Parse(path[1])] : value;
         }
 
         /// <summary>"$group": the toggle joins the ToggleGroup that the prefab's component holds in

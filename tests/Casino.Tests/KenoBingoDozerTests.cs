@@ -1,4 +1,5 @@
 using System.Linq;
+using UnityEngine;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -75,6 +76,172 @@ namespace Casino.Tests
             Assert.Equal(20, drawn.Distinct().Count());
             Assert.Equal(4, new[] { "4", "9", "30", "31", "50" }.Count(drawn.Contains));
             Assert.Equal("24,900,000", Shown(output, "m_coinsText").Last());
+        }
+    }
+}
+
+namespace Casino.Tests
+{
+    /// <summary>Bingo from the lobby, run in the host: city 1, where a card costs 5,000. The balls
+    /// come from BingoSet's own random source, which no seed fixes; the cards are dealt on seed 7.</summary>
+    public class BingoTests : HostTest
+    {
+        private string Bingo(params string[] p_lines)
+        {
+            return HostRun.Run(m_dataDir, m_server.BaseUrl, HostRun.ToLobby
+                .Concat(new[] { "call MainMenuOverlay.OnClickBingo", "frames 120", "click City1", "frames 120" })
+                .Concat(p_lines).ToArray());
+        }
+
+        private static string[] Shown(string p_output, string p_text)
+        {
+            return Regex.Matches(p_output, "^  " + p_text + ": (.*)$", RegexOptions.Multiline).Select(m => m.Groups[1].Value.Trim()).ToArray();
+        }
+
+        /// <summary>Claims on card 1 after each ball, each followed by the lines its drawn cells
+        /// complete and the coins.</summary>
+        private static string[] Claims(int p_count)
+        {
+            return Enumerable.Range(0, p_count).SelectMany(i => new[] { "click Bingo", "call BingoCard.CheckCard",
+                "call PlayerDataManager.get_Coins", "frames 120" }).ToArray();
+        }
+
+        [Fact]
+        public void FourCardsAreChargedDealtAndBallsAreDrawn()
+        {
+            string output = Bingo("show", "call BingoMenuOverlay.OpenBingoGame 3", "frames 1200", "show");
+            Assert.Equal(new[] { "5,000", "10,000", "15,000", "20,000" }, Shown(output, @"TicketButtonTxt\d"));
+            Assert.Equal("9,980,000", Shown(output, "m_coinsText").Last());
+            Match[] cells = Regex.Matches(output, @"^  Card(\d)([BINGO])\d: (\w+)$", RegexOptions.Multiline).ToArray();
+            Assert.Equal(100, cells.Length);
+            Assert.Equal(4, cells.Count(c => c.Groups[3].Value == "FREE"));
+            Assert.All(cells.Where(c => c.Groups[3].Value != "FREE"), c =>
+                Assert.Equal("BINGO".IndexOf(c.Groups[2].Value), (int.Parse(c.Groups[3].Value) - 1) / 15));
+            Assert.True(int.Parse(Shown(output, "m_counterText").Last()) < 33);
+            Assert.Matches("^[BINGO] \\d+$", Shown(output, "m_ballText").Last());
+        }
+
+        [Fact]
+        public void AClaimPaysOnlyWhenTheCardsMarkedCellsCompleteAPattern()
+        {
+            string output = Bingo(new[] { "click AutoDaubAd", "call BingoMenuOverlay.OpenBingoGame 0", "frames 360" }.Concat(Claims(36)).ToArray());
+            string[] blocks = output.Split("> click Bingo").Skip(1).ToArray();
+            string[] lines = HostRun.Values(output, "BingoCard.CheckCard"), coins = HostRun.Values(output, "PlayerDataManager.get_Coins");
+            ulong before = 9995000;
+            bool won = false;
+            for (int i = 0; i < blocks.Length; i++)
+            {
+                bool claimed = !blocks[i].Contains("no active button"), paid = ulong.Parse(coins[i]) > before;
+                Assert.Equal(claimed && !won && lines[i] != "", paid);
+                if (paid) Assert.Contains(ulong.Parse(coins[i]) - before, new ulong[] { 5000, 10000, 15000, 20000, 25000 });
+                won |= paid;
+                before = ulong.Parse(coins[i]);
+            }
+            Assert.Contains(Enumerable.Range(0, blocks.Length), i => !blocks[i].Contains("no active button") && lines[i] == "");
+        }
+
+        [Fact]
+        public void AutoDaubComesFromTheAdNotAnUnpaidPurchaseAndARoundSpendsOne()
+        {
+            string output = Bingo("call BingoMenuOverlay.BuyAutoDaub", "call PlayerDataManager.get_AutoDaub", "click AutoDaubAd", "show",
+                "call BingoMenuOverlay.OpenBingoGame 0", "frames 600", "call PlayerDataManager.get_AutoDaub", "show");
+            Assert.Equal(new[] { "0", "4" }, HostRun.Values(output, "PlayerDataManager.get_AutoDaub"));
+            Assert.Contains("There is an error purchasing our product.", output);
+            Assert.Equal("5", Shown(output, "autoDaubText").Last());
+            Assert.True(int.Parse(Shown(output, "m_counterText").Last()) < 33);
+        }
+
+        [Fact]
+        public void PlayAgainChargesANewRoundAndClosingStopsTheDraw()
+        {
+            string output = Bingo("call BingoMenuOverlay.OpenBingoGame 0", "frames 7200", "show", "call BingoController.PlayAgain", "frames 600", "show",
+                "call BingoHUD.Close", "call ConfirmationOverlay.OnClickYes", "frames 600", "show", "call BingoCard.get_name");
+            string[] counter = Shown(output, "m_counterText"), coins = Shown(output, "m_coinsText");
+            Assert.Equal("0", counter[0]);
+            Assert.True(int.Parse(counter[1]) < 33);
+            ulong won = ulong.Parse(Regex.Match(output, "Total Coins Won = ([\\d,]+)").Groups[1].Value.Replace(",", "").PadLeft(1, '0'));
+            Assert.Equal((9990000 + won).ToString("N0", System.Globalization.CultureInfo.InvariantCulture), coins[coins.Length - 2]);
+            string closed = output.Substring(output.IndexOf("> call ConfirmationOverlay.OnClickYes"));
+            Assert.Contains("[BingoMenuOverlay]", closed);
+            Assert.DoesNotContain("[BingoHUD]", closed);
+            Assert.Equal("no live BingoCard", HostRun.Value(closed, "BingoCard.get_name"));
+        }
+    }
+}
+
+namespace Casino.Tests
+{
+    /// <summary>The coin pusher from the lobby, run in the host: city 1.</summary>
+    public class DozerTests : HostTest
+    {
+        private static readonly string[] s_toDozer = { "call MainMenuOverlay.OnClickDozer", "frames 120", "click City1", "frames 120" };
+
+        [Fact]
+        public void MenusOpenAndCloseAndTheInfoWindowPausesPlayUntilBack()
+        {
+            string output = HostRun.Run(m_dataDir, m_server.BaseUrl, HostRun.ToLobby.Concat(s_toDozer).Concat(new[] {
+                "click Info", "call GameManager.gameMode", "show", "key Escape", "call GameManager.gameMode", "show",
+                "click Menu", "show", "click CoinHelp", "show", "click BackCoinHelp", "click CoinShop", "show",
+                "click BackCoinShop", "click BackMenu", "show" }).ToArray());
+            Assert.Equal(new[] { "ViewMenu", "Playing" }, HostRun.Values(output, "GameManager.gameMode"));
+            string[] shows = output.Split("> show").Skip(2).ToArray();
+            Assert.DoesNotContain("(button) m_settingsButton", shows[0]);
+            Assert.Contains("(button) m_settingsButton", shows[1]);
+            Assert.Contains("(button) CoinHelp", shows[2]);
+            Assert.Contains("(button) BackCoinHelp", shows[3]);
+            Assert.DoesNotContain("(button) CoinShop", shows[3]);
+            Assert.Contains("(button) BackCoinShop", shows[4]);
+            Assert.Contains("(button) CoinShop", shows[4]);
+            Assert.DoesNotContain("(button) Back", shows[5]);
+            Assert.Contains("(button) Shake", shows[5]);
+        }
+
+        [Fact]
+        public void TheTablesCoinsAreSavedOnLeavingAndBackOnReopening()
+        {
+            string first = HostRun.Run(m_dataDir, m_server.BaseUrl, HostRun.ToLobby.Concat(s_toDozer)
+                .Concat(new[] { "call GameManager.CoinsList", "key Escape", "frames 120", "show" }).ToArray());
+            Assert.Equal("TableCoin0 (DozerCoin), TableCoin1 (DozerCoin), TableCoin2 (DozerCoin)", HostRun.Value(first, "GameManager.CoinsList"));
+            Assert.Contains("[CitiesOverlay]", first.Substring(first.LastIndexOf("> show")));
+            string saved = System.IO.File.ReadAllText(System.IO.Path.Combine(m_dataDir, "PlayerData2.txt"));
+            Assert.Equal(new[] { "0", "0", "1" }, Regex.Matches(saved, "\"CoinType\": (\\d+)").Select(m => m.Groups[1].Value));
+            Assert.Equal(new[] { "0", "0", "1" }, Regex.Matches(saved, "\"PrizeType\": (\\d+)").Select(m => m.Groups[1].Value));
+
+            string second = HostRun.Run(m_dataDir, m_server.BaseUrl, HostRun.ToLobby.Skip(2).Concat(s_toDozer)
+                .Concat(new[] { "call GameManager.CoinsList" }).ToArray());
+            Assert.Equal("Coin 0 (DozerCoin), Coin 1 (DozerCoin), Coin 2 (DozerCoin)", HostRun.Value(second, "GameManager.CoinsList"));
+        }
+    }
+
+    /// <summary>The pusher's round report and its save on pause, in-process: the report is an
+    /// analytics event kept in memory, and the host has no pause.</summary>
+    public class DozerRoundTests : EngineTest
+    {
+        [Fact]
+        public void ShakesAndWallsAreCountedAndLeavingReportsTheRoundAndZeroesThem()
+        {
+            Spawn<UnityEngine.Camera>("Main Camera").tag = "MainCamera";
+            DozerUI ui = Spawn<DozerUI>();
+            EngineLoop.Frames(2);
+            foreach (string button in new[] { "Shake", "Shake", "Wall" })
+                ui.transform.Find(button).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+            Assert.Equal(new[] { 2, 1 }, new[] { ui.shakeTimes, ui.wallTimes });
+            ui.transform.Find("Lobby").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+            DeltaDNA.GameEvent round = DeltaDNA.DDNA.Instance.RecordedEvents.Last(e => e.Name == "dozerRoundPlayed");
+            Assert.Equal(2, round.Parameters["noOfShake"]);
+            Assert.Equal(1, round.Parameters["noOfWall"]);
+            Assert.Equal(new[] { 0, 0 }, new[] { ui.shakeTimes, ui.wallTimes });
+        }
+
+        [Fact]
+        public void TheTablesCoinsAreSavedWhenTheAppPauses()
+        {
+            Spawn<GameManager>();
+            EngineLoop.Frames(2);
+            EngineLoop.SetFocus(false);
+            string saved = System.IO.File.ReadAllText(System.IO.Path.Combine(DataDir, "PlayerData2.txt"));
+            Assert.Equal(3, Regex.Matches(saved, "\"CoinName\"").Count);
+            Assert.Contains("\"CoinsCount\": \"3\"", saved);
         }
     }
 }
