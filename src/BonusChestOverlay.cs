@@ -114,7 +114,7 @@ public class BonusChestOverlay : BaseOverlay<BonusChestOverlay>
   }
 
   /// <summary>
-  /// Payment happens here, so every path that closes the overlay grants the reward picked last.
+  /// Payment happens here, once: the reward picked is cleared when paid.
   /// </summary>
   public override void Close()
   {
@@ -127,6 +127,7 @@ public class BonusChestOverlay : BaseOverlay<BonusChestOverlay>
       // Slots mode credits through the slot controller rather than adding coins directly.
       MonoManager<SlotsGameController>.Instance.ApplyBonusWin(1, reward);
     }
+    reward = 0;
     base.Close();
   }
 

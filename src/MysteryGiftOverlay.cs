@@ -35,18 +35,20 @@ public class MysteryGiftOverlay : BaseBundledOverlay<MysteryGiftOverlay> {
 	}
 
 	/// <summary>
-	/// Reads the level before showing rewards, because both reward amounts are derived from it;
-	/// rewards are granted as soon as it opens.
+	/// Reads the gift's level (the last pending one, as the unlock popup shows it) before showing
+	/// rewards, because both reward amounts are derived from it; rewards are granted as soon as it
+	/// opens.
 	/// </summary>
 	public void Open (bool p_fromLevelUp) {
 		base.Open ();
 
-		m_level = MonoManager<PlayerDataManager>.Instance.Level;
+		List<int> gifts = MonoManager<PlayerDataManager>.Instance.MysteryGifts;
+		m_level = gifts[gifts.Count - 1];
 		m_fromLevelUp = p_fromLevelUp;
 
 		m_amountText.text = Tools.ConvertChips (GetCoinReward ());
 		m_diamondText.text = GetDiamondReward ().ToString ();
-		m_levelText.text = MonoManager<PlayerDataManager>.Instance.Level.ToString();
+		m_levelText.text = m_level.ToString();
 		GiveRewards ();
 	}
 

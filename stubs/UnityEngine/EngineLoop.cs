@@ -298,12 +298,12 @@ namespace UnityEngine
         }
 
         /// <summary>The instance method of that name on the type or its bases (Invoke, SendMessage, StartCoroutine(string)).</summary>
-        internal static MethodInfo FindMethod(Type p_type, string p_name)
+        internal static MethodInfo FindMethod(Type p_type, string p_name, int p_maxParameters = 1)
         {
             for (Type t = p_type; t != null; t = t.BaseType)
             {
                 MethodInfo method = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-                    .FirstOrDefault(m => m.Name == p_name && m.GetParameters().Length <= 1);
+                    .FirstOrDefault(m => m.Name == p_name && m.GetParameters().Length <= p_maxParameters);
                 if (method != null) return method;
             }
             return null;
@@ -449,7 +449,7 @@ namespace UnityEngine
                 }
                 if (entry.repeat > 0f) entry.time += entry.repeat;
                 else entry.cancelled = true;
-                MethodInfo method = FindMethod(entry.owner.GetType(), entry.method);
+                MethodInfo method = FindMethod(entry.owner.GetType(), entry.method, 0);
                 if (method == null) Debug.LogError("Trying to Invoke method: " + entry.owner.GetType().Name + "." + entry.method + " couldn't be called.");
                 else Invoke(method, entry.owner, null);
             }

@@ -90,6 +90,38 @@ namespace Casino.Tests
             long briefcaseCoins = long.Parse(claimed.Split('\n').First(l => l.Contains("m_coinText:")).Split(':')[1].Trim().Replace(",", ""));
             Assert.Equal((10000000 + 2250000 + briefcaseCoins).ToString(), HostRun.Value(output, "PlayerDataManager.get_Coins"));
         }
+
+        [Fact]
+        public void BriefcaseBoughtWithCoinsGrantsItsPrizesAndKeepsThem()
+        {
+            string output = Run("call FreeSpinOverlay.NotNowButton", "call TopBarHUD.OnClickGiftCase", "call GachaShop.BuyGacha 1",
+                "call GachaConfirmOverlay.OnClickBuy", "call GachaBox.ShowFirstPrize", "show", "call PlayerDataManager.get_Coins");
+            string shown = After(output, "call GachaBox.ShowFirstPrize");
+            Assert.Contains("[GachaOverlay]", shown);
+            long coins = long.Parse(shown.Split('\n').First(l => l.Contains("m_coinText:")).Split(':')[1].Trim().Replace(",", ""));
+            string left = (10000000 - 200000 + coins).ToString();
+            Assert.Equal(left, HostRun.Value(output, "PlayerDataManager.get_Coins"));
+            string second = HostRun.Run(m_dataDir, m_server.BaseUrl, "call PlayerDataManager.get_Coins");
+            Assert.Equal(left, HostRun.Value(second, "PlayerDataManager.get_Coins"));
+        }
+
+        [Fact]
+        public void MysteryGiftPaysTheLevelItShowsAndItsBriefcase()
+        {
+            string output = Run(new[] { "call FreeSpinOverlay.NotNowButton" }.Concat(Enumerable.Repeat("call PlayerDataManager.AddPlayerExp 100000000 spin", 9))
+                .Concat(new[] { "call LevelUpOverlay.Close", "call MysteryGiftUnlockPopupOverlay.OnTapClaim", "call GachaOverlay.Close", "call MysteryGiftOverlay.Close",
+                    "call PlayerDataManager.get_Coins", "call PlayerDataManager.get_Diamonds", "call TopBarHUD.OnClickMysteryGift", "show",
+                    "call MysteryGiftUnlockPopupOverlay.OnTapCollect", "show", "call PlayerDataManager.get_Coins", "call PlayerDataManager.get_Diamonds" }).ToArray());
+            Assert.Contains("m_level: 5", After(output, "call TopBarHUD.OnClickMysteryGift"));
+            string claimed = After(output, "call MysteryGiftUnlockPopupOverlay.OnTapCollect");
+            Assert.Contains("m_amountText: 1M", claimed);
+            Assert.Contains("m_diamondText: 20", claimed);
+            Assert.Contains("[GachaOverlay]", claimed);
+            Assert.Contains("m_giftLevelText: 15", claimed);
+            string[] coins = HostRun.Values(output, "PlayerDataManager.get_Coins"), diamonds = HostRun.Values(output, "PlayerDataManager.get_Diamonds");
+            Assert.Equal(long.Parse(coins[0]) + 1000000, long.Parse(coins[1]));
+            Assert.Equal(int.Parse(diamonds[0]) + 20, int.Parse(diamonds[1]));
+        }
     }
 
     /// <summary>Jobs run in this process from the boot scene to the lobby: purchases the test itself lets
@@ -172,6 +204,55 @@ namespace Casino.Tests
             BaseCanvas<PromptOverlay>.Instance.OnClickOkay();
             Pump(60);
             Assert.True(BaseBundledOverlay<GachaOverlay>.Instance.gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void BriefcaseOnAFixedSeedGrantsFurnitureACollectibleAndCoins()
+        {
+            BaseCanvas<TopBarHUD>.Instance.OnClickGiftCase();
+            UnityEngine.Random.InitState(7);
+            UnityEngine.Object.FindObjectOfType<GachaShop>().BuyGacha(1);
+            BaseBundledOverlay<GachaConfirmOverlay>.Instance.OnClickBuy();
+            int furniture = Player.FurnitureCount.Values.SelectMany(c => c.Values).Sum();
+            int collectibles = Player.Collectibles.Values.SelectMany(c => c.Values).Sum();
+            Assert.Equal((1, 1, 10000000UL - 200000UL + 50000UL, 5), (furniture, collectibles, Player.Coins, Player.Diamonds));
+        }
+
+        [Fact]
+        public void BoosterIsUnpaidUnlessTheStorePaysThenItsExpiryIsKeptAndExperienceDoubles()
+        {
+            BaseCanvas<TopBarHUD>.Instance.OnClickBoosters();
+            BoosterShop shop = UnityEngine.Object.FindObjectOfType<BoosterShop>();
+            shop.BuyXPBooster(3);
+            Pump(60);
+            Assert.Equal("Purchase Failed.", BaseCanvas<PromptOverlay>.Instance.GetComponentsInChildren<Text>().Last(t => t.text != "").text);
+            Assert.True(Player.XPBoosterExpirationDate < DateTime.Now);
+
+            UnityPurchasing.PaysForTest = true;
+            shop.BuyXPBooster(3);
+            Pump(60);
+            DateTime expiry = Player.XPBoosterExpirationDate;
+            Assert.InRange(expiry, DateTime.Now.AddDays(3).AddMinutes(-1), DateTime.Now.AddDays(3));
+            long experience = Player.Experience;
+            Player.AddPlayerExp(10, "spin");
+            Assert.Equal(experience + 20, Player.Experience);
+            EngineLoop.Quit();
+            string second = HostRun.Run(DataDir, m_server.BaseUrl, "call PlayerDataManager.get_XPBoosterExpirationDate");
+            Assert.Equal(expiry.ToString(), HostRun.Value(second, "PlayerDataManager.get_XPBoosterExpirationDate"));
+        }
+
+        [Fact]
+        public void BonusChestPaysItsClassicRewardOnce()
+        {
+            Profile.SetGameMode(GameMode.Classic);
+            BonusChestOverlay chest = BaseCanvas<BonusChestOverlay>.Instance;
+            chest.Open();
+            chest.OnClickChest(chest.GetComponentInChildren<Button>().GetComponent<Animator>());
+            Pump(600);
+            ulong paid = Player.Coins - 10000000UL;
+            Assert.Contains(paid, new[] { 100UL, 200UL, 300UL });
+            chest.Close();
+            Assert.Equal(10000000UL + paid, Player.Coins);
         }
 
         [Fact]
