@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Casino.Tests
 {
-    /// <summary>The shop, purchases and free coins, each run from the lobby in the host's own process.</summary>
+    /// <summary>The shop, purchases, free coins, briefcases and gifts, each run from the lobby in the host's own process.</summary>
     public class ShopTests : HostTest
     {
         private string Run(params string[] p_lines)
