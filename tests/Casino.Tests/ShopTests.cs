@@ -256,6 +256,23 @@ namespace Casino.Tests
         }
 
         [Fact]
+        public void GoldVipIsUnpaidUnlessTheStorePaysThenGivesBoostersDailyCoinsAndABriefcase()
+        {
+            MonoManager<IAPManager>.Instance.Purchase("com.meldazo.glamourcasinohd.vipgold");
+            Pump(60);
+            Assert.False(MonoManager<PlayerVipManager>.Instance.isVIP || PlayerPrefs.HasKey("VIPexpiration"));
+
+            UnityPurchasing.PaysForTest = true;
+            MonoManager<IAPManager>.Instance.Purchase("com.meldazo.glamourcasinohd.vipgold");
+            Pump(120);
+            BaseCanvas<PromptVIPOverlay>.Instance.OnClickCollect();
+            Pump(60);
+            Assert.True(Player.Coins >= 10000000UL + 500000UL);
+            Assert.True(Player.DiamondBoosterExpirationDate > DateTime.Now.AddDays(6));
+            Assert.True(BaseBundledOverlay<GachaOverlay>.Instance.gameObject.activeSelf);
+        }
+
+        [Fact]
         public void CouponRedeemOpensTheStoreRedeemAddressWithTheCode()
         {
             var log = new StringWriter();
