@@ -4,8 +4,9 @@ using UnityEngine.UI;
 
 /// <summary>
 /// The shop, in four pages: coin packs (one IAPItem row a store product), briefcases, boosters
-/// and VIP. Only one purchase runs at a time (IsPurchasing); the store's result ends it (a failure with the failure prompt). Leaving
-/// the shop shows the exit offer once a session while the one-time offer is not bought.
+/// and VIP. Only one purchase runs at a time (IsPurchasing); the store's result ends it, a failure
+/// with the failure prompt. Leaving the shop shows the exit offer once a session while the one-time
+/// offer is not bought.
 /// </summary>
 public class ShopOverlay : BaseBundledOverlay<ShopOverlay>
 {
