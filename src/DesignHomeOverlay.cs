@@ -553,9 +553,9 @@ public class DesignHomeOverlay : BaseBundledOverlay<DesignHomeOverlay> {
         if (BaseCanvas<TopBarHUD>.Instance.m_prevMode == GameMode.SlotsMenu || BaseCanvas<TopBarHUD>.Instance.m_prevMode == GameMode.Slots) {
             BaseCanvas<TopBarHUD>.Instance.OnClickBack();
         } else {
-            // Goes back step by step until the main menu is reached. If OnClickBack never reaches
-            // MainMenu, this loop never ends.
-            while (Profile.GetGameMode() != GameMode.MainMenu) {
+            // Goes back step by step until the lobby is reached (the lobby's mode is Standby). If
+            // OnClickBack never reaches it, this loop never ends.
+            while (Profile.GetGameMode() != GameMode.Standby) {
                 BaseCanvas<TopBarHUD>.Instance.OnClickBack();
             }
             BaseBundledOverlay<MainMenuOverlay>.Instance.OnClickSlots();

@@ -143,8 +143,9 @@ public class DesignHomeReward : MonoBehaviour {
     }
 
     public void Close() {
-        // The coin popup is skipped while the tutorial overlay exists.
-        if (!BaseBundledOverlay<DesignHomeTutorialOverlay>.Exist()) {
+        // The coin popup is skipped while the tutorial runs (the overlay may exist after it, made
+        // again by a later Instance read).
+        if (!BaseBundledOverlay<DesignHomeTutorialOverlay>.Exist() || !BaseBundledOverlay<DesignHomeTutorialOverlay>.Exist().m_isOnTutorial) {
             BaseCanvas<DesignHomeRewardOverlay>.Instance.Open(designHomeCoinReward);
         }
         gameObject.SetActive(false);

@@ -601,7 +601,7 @@ namespace UnityEngine
                     continue;
                 }
                 if (value.Name.StartsWith("$")) continue;
-                FieldInfo field = SerializedFields(p_component.GetType()).FirstOrDefault(f => f.Name == value.Name && (p_declaring == null || f.DeclaringType == p_declaring))
+                FieldInfo field = SerializedFields(p_component.GetType()).FirstOrDefault(f => f.Name == value.Name && (p_declaring == null || f.DeclaringType.IsAssignableFrom(p_declaring)))
                     ?? throw new InvalidDataException(p_file + ": " + p_component.GetType().Name + " has no serialized field " + value.Name);
                 if (value.Value is Newtonsoft.Json.Linq.JObject placeholderData && field.GetValue(p_component) is Object placeholder)
                 {
@@ -622,6 +622,20 @@ namespace UnityEngine
                     }
                     field.SetValue(p_component, field.FieldType.IsArray ? placeholders : Activator.CreateInstance(field.FieldType, placeholders));
                 }
+                else if (value.Value is Newtonsoft.Json.Linq.JObject entries && field.FieldType.IsGenericType && field.FieldType.GetGenericTypeDefinition() == typeof(Dictionary<,>)
+                         && typeof(Object).IsAssignableFrom(field.FieldType.GetGenericArguments()[1]))
+                {
+                    // A dictionary of engine objects (an Odin-serialized field): one placeholder a key.
+                    Type[] kinds = field.FieldType.GetGenericArguments();
+                    var dictionary = (System.Collections.IDictionary)Activator.CreateInstance(field.FieldType);
+                    foreach (Newtonsoft.Json.Linq.JProperty entry in entries.Properties())
+                    {
+                        Object element = Placeholder(kinds[1], field.Name + entry.Name, p_component.gameObject);
+                        if (entry.Value is Newtonsoft.Json.Linq.JObject elementData && !ReferenceEquals(element, null)) ApplyPlaceholder(element, elementData, p_file, p_owner ?? p_component);
+                        dictionary[new Newtonsoft.Json.Linq.JValue(entry.Name).ToObject(kinds[0])] = element;
+                    }
+                    field.SetValue(p_component, dictionary);
+                }
                 else field.SetValue(p_component, value.Value.ToObject(field.FieldType, Newtonsoft.Json.JsonSerializer.Create(JsonUtility.Settings)));
             }
         }
@@ -637,7 +651,22 @@ namespace UnityEngine
             foreach (Newtonsoft.Json.Linq.JProperty call in p_data.Properties().Where(p => p.Name.StartsWith("$on")))
                 BindPersistentCall(holder, p_placeholder as Component, call, p_owner, p_file);
             if (p_data["$group"] != null) BindToggleGroup(holder, (string)p_data["$group"], p_owner);
+            if (p_data["$parent"] != null) PlaceUnder(holder, (string)p_data["$parent"]);
             if (p_data["$active"] != null) holder.SetActive((bool)p_data["$active"]);
+        }
+
+        /// <summary>"$parent": "&lt;name&gt;" puts the placeholder's object under the sibling object of
+        /// that name (made if missing), as a prefab groups its parts in containers.</summary>
+        private static void PlaceUnder(GameObject p_holder, string p_parent)
+        {
+            Transform parent = p_holder.transform.parent;
+            Transform container = parent.Find(p_parent);
+            if (container == null)
+            {
+                container = new GameObject(p_parent, p_holder.m_isAsset).transform;
+                container.SetParent(parent, false);
+            }
+            p_holder.transform.SetParent(container, false);
         }
 
         /// <summary>A scene-bound call: "$onClick" (or "$onValueChanged" ...) names the event of a
@@ -659,6 +688,7 @@ namespace UnityEngine
             int dot = p_call.Handler.LastIndexOf('.');
             string typeName = dot < 0 ? null : p_call.Handler.Substring(0, dot), methodName = p_call.Handler.Substring(dot + 1);
             Component target = typeName == null || p_call.Owner.GetType().Name == typeName ? p_call.Owner
+                : p_call.Element?.GetType().Name == typeName ? p_call.Element
                 : s_behaviours.FirstOrDefault(b => !b.m_destroyed && b.GetType().Name == typeName);
             Type type = target?.GetType() ?? AppDomain.CurrentDomain.GetAssemblies().SelectMany(a => a.GetTypes()).First(t => t.Name == typeName);
             MethodInfo method = type.GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)
