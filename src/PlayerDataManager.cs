@@ -379,6 +379,9 @@ public class PlayerDataManager : MonoManager<PlayerDataManager>
         set
         {
             m_currentAvatar = value;
+            if (Tools.CheckForInternet())
+                Falcon.UserSetting.SaveData(CURRENT_AVATAR_TAG, m_currentAvatar, "usersettings/add_currentavatar",
+                                            (p_callback) => { SaveSettingsCallback(p_callback); }, string.Empty);
         }
     }
 

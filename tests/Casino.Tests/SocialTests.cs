@@ -78,5 +78,58 @@ namespace Casino.Tests
             Assert.DoesNotContain("[FreeCoinsOverlay]", third);
             Assert.Contains("Sorry, you already claimed this reward", third);
         }
+
+        [Fact]
+        public void MansionRoomUpgradeSpendsCoinsAndMaterialsAndItsFoodPaysOncePerCooldown()
+        {
+            string output = Run(HostRun.ToLobby.Concat(new[] { "call PlayerDataManager.ForceSetExp 230000",
+                "call MansionManager.AddMaterial Bricks 5", "call MansionManager.AddMaterial Wood 5", "call MansionManager.AddMaterial Chandelier 1",
+                "call MansionManager.AddMaterial Statue 1", "call MansionManager.AddMaterial Tiles 1", "call MansionOverlay.Open",
+                "call MansionLawnRoomButton.OnTapButton", "show", "click m_buildButton", "call MansionManager.GetRoomLevel ReceivingArea",
+                "call MansionManager.GetMaterialCount Bricks", "call PlayerDataManager.get_Coins", "call MansionRoomItem.OnTapCollectButton 0",
+                "call PlayerDataManager.get_Coins", "call MansionRoomItem.OnTapCollectButton 0", "call PlayerDataManager.get_Coins" }).ToArray());
+            Assert.Contains("BUILD\n1M", output.Substring(output.IndexOf("> call MansionLawnRoomButton.OnTapButton")).Replace("\r", ""));
+            Assert.Equal("1", HostRun.Value(output, "MansionManager.GetRoomLevel ReceivingArea"));
+            Assert.Equal("0", HostRun.Value(output, "MansionManager.GetMaterialCount Bricks"));
+            Assert.Equal(new[] { "9000000", "9010000", "9010000" }, HostRun.Values(output, "PlayerDataManager.get_Coins"));
+        }
+
+        [Fact]
+        public void DesignHomeTeachesFirstThenPaysTheSubmittedRoomAndTheShare()
+        {
+            var tutorial = Enumerable.Repeat("call DesignHomeTutorialOverlay.NextScreen", 10);
+            string output = Run(ToFacebook.Concat(new[] { "call PlayerDataManager.ForceSetExp 60000", "call TopBarHUD.OnClickDesignHome", "show" })
+                .Concat(tutorial).Concat(new[] { "call PromptOverlay.OnClickOkay", "call DesignHomeManager.AddFurniture Modern Sofa 1",
+                "call DesignHomeManager.AddFurniture Modern Lamp 1", "call DesignHomeManager.AddFurniture English Clock 1",
+                "call TopBarHUD.OnClickDesignHome", "call DesignHomeOverlay.OpenDecorateMode", "click SofaNode", "call DesignHomeDecorateItem.OnTapDecorateItem",
+                "click LampNode", "call DesignHomeDecorateItem.OnTapDecorateItem", "click ClockNode", "call DesignHomeDecorateItem.OnTapDecorateItem",
+                "call DesignHomeOverlay.OnTapSubmit", "call DesignHomeReward.OnTapAnywhere", "show", "call DesignHomeRewardOverlay.OnClickOkay",
+                "call PlayerDataManager.get_Coins", "click shareBtn", "call ConfirmationOverlay.OnClickYes", "show", "call PlayerDataManager.get_Coins" }).ToArray());
+            Assert.Contains("[DesignHomeTutorialOverlay]", output.Substring(output.IndexOf("> call TopBarHUD.OnClickDesignHome")));
+            Assert.Contains("rewardText: 300K", output.Substring(output.IndexOf("> call DesignHomeReward.OnTapAnywhere")));
+            Assert.Contains("Room shared successfully! Here's 50,000 coins!", output.Substring(output.IndexOf("> click shareBtn")));
+            Assert.Equal(new[] { "15000000", "15300000", "15350000" }, HostRun.Values(output, "PlayerDataManager.get_Coins"));
+        }
+
+        [Fact]
+        public void DesignHomeGoesToTheSlotsThroughTheLobby()
+        {
+            string output = Run(HostRun.ToLobby.Concat(new[] { "call PlayerDataManager.ForceSetExp 60000", "call TopBarHUD.OnClickDesignHome" })
+                .Concat(Enumerable.Repeat("call DesignHomeTutorialOverlay.NextScreen", 10))
+                .Concat(new[] { "call PromptOverlay.OnClickOkay", "call TopBarHUD.OnClickDesignHome", "call DesignHomeOverlay.GoToSlots", "call Profile.GetGameMode" }).ToArray());
+            Assert.Equal("SlotsMenu", HostRun.Value(output, "Profile.GetGameMode"));
+        }
+
+        [Fact]
+        public void AvatarBoughtWithDiamondsIsStillInUseAfterARestart()
+        {
+            string first = Run(HostRun.ToLobby.Concat(new[] { "call TopBarHUD.OnClickAvatar", "click Avatar4", "show", "call ConfirmAvatar.OnTapConfirm",
+                "call PlayerDataManager.get_Diamonds" }).ToArray());
+            Assert.Contains("Buy this avatar for 3 DIAMONDS?", first);
+            Assert.Equal("2", HostRun.Value(first, "PlayerDataManager.get_Diamonds"));
+            string second = Run("call TopBarHUD.OnClickAvatar", "show", "call PlayerDataManager.get_Avatar");
+            Assert.Contains("m_priceText: IN USE", second);
+            Assert.Equal("face_croupier", HostRun.Value(second, "PlayerDataManager.get_Avatar"));
+        }
     }
 }
