@@ -112,11 +112,14 @@ namespace Casino.Tests
         }
 
         [Fact]
-        public void DesignHomeGoesToTheSlotsThroughTheLobby()
+        public void DesignHomeRefusesARoomOfFewerThanThreePiecesAndGoesToTheSlotsThroughTheLobby()
         {
             string output = Run(HostRun.ToLobby.Concat(new[] { "call PlayerDataManager.ForceSetExp 60000", "call TopBarHUD.OnClickDesignHome" })
                 .Concat(Enumerable.Repeat("call DesignHomeTutorialOverlay.NextScreen", 10))
-                .Concat(new[] { "call PromptOverlay.OnClickOkay", "call TopBarHUD.OnClickDesignHome", "call DesignHomeOverlay.GoToSlots", "call Profile.GetGameMode" }).ToArray());
+                .Concat(new[] { "call PromptOverlay.OnClickOkay", "call DesignHomeManager.AddFurniture Modern Sofa 1", "call TopBarHUD.OnClickDesignHome",
+                    "call DesignHomeOverlay.OpenDecorateMode", "click SofaNode", "call DesignHomeDecorateItem.OnTapDecorateItem", "call DesignHomeOverlay.OnTapSubmit",
+                    "show", "call PromptOverlay.OnClickOkay", "call DesignHomeOverlay.GoToSlots", "call Profile.GetGameMode" }).ToArray());
+            Assert.Contains("You need at least 2 more furniture to submit this design!", output.Substring(output.IndexOf("> call DesignHomeOverlay.OnTapSubmit")));
             Assert.Equal("SlotsMenu", HostRun.Value(output, "Profile.GetGameMode"));
         }
 
