@@ -671,7 +671,8 @@ namespace UnityEngine
 
         /// <summary>A scene-bound call: "$onClick" (or "$onValueChanged" ...) names the event of a
         /// component on the object, and its value "Method" or "Type.Method" the handler, on the
-        /// prefab's component or the live object of that type; "$arg" is the call's argument, else the
+        /// prefab's component, the element itself when it is of that type, or the live object of that
+        /// type; "$arg" is the call's argument, else the
         /// event's own value, else the placeholder component when the handler takes it.</summary>
         private static void BindPersistentCall(GameObject p_holder, Component p_element, Newtonsoft.Json.Linq.JProperty p_call, Component p_owner, string p_file)
         {
