@@ -612,8 +612,7 @@ namespace UnityEngine
                     continue;
                 }
                 if (value.Name.StartsWith("$")) continue;
-                FieldInfo field = SerializedFields(p_component.GetType()).FirstOrDefault(f => f.Name == value.Name && (p_declaring == null || f.DeclaringType == p_declaring))
-                    ?? SerializedFields(p_component.GetType()).FirstOrDefault(f => f.Name == value.Name && f.DeclaringType.IsAssignableFrom(p_declaring))
+                FieldInfo field = SerializedFields(p_component.GetType()).FirstOrDefault(f => f.Name == value.Name && (p_declaring == null || f.DeclaringType.IsAssignableFrom(p_declaring)))
                     ?? throw new InvalidDataException(p_file + ": " + p_component.GetType().Name + " has no serialized field " + value.Name);
                 if (Reference(value.Value, field.FieldType, owner, p_file, out object reference))
                 {
@@ -654,6 +653,20 @@ namespace UnityEngine
                         items.SetValue(item, i);
                     }
                     field.SetValue(p_component, field.FieldType.IsArray ? items : Activator.CreateInstance(field.FieldType, items));
+                }
+                else if (value.Value is Newtonsoft.Json.Linq.JObject entries && field.FieldType.IsGenericType && field.FieldType.GetGenericTypeDefinition() == typeof(Dictionary<,>)
+                         && typeof(Object).IsAssignableFrom(field.FieldType.GetGenericArguments()[1]))
+                {
+                    // A dictionary of engine objects (an Odin-serialized field): one placeholder a key.
+                    Type[] kinds = field.FieldType.GetGenericArguments();
+                    var dictionary = (System.Collections.IDictionary)Activator.CreateInstance(field.FieldType);
+                    foreach (Newtonsoft.Json.Linq.JProperty entry in entries.Properties())
+                    {
+                        Object element = Placeholder(kinds[1], field.Name + entry.Name, p_holder);
+                        if (entry.Value is Newtonsoft.Json.Linq.JObject elementData && !ReferenceEquals(element, null)) ApplyPlaceholder(element, elementData, p_file, owner);
+                        dictionary[new Newtonsoft.Json.Linq.JValue(entry.Name).ToObject(kinds[0])] = element;
+                    }
+                    field.SetValue(p_component, dictionary);
                 }
                 else field.SetValue(p_component, value.Value.ToObject(field.FieldType, Newtonsoft.Json.JsonSerializer.Create(JsonUtility.Settings)));
             }
@@ -701,6 +714,8 @@ namespace UnityEngine
             foreach (Newtonsoft.Json.Linq.JProperty call in p_data.Properties().Where(p => p.Name.StartsWith("$on")))
                 BindPersistentCall(holder, p_placeholder as Component, call, p_owner, p_file);
             if (p_data["$group"] != null) BindToggleGroup(holder, (string)p_data["$group"], p_owner);
+            // An element already made under its "$parent" (ParentOf) stays there.
+            if (p_data["$parent"] != null && holder.transform.parent?.name != (string)p_data["$parent"]) PlaceUnder(holder, (string)p_data["$parent"]);
             if (p_data["$active"] != null) holder.SetActive((bool)p_data["$active"]);
         }
 
@@ -730,7 +745,8 @@ namespace UnityEngine
                 return true;
             }
             if (!(p_value is Newtonsoft.Json.Linq.JObject paths) || !p_type.IsGenericType || p_type.GetGenericTypeDefinition() != typeof(Dictionary<,>)
-                || !typeof(Object).IsAssignableFrom(p_type.GetGenericArguments()[1])) return false;
+                || !typeof(Object).IsAssignableFrom(p_type.GetGenericArguments()[1])
+                || paths.Properties().Any(e => e.Value.Type != Newtonsoft.Json.Linq.JTokenType.String)) return false;
             var dictionary = (System.Collections.IDictionary)Activator.CreateInstance(p_type);
             foreach (Newtonsoft.Json.Linq.JProperty entry in paths.Properties())
             {
@@ -741,9 +757,24 @@ namespace UnityEngine
             return true;
         }
 
+        /// <summary>"$parent": "&lt;name&gt;" puts the placeholder's object under the sibling object of
+        /// that name (made if missing), as a prefab groups its parts in containers.</summary>
+        private static void PlaceUnder(GameObject p_holder, string p_parent)
+        {
+            Transform parent = p_holder.transform.parent;
+            Transform container = parent.Find(p_parent);
+            if (container == null)
+            {
+                container = new GameObject(p_parent, p_holder.m_isAsset).transform;
+                container.SetParent(parent, false);
+            }
+            p_holder.transform.SetParent(container, false);
+        }
+
         /// <summary>A scene-bound call: "$onClick" (or "$onValueChanged" ...) names the event of a
         /// component on the object, and its value "Method" or "Type.Method" the handler, on the
-        /// prefab's component or the live object of that type; "$arg" is the call's argument, else the
+        /// prefab's component, the element itself when it is of that type, or the live object of that
+        /// type; "$arg" is the call's argument, else the
         /// event's own value, else the placeholder component when the handler takes it.</summary>
         private static void BindPersistentCall(GameObject p_holder, Component p_element, Newtonsoft.Json.Linq.JProperty p_call, Component p_owner, string p_file)
         {
