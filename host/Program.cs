@@ -58,7 +58,7 @@ namespace Host
                 }
                 catch (Exception e)
                 {
-                    Console.WriteLine("  " + (e.InnerException ?? e));
+                    Console.WriteLine("  " + (e.InnerException ?? e).Message);
                 }
             }
             EngineLoop.Quit();
