@@ -45,5 +45,24 @@ namespace Casino.Tests
             Assert.True(win > 0);
             Assert.Equal(coins[0] - 1000 + win, coins[1]);
         }
+            [Fact]
+        public void AutoSpinRunsUntilStoppedOrOutOfCoins()
+        {
+            string first = Play(s_openSushiRoll.Concat(new[] { "call SlotsHUD.OnClickAutoSpin", "frames 1800", "call SlotsHUD.OnClickStop",
+                "frames 600", "call PlayerDataManager.get_Coins", "frames 1200", "call PlayerDataManager.get_Coins" }).ToArray());
+            ulong[] coins = HostRun.Values(first, "PlayerDataManager.get_Coins").Select(ulong.Parse).ToArray();
+            // Several spins of 1,000 ran, none after the stop.
+            Assert.True(coins[0] <= 10000000 - 3000 + 1000);
+            Assert.Equal(coins[0], coins[1]);
+
+            // A new player with 150,000 coins left (spent as any coin purchase spends them) raising the bet to 200,000.
+            string second = HostRun.Run(System.IO.Path.Combine(m_dataDir, "poor"), m_server.BaseUrl, HostRun.ToLobby.Concat(new[] {
+                "call PlayerDataManager.DeductPlayerCoins 9850000 Slots" }).Concat(s_openSushiRoll).Concat(Enumerable.Repeat(
+                "call SlotsHUD.OnClickAddBet", 9)).Concat(new[] { "call SlotsHUD.OnClickAutoSpin", "frames 300", "show" }).ToArray());
+            Assert.Contains("m_totalBetLabel: 200,000", second);
+            Assert.Contains("[GetGoldOverlay]", second);
+            Assert.Contains("(button) m_autoSpinButton", second.Substring(second.LastIndexOf("[SlotsHUD]")));
+            Assert.Contains("m_coinsText: 150,000", second);
+        }
     }
 }
