@@ -2423,11 +2423,13 @@ public class SlotsGameController : MonoManager<SlotsGameController>
 
     /// <summary>
     /// Called when a minigame ends. Clearing m_bIsInBonusOverlay lets ShowResultSequence continue.
+    /// The spin's line win in m_totalWin was credited already, so only the bonus is credited here;
+    /// the shown win is both.
     /// </summary>
     public void ApplyBonusWin(int p_multiplier, long p_add)
     {
         m_totalWin += p_add;
-        MonoManager<PlayerDataManager>.Instance.AddPlayerCoins((ulong)m_totalWin, "Slots");
+        MonoManager<PlayerDataManager>.Instance.AddPlayerCoins((ulong)p_add, "Slots");
         if (Profile.GetOnTournament() == 1)
         {
             TournamentPlayerDataUpdate();

@@ -64,5 +64,20 @@ namespace Casino.Tests
             Assert.Contains("(button) m_autoSpinButton", second.Substring(second.LastIndexOf("[SlotsHUD]")));
             Assert.Contains("m_coinsText: 150,000", second);
         }
+            [Fact]
+        public void ThreeBonusSymbolsOpenThePickGameAndItsWinIsCreditedOnce()
+        {
+            // On seed 7 the ninth auto spin shows three bonus symbols beside a line win.
+            string output = Play(s_openSushiRoll.Concat(new[] { "call SlotsHUD.OnClickAutoSpin", "frames 5000", "call SlotsHUD.OnClickStop",
+                "frames 400", "call PlayerDataManager.get_Coins", "show", "call MinigameGameOverlay.OnClickFirstSelection", "frames 120",
+                "call MinigameGameOverlay.OnClickItem Item1", "call MinigameGameOverlay.OnClickItem Item5",
+                "call MinigameGameOverlay.OnClickItem Item9", "frames 300", "show", "call PlayerDataManager.get_Coins" }).ToArray());
+            Assert.Contains("m_secondSubtitleText: Pick 3 Symbols!", output);
+            ulong[] coins = HostRun.Values(output, "PlayerDataManager.get_Coins").Select(ulong.Parse).ToArray();
+            string result = output.Substring(output.LastIndexOf("[ResultOverlay]"));
+            ulong bonus = ulong.Parse(result.Split("You've won ")[1].Split(' ')[0].Replace(",", ""));
+            Assert.True(bonus > 0);
+            Assert.Equal(coins[0] + bonus, coins[1]);
+        }
     }
 }
