@@ -16,6 +16,18 @@ namespace Casino.Tests
             return HostRun.Run(m_dataDir, m_server.BaseUrl, HostRun.ToLobby.Concat(p_lines).ToArray());
         }
 
+        /// <summary>The bonus game seed 7 brings: SushiRoll's WasabiBlitz, its first twelve tiles tapped.</summary>
+        private static readonly string[] s_playBonus = Enumerable.Range(0, 12)
+            .Select(i => "call WasabiBlitzController.OnItemSelected m_item" + i).Append("frames 300").ToArray();
+
+        /// <summary>Auto spins at the lowest bet, p_blocks times 600 frames, the player answering what
+        /// seed 7 brings up after a block: the bonus game (block 9) and the level-up (block 11).</summary>
+        private static string[] AutoSpinBlocks(int p_blocks)
+        {
+            return s_openSushiRoll.Append("call SlotsHUD.OnClickAutoSpin").Concat(Enumerable.Range(1, p_blocks).SelectMany(b =>
+                new[] { "frames 600" }.Concat(b == 9 ? s_playBonus : b == 11 ? new[] { "call LevelUpOverlay.OnClickClose" } : new string[0]))).ToArray();
+        }
+
         [Fact]
         public void ThemesOpenByLevelOrStayLockedAndFavouritesAreKept()
         {
@@ -65,19 +77,32 @@ namespace Casino.Tests
             Assert.Contains("m_coinsText: 150,000", second);
         }
             [Fact]
-        public void ThreeBonusSymbolsOpenThePickGameAndItsWinIsCreditedOnce()
+        public void ThreeBonusSymbolsOpenTheThemesBonusGameAndItsWinIsCreditedOnce()
         {
-            // On seed 7 the ninth auto spin shows three bonus symbols beside a line win.
-            string output = Play(s_openSushiRoll.Concat(new[] { "call SlotsHUD.OnClickAutoSpin", "frames 5000", "call SlotsHUD.OnClickStop",
-                "frames 400", "call PlayerDataManager.get_Coins", "show", "call MinigameGameOverlay.OnClickFirstSelection", "frames 120",
-                "call MinigameGameOverlay.OnClickItem Item1", "call MinigameGameOverlay.OnClickItem Item5",
-                "call MinigameGameOverlay.OnClickItem Item9", "frames 300", "show", "call PlayerDataManager.get_Coins" }).ToArray());
-            Assert.Contains("m_secondSubtitleText: Pick 3 Symbols!", output);
+            // On seed 7 the ninth block's spin shows three bonus symbols beside a line win already credited.
+            string output = Play(AutoSpinBlocks(8).Concat(new[] { "frames 600", "show", "call SlotsHUD.OnClickStop",
+                "call PlayerDataManager.get_Coins" }).Concat(s_playBonus).Concat(new[] { "show", "call PlayerDataManager.get_Coins" }).ToArray());
+            Assert.Contains("[level9_minigame]", output);
             ulong[] coins = HostRun.Values(output, "PlayerDataManager.get_Coins").Select(ulong.Parse).ToArray();
             string result = output.Substring(output.LastIndexOf("[ResultOverlay]"));
             ulong bonus = ulong.Parse(result.Split("You've won ")[1].Split(' ')[0].Replace(",", ""));
             Assert.True(bonus > 0);
             Assert.Equal(coins[0] + bonus, coins[1]);
+        }
+
+        [Fact]
+        public void ThreeScattersAwardFreeSpinsThatCostNothing()
+        {
+            // On seed 7 three scatters land in the 43rd block; the overlay's animation end credits the spins.
+            string output = Play(AutoSpinBlocks(43).Concat(new[] { "call SlotsHUD.OnClickStop", "show", "call PlayerDataManager.get_Coins",
+                "call AdditionalSpinOverlay.OnAnimationEnded", "call SlotsGameController.get_FreeSpinCounter", "frames 100",
+                "call PlayerDataManager.get_Coins", "frames 400", "call PlayerDataManager.get_Coins",
+                "call SlotsGameController.get_FreeSpinCounter", "frames 600", "call PlayerDataManager.get_Coins" }).ToArray());
+            Assert.Contains("[AdditionalSpinOverlay]", output);
+            Assert.Equal(new[] { "5", "0" }, HostRun.Values(output, "SlotsGameController.get_FreeSpinCounter"));
+            ulong[] coins = HostRun.Values(output, "PlayerDataManager.get_Coins").Select(ulong.Parse).ToArray();
+            for (int i = 1; i < coins.Length; i++) Assert.True(coins[i] >= coins[i - 1]);
+            Assert.True(coins[3] > coins[0]);
         }
     }
 }
