@@ -104,5 +104,18 @@ namespace Casino.Tests
             for (int i = 1; i < coins.Length; i++) Assert.True(coins[i] >= coins[i - 1]);
             Assert.True(coins[3] > coins[0]);
         }
+            [Fact]
+        public void ThePaytableShowsTheMachinesPayoutsAndHidesUnpaidRows()
+        {
+            string output = Play(s_openSushiRoll.Concat(new[] { "show", "call SlotsHUD.OnClickPaytable", "show" }).ToArray());
+            string before = output.Substring(output.IndexOf("[SlotsHUD]"));
+            Assert.DoesNotContain("m_payoutDiamondTexts0", before.Substring(0, before.IndexOf("> call SlotsHUD.OnClickPaytable")));
+            string table = output.Substring(output.LastIndexOf("[SlotsHUD]"));
+            // SushiRoll's machine (SlotsData/Machine6): Diamond pays 800, 250, 50 and 5 for five to two; two A pay nothing.
+            Assert.Contains("m_payoutDiamondTexts0: 800\n  m_payoutDiamondTexts1: 250\n  m_payoutDiamondTexts2: 50\n  m_payoutDiamondTexts3: 5", table);
+            Assert.Contains("m_payoutATexts2: 10", table);
+            Assert.DoesNotContain("m_payoutATexts3", table);
+            Assert.Contains("m_bonusText: Get 3 or more bonus symbols to play Wasabi Blitz!", table);
+        }
     }
 }
