@@ -2,8 +2,9 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// First-play slots tutorial, shown to a new player until it is done once. It runs through screens
-/// 0 to 9. On the spin screens (2, 5 and 8) the player spins the slot machine, which lands on the
+/// First-play slots tutorial, shown to a new player until it is done once, on the first theme's
+/// machine. It runs through screens 0 to 9. On the spin screens (2, 5 and 8) the player spins the
+/// slot machine, which lands on the
 /// tutorial's fixed symbols for that screen and calls NextScreen when the spin is over; every
 /// other screen moves on with a tap. The last tap marks the tutorial done and closes it.
 /// </summary>
@@ -60,6 +61,10 @@ public class TutorialOverlay : BaseOverlay<TutorialOverlay>
         MonoManager<PlayerDataManager>.Instance.TutorialOpened = true;
         m_currentScreen = -1;
         NextScreen();
+        // The tutorial's spins are real spins of the first theme's machine, opened from the slots
+        // menu as a tap on its button would open it.
+        BaseCanvas<ThemesOverlay>.Instance.Open();
+        BaseCanvas<ThemesOverlay>.Instance.OnClickSlotsTheme(BaseCanvas<ThemesOverlay>.Instance.ThemeButtons[RemoteSettingsManager.initialThemes[0] - 1]);
     }
 
     /// <summary>
@@ -107,6 +112,9 @@ public class TutorialOverlay : BaseOverlay<TutorialOverlay>
         m_isOnTutorial = false;
         MonoManager<PlayerDataManager>.Instance.TutorialDone = true;
         MonoManager<DeltaDNAManager>.Instance.Tutorial("Slots");
+        // The machine closes with the tutorial; the start goes on to the lobby.
+        MonoManager<SlotsGameController>.Instance.Close();
+        BaseCanvas<SlotsHUD>.Instance.Close();
         Close();
     }
     #endregion

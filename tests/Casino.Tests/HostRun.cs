@@ -9,12 +9,14 @@ namespace Casino.Tests
     /// the game, on a data folder, typing the script's lines; gives back what it printed.</summary>
     public static class HostRun
     {
-        /// <summary>A first start's lines from scene 0 to the lobby.</summary>
+        /// <summary>A first start's lines from scene 0 to the lobby: the tutorial's three spins are
+        /// spins of the first theme's machine (the third brings level 2 and its theme popup).</summary>
         public static readonly string[] ToLobby = { "call AgeRangeOverlay.Close", "frames 300",
-            "call TutorialOverlay.NextScreen", "call TutorialOverlay.NextScreen", "call TutorialOverlay.NextScreen",
-            "call TutorialOverlay.NextScreen", "call TutorialOverlay.NextScreen", "call TutorialOverlay.NextScreen",
-            "call TutorialOverlay.NextScreen", "call TutorialOverlay.NextScreen", "call TutorialOverlay.NextScreen",
-            "call TutorialOverlay.NextScreen", "frames 300", "show", "call PlayerDataManager.get_GetUserId" };
+            "call TutorialOverlay.OnClickNext", "call TutorialOverlay.OnClickNext", "call SlotsHUD.OnClickSpin", "frames 900",
+            "call TutorialOverlay.OnClickNext", "call TutorialOverlay.OnClickNext", "call SlotsHUD.OnClickSpin", "frames 900",
+            "call TutorialOverlay.OnClickNext", "call TutorialOverlay.OnClickNext", "call SlotsHUD.OnClickSpin", "frames 900",
+            "call LevelUpOverlay.OnClickClose", "call ThemePopupOverlay.Close", "frames 300",
+            "call TutorialOverlay.OnClickNext", "frames 300", "show", "call PlayerDataManager.get_GetUserId" };
 
         /// <summary>The server URL that lets the host start its own server on the data folder.</summary>
         public const string OwnServer = "";

@@ -16,16 +16,16 @@ namespace Casino.Tests
             return HostRun.Run(m_dataDir, m_server.BaseUrl, HostRun.ToLobby.Concat(p_lines).ToArray());
         }
 
-        /// <summary>The bonus game seed 7 brings: SushiRoll's WasabiBlitz, its first twelve tiles tapped.</summary>
-        private static readonly string[] s_playBonus = Enumerable.Range(0, 12)
+        /// <summary>The bonus game seed 7 brings: SushiRoll's WasabiBlitz, over after its first ten tiles.</summary>
+        private static readonly string[] s_playBonus = Enumerable.Range(0, 10)
             .Select(i => "call WasabiBlitzController.OnItemSelected m_item" + i).Append("frames 300").ToArray();
 
-        /// <summary>Auto spins at the lowest bet, p_blocks times 600 frames, the player answering what
-        /// seed 7 brings up after a block: the bonus game (block 9) and the level-up (block 11).</summary>
+        /// <summary>Auto spins at the lowest bet, p_blocks times 600 frames, the player playing the
+        /// bonus game seed 7 brings up after the first block.</summary>
         private static string[] AutoSpinBlocks(int p_blocks)
         {
             return s_openSushiRoll.Append("call SlotsHUD.OnClickAutoSpin").Concat(Enumerable.Range(1, p_blocks).SelectMany(b =>
-                new[] { "frames 600" }.Concat(b == 9 ? s_playBonus : b == 11 ? new[] { "call LevelUpOverlay.OnClickClose" } : new string[0]))).ToArray();
+                new[] { "frames 600" }.Concat(b == 1 ? s_playBonus : new string[0]))).ToArray();
         }
 
         [Fact]
@@ -60,16 +60,17 @@ namespace Casino.Tests
             [Fact]
         public void AutoSpinRunsUntilStoppedOrOutOfCoins()
         {
-            string first = Play(s_openSushiRoll.Concat(new[] { "call SlotsHUD.OnClickAutoSpin", "frames 1800", "call SlotsHUD.OnClickStop",
-                "frames 600", "call PlayerDataManager.get_Coins", "frames 1200", "call PlayerDataManager.get_Coins" }).ToArray());
+            string first = Play(s_openSushiRoll.Concat(new[] { "call PlayerDataManager.get_Coins", "call SlotsHUD.OnClickAutoSpin", "frames 1800",
+                "call SlotsHUD.OnClickStop", "frames 600", "call PlayerDataManager.get_Coins", "frames 1200", "call PlayerDataManager.get_Coins" }).ToArray());
             ulong[] coins = HostRun.Values(first, "PlayerDataManager.get_Coins").Select(ulong.Parse).ToArray();
             // Several spins of 1,000 ran, none after the stop.
-            Assert.True(coins[0] <= 10000000 - 3000 + 1000);
-            Assert.Equal(coins[0], coins[1]);
+            Assert.NotEqual(coins[0], coins[1]);
+            Assert.Equal(coins[1], coins[2]);
 
-            // A new player with 150,000 coins left (spent as any coin purchase spends them) raising the bet to 200,000.
+            // A new player (10,024,940 coins after the tutorial) with 150,000 left (spent as any coin purchase
+            // spends them) raising the bet to 200,000.
             string second = HostRun.Run(System.IO.Path.Combine(m_dataDir, "poor"), m_server.BaseUrl, HostRun.ToLobby.Concat(new[] {
-                "call PlayerDataManager.DeductPlayerCoins 9850000 Slots" }).Concat(s_openSushiRoll).Concat(Enumerable.Repeat(
+                "call PlayerDataManager.DeductPlayerCoins 9874940 Slots" }).Concat(s_openSushiRoll).Concat(Enumerable.Repeat(
                 "call SlotsHUD.OnClickAddBet", 9)).Concat(new[] { "call SlotsHUD.OnClickAutoSpin", "frames 300", "show" }).ToArray());
             Assert.Contains("m_totalBetLabel: 200,000", second);
             Assert.Contains("[GetGoldOverlay]", second);
@@ -79,8 +80,8 @@ namespace Casino.Tests
             [Fact]
         public void ThreeBonusSymbolsOpenTheThemesBonusGameAndItsWinIsCreditedOnce()
         {
-            // On seed 7 the ninth block's spin shows three bonus symbols beside a line win already credited.
-            string output = Play(AutoSpinBlocks(8).Concat(new[] { "frames 600", "show", "call SlotsHUD.OnClickStop",
+            // On seed 7 the first block's last spin shows three bonus symbols.
+            string output = Play(AutoSpinBlocks(0).Concat(new[] { "frames 600", "show", "call SlotsHUD.OnClickStop",
                 "call PlayerDataManager.get_Coins" }).Concat(s_playBonus).Concat(new[] { "show", "call PlayerDataManager.get_Coins" }).ToArray());
             Assert.Contains("[level9_minigame]", output);
             ulong[] coins = HostRun.Values(output, "PlayerDataManager.get_Coins").Select(ulong.Parse).ToArray();
@@ -93,8 +94,8 @@ namespace Casino.Tests
         [Fact]
         public void ThreeScattersAwardFreeSpinsThatCostNothing()
         {
-            // On seed 7 three scatters land in the 43rd block; the overlay's animation end credits the spins.
-            string output = Play(AutoSpinBlocks(43).Concat(new[] { "call SlotsHUD.OnClickStop", "show", "call PlayerDataManager.get_Coins",
+            // On seed 7 three scatters land in the seventh block; the overlay's animation end credits the spins.
+            string output = Play(AutoSpinBlocks(7).Concat(new[] { "call SlotsHUD.OnClickStop", "show", "call PlayerDataManager.get_Coins",
                 "call AdditionalSpinOverlay.OnAnimationEnded", "call SlotsGameController.get_FreeSpinCounter", "frames 100",
                 "call PlayerDataManager.get_Coins", "frames 400", "call PlayerDataManager.get_Coins",
                 "call SlotsGameController.get_FreeSpinCounter", "frames 600", "call PlayerDataManager.get_Coins" }).ToArray());
@@ -116,6 +117,31 @@ namespace Casino.Tests
             Assert.Contains("m_payoutATexts2: 10", table);
             Assert.DoesNotContain("m_payoutATexts3", table);
             Assert.Contains("m_bonusText: Get 3 or more bonus symbols to play Wasabi Blitz!", table);
+        }
+            [Fact]
+        public void TheTutorialsSpinsAreSpinsOfTheFirstThemesMachine()
+        {
+            // The start's lines with a look during and after each tutorial spin.
+            var lines = HostRun.ToLobby.SelectMany(l => l == "frames 900"
+                ? new[] { "frames 300", "show", "frames 600", "show", "call PlayerDataManager.get_Experience" } : new[] { l });
+            string output = HostRun.Run(m_dataDir, m_server.BaseUrl, lines.Append("call PlayerDataManager.get_TutorialDone").ToArray());
+            string[] looks = output.Split("> call SlotsHUD.OnClickSpin").Skip(1).ToArray();
+            Assert.Equal(3, looks.Length);
+            // Screen 2's fixed reels pay nothing: the bet is taken and the tutorial moves on to screen 3.
+            Assert.Contains("m_coinsText: 9,999,000", looks[0]);
+            Assert.Contains("m_txtDialog: You won! A line pays", looks[0]);
+            Assert.Contains("m_linesLabel: 50", looks[0]);
+            // Screen 5's wilds pay 22,640 on the 1,000 bet: a big win.
+            Assert.Contains("m_totalWinLabel: 22,640", looks[1]);
+            Assert.Contains("[BigWinOverlay]", looks[1]);
+            Assert.Contains("m_txtDialog: Nice win!", looks[1]);
+            // Each tutorial spin gives 20 experience; the third's 60 reach level 2.
+            Assert.Equal(new[] { "20", "40" }, HostRun.Values(output, "PlayerDataManager.get_Experience").Take(2));
+            Assert.Contains("[LevelUpOverlay]", looks[2]);
+            Assert.Contains("m_coinsText: 10,024,940", looks[2]);
+            Assert.Contains("[MainMenuOverlay]", output.Substring(output.LastIndexOf("> show")));
+            Assert.DoesNotContain("[SlotsHUD]", output.Substring(output.LastIndexOf("> show")));
+            Assert.Equal("True", HostRun.Value(output, "PlayerDataManager.get_TutorialDone"));
         }
     }
 }
