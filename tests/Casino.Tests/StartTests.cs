@@ -15,8 +15,9 @@ namespace Casino.Tests
             string first = HostRun.Run(m_dataDir, HostRun.OwnServer, HostRun.ToLobby.Concat(new[] { "call PlayerDataManager.AddPlayerCoins 1234 test", "call SettingsOverlay.OnToggleMusic false" }).ToArray());
             Assert.Contains("[AgeRangeOverlay]", first);
             Assert.Contains("[MainMenuOverlay]", first);
-            Assert.Contains("m_coinsText: 10,000,000", first);
-            Assert.Contains("m_levelText: 1", first);
+            // The tutorial's three spins (won 24,940 net, 60 experience) come before the lobby.
+            Assert.Contains("m_coinsText: 10,024,940", first);
+            Assert.Contains("m_levelText: 2", first);
             string id = HostRun.Value(first, "PlayerDataManager.get_GetUserId");
             Assert.False(string.IsNullOrEmpty(id));
 
@@ -25,7 +26,7 @@ namespace Casino.Tests
             Assert.DoesNotContain("[TutorialOverlay]", second);
             Assert.Contains("[MainMenuOverlay]", second);
             Assert.Equal(id, HostRun.Value(second, "PlayerDataManager.get_GetUserId"));
-            Assert.Equal("10001234", HostRun.Value(second, "PlayerDataManager.get_Coins"));
+            Assert.Equal("10026174", HostRun.Value(second, "PlayerDataManager.get_Coins"));
             Assert.Equal("False", HostRun.Value(second, "PlayerDataManager.get_IsMusicEnable"));
         }
 
