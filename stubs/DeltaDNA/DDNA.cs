@@ -1,8 +1,10 @@
 // Stand-in for the DeltaDNA analytics SDK's entry point (DDNA, its Singleton<T> base and the Android
 // notifications helper): nothing is sent; every recorded event is kept in memory (RecordedEvents),
-// and Engage answers, on the next frame, that there is no campaign (an engagement with empty JSON).
+// and Engage answers, on the next frame, with the campaign that engage.json (beside this assembly)
+// holds for the decision point, or with no campaign (an engagement with empty JSON).
 using System;
 using System.Collections.Generic;
+using System.IO;
 using UnityEngine;
 
 namespace DeltaDNA
@@ -46,16 +48,35 @@ namespace DeltaDNA
             m_recordedEvents.Add(p_event);
         }
 
-        /// <summary>There is no Engage service: on the next frame the engagement comes back with an
-        /// empty JSON object (no campaign, no parameters) through p_onCompleted.</summary>
+        /// <summary>There is no Engage service: on the next frame the engagement comes back through
+        /// p_onCompleted with the response engage.json holds under its decision point (its
+        /// "parameters" and "image"), or an empty JSON object (no campaign, no parameters). An image
+        /// url without a scheme is one of the images the game's server (the setting
+        /// CASINO_SERVER_URL) hosts, as no campaign service hosts any here.</summary>
         public void RequestEngagement(Engagement p_engagement, Action<Engagement> p_onCompleted, Action<Exception> p_onError)
         {
             if (p_engagement == null) throw new ArgumentNullException(nameof(p_engagement));
             EngineLoop.NextFrame(() =>
             {
-                p_engagement.JSON = new Dictionary<string, object>();
+                p_engagement.JSON = Campaign(p_engagement.DecisionPoint);
                 if (p_onCompleted != null) p_onCompleted(p_engagement);
             });
+        }
+
+        private static Dictionary<string, object> Campaign(string p_decisionPoint)
+        {
+            string path = Path.Combine(Path.GetDirectoryName(typeof(DDNA).Assembly.Location), "engage.json");
+            var campaigns = File.Exists(path) ? MiniJSON.Json.Deserialize(File.ReadAllText(path)) as Dictionary<string, object> : null;
+            object campaign;
+            if (campaigns == null || !campaigns.TryGetValue(p_decisionPoint, out campaign)) return new Dictionary<string, object>();
+            var response = (Dictionary<string, object>)campaign;
+            object image;
+            if (response.TryGetValue("image", out image) && image is Dictionary<string, object> imageEntry
+                && imageEntry.TryGetValue("url", out object url) && !url.ToString().Contains("://"))
+            {
+                imageEntry["url"] = (Environment.GetEnvironmentVariable("CASINO_SERVER_URL") ?? string.Empty) + url;
+            }
+            return response;
         }
     }
 
