@@ -391,7 +391,7 @@ public class NewsOverlay : BaseBundledOverlay<NewsOverlay>
         {
             // Goes back one screen at a time until the main lobby; this loops for good if
             // OnClickBack never reaches it.
-            while (Profile.GetGameMode() != GameMode.MainLobby)
+            while (Profile.GetGameMode() != GameMode.Standby)
             {
                 BaseCanvas<TopBarHUD>.Instance.OnClickBack();
             }
@@ -403,7 +403,7 @@ public class NewsOverlay : BaseBundledOverlay<NewsOverlay>
     public void BackToMainLobby()
     {
         // The slots menu counts as lobby here, so no back steps are taken.
-        if (Profile.GetGameMode() == GameMode.MainLobby)
+        if (Profile.GetGameMode() == GameMode.Standby)
         {
             return;
         }
@@ -412,7 +412,7 @@ public class NewsOverlay : BaseBundledOverlay<NewsOverlay>
             return;
         }
 
-        while (Profile.GetGameMode() != GameMode.MainLobby)
+        while (Profile.GetGameMode() != GameMode.Standby)
         {
             BaseCanvas<TopBarHUD>.Instance.OnClickBack();
         }
