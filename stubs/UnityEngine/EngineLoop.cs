@@ -49,7 +49,7 @@ namespace UnityEngine
         }
 
         #region Frame pump
-        /// <summary>Runs one frame: Start, Invoke, FixedUpdate, Update, coroutines, LateUpdate, end of frame, Destroy.</summary>
+        /// <summary>Runs one frame: Start, Invoke, FixedUpdate, Update, coroutines, LateUpdate, OnGUI, end of frame, Destroy.</summary>
         public static void Frame()
         {
             Time.Advance(FrameTime);
@@ -61,6 +61,7 @@ namespace UnityEngine
             RunMessage("Update");
             RunCoroutines(false);
             RunMessage("LateUpdate");
+            RunMessage("OnGUI");
             RunCoroutines(true);
             RunDestroys();
             s_behaviours.RemoveAll(b => b.m_destroyed);

@@ -1,0 +1,114 @@
+using System;
+using System.Linq;
+using DeltaDNA;
+using DigitalRuby.RainMaker;
+using UnityEngine;
+using Xunit;
+
+namespace Casino.Tests
+{
+    /// <summary>Welcome offers, news and the spin simulator, run from the lobby through the host on
+    /// a fixed seed.</summary>
+    public class ExtrasTests : HostTest
+    {
+        private string Play(params string[] p_lines)
+        {
+            return HostRun.Run(m_dataDir, m_server.BaseUrl, p_lines);
+        }
+
+        [Fact]
+        public void WelcomeOffersOpenInTurnAfterALoginAndATapBuysUnpaid()
+        {
+            Play(HostRun.ToLobby);
+            // The next start: the bundle campaign, then the annuity, each tap a purchase that is not paid.
+            string output = Play("frames 120", "show", "call WelcomeOverlay.OnTapBanner", "frames 120", "show",
+                "call WelcomeOverlay.OnTapBanner", "frames 60", "show", "call PlayerDataManager.get_Coins");
+            string[] shows = output.Split("> show").Skip(1).ToArray();
+            Assert.Contains("m_bundleCoinText: 3M", shows[0]);
+            Assert.Contains("m_bundleBriefcaseText: GOLD", shows[0]);
+            Assert.Contains("[WelcomeOverlay]\n  m_vipCoinText: 7 MILLION", shows[1]);
+            Assert.Contains("Purchase Failed.", shows[1]);
+            Assert.DoesNotContain("[WelcomeOverlay]", shows[2]);
+            Assert.Equal("10000000", HostRun.Value(output, "PlayerDataManager.get_Coins"));
+        }
+
+        [Fact]
+        public void NewsBannerTapTakesThePlayerToItsGame()
+        {
+            string output = Play(HostRun.ToLobby.Concat(new[] { "call TopBarHUD.ComingSoon", "show", "call NewsOverlay.Link 3",
+                "frames 200", "call MachineSelectionOverlay.OnTapCategory 0", "frames 200", "call Profile.GetTheme",
+                "call Profile.GetGameMode" }).ToArray());
+            Assert.Contains("[NewsOverlay]\n  (button) m_next", output);
+            Assert.Equal("SushiRoll", HostRun.Value(output, "Profile.GetTheme"));
+            Assert.Equal("Slots", HostRun.Value(output, "Profile.GetGameMode"));
+        }
+
+        [Fact]
+        public void SpinSimulatorPrintsTheMachinesPayoutRate()
+        {
+            string output = Play(HostRun.ToLobby.Concat(new[] { "call MainMenuOverlay.OnClickSlots", "call ThemesOverlay.OnTapTheme SushiRoll",
+                "call MachineSelectionOverlay.OnTapCategory 0", "frames 200", "add SpinSimulator", "call SpinSimulator.SimulateSlots",
+                "show" }).ToArray());
+            string simulator = output.Substring(output.LastIndexOf("[SpinSimulator]"));
+            ulong payout = ulong.Parse(simulator.Split('\n').First(l => l.Contains("totalPayout:")).Split(':')[1].Replace(",", ""));
+            string rate = simulator.Split('\n').First(l => l.Contains("rateOfExhaustion:")).Split(':')[1].Trim();
+            // 1,000 spins at a total bet of 1,000: the payout over the coins lost a spin.
+            Assert.True(payout < 1000000UL);
+            Assert.Equal((payout / ((1000000UL - payout) / 1000UL)).ToString(), rate);
+        }
+    }
+
+    /// <summary>The analytics the lobby's jobs send, and the scene's effects and log viewer, in this
+    /// process.</summary>
+    public class ExtrasEngineTests : EngineTest
+    {
+        private static void Pump(int p_frames) { EngineLoop.RunUntil(() => false, p_frames); }
+
+        [Fact]
+        public void NewsTapIsRecordedByDeltaDnaAndAppsFlyer()
+        {
+            using (GameServer.GameServer server = GameServer.GameServer.Start(0))
+            {
+                Environment.SetEnvironmentVariable("CASINO_SERVER_URL", server.BaseUrl);
+                try
+                {
+                    EngineLoop.SceneBuilder = Host.BootScene.Build;
+                    EngineLoop.Boot(0);
+                    Pump(600);
+                    UnityEngine.Object.FindObjectOfType<AgeRangeOverlay>().Close();
+                    Pump(300);
+                    for (int i = 0; i < 10; i++) { UnityEngine.Object.FindObjectOfType<TutorialOverlay>().NextScreen(); Pump(60); }
+                    Pump(300);
+                    int events = DDNA.Instance.RecordedEvents.Count, tracked = AppsFlyer.TrackedEvents.Count;
+                    BaseCanvas<TopBarHUD>.Instance.ComingSoon();
+                    Pump(60);
+                    NewsOverlay.Instance.Link(3);
+                    Pump(60);
+                    GameEvent news = DDNA.Instance.RecordedEvents.Skip(events).Single(e => e.Name == "newsTracking");
+                    Assert.Equal(4, news.Parameters["newsBannerPos"]);
+                    Assert.Contains(AppsFlyer.TrackedEvents.Skip(tracked), e => e.Name == "Location: Slots Menu" && e.Values["From"] == "MainMenu");
+                }
+                finally
+                {
+                    Environment.SetEnvironmentVariable("CASINO_SERVER_URL", null);
+                }
+            }
+        }
+
+        [Fact]
+        public void LogViewerDrawsEachFrameAndSpaceBarTogglesRainAndWind()
+        {
+            Spawn<ReporterGUI>();
+            DemoScriptStartRainOnSpaceBar rain = Spawn<DemoScriptStartRainOnSpaceBar>();
+            Pump(2);
+            Assert.False(rain.RainScript.EnableWind);
+            Input.Press(KeyCode.Space);
+            Pump(1);
+            Assert.Equal(1f, rain.RainScript.RainIntensity);
+            Assert.True(rain.RainScript.EnableWind);
+            Input.Press(KeyCode.Space);
+            Pump(1);
+            Assert.Equal(0f, rain.RainScript.RainIntensity);
+        }
+    }
+}
