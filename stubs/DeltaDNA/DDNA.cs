@@ -1,7 +1,8 @@
 // Stand-in for the DeltaDNA analytics SDK's entry point (DDNA, its Singleton<T> base and the Android
 // notifications helper): nothing is sent; every recorded event is kept in memory (RecordedEvents),
-// and Engage answers, on the next frame, with the campaign that engage.json (beside this assembly)
-// holds for the decision point, or with no campaign (an engagement with empty JSON).
+// and Engage answers, on the next frame, with the campaign that engage.json (beside this assembly, or
+// the file the setting CASINO_ENGAGE_FILE names) holds for the decision point, or with no campaign
+// (an engagement with empty JSON).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -65,7 +66,8 @@ namespace DeltaDNA
 
         private static Dictionary<string, object> Campaign(string p_decisionPoint)
         {
-            string path = Path.Combine(Path.GetDirectoryName(typeof(DDNA).Assembly.Location), "engage.json");
+            string path = Environment.GetEnvironmentVariable("CASINO_ENGAGE_FILE")
+                ?? Path.Combine(Path.GetDirectoryName(typeof(DDNA).Assembly.Location), "engage.json");
             var campaigns = File.Exists(path) ? MiniJSON.Json.Deserialize(File.ReadAllText(path)) as Dictionary<string, object> : null;
             object campaign;
             if (campaigns == null || !campaigns.TryGetValue(p_decisionPoint, out campaign)) return new Dictionary<string, object>();

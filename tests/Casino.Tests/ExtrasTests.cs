@@ -19,8 +19,9 @@ namespace Casino.Tests
         [Fact]
         public void WelcomeOffersOpenInTurnAfterALoginAndATapBuysUnpaid()
         {
-            Play(HostRun.ToLobby);
-            // The next start: the bundle campaign, then the annuity, each tap a purchase that is not paid.
+            Play(HostRun.ToLobby.Concat(new[] { "call FacebookLoginOverlay.Open", "call FacebookLoginOverlay.OnClickAccept", "frames 600" }).ToArray());
+            // The next start: the bundle campaign, the annuity (each tap a purchase that is not paid), then the
+            // inbox notice of a Facebook player.
             string output = Play("frames 120", "show", "call WelcomeOverlay.OnTapBanner", "frames 120", "show",
                 "call WelcomeOverlay.OnTapBanner", "frames 60", "show", "call PlayerDataManager.get_Coins");
             string[] shows = output.Split("> show").Skip(1).ToArray();
@@ -29,7 +30,24 @@ namespace Casino.Tests
             Assert.Contains("[WelcomeOverlay]\n  m_vipCoinText: 7 MILLION", shows[1]);
             Assert.Contains("Purchase Failed.", shows[1]);
             Assert.DoesNotContain("[WelcomeOverlay]", shows[2]);
-            Assert.Equal("10000000", HostRun.Value(output, "PlayerDataManager.get_Coins"));
+            Assert.Contains("m_txtTitle: NOTICE\n  m_txtMessage: You have 2 unread messages", shows[2]);
+            // The Facebook bonus only: nothing was bought.
+            Assert.Equal("15000000", HostRun.Value(output, "PlayerDataManager.get_Coins"));
+        }
+
+        [Fact]
+        public void FreeCoinsOfferOpensTheShopAndDropsTheOffersAfterIt()
+        {
+            string campaigns = System.IO.Path.Combine(m_dataDir, "..", Guid.NewGuid().ToString("N") + ".json");
+            System.IO.File.WriteAllText(campaigns, "{\"Bundle\": {\"parameters\": {\"freeCoins\": 1}, \"image\": {\"url\": \"images/welcome_coin_sale.png\"}}, "
+                + "\"Annuity\": {\"parameters\": {\"productID\": \"com.meldazo.glamourcasinohd.vipgold\"}, \"image\": {\"url\": \"images/welcome_vip_offer.png\"}}}");
+            var settings = new System.Collections.Generic.Dictionary<string, string> { { "CASINO_ENGAGE_FILE", campaigns } };
+            HostRun.Run(m_dataDir, m_server.BaseUrl, settings, HostRun.ToLobby);
+            string output = HostRun.Run(m_dataDir, m_server.BaseUrl, settings, "frames 120", "call WelcomeOverlay.OnTapBanner", "frames 120", "show");
+            System.IO.File.Delete(campaigns);
+            string after = output.Substring(output.IndexOf("> call WelcomeOverlay.OnTapBanner"));
+            Assert.Contains("[ShopOverlay]", after);
+            Assert.DoesNotContain("[WelcomeOverlay]", after);
         }
 
         [Fact]
