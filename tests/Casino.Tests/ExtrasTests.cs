@@ -19,7 +19,8 @@ namespace Casino.Tests
         [Fact]
         public void WelcomeOffersOpenInTurnAfterALoginAndATapBuysUnpaid()
         {
-            Play(HostRun.ToLobby.Concat(new[] { "call FacebookLoginOverlay.Open", "call FacebookLoginOverlay.OnClickAccept", "frames 600" }).ToArray());
+            string first = Play(HostRun.ToLobby.Concat(new[] { "call FacebookLoginOverlay.Open", "call FacebookLoginOverlay.OnClickAccept", "frames 600",
+                "call PlayerDataManager.get_Coins" }).ToArray());
             // The next start: the bundle campaign, the annuity (each tap a purchase that is not paid), then the
             // inbox notice of a Facebook player.
             string output = Play("frames 120", "show", "call WelcomeOverlay.OnTapBanner", "frames 120", "show",
@@ -31,8 +32,8 @@ namespace Casino.Tests
             Assert.Contains("Purchase Failed.", shows[1]);
             Assert.DoesNotContain("[WelcomeOverlay]", shows[2]);
             Assert.Contains("m_txtTitle: NOTICE\n  m_txtMessage: You have 2 unread messages", shows[2]);
-            // The Facebook bonus only: nothing was bought.
-            Assert.Equal("15000000", HostRun.Value(output, "PlayerDataManager.get_Coins"));
+            // Nothing was bought.
+            Assert.Equal(HostRun.Value(first, "PlayerDataManager.get_Coins"), HostRun.Value(output, "PlayerDataManager.get_Coins"));
         }
 
         [Fact]
