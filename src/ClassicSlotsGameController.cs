@@ -544,6 +544,7 @@ public class ClassicSlotsGameController : MonoManager<ClassicSlotsGameController
 			eventValue.Add("Jackpot Type", "Mega");
 			MonoManager<AudioManager>.Instance.PlaySound ("slotsjackpot");
 			BaseBundledOverlay<MegaJackpotOverlay>.Instance.Open();
+			MonoManager<ProgressiveJackpotManager>.Instance.WinClassicSlotsJackpot((ClassicThemes)(Profile.GetCurrentChapter() - 1), (BettingTier)Profile.GetBetCategory());
             CasinoGPGManager.Instance.UpdatePlayerAchievement("MEGA_JACKPOT_ACHIEVEMENT_ID");
 			yield return new WaitForSeconds (4);
 			BaseBundledOverlay<MegaJackpotOverlay>.Instance.Close ();
