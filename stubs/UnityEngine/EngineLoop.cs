@@ -581,7 +581,8 @@ namespace UnityEngine
         /// names its placeholder's object, adds those components to it, sets whether it starts
         /// active and sets the placeholder component's own serialized fields; an element's
         /// "$parent" names the field holding the object it sits under, or a child row;
-        /// "$children" lists child objects made under it, each in the same form.</summary>
+        /// "$children" lists child objects made under it, each in the same form; "$prefab": true makes
+        /// a referenced object a prefab (an asset outside the scene, as a pool's item prefab).</summary>
         private static void ApplyPrefabData(Component p_component)
         {
             var types = new List<Type>();
@@ -682,6 +683,11 @@ namespace UnityEngine
                 BindPersistentCall(holder, p_placeholder as Component, call, p_owner, p_file);
             if (p_data["$group"] != null) BindToggleGroup(holder, (string)p_data["$group"], p_owner);
             if (p_data["$active"] != null) holder.SetActive((bool)p_data["$active"]);
+            if (p_data["$prefab"] != null && (bool)p_data["$prefab"])
+            {
+                holder.transform.SetParent(null, false);
+                SetAsset(holder, true);
+            }
         }
 
         /// <summary>"$children": objects made under the object, each an element (its "$name", "$add",

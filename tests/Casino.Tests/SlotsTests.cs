@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using Xunit;
 
@@ -142,6 +143,35 @@ namespace Casino.Tests
             Assert.Contains("[MainMenuOverlay]", output.Substring(output.LastIndexOf("> show")));
             Assert.DoesNotContain("[SlotsHUD]", output.Substring(output.LastIndexOf("> show")));
             Assert.Equal("True", HostRun.Value(output, "PlayerDataManager.get_TutorialDone"));
+        }
+            [Fact]
+        public void TheServersJackpotPoolsShowAndTheCumulativeMeterPaysItsPot()
+        {
+            Func<int, string[]> blocks = n => Enumerable.Repeat("frames 600", n).ToArray();
+            string[] levelUp = { "call LevelUpOverlay.OnClickClose" };
+            // Seed 7: SushiRoll at the highest Beginner bet reaches level 4 (WildWest's) in four blocks, its bonus game on the way.
+            var lines = s_openSushiRoll.Concat(new[] { "call SlotsHUD.OnClickMaxBet", "call SlotsHUD.OnClickAutoSpin" })
+                .Concat(blocks(1)).Concat(levelUp).Concat(blocks(1)).Append("call SpecialOfferOverlay.OnClickClose").Concat(blocks(1))
+                .Concat(Enumerable.Range(0, 11).Select(i => "call WasabiBlitzController.OnItemSelected m_item" + i)).Append("frames 300")
+                .Concat(blocks(1)).Concat(levelUp).Append("call SlotsHUD.OnClickStop").Concat(blocks(1))
+                .Concat(new[] { "call SpecialOfferOverlay.OnClickClose", "frames 300", "call TopBarHUD.OnClickBack", "frames 120", "show",
+                    "call ThemesOverlay.OnTapTheme WildWest", "frames 120", "call ThemesOverlay.OnTapTheme WildWest",
+                    "call MachineSelectionOverlay.OnTapCategory 0", "frames 200", "call SlotsHUD.OnClickMaxBet", "call SlotsHUD.OnClickAutoSpin" })
+                // WildWest's meter fills with the K symbols collected; the level-ups and the level-5 gift wait for the player.
+                .Concat(blocks(2)).Concat(levelUp).Concat(blocks(1)).Append("call MysteryGiftUnlockPopupOverlay.Close").Concat(blocks(6))
+                .Concat(levelUp).Concat(blocks(7)).Concat(levelUp).Concat(blocks(10)).Concat(levelUp).Concat(blocks(7)).Append("show")
+                .Concat(blocks(1)).Append("show");
+            string output = Play(lines.ToArray());
+            string menu = output.Substring(output.IndexOf("> call TopBarHUD.OnClickBack"));
+            menu = menu.Substring(0, menu.IndexOf("> call ThemesOverlay.OnTapTheme WildWest"));
+            // PirateQuest's, JewelRush's and SugarLand's Mega pools at Beginner, as the server's seed holds them.
+            Assert.Equal(3, menu.Split("m_jackpotText: 10,000,000").Length - 1);
+            string before = output.Substring(output.LastIndexOf("> show", output.LastIndexOf("> show") - 1));
+            Assert.Contains("[CumulativeOverlay]\n  m_rewardText: 544,000", before);
+            string after = output.Substring(output.LastIndexOf("> show"));
+            Assert.Contains("m_titleText: GOAL REACHED", after);
+            Assert.Contains("You've won 552,000 Coins", after); // the pot with the paying spin's own 8,000 share
+            Assert.Contains("[CumulativeOverlay]\n  m_rewardText: 8,000", after);
         }
     }
 }
