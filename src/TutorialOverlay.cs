@@ -4,9 +4,9 @@ using UnityEngine.UI;
 /// <summary>
 /// First-play slots tutorial, shown to a new player until it is done once, on the first theme's
 /// machine. It runs through screens 0 to 9. On the spin screens (2, 5 and 8) the player spins the
-/// slot machine, which lands on the
-/// tutorial's fixed symbols for that screen and calls NextScreen when the spin is over; every
-/// other screen moves on with a tap. The last tap marks the tutorial done and closes it.
+/// slot machine, which lands on the tutorial's fixed symbols for that screen and calls NextScreen
+/// when the spin is over; every other screen moves on with a tap. The last tap marks the tutorial
+/// done and closes it.
 /// </summary>
 public class TutorialOverlay : BaseOverlay<TutorialOverlay>
 {
