@@ -9,7 +9,7 @@ namespace Casino.Tests
     public class SocialTests : HostTest
     {
         /// <summary>From the lobby, the Facebook login overlay's accept button.</summary>
-        private static readonly string[] ToFacebook = HostRun.ToLobby.Concat(new[] { "call FacebookLoginOverlay.Open",
+        private static readonly string[] ToFacebook = HostRun.ToLobby.Concat(new[] { "call PlayerDataManager.get_Coins", "call FacebookLoginOverlay.Open",
             "call FacebookLoginOverlay.OnClickAccept", "frames 600", "call PlayerDataManager.get_Coins" }).ToArray();
 
         private string Run(params string[] p_script)
@@ -17,13 +17,20 @@ namespace Casino.Tests
             return HostRun.Run(m_dataDir, m_server.BaseUrl, p_script);
         }
 
+        /// <summary>How the coins each `call PlayerDataManager.get_Coins` read changed from the read before.</summary>
+        private static long[] CoinSteps(string p_output)
+        {
+            long[] coins = HostRun.Values(p_output, "PlayerDataManager.get_Coins").Select(long.Parse).ToArray();
+            return coins.Skip(1).Select((c, i) => c - coins[i]).ToArray();
+        }
+
         [Fact]
         public void FacebookLoginCreditsItsBonusOnceAndLogsInAgainOnTheNextStart()
         {
             string first = Run(ToFacebook.Append("call PlayerDataManager.get_GetUserId").ToArray());
-            Assert.Equal("15000000", HostRun.Value(first, "PlayerDataManager.get_Coins"));
+            Assert.Equal(new long[] { 5000000 }, CoinSteps(first));
             string second = Run("call PlayerDataManager.get_Coins", "call PlayerDataManager.get_GetUserId", "call PlayerDataManager.get_LinkedFacebookID");
-            Assert.Equal("15000000", HostRun.Value(second, "PlayerDataManager.get_Coins"));
+            Assert.Equal(HostRun.Values(first, "PlayerDataManager.get_Coins").Last(), HostRun.Value(second, "PlayerDataManager.get_Coins"));
             Assert.Equal(HostRun.Values(first, "PlayerDataManager.get_GetUserId").Last(), HostRun.Value(second, "PlayerDataManager.get_GetUserId"));
             Assert.Equal("10000001", HostRun.Value(second, "PlayerDataManager.get_LinkedFacebookID"));
         }
@@ -36,7 +43,7 @@ namespace Casino.Tests
             string claimed = output.Substring(output.IndexOf("> call AcceptGifts.ClaimSendAll"));
             Assert.Contains("Received <i>1,000,000</i> coins from <i>Admin</i>", claimed);
             Assert.Contains("Received <i>100,000</i> coins from <i>[Admin] Refer a Friend</i>", claimed);
-            Assert.Equal("16600000", HostRun.Values(output, "PlayerDataManager.get_Coins").Last());
+            Assert.Equal(new long[] { 5000000, 1600000 }, CoinSteps(output));
             Assert.DoesNotContain("m_name:", output.Substring(output.IndexOf("> call AcceptGifts.CloseResult")));
         }
 
@@ -63,7 +70,7 @@ namespace Casino.Tests
             string claim = output.Substring(output.IndexOf("> call AcceptGiftsItem.Claim"));
             Assert.Contains("You received a gift from Admin worth 500,000 coins.", claim);
             Assert.Contains("m_txtGiftsNotif: 1", claim);
-            Assert.Equal("15500000", HostRun.Values(output, "PlayerDataManager.get_Coins").Last());
+            Assert.Equal(new long[] { 5000000, 500000 }, CoinSteps(output));
         }
 
         [Fact]
@@ -85,13 +92,13 @@ namespace Casino.Tests
             string output = Run(HostRun.ToLobby.Concat(new[] { "call PlayerDataManager.ForceSetExp 230000",
                 "call MansionManager.AddMaterial Bricks 5", "call MansionManager.AddMaterial Wood 5", "call MansionManager.AddMaterial Chandelier 1",
                 "call MansionManager.AddMaterial Statue 1", "call MansionManager.AddMaterial Tiles 1", "call MansionOverlay.Open",
-                "call MansionLawnRoomButton.OnTapButton", "show", "click m_buildButton", "call MansionManager.GetRoomLevel ReceivingArea",
+                "call MansionLawnRoomButton.OnTapButton", "show", "call PlayerDataManager.get_Coins", "click m_buildButton", "call MansionManager.GetRoomLevel ReceivingArea",
                 "call MansionManager.GetMaterialCount Bricks", "call PlayerDataManager.get_Coins", "call MansionRoomItem.OnTapCollectButton 0",
                 "call PlayerDataManager.get_Coins", "call MansionRoomItem.OnTapCollectButton 0", "call PlayerDataManager.get_Coins" }).ToArray());
             Assert.Contains("BUILD\n1M", output.Substring(output.IndexOf("> call MansionLawnRoomButton.OnTapButton")).Replace("\r", ""));
             Assert.Equal("1", HostRun.Value(output, "MansionManager.GetRoomLevel ReceivingArea"));
             Assert.Equal("0", HostRun.Value(output, "MansionManager.GetMaterialCount Bricks"));
-            Assert.Equal(new[] { "9000000", "9010000", "9010000" }, HostRun.Values(output, "PlayerDataManager.get_Coins"));
+            Assert.Equal(new long[] { -1000000, 10000, 0 }, CoinSteps(output));
         }
 
         [Fact]
@@ -108,7 +115,7 @@ namespace Casino.Tests
             Assert.Contains("[DesignHomeTutorialOverlay]", output.Substring(output.IndexOf("> call TopBarHUD.OnClickDesignHome")));
             Assert.Contains("rewardText: 300K", output.Substring(output.IndexOf("> call DesignHomeReward.OnTapAnywhere")));
             Assert.Contains("Room shared successfully! Here's 50,000 coins!", output.Substring(output.IndexOf("> click shareBtn")));
-            Assert.Equal(new[] { "15000000", "15300000", "15350000" }, HostRun.Values(output, "PlayerDataManager.get_Coins"));
+            Assert.Equal(new long[] { 5000000, 300000, 50000 }, CoinSteps(output));
         }
 
         [Fact]
