@@ -653,7 +653,6 @@ public class MainMenuOverlay : BaseBundledOverlay<MainMenuOverlay>
         if (data.GetApplinkType() == ApplinkType.REWARD)
         {
             ulong coin = data.GetValue<ulong>();
-            MonoManager<PlayerDataManager>.Instance.AddPlayerCoins(coin, "ApplinkRewards");
             BaseBundledOverlay<FreeCoinsOverlay>.Instance.OpenReward(data, applink.m_linkdata, BaseCanvas<WelcomeOverlay>.Instance.Open);
 
             Dictionary<string, string> purchase = new Dictionary<string, string>();

@@ -77,10 +77,11 @@ namespace Casino.Tests
         public void SharedLinkRewardIsPaidOncePerLink()
         {
             var settings = new Dictionary<string, string> { ["CASINO_FB_APP_LINK"] = "https://fb.me/casino?sub1=promo_double" };
-            HostRun.Run(m_dataDir, m_server.BaseUrl, HostRun.ToLobby);
-            string second = HostRun.Run(m_dataDir, m_server.BaseUrl, settings, "show");
+            string first = HostRun.Run(m_dataDir, m_server.BaseUrl, HostRun.ToLobby.Append("call PlayerDataManager.get_Coins").ToArray());
+            string second = HostRun.Run(m_dataDir, m_server.BaseUrl, settings, "show", "call PlayerDataManager.get_Coins");
             Assert.Contains("[FreeCoinsOverlay]", second);
             Assert.Contains("m_totalCoinstxt: 600,000", second);
+            Assert.Equal(600000, long.Parse(HostRun.Value(second, "PlayerDataManager.get_Coins")) - long.Parse(HostRun.Value(first, "PlayerDataManager.get_Coins")));
             string third = HostRun.Run(m_dataDir, m_server.BaseUrl, settings, "show");
             Assert.DoesNotContain("[FreeCoinsOverlay]", third);
             Assert.Contains("Sorry, you already claimed this reward", third);
