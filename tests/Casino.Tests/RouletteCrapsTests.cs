@@ -5,12 +5,20 @@ using Xunit;
 namespace Casino.Tests
 {
     /// <summary>The roulette and craps tables entered from the lobby through a city, run in the host on
-    /// seed 7: a chip is a chip button's call and a finger's touch on the table's spot.</summary>
+    /// seed 7 (craps on s_crapsSeed): a chip is a chip button's call and a finger's touch on the table's spot.</summary>
     public class RouletteCrapsTests : HostTest
     {
         private string Run(params string[] p_lines)
         {
             return HostRun.Run(m_dataDir, m_server.BaseUrl, HostRun.ToLobby.Concat(p_lines).ToArray());
+        }
+
+        /// <summary>A seed whose first throws after the start's tutorial spins are 8, 7, 12, 9, 4.</summary>
+        private static readonly System.Collections.Generic.Dictionary<string, string> s_crapsSeed = new() { ["CASINO_RANDOM_SEED"] = "112803" };
+
+        private string RunCraps(params string[] p_lines)
+        {
+            return HostRun.Run(m_dataDir, m_server.BaseUrl, s_crapsSeed, HostRun.ToLobby.Concat(p_lines).ToArray());
         }
 
         private static string[] Chip(int p_index, string p_spot)
@@ -21,6 +29,13 @@ namespace Casino.Tests
         private static string[] CrapsChip(string p_spot)
         {
             return new[] { "call CrapsHUD.OnClickChip 0", "touch " + p_spot };
+        }
+
+        /// <summary>How the coins read by each `call PlayerDataManager.get_Coins` changed from the one before.</summary>
+        private static long[] Changes(string p_output)
+        {
+            long[] coins = HostRun.Values(p_output, "PlayerDataManager.get_Coins").Select(long.Parse).ToArray();
+            return coins.Skip(1).Select((c, i) => c - coins[i]).ToArray();
         }
 
         private static readonly string[] s_roll = { "touch SwipeArea -2 0", "frames 120" };
@@ -52,12 +67,13 @@ namespace Casino.Tests
         public void RouletteSpinPaysTheSpotsCoveringTheResult()
         {
             string output = Run(new[] { "call MainMenuOverlay.OnClickRoulette", "click City1" }
-                .Concat(Chip(0, "Straight36")).Concat(Chip(1, "Red"))
-                .Concat(new[] { "call RouletteHUD.OnClickSpin", "call RouletteGameController.StopSpin", "call PlayerDataManager.get_Coins", "show" }).ToArray());
-            // 36 red: 10,000 straight up pays 35 to 1 and 20,000 on red 1 to 1, stakes back; 30,000 staked.
-            Assert.Equal("10370000", HostRun.Value(output, "PlayerDataManager.get_Coins"));
-            Assert.Contains("m_resultText: 36", output);
-            Assert.Contains("m_valueText: 36", output);
+                .Concat(Chip(0, "Straight27")).Concat(Chip(1, "Red"))
+                .Concat(new[] { "call PlayerDataManager.get_Coins", "call RouletteHUD.OnClickSpin", "call RouletteGameController.StopSpin",
+                    "call PlayerDataManager.get_Coins", "show" }).ToArray());
+            // 27 red: 10,000 straight up pays 35 to 1 and 20,000 on red 1 to 1, stakes back; 30,000 staked.
+            Assert.Equal(new long[] { 370000 }, Changes(output));
+            Assert.Contains("m_resultText: 27", output);
+            Assert.Contains("m_valueText: 27", output);
             Assert.Contains("m_messageText: 400,000", output);
         }
 
@@ -75,8 +91,8 @@ namespace Casino.Tests
         [Fact]
         public void CrapsTakesLineBetsOnTheComeOutComeBetsOnAPointAndOddsOnlyOnItsComePoint()
         {
-            // Seed 7 rolls 8 (point), 7 (seven out), 12, 9 (point), 4 (the come bet moves to its point).
-            string output = Run(new[] { "call MainMenuOverlay.OnClickCraps", "click City1" }
+            // The seed rolls 8 (point), 7 (seven out), 12, 9 (point), 4 (the come bet moves to its point).
+            string output = RunCraps(new[] { "call MainMenuOverlay.OnClickCraps", "click City1" }
                 .Concat(CrapsChip("Come")).Concat(CrapsChip("PassLine")).Concat(new[] { "call CrapsHUD.get_TotalBet" }).Concat(s_roll)
                 .Concat(CrapsChip("PassLine")).Concat(CrapsChip("Come")).Concat(CrapsChip("ComeOdds8"))
                 .Concat(new[] { "call CrapsHUD.get_TotalBet" }).Concat(s_roll)
@@ -89,32 +105,32 @@ namespace Casino.Tests
         [Fact]
         public void CrapsRollSettlesEveryBetByTheRule()
         {
-            string output = Run(new[] { "call MainMenuOverlay.OnClickCraps", "click City1" }
+            string output = RunCraps(new[] { "call MainMenuOverlay.OnClickCraps", "click City1", "call PlayerDataManager.get_Coins" }
                 .Concat(CrapsChip("PassLine")).Concat(CrapsChip("Place8")).Concat(s_roll)
                 .Concat(new[] { "show", "call PlayerDataManager.get_Coins" }).Concat(s_roll)
                 .Concat(new[] { "call PlayerDataManager.get_Coins" }).ToArray());
             // 8 pays the place bet 7 to 6 and makes the point; 7 then loses the pass line.
             Assert.Contains("m_messageText: 11,666", output);
-            Assert.Equal(new[] { "10011666", "10001666" }, HostRun.Values(output, "PlayerDataManager.get_Coins"));
+            Assert.Equal(new long[] { 11666, -10000 }, Changes(output));
         }
 
         [Fact]
         public void CrapsOneRollBetsPayTheirOddsOnTwelve()
         {
-            // Seed 7's third roll is 12: field 3 x, twelve 30 to 1, any craps 7 to 1, C and E 3.5 to 1,
+            // The seed's third roll is 12: field 3 x, twelve 30 to 1, any craps 7 to 1, C and E 3.5 to 1,
             // don't pass 1 to 1; the seven loses; the twelve's popup opens.
-            string output = Run(new[] { "call MainMenuOverlay.OnClickCraps", "click City1" }.Concat(CrapsChip("PassLine")).Concat(s_roll).Concat(s_roll)
+            string output = RunCraps(new[] { "call MainMenuOverlay.OnClickCraps", "click City1", "call PlayerDataManager.get_Coins" }.Concat(CrapsChip("PassLine")).Concat(s_roll).Concat(s_roll)
                 .Concat(new[] { "call PlayerDataManager.get_Coins" }).Concat(CrapsChip("Field")).Concat(CrapsChip("AnyCraps"))
                 .Concat(CrapsChip("Craps12")).Concat(CrapsChip("CrapsEleven")).Concat(CrapsChip("Seven")).Concat(CrapsChip("DontPass"))
                 .Concat(new[] { "touch SwipeArea -2 0", "frames 62", "show", "call PlayerDataManager.get_Coins" }).ToArray());
-            Assert.Equal(new[] { "9990000", "10425000" }, HostRun.Values(output, "PlayerDataManager.get_Coins"));
+            Assert.Equal(new long[] { -10000, 435000 }, Changes(output));
             Assert.Contains("[TwelveOverlay]", output);
         }
 
         [Fact]
         public void CrapsRebetPlacesTheLastRollsChipsAgain()
         {
-            string output = Run(new[] { "call MainMenuOverlay.OnClickCraps", "click City1" }
+            string output = RunCraps(new[] { "call MainMenuOverlay.OnClickCraps", "click City1" }
                 .Concat(CrapsChip("PassLine")).Concat(CrapsChip("Place8")).Concat(s_roll).Concat(s_roll)
                 .Concat(new[] { "call CrapsHUD.get_TotalBet", "call CrapsGameController.Rebet", "call CrapsHUD.get_TotalBet" }).ToArray());
             Assert.Equal(new[] { "0", "10000" }, HostRun.Values(output, "CrapsHUD.get_TotalBet"));
