@@ -2827,25 +2827,25 @@ public class PlayerDataManager : MonoManager<PlayerDataManager>
 
                         case VideoPokerType.TripleDouble:
                             {
-                                m_videoPokerTripleDouble.gamePlayed = m_gamesPlayed;
-                                m_videoPokerTripleDouble.gameBet = m_amountBet;
-                                m_videoPokerTripleDouble.gameAmountWon = m_amountWon;
+                                m_gamesPlayed = m_videoPokerTripleDouble.gamePlayed;
+                                m_amountBet = m_videoPokerTripleDouble.gameBet;
+                                m_amountWon = m_videoPokerTripleDouble.gameAmountWon;
                             }
                             break;
 
                         case VideoPokerType.JacksOrBetter:
                             {
-                                m_videoPokerJackOrBetter.gamePlayed = m_gamesPlayed;
-                                m_videoPokerJackOrBetter.gameBet = m_amountBet;
-                                m_videoPokerJackOrBetter.gameAmountWon = m_amountWon;
+                                m_gamesPlayed = m_videoPokerJackOrBetter.gamePlayed;
+                                m_amountBet = m_videoPokerJackOrBetter.gameBet;
+                                m_amountWon = m_videoPokerJackOrBetter.gameAmountWon;
                             }
                             break;
 
                         case VideoPokerType.DeucesWild:
                             {
-                                m_videoPokerDuecesWild.gamePlayed = m_gamesPlayed;
-                                m_videoPokerDuecesWild.gameBet = m_amountBet;
-                                m_videoPokerDuecesWild.gameAmountWon = m_amountWon;
+                                m_gamesPlayed = m_videoPokerDuecesWild.gamePlayed;
+                                m_amountBet = m_videoPokerDuecesWild.gameBet;
+                                m_amountWon = m_videoPokerDuecesWild.gameAmountWon;
                             }
                             break;
                     }
