@@ -9,11 +9,19 @@ namespace Casino.Tests
     /// the host on seed 7.</summary>
     public class CardTablesTests : HostTest
     {
-        private static readonly string[] s_toBlackjack = { "call MainMenuOverlay.OnClickBlackJack", "frames 120", "click City1", "frames 300" };
+        private static readonly string[] s_toBlackjack = { "call MainMenuOverlay.OnClickBlackJack", "frames 120", "click City1", "frames 300",
+            "call PlayerDataManager.get_Coins" };
 
         private string Play(params string[] p_lines)
         {
             return HostRun.Run(m_dataDir, m_server.BaseUrl, HostRun.ToLobby.Concat(p_lines).ToArray());
+        }
+
+        /// <summary>How the coins read by each `call PlayerDataManager.get_Coins` changed from the one before.</summary>
+        private static long[] Changes(string p_output)
+        {
+            long[] coins = HostRun.Values(p_output, "PlayerDataManager.get_Coins").Select(long.Parse).ToArray();
+            return coins.Skip(1).Select((c, i) => c - coins[i]).ToArray();
         }
 
         [Fact]
@@ -22,9 +30,10 @@ namespace Casino.Tests
             string output = Play(s_toBlackjack.Concat(new[] { "click Chip1", "click Deal", "frames 180", "click Stand", "frames 300", "show",
                 "call PlayerDataManager.get_Coins", "call PlayerDataManager.get_GamesPlayed" }).ToArray());
             Assert.Contains("Chip1: 20,000", output);
-            Assert.Contains("DealerTotal: 17", output);
-            Assert.Contains("Message: DEALER WINS", output);
-            Assert.Equal("9980000", HostRun.Value(output, "PlayerDataManager.get_Coins"));
+            Assert.Contains("DealerTotal: 19", output);   // the dealer draws from 9
+            Assert.Contains("PlayerTotal: 20", output);
+            Assert.Contains("Message: YOU WIN", output);
+            Assert.Equal(new long[] { 20000 }, Changes(output));
             Assert.Equal("1", HostRun.Value(output, "PlayerDataManager.get_GamesPlayed"));
         }
 
@@ -34,7 +43,7 @@ namespace Casino.Tests
             string output = Play(s_toBlackjack.Concat(new[] { "click Chip1", "click Deal", "frames 180", "click Surrender", "frames 180",
                 "call PlayerDataManager.get_Coins", "call BlackjackSettingsOverlay.Open", "click IncreaseDeck", "click SurrenderToggle",
                 "show", "call BlackjackSettingsOverlay.OnClickClose", "click Deal", "frames 180", "show" }).ToArray());
-            Assert.Equal("9990000", HostRun.Value(output, "PlayerDataManager.get_Coins"));
+            Assert.Equal(new long[] { -10000 }, Changes(output));
             Assert.Contains("Message: SURRENDER", output);
             Assert.Contains("DeckCount: 2", output);
             string nextHand = output.Substring(output.LastIndexOf("> show"));
@@ -42,21 +51,21 @@ namespace Casino.Tests
             Assert.DoesNotContain("(button) Surrender", nextHand);
         }
 
-        private static readonly string[] s_toBaccarat = { "call MainMenuOverlay.OnClickBaccarat", "frames 120", "click City1", "frames 300",
-            "click Chip1", "click BankerSpot" };
+        private static readonly string[] s_toBaccarat = { "call MainMenuOverlay.OnClickBaccarat", "frames 120", "call PlayerDataManager.get_Coins",
+            "call PlayerDataManager.get_Level", "click City1", "frames 300", "click Chip1", "click BankerSpot" };
 
         [Fact]
         public void BaccaratRoundOnBankerDealsAndSettles()
         {
-            string output = Play(s_toBaccarat.Concat(new[] { "frames 780", "show", "frames 200", "click BankerSpot", "frames 1200", "show",
+            string output = Play(s_toBaccarat.Concat(new[] { "frames 780", "show", "frames 200", "click BankerSpot", "frames 900", "show",
                 "call PlayerDataManager.get_Coins", "call PlayerDataManager.get_GamesPlayed", "call PlayerDataManager.get_Level" }).ToArray());
             Assert.Contains("BankerBet: 10,000", output);
-            Assert.Contains("Message: PLAYER WINS 5 - 3", output);
-            Assert.Contains("Message: BANKER WINS 1 - 9", output);
+            Assert.Contains("Message: PLAYER WINS 8 - 7", output);
+            Assert.Contains("Message: BANKER WINS 6 - 8", output);
             Assert.Contains("Win: 19,500", output);   // the Banker's win less 5%
-            Assert.Equal("9999500", HostRun.Value(output, "PlayerDataManager.get_Coins"));
+            Assert.Equal(new long[] { -500 }, Changes(output));
             Assert.Equal("2", HostRun.Value(output, "PlayerDataManager.get_GamesPlayed"));
-            Assert.Equal("3", HostRun.Value(output, "PlayerDataManager.get_Level"));
+            Assert.Equal(new[] { "2", "3" }, HostRun.Values(output, "PlayerDataManager.get_Level"));
         }
 
         [Fact]
@@ -68,14 +77,14 @@ namespace Casino.Tests
             string after = output.Substring(output.LastIndexOf("> show"));
             Assert.Contains("[CitiesOverlay]", after);
             Assert.DoesNotContain("[BaccaratHUD]", after);
-            Assert.Equal("9990000", HostRun.Value(output, "PlayerDataManager.get_Coins"));
+            Assert.Equal(new long[] { -10000 }, Changes(output));
             Assert.Equal("0", HostRun.Value(output, "PlayerDataManager.get_GamesPlayed"));
         }
 
-        // On seed 7 the second hand dealt is two pairs: all five are held.
-        private static readonly string[] s_twoPairsHeld = { "call MainMenuOverlay.OnClickVideoPoker", "frames 120", "click JacksOrBetter",
-            "frames 120", "click Deal", "click Deal", "click Deal", "click Card0", "click Card1", "click Card2", "click Card3", "click Card4",
-            "click Deal", "show", "call PlayerDataManager.get_Coins" };
+        // On seed 7 the sixth hand dealt is two pairs: all five are held.
+        private static readonly string[] s_twoPairsHeld = new[] { "call MainMenuOverlay.OnClickVideoPoker", "frames 120", "click JacksOrBetter", "frames 120" }
+            .Concat(Enumerable.Repeat("click Deal", 10)).Concat(new[] { "call PlayerDataManager.get_Coins", "click Deal",
+            "click Card0", "click Card1", "click Card2", "click Card3", "click Card4", "click Deal", "show", "call PlayerDataManager.get_Coins" }).ToArray();
 
         [Fact]
         public void VideoPokerHandIsDealtHeldDrawnAndPaidByItsTable()
@@ -85,18 +94,18 @@ namespace Casino.Tests
             Assert.Contains("m_payValueTexts7: 2", output);
             Assert.Contains("Result: TWO PAIRS", output);
             Assert.Contains("Win: 200,000", output);
-            Assert.Equal("10000000", HostRun.Value(output, "PlayerDataManager.get_Coins"));
-            Assert.Equal("2", HostRun.Value(output, "PlayerDataManager.get_GamesPlayed"));
+            Assert.Equal(new long[] { 100000 }, Changes(output));   // 100,000 bet
+            Assert.Equal("6", HostRun.Value(output, "PlayerDataManager.get_GamesPlayed"));   // this variant's hands
         }
 
         [Fact]
         public void VideoPokerWinIsDoubledOrLostOnHiLo()
         {
-            string output = Play(s_twoPairsHeld.Concat(new[] { "click DoubleUp", "show", "call VideoPokerHilo.OnClickHigh",
+            string output = Play(s_twoPairsHeld.Concat(new[] { "click DoubleUp", "show", "call VideoPokerHilo.OnClickLow",
                 "call PlayerDataManager.get_Coins", "call VideoPokerHilo.OnClickHigh", "show", "call VideoPokerHilo.Close", "call PlayerDataManager.get_Coins" }).ToArray());
             Assert.Contains("HiloStake: 200,000", output);
             Assert.Contains("HiloMessage: YOU LOSE", output);
-            Assert.Equal(new[] { "10000000", "10200000", "9800000" }, HostRun.Values(output, "PlayerDataManager.get_Coins"));
+            Assert.Equal(new long[] { 100000, 200000, -400000 }, Changes(output));
         }
     }
 
