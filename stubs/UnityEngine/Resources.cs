@@ -4,6 +4,7 @@
 // names the root's components, each set up from its class's prefab data. Art and prefabs with no
 // file are blank placeholders.
 using System;
+using System.Linq;
 using System.Collections.Generic;
 using System.IO;
 using Newtonsoft.Json;
@@ -56,6 +57,8 @@ namespace UnityEngine
         {
             string file = FindFile(p_path);
             string assetName = Path.GetFileName(p_path);
+            if (p_type == typeof(Object) && file != null && ArtType(file) is Type artType)
+                return AssetBundle.BlankAsset(assetName, artType);
             if (p_type == typeof(TextAsset) || (p_type == typeof(Object) && file != null))
                 return file == null ? null : new TextAsset(File.ReadAllText(file)) { name = assetName };
             if (typeof(ScriptableObject).IsAssignableFrom(p_type))
@@ -63,6 +66,15 @@ namespace UnityEngine
             if (p_type == typeof(GameObject) && file != null)
                 return EngineLoop.PrefabFromData(assetName, file);
             return AssetBundle.BlankAsset(assetName, p_type);
+        }
+
+        /// <summary>An art asset an untyped load finds by its path: its data file names its type
+        /// ({"$type": "SpriteAtlas"}); it loads blank, as art does.</summary>
+        private static Type ArtType(string p_file)
+        {
+            if (!p_file.EndsWith(".json")) return null;
+            string type = (string)(Newtonsoft.Json.Linq.JToken.Parse(File.ReadAllText(p_file)) as Newtonsoft.Json.Linq.JObject)?["$type"];
+            return type == null ? null : typeof(Object).Assembly.GetTypes().FirstOrDefault(t => t.Name == type && typeof(Object).IsAssignableFrom(t));
         }
 
         private static string FindFile(string p_path)
