@@ -5,14 +5,14 @@ using Xunit;
 
 namespace Casino.Tests
 {
-    /// <summary>Keno from the lobby, run in the host on seed 7: city 1, where 10,000,000 coins make
-    /// the stake 100,000.</summary>
+    /// <summary>Keno from the lobby, run in the host on seed 7: city 1, where the start's 10,024,940
+    /// coins make the stake 100,000.</summary>
     public class KenoTests : HostTest
     {
         private string Keno(params string[] p_lines)
         {
             return HostRun.Run(m_dataDir, m_server.BaseUrl, HostRun.ToLobby
-                .Concat(new[] { "call MainMenuOverlay.OnClickKeno", "frames 120", "click City1", "frames 120" })
+                .Concat(new[] { "call MainMenuOverlay.OnClickKeno", "frames 120", "click City1", "frames 120", "call PlayerDataManager.get_Coins" })
                 .Concat(p_lines).ToArray());
         }
 
@@ -20,6 +20,12 @@ namespace Casino.Tests
         private static string[] Shown(string p_output, string p_text)
         {
             return Regex.Matches(p_output, "^  " + p_text + ": (.*)$", RegexOptions.Multiline).Select(m => m.Groups[1].Value.Trim()).ToArray();
+        }
+
+        /// <summary>The coins read on entering the table, plus that change, as the HUD shows them.</summary>
+        private static string Coins(string p_output, long p_change)
+        {
+            return (long.Parse(HostRun.Value(p_output, "PlayerDataManager.get_Coins")) + p_change).ToString("N0", System.Globalization.CultureInfo.InvariantCulture);
         }
 
         [Fact]
@@ -51,31 +57,33 @@ namespace Casino.Tests
         [Fact]
         public void RoundsChargeTheStakeEachAZeroHitRoundOnEightSpotsIsFreeAndTheTotalIsCreditedAtTheEnd()
         {
-            string[] picks = Enumerable.Range(1, 8).Select(i => "click Tile" + i).ToArray();
+            // Seed 7's second round draws none of these eight.
+            string[] picks = new[] { 1, 2, 3, 4, 5, 7, 8, 9 }.Select(i => "click Tile" + i).ToArray();
             string[] stake = Enumerable.Repeat("click BetDown", 6).Concat(Enumerable.Repeat("click RoundsUp", 3)).ToArray();
             string[] rounds = Enumerable.Range(0, 12).SelectMany(i => new[] { "frames 3600", "show" }).ToArray();
             string output = Keno(picks.Concat(stake).Concat(new[] { "click Play", "show" }).Concat(rounds).ToArray());
+            string start = Coins(output, -10000), end = Coins(output, -100000 + 1700000);
             output = output.Substring(output.IndexOf("> click Play"));
             string[] coins = Shown(output, "m_coinsText"), left = Shown(output, "m_NumBets"), won = Shown(output, "m_totalWinningstext");
             int bonus = System.Array.IndexOf(won, "BONUS PLAY");
-            Assert.Equal(new[] { "9,990,000", "10" }, new[] { coins[0], left[0] });
+            Assert.Equal(new[] { start, "10" }, new[] { coins[0], left[0] });
             // The free round charges nothing and leaves the paid rounds to go as they were.
             Assert.True(bonus > 0);
             Assert.Equal(coins[bonus - 1], coins[bonus]);
             Assert.Equal(left[bonus - 1], left[bonus]);
-            Assert.Equal("10,800,000", coins.Last());
-            Assert.Contains("Total Coins Won = 900,000", output);
+            Assert.Equal(end, coins.Last());
+            Assert.Contains("Total Coins Won = 1.7M", output);
         }
 
         [Fact]
         public void ARoundPaysTheStakeTimesTheTableForItsHits()
         {
-            // Seed 7's first round draws 4, 9, 30 and 31 but not 50: four hits of five pay 150 times.
-            string output = Keno("click Tile4", "click Tile9", "click Tile30", "click Tile31", "click Tile50", "click Play", "frames 4000", "show");
+            // Seed 7's first round after the start draws 9, 31, 33 and 36 but not 50: four hits of five pay 150 times.
+            string output = Keno("click Tile9", "click Tile31", "click Tile33", "click Tile36", "click Tile50", "click Play", "frames 4000", "show");
             string[] drawn = Shown(output, @"History\d+");
             Assert.Equal(20, drawn.Distinct().Count());
-            Assert.Equal(4, new[] { "4", "9", "30", "31", "50" }.Count(drawn.Contains));
-            Assert.Equal("24,900,000", Shown(output, "m_coinsText").Last());
+            Assert.Equal(4, new[] { "9", "31", "33", "36", "50" }.Count(drawn.Contains));
+            Assert.Equal(Coins(output, -100000 + 150 * 100000), Shown(output, "m_coinsText").Last());
         }
     }
 }
@@ -89,13 +97,19 @@ namespace Casino.Tests
         private string Bingo(params string[] p_lines)
         {
             return HostRun.Run(m_dataDir, m_server.BaseUrl, HostRun.ToLobby
-                .Concat(new[] { "call MainMenuOverlay.OnClickBingo", "frames 120", "click City1", "frames 120" })
+                .Concat(new[] { "call MainMenuOverlay.OnClickBingo", "frames 120", "click City1", "frames 120", "call PlayerDataManager.get_Coins" })
                 .Concat(p_lines).ToArray());
         }
 
         private static string[] Shown(string p_output, string p_text)
         {
             return Regex.Matches(p_output, "^  " + p_text + ": (.*)$", RegexOptions.Multiline).Select(m => m.Groups[1].Value.Trim()).ToArray();
+        }
+
+        /// <summary>The coins read on entering the table, plus that change, as the HUD shows them.</summary>
+        private static string Coins(string p_output, long p_change)
+        {
+            return (long.Parse(HostRun.Value(p_output, "PlayerDataManager.get_Coins")) + p_change).ToString("N0", System.Globalization.CultureInfo.InvariantCulture);
         }
 
         /// <summary>Claims on card 1 after each ball, each followed by the lines its drawn cells
@@ -111,7 +125,7 @@ namespace Casino.Tests
         {
             string output = Bingo("show", "call BingoMenuOverlay.OpenBingoGame 3", "frames 1200", "show");
             Assert.Equal(new[] { "5,000", "10,000", "15,000", "20,000" }, Shown(output, @"TicketButtonTxt\d"));
-            Assert.Equal("9,980,000", Shown(output, "m_coinsText").Last());
+            Assert.Equal(Coins(output, -20000), Shown(output, "m_coinsText").Last());
             Match[] cells = Regex.Matches(output, @"^  Card(\d)([BINGO])\d: (\w+)$", RegexOptions.Multiline).ToArray();
             Assert.Equal(100, cells.Length);
             Assert.Equal(4, cells.Count(c => c.Groups[3].Value == "FREE"));
@@ -126,8 +140,8 @@ namespace Casino.Tests
         {
             string output = Bingo(new[] { "click AutoDaubAd", "call BingoMenuOverlay.OpenBingoGame 0", "frames 360" }.Concat(Claims(36)).ToArray());
             string[] blocks = output.Split("> click Bingo").Skip(1).ToArray();
-            string[] lines = HostRun.Values(output, "BingoCard.CheckCard"), coins = HostRun.Values(output, "PlayerDataManager.get_Coins");
-            ulong before = 9995000;
+            string[] lines = HostRun.Values(output, "BingoCard.CheckCard"), coins = HostRun.Values(output, "PlayerDataManager.get_Coins").Skip(1).ToArray();
+            ulong before = ulong.Parse(HostRun.Value(output, "PlayerDataManager.get_Coins")) - 5000;
             bool won = false;
             for (int i = 0; i < blocks.Length; i++)
             {
@@ -160,7 +174,7 @@ namespace Casino.Tests
             Assert.Equal("0", counter[0]);
             Assert.True(int.Parse(counter[1]) < 33);
             ulong won = ulong.Parse(Regex.Match(output, "Total Coins Won = ([\\d,]+)").Groups[1].Value.Replace(",", "").PadLeft(1, '0'));
-            Assert.Equal((9990000 + won).ToString("N0", System.Globalization.CultureInfo.InvariantCulture), coins[coins.Length - 2]);
+            Assert.Equal(Coins(output, -10000 + (long)won), coins[coins.Length - 2]);
             string closed = output.Substring(output.IndexOf("> call ConfirmationOverlay.OnClickYes"));
             Assert.Contains("[BingoMenuOverlay]", closed);
             Assert.DoesNotContain("[BingoHUD]", closed);
