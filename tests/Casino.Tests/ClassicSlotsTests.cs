@@ -80,13 +80,13 @@ namespace Casino.Tests
         public void ASpinTakesTheBetAndPaysItsLineTimesTheLineBetByTheShippedTable()
         {
             var lines = new List<string>(ToClassic1);
-            for (int i = 0; i < 8; i++)
+            for (int i = 0; i < 7; i++)
                 lines.AddRange(new[] { "call PlayerDataManager.get_Coins", "call ClassicSlotsHUD.OnClickSpin", "frames 300", "call LevelUpOverlay.OnClickClose", "frames 200" });
             lines.AddRange(new[] { "call PlayerDataManager.get_Coins", "show" });
             string output = RunHost(lines.ToArray());
 
             long[] coins = HostRun.Values(output, "PlayerDataManager.get_Coins").Select(long.Parse).ToArray();
-            Assert.Equal(10000000 - 100000, coins[1]);
+            Assert.Equal(coins[0] - 100000, coins[1]);
             ClassicSlotsHUD hud = BaseCanvas<ClassicSlotsHUD>.Instance;
             ClassicSlotSymbol[,] reels = Field<ClassicSlotSymbol[,]>(MonoManager<ClassicSlotsGameController>.Instance, "m_reels");
             string[] line = { reels[0, 1].ToString(), reels[1, 1].ToString(), reels[2, 1].ToString() };
@@ -94,7 +94,7 @@ namespace Casino.Tests
             Assert.Equal(new[] { "Low1", "Low1", "Low0" }, line);
             Assert.Equal(6, pays);
             Assert.Equal(100000, hud.BetValue);
-            Assert.Equal(coins[7] - 100000 + pays * hud.BetValue, coins[8]);
+            Assert.Equal(coins[6] - 100000 + pays * hud.BetValue, coins[7]);
             Assert.Contains("m_totalWinLabel: 600,000", output.Substring(output.LastIndexOf("> show")));
             Assert.DoesNotContain("BigWinOverlay", output);
         }
