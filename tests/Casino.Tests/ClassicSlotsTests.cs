@@ -11,9 +11,16 @@ namespace Casino.Tests
 {
     /// <summary>The classic three-reel slots: lobby, theme, spin, pay, auto-spin. The start's lines
     /// are the host's own, run in this process on seed 7 so the reels can be read afterwards.</summary>
-    public class ClassicSlotsTests : EngineTest
+    public class ClassicSlotsTests : EngineTest, IDisposable
     {
         private readonly GameServer.GameServer m_server = GameServer.GameServer.Start(0);
+
+        void IDisposable.Dispose()
+        {
+            Dispose();
+            Environment.SetEnvironmentVariable("CASINO_SERVER_URL", null);
+            m_server.Dispose();
+        }
 
         /// <summary>The lines from the lobby's classic entry to the machine of that theme (the first
         /// click downloads the theme, the second plays it).</summary>
@@ -37,8 +44,6 @@ namespace Casino.Tests
             {
                 Console.SetIn(input);
                 Console.SetOut(output);
-                Environment.SetEnvironmentVariable("CASINO_SERVER_URL", null);
-                m_server.Dispose();
             }
             string[] lines = printed.ToString().Split('\n');
             Assert.Empty(lines.Where((l, i) => i > 0 && lines[i - 1].StartsWith("> call") && l.StartsWith("  ") && !l.StartsWith("  = ")));
@@ -131,6 +136,10 @@ namespace Casino.Tests
             controller.StartCoroutine("ShowResultSequence");
             Assert.True(EngineLoop.RunUntil(() => BaseBundledOverlay<MegaJackpotOverlay>.Exist() != null && BaseBundledOverlay<MegaJackpotOverlay>.Exist().isActiveAndEnabled, 900));
             Assert.Equal(before + 1000 * 1000, player.Coins);
+            // The machine's pool reports its winner: the next load of the pools names the player.
+            MonoManager<ProgressiveJackpotManager>.Instance.LoadClassicSlotsJackpot(ClassicThemes.Classic1);
+            Assert.True(EngineLoop.RunUntil(() => MonoManager<ProgressiveJackpotManager>.Instance
+                .GetClassicJackpotSlot(ClassicThemes.Classic1, (BettingTier)Profile.GetBetCategory()).WinnerName == player.PlayerName, 600));
         }
 
         [Fact]
