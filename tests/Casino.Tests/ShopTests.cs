@@ -24,21 +24,23 @@ namespace Casino.Tests
         [Fact]
         public void ShopPurchaseIsUnpaidShowsTheFailureAndKeepsTheCoins()
         {
-            string output = Run("call TopBarHUD.OnClickBuy", "click claimBtn", "show", "call PlayerDataManager.get_Coins");
+            string output = Run("call PlayerDataManager.get_Coins", "call TopBarHUD.OnClickBuy", "click claimBtn", "show", "call PlayerDataManager.get_Coins");
             Assert.Contains("totalText: 750,000", output);
             Assert.Contains("m_txtMessage: Purchase Failed.", After(output, "click claimBtn"));
-            Assert.Equal("10000000", HostRun.Value(output, "PlayerDataManager.get_Coins"));
+            string[] coins = HostRun.Values(output, "PlayerDataManager.get_Coins");
+            Assert.Equal(coins[0], coins[1]);
         }
 
         [Fact]
         public void TopUpOffersTheSmallestPackCoveringTheShortfallUnpaid()
         {
-            string output = Run("call GetGoldOverlay.Open 2000000", "show", "call GetGoldOverlay.BuyCoins", "show", "call PlayerDataManager.get_Coins");
+            string output = Run("call PlayerDataManager.get_Coins", "call GetGoldOverlay.Open 2000000", "show", "call GetGoldOverlay.BuyCoins", "show", "call PlayerDataManager.get_Coins");
             string offer = After(output, "call GetGoldOverlay.Open 2000000");
             Assert.Contains("priceText: $4.99", offer);
             Assert.Contains("m_chipsText: 9,000,000", offer);
             Assert.Contains("m_txtMessage: Purchase Failed.", After(output, "call GetGoldOverlay.BuyCoins"));
-            Assert.Equal("10000000", HostRun.Value(output, "PlayerDataManager.get_Coins"));
+            string[] coins = HostRun.Values(output, "PlayerDataManager.get_Coins");
+            Assert.Equal(coins[0], coins[1]);
         }
 
         [Fact]
@@ -46,22 +48,24 @@ namespace Casino.Tests
         {
             string output = Run("call FreeSpinOverlay.NotNowButton", "call TopBarHUD.OnClickBuy", "call ShopOverlay.OnClickClose", "show",
                 "call ExitOfferOverlay.BuyCoins", "show", "call PromptOverlay.OnClickOkay", "call ExitOfferOverlay.Close",
-                "call PlayerDataManager.DeductPlayerCoins 9500000 bet", "call BurnOutManager.CheckBurnOut", "show",
+                "call PlayerDataManager.get_Coins", "call PlayerDataManager.DeductPlayerCoins 9500000 bet", "call BurnOutManager.CheckBurnOut", "show",
                 "call BurnOutCanvas.Close", "call PlayerDataManager.get_Coins", "show", "call BurnOutBannerOffer.BuyCoins", "show", "call PlayerDataManager.get_Coins");
             Assert.Contains("m_chipsText: 5,400,000", After(output, "call ShopOverlay.OnClickClose"));
             Assert.Contains("m_txtMessage: Purchase Failed.", After(output, "call ExitOfferOverlay.BuyCoins"));
             Assert.Contains("[BurnOutCanvas]", After(output, "call BurnOutManager.CheckBurnOut"));
             Assert.Contains("[BurnOutBannerOffer]", After(output, "call BurnOutCanvas.Close"));
             Assert.Contains("m_txtMessage: Purchase Failed.", After(output, "call BurnOutBannerOffer.BuyCoins"));
-            Assert.Equal(new[] { "1000000", "1000000" }, HostRun.Values(output, "PlayerDataManager.get_Coins"));
+            long[] coins = HostRun.Values(output, "PlayerDataManager.get_Coins").Select(long.Parse).ToArray();
+            Assert.Equal(new[] { coins[0] - 9500000 + 500000, coins[0] - 9500000 + 500000 }, coins.Skip(1));
         }
 
         [Fact]
         public void FreeSpinCreditsItsTotalRespinIsUnpaidAndTheWheelCoolsDownTwoHours()
         {
-            string output = Run("call FreeSpinOverlay.CollectButton", "show", "call FreeSpinOverlay.RespinButton", "call PlayerDataManager.get_Coins");
+            string output = Run("call PlayerDataManager.get_Coins", "call FreeSpinOverlay.CollectButton", "show", "call FreeSpinOverlay.RespinButton", "call PlayerDataManager.get_Coins");
             string total = After(output, "call FreeSpinOverlay.CollectButton").Split('\n').First(l => l.Contains("m_totalText:")).Split(':')[1].Trim();
-            Assert.Equal((10000000 + long.Parse(total.Replace(",", ""))).ToString(), HostRun.Value(output, "PlayerDataManager.get_Coins"));
+            long[] coins = HostRun.Values(output, "PlayerDataManager.get_Coins").Select(long.Parse).ToArray();
+            Assert.Equal(coins[0] + long.Parse(total.Replace(",", "")), coins[1]);
 
             string second = HostRun.Run(m_dataDir, m_server.BaseUrl, "call FreeSpinButton.IsSpinAvailable", "show");
             Assert.Equal("False", HostRun.Value(second, "FreeSpinButton.IsSpinAvailable"));
@@ -71,36 +75,40 @@ namespace Casino.Tests
         [Fact]
         public void HourlyBonusCountsDownOnTheTopBarAndCollectCreditsIt()
         {
-            string output = Run("call FreeCoinsButton.OnTapFreeCoins", "call PlayerDataManager.get_Coins", "show",
+            string output = Run("call PlayerDataManager.get_Coins", "call FreeCoinsButton.OnTapFreeCoins", "call PlayerDataManager.get_Coins", "show",
                 "call CollectCoinOverlay.Open", "show", "frames 216000", "show", "call CollectCoinOverlay.OnClickOK", "call PlayerDataManager.get_Coins");
             Assert.Contains("m_countdownText: 00:59:5", After(output, "call FreeCoinsButton.OnTapFreeCoins"));
             Assert.Contains("YOUR COIN BONUS IS COMING SOON!", After(output, "call CollectCoinOverlay.Open"));
             Assert.Contains("NOW GET YOUR COIN BONUS!", After(output, "frames 216000"));
-            Assert.Equal(new[] { "10300000", "10300100" }, HostRun.Values(output, "PlayerDataManager.get_Coins"));
+            long[] coins = HostRun.Values(output, "PlayerDataManager.get_Coins").Select(long.Parse).ToArray();
+            Assert.Equal(new[] { coins[0] + 300000, coins[0] + 300100 }, coins.Skip(1));
         }
 
         [Fact]
         public void WatchingTheAdClaimsTheLevelGiftsCoins()
         {
-            string output = Run(new[] { "call FreeSpinOverlay.NotNowButton" }.Concat(Enumerable.Repeat("call PlayerDataManager.AddPlayerExp 100000000 spin", 9))
+            // The tutorial left the player at level 2: eight levels more reach the level 10 gift.
+            string output = Run(new[] { "call PlayerDataManager.get_Coins", "call FreeSpinOverlay.NotNowButton" }.Concat(Enumerable.Repeat("call PlayerDataManager.AddPlayerExp 100000000 spin", 8))
                 .Concat(new[] { "call LevelUpOverlay.Close", "show", "call MysteryGiftUnlockPopupOverlay.OnTapClaim", "show", "call PlayerDataManager.get_Coins" }).ToArray());
             Assert.Contains("m_messageText: WATCH A VIDEO TO CLAIM", After(output, "call LevelUpOverlay.Close"));
             string claimed = After(output, "call MysteryGiftUnlockPopupOverlay.OnTapClaim");
             Assert.Contains("m_amountText: 2.25M", claimed);
             long briefcaseCoins = long.Parse(claimed.Split('\n').First(l => l.Contains("m_coinText:")).Split(':')[1].Trim().Replace(",", ""));
-            Assert.Equal((10000000 + 2250000 + briefcaseCoins).ToString(), HostRun.Value(output, "PlayerDataManager.get_Coins"));
+            long[] coins = HostRun.Values(output, "PlayerDataManager.get_Coins").Select(long.Parse).ToArray();
+            Assert.Equal(coins[0] + 2250000 + briefcaseCoins, coins[1]);
         }
 
         [Fact]
         public void BriefcaseBoughtWithCoinsGrantsItsPrizesAndKeepsThem()
         {
-            string output = Run("call FreeSpinOverlay.NotNowButton", "call TopBarHUD.OnClickGiftCase", "call GachaShop.BuyGacha 1",
+            string output = Run("call PlayerDataManager.get_Coins", "call FreeSpinOverlay.NotNowButton", "call TopBarHUD.OnClickGiftCase", "call GachaShop.BuyGacha 1",
                 "call GachaConfirmOverlay.OnClickBuy", "call GachaBox.ShowFirstPrize", "show", "call PlayerDataManager.get_Coins");
             string shown = After(output, "call GachaBox.ShowFirstPrize");
             Assert.Contains("[GachaOverlay]", shown);
             long coins = long.Parse(shown.Split('\n').First(l => l.Contains("m_coinText:")).Split(':')[1].Trim().Replace(",", ""));
-            string left = (10000000 - 200000 + coins).ToString();
-            Assert.Equal(left, HostRun.Value(output, "PlayerDataManager.get_Coins"));
+            string[] read = HostRun.Values(output, "PlayerDataManager.get_Coins");
+            string left = (long.Parse(read[0]) - 200000 + coins).ToString();
+            Assert.Equal(left, read[1]);
             string second = HostRun.Run(m_dataDir, m_server.BaseUrl, "call PlayerDataManager.get_Coins");
             Assert.Equal(left, HostRun.Value(second, "PlayerDataManager.get_Coins"));
         }
@@ -133,14 +141,30 @@ namespace Casino.Tests
         public ShopLobbyTests()
         {
             Environment.SetEnvironmentVariable("CASINO_SERVER_URL", m_server.BaseUrl);
+            // A start is a new process: the game's plain singletons are not yet made (an earlier test's paid booster kept its multiplier).
+            foreach (Type t in typeof(GameLoader).Assembly.GetTypes().Where(t => t.BaseType != null && t.BaseType.IsGenericType && t.BaseType.GetGenericTypeDefinition() == typeof(NonMonoManager<>)))
+                t.BaseType.GetField("s_instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
             EngineLoop.SceneBuilder = Host.BootScene.Build;
             EngineLoop.Boot(0);
             Pump(600);
             UnityEngine.Object.FindObjectOfType<AgeRangeOverlay>().Close();
-            Pump(300);
-            for (int i = 0; i < 10; i++) { UnityEngine.Object.FindObjectOfType<TutorialOverlay>().NextScreen(); Pump(60); }
-            Pump(300);
+            Pump(360);
+            // HostRun.ToLobby's lines: the tutorial's three spins on the first theme's machine, the level-up, then the lobby.
+            for (int i = 0; i < 3; i++)
+            {
+                UnityEngine.Object.FindObjectOfType<TutorialOverlay>().OnClickNext(); Pump(60);
+                UnityEngine.Object.FindObjectOfType<TutorialOverlay>().OnClickNext(); Pump(60);
+                UnityEngine.Object.FindObjectOfType<SlotsHUD>().OnClickSpin(); Pump(960);
+            }
+            UnityEngine.Object.FindObjectOfType<LevelUpOverlay>().OnClickClose(); Pump(60);
+            UnityEngine.Object.FindObjectOfType<ThemePopupOverlay>().Close(); Pump(360);
+            UnityEngine.Object.FindObjectOfType<TutorialOverlay>().OnClickNext(); Pump(360);
+            Assert.True(Player.TutorialDone);
+            m_startCoins = Player.Coins;
         }
+
+        /// <summary>The coins the lobby was reached with (the tutorial's spins changed the start's).</summary>
+        private readonly ulong m_startCoins;
 
         private static void Pump(int p_frames) { EngineLoop.RunUntil(() => false, p_frames); }
 
@@ -162,10 +186,10 @@ namespace Casino.Tests
             Pump(60);
             UnityEngine.Object.FindObjectsOfType<IAPItem>().First(i => i.ProductId == "com.meldazo.glamourcasinohd.500000").OnTapPurchase();
             Pump(120);
-            Assert.Equal(10000000UL + 750000UL, Player.Coins);
+            Assert.Equal(m_startCoins + 750000UL, Player.Coins);
             EngineLoop.Quit();
             string second = HostRun.Run(DataDir, m_server.BaseUrl, "call PlayerDataManager.get_Coins");
-            Assert.Equal("10750000", HostRun.Value(second, "PlayerDataManager.get_Coins"));
+            Assert.Equal((m_startCoins + 750000UL).ToString(), HostRun.Value(second, "PlayerDataManager.get_Coins"));
         }
 
         [Fact]
@@ -191,14 +215,14 @@ namespace Casino.Tests
             MonoManager<IAPBundleManager>.Instance.OnClickBuyBundle(banner);
             Pump(60);
             Assert.Equal("Purchase Failed.", BaseCanvas<PromptOverlay>.Instance.GetComponentsInChildren<Text>().Last(t => t.text != "").text);
-            Assert.Equal(10000000UL, Player.Coins);
+            Assert.Equal(m_startCoins, Player.Coins);
             Assert.Equal(diamonds, Player.Diamonds);
             BaseCanvas<PromptOverlay>.Instance.OnClickOkay();
 
             UnityPurchasing.PaysForTest = true;
             MonoManager<IAPBundleManager>.Instance.OnClickBuyBundle(banner);
             Pump(60);
-            Assert.Equal(10000000UL + 1000000UL, Player.Coins);
+            Assert.Equal(m_startCoins + 1000000UL, Player.Coins);
             Assert.Equal(diamonds + 10, Player.Diamonds);
             Assert.True(Player.XPBoosterExpirationDate > DateTime.Now.AddHours(71));
             BaseCanvas<PromptOverlay>.Instance.OnClickOkay();
@@ -215,7 +239,7 @@ namespace Casino.Tests
             BaseBundledOverlay<GachaConfirmOverlay>.Instance.OnClickBuy();
             int furniture = Player.FurnitureCount.Values.SelectMany(c => c.Values).Sum();
             int collectibles = Player.Collectibles.Values.SelectMany(c => c.Values).Sum();
-            Assert.Equal((1, 1, 10000000UL - 200000UL + 50000UL, 5), (furniture, collectibles, Player.Coins, Player.Diamonds));
+            Assert.Equal((1, 1, m_startCoins - 200000UL + 50000UL, 5), (furniture, collectibles, Player.Coins, Player.Diamonds));
         }
 
         [Fact]
@@ -249,10 +273,10 @@ namespace Casino.Tests
             chest.Open();
             chest.OnClickChest(chest.GetComponentInChildren<Button>().GetComponent<Animator>());
             Pump(600);
-            ulong paid = Player.Coins - 10000000UL;
+            ulong paid = Player.Coins - m_startCoins;
             Assert.Contains(paid, new[] { 100UL, 200UL, 300UL });
             chest.Close();
-            Assert.Equal(10000000UL + paid, Player.Coins);
+            Assert.Equal(m_startCoins + paid, Player.Coins);
         }
 
         [Fact]
@@ -267,7 +291,7 @@ namespace Casino.Tests
             Pump(120);
             BaseCanvas<PromptVIPOverlay>.Instance.OnClickCollect();
             Pump(60);
-            Assert.True(Player.Coins >= 10000000UL + 500000UL);
+            Assert.True(Player.Coins >= m_startCoins + 500000UL);
             Assert.True(Player.DiamondBoosterExpirationDate > DateTime.Now.AddDays(6));
             Assert.True(BaseBundledOverlay<GachaOverlay>.Instance.gameObject.activeSelf);
         }
