@@ -2,8 +2,7 @@
 // under the game's Resources folder (copied beside the program): a TextAsset is the file's text, a
 // ScriptableObject is filled from its JSON, a prefab (GameObject) from its data: {"$add": [...]}
 // names the root's components, each set up from its class's prefab data. Art and prefabs with no
-// file are blank placeholders; an empty file named as Unity names the asset (.spriteatlas) gives an
-// untyped load its type.
+// file are blank placeholders.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -57,8 +56,6 @@ namespace UnityEngine
         {
             string file = FindFile(p_path);
             string assetName = Path.GetFileName(p_path);
-            // An untyped load of art is of the type its asset file names: an empty .spriteatlas there is a sprite atlas.
-            if (p_type == typeof(Object) && file == null && File.Exists(Path.Combine(Root, p_path + ".spriteatlas"))) p_type = typeof(U2D.SpriteAtlas);
             if (p_type == typeof(TextAsset) || (p_type == typeof(Object) && file != null))
                 return file == null ? null : new TextAsset(File.ReadAllText(file)) { name = assetName };
             if (typeof(ScriptableObject).IsAssignableFrom(p_type))
