@@ -49,7 +49,7 @@ namespace UnityEngine
         }
 
         #region Frame pump
-        /// <summary>Runs one frame: Start, Invoke, FixedUpdate, Update, coroutines, LateUpdate, end of frame, Destroy.</summary>
+        /// <summary>Runs one frame: Start, Invoke, FixedUpdate, Update, coroutines, LateUpdate, OnGUI, end of frame, Destroy.</summary>
         public static void Frame()
         {
             Time.Advance(FrameTime);
@@ -61,6 +61,7 @@ namespace UnityEngine
             RunMessage("Update");
             RunCoroutines(false);
             RunMessage("LateUpdate");
+            RunMessage("OnGUI");
             RunCoroutines(true);
             RunDestroys();
             s_behaviours.RemoveAll(b => b.m_destroyed);
@@ -584,7 +585,8 @@ namespace UnityEngine
         /// "$parent" names the field holding the object it sits under, or a child row;
         /// "$children" (there or at the top) lists child objects made under it, each in the same form; in an array, a name
         /// is the object of that name already made for an earlier field, and elements of a
-        /// serializable class give their own fields.</summary>
+        /// serializable class give their own fields; "$prefab": true makes a referenced object a prefab
+        /// (an asset outside the scene, as a pool's item prefab).</summary>
         private static void ApplyPrefabData(Component p_component)
         {
             var types = new List<Type>();
@@ -717,6 +719,11 @@ namespace UnityEngine
             // An element already made under its "$parent" (ParentOf) stays there.
             if (p_data["$parent"] != null && holder.transform.parent?.name != (string)p_data["$parent"]) PlaceUnder(holder, (string)p_data["$parent"]);
             if (p_data["$active"] != null) holder.SetActive((bool)p_data["$active"]);
+            if (p_data["$prefab"] != null && (bool)p_data["$prefab"])
+            {
+                holder.transform.SetParent(null, false);
+                SetAsset(holder, true);
+            }
         }
 
         /// <summary>"$children": objects made under the object, each an element (its "$name", "$add",
