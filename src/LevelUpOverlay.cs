@@ -6,11 +6,17 @@ using UnityEngine.UI;
 /// level earns a mystery gift, which is added to the pending gifts here. Closing leads on to what
 /// the new level brings: the mystery gift popup on every fifth level, the special offer tutorials
 /// on levels 3 and 4, or the new theme popup; the round goes on when the last of them closes.
+/// Each level pays coins (the level times the prefab's coins a level) and the prefab's diamonds,
+/// credited when the overlay closes.
 /// </summary>
 public class LevelUpOverlay : BaseOverlay<LevelUpOverlay>
 {
     #region Fields
     [SerializeField] private Text m_txtLevel;
+    [SerializeField] private Text m_txtCoins;
+    [SerializeField] private Text m_txtDiamonds;
+    [SerializeField] private ulong m_coinsPerLevel;
+    [SerializeField] private int m_diamonds;
 
     private int m_level;
 
@@ -27,6 +33,8 @@ public class LevelUpOverlay : BaseOverlay<LevelUpOverlay>
         m_isClosing = false;
         m_level = MonoManager<PlayerDataManager>.Instance.Level;
         m_txtLevel.text = m_level.ToString();
+        m_txtCoins.text = Tools.ConvertChips(m_coinsPerLevel * (ulong)m_level);
+        m_txtDiamonds.text = m_diamonds.ToString();
         if (gameObject.activeInHierarchy)
         {
             // A new level while the last one fades out keeps the overlay up.
@@ -56,6 +64,11 @@ public class LevelUpOverlay : BaseOverlay<LevelUpOverlay>
         }
         m_isClosing = true;
         base.Close();
+
+        ulong coins = m_coinsPerLevel * (ulong)m_level;
+        MonoManager<PlayerDataManager>.Instance.AddPlayerCoins(coins, "Level Up");
+        MonoManager<PlayerDataManager>.Instance.AddPlayerDiamonds(m_diamonds);
+        MonoManager<DeltaDNAManager>.Instance.LevelUp(coins, m_level);
 
         // Each of these overlays lets the round go on when it closes.
         if (m_level % 5 == 0)

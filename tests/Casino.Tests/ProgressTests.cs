@@ -1,0 +1,59 @@
+using System.Collections.Generic;
+using System.Linq;
+using Xunit;
+
+namespace Casino.Tests
+{
+    /// <summary>Level up, daily challenges, quests, VIP, ranking, tournaments and collections, run
+    /// from the lobby through the handlers the scene's buttons call, in the host's own process on
+    /// seed 7.</summary>
+    public class ProgressTests : HostTest
+    {
+        /// <summary>The lobby's slots menu, SushiRoll's first stake level at its biggest bet.</summary>
+        private static readonly string[] s_maxBetSushiRoll = { "call MainMenuOverlay.OnClickSlots",
+            "call ThemesOverlay.OnTapTheme SushiRoll", "call MachineSelectionOverlay.OnTapCategory 0", "frames 200",
+            "call SlotsHUD.OnClickMaxBet" };
+
+        private string Play(params string[] p_lines)
+        {
+            return HostRun.Run(m_dataDir, m_server.BaseUrl, HostRun.ToLobby.Concat(s_maxBetSushiRoll).Concat(p_lines).ToArray());
+        }
+
+        /// <summary>The spin's lines, then the level-up popups' close buttons (the level's and the
+        /// booster offer's of levels 3 and 4).</summary>
+        private static IEnumerable<string> Spins(int p_count)
+        {
+            return Enumerable.Range(0, p_count).SelectMany(i => new[] { "call SlotsHUD.OnClickSpin", "frames 600",
+                "call LevelUpOverlay.OnClickClose", "call SpecialOfferOverlay.OnClickClose" });
+        }
+
+        [Fact]
+        public void ASpinsExperienceRaisesTheLevelAndItsRewardIsCredited()
+        {
+            string output = Play("call SlotsHUD.OnClickSpin", "frames 600", "show", "call PlayerDataManager.get_Coins",
+                "call LevelUpOverlay.OnClickClose", "call PlayerDataManager.get_Coins", "call PlayerDataManager.get_Diamonds");
+            // 200,000 bet: 200 experience, past level 2's 50.
+            string levelUp = output.Substring(output.IndexOf("[LevelUpOverlay]"));
+            Assert.Contains("m_txtLevel: 2\n  m_txtCoins: 20,000\n  m_txtDiamonds: 2", levelUp);
+            Assert.Contains("m_levelText: 2", output);
+            ulong[] coins = HostRun.Values(output, "PlayerDataManager.get_Coins").Select(ulong.Parse).ToArray();
+            Assert.Equal(coins[0] + 20000, coins[1]);
+            Assert.Equal("7", HostRun.Value(output, "PlayerDataManager.get_Diamonds"));
+        }
+
+        [Fact]
+        public void SpinsFillTheDaysSlotsChallengeWhichIsClaimedOnce()
+        {
+            // Seed 7 draws the slots' biggest single win (250,000) first; the sixth spin wins 292,000.
+            string output = Play(Spins(6).Concat(new[] { "call DailyChallengesOverlay.Open", "show",
+                "call PlayerDataManager.get_Coins", "click Claim0", "click Claim0", "show", "call PlayerDataManager.get_Coins" }).ToArray());
+            string before = output.Substring(output.IndexOf("[DailyChallengesOverlay]"));
+            Assert.Contains("Mode0: SLOTS", before);
+            Assert.Contains("Progress0: CLAIM\n", before);
+            Assert.Contains("(button) Claim0", before);
+            Assert.Contains("Progress0: CLAIMED", output.Substring(output.LastIndexOf("[DailyChallengesOverlay]")));
+            ulong[] coins = HostRun.Values(output, "PlayerDataManager.get_Coins").Select(ulong.Parse).ToArray();
+            Assert.Equal(coins[0] + 100000, coins[1]);
+        }
+    }
+}
