@@ -209,9 +209,12 @@ public class QuestOverlay : BaseBundledOverlay<QuestOverlay>
         return Regex.Replace(p_reward.ToString(), "(?<=[a-z])([A-Z])", " $1").ToUpper();
     }
 
+    /// <summary>
+    /// Waits for the whole set: the server sends a row's three quests one at a time.
+    /// </summary>
     private IEnumerator ShowMansionQuestsWhenLoaded()
     {
-        while (!MonoManager<CasinoQuestManager>.Instance.GetAllQuestMode(QuestMode.mansion).Exists(q => !q.isClaimed))
+        while (MonoManager<CasinoQuestManager>.Instance.GetAllQuestMode(QuestMode.mansion).FindAll(q => !q.isClaimed).Count < 3)
         {
             yield return null;
         }

@@ -19,12 +19,20 @@ namespace Casino.Tests
             return HostRun.Run(m_dataDir, m_server.BaseUrl, HostRun.ToLobby.Concat(s_maxBetSushiRoll).Concat(p_lines).ToArray());
         }
 
-        /// <summary>The spin's lines, then the level-up popups' close buttons (the level's and the
-        /// booster offer's of levels 3 and 4).</summary>
+        /// <summary>A second start of the same player (the first start's lines run first), to
+        /// the lobby and SushiRoll at its biggest bet, then these lines.</summary>
+        private string PlayAgain(params string[] p_lines)
+        {
+            HostRun.Run(m_dataDir, m_server.BaseUrl, HostRun.ToLobby);
+            return HostRun.Run(m_dataDir, m_server.BaseUrl, new[] { "frames 300" }.Concat(s_maxBetSushiRoll).Concat(p_lines).ToArray());
+        }
+
+        /// <summary>The spin's lines, then the level-up popups' close buttons (the level's, the
+        /// booster offer's of levels 3 and 4, the mystery gift's of level 5).</summary>
         private static IEnumerable<string> Spins(int p_count)
         {
             return Enumerable.Range(0, p_count).SelectMany(i => new[] { "call SlotsHUD.OnClickSpin", "frames 600",
-                "call LevelUpOverlay.OnClickClose", "call SpecialOfferOverlay.OnClickClose" });
+                "call LevelUpOverlay.OnClickClose", "call SpecialOfferOverlay.OnClickClose", "call MysteryGiftUnlockPopupOverlay.Close" });
         }
 
         [Fact]
@@ -54,6 +62,27 @@ namespace Casino.Tests
             Assert.Contains("Progress0: CLAIMED", output.Substring(output.LastIndexOf("[DailyChallengesOverlay]")));
             ulong[] coins = HostRun.Values(output, "PlayerDataManager.get_Coins").Select(ulong.Parse).ToArray();
             Assert.Equal(coins[0] + 100000, coins[1]);
+        }
+    
+
+        [Fact]
+        public void QuestsComeFromTheServersIdsSpinsFillThemAndADoneOneIsClaimedForItsBriefcase()
+        {
+            // A new player's quests are filled when the saved data is loaded, at the second start.
+            string output = PlayAgain(Spins(11).Concat(new[] { "call TopBarHUD.OnClickQuest", "show", "call PlayerDataManager.get_Coins",
+                "click QuestClaim2", "show", "call PlayerDataManager.get_Coins", "call QuestOverlay.OnClickTab 1", "show",
+                "call QuestOverlay.OnClickTab 2", "frames 120", "show" }).ToArray());
+            string[] boards = output.Split("[QuestOverlay]").Skip(1).ToArray();
+            Assert.Contains("Title: Spin Master\n  Desc: Spin any slot machine 50 times\n  Progress: 11/50", boards[0]);
+            Assert.Contains("Title: Coin Collector", boards[0]);
+            Assert.Contains("Progress: CLAIM\n  Reward: BRONZE BRIEFCASE\n  (button) QuestClaim2", boards[0]);
+            Assert.Contains("Progress: CLAIMED", boards[1]);
+            Assert.Contains("m_coinText: 50,000", boards[1]);
+            ulong[] coins = HostRun.Values(output, "PlayerDataManager.get_Coins").Select(ulong.Parse).ToArray();
+            Assert.Equal(coins[0] + 50000, coins[1]);
+            Assert.Contains("Title: Marathon\n  Desc: Spin any slot machine 1,000 times\n  Progress: 11/1,000", boards[2]);
+            Assert.Contains("Title: Mansion Task 2-1", boards[3]);
+            Assert.Contains("Title: Mansion Task 2-3", boards[3]);
         }
     }
 }
