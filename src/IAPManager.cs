@@ -53,6 +53,7 @@ public class IAPManager : MonoManager<IAPManager>, IStoreListener
     private const string COIN_PACK_TAG = "coin_pack";
     private const string VIP_DAILY_COINS_TAG = "vip_daily_coins";
     private const string VIP_DAYS_TAG = "vip_days";
+    private const string VIP_GOLD_PRODUCT_ID = "com.meldazo.glamourcasinohd.vipgold";
 
     private class ProductData
     {
@@ -195,7 +196,8 @@ public class IAPManager : MonoManager<IAPManager>, IStoreListener
 
     /// <summary>
     /// A paid purchase: its chips times the shop tier multiplier are credited (and saved) before the
-    /// purchase screens hear of it; a bought respin spins the wheel again with its bonus.
+    /// purchase screens hear of it; a bought respin spins the wheel again with its bonus, and the
+    /// gold VIP membership (the welcome banner's annuity) starts.
     /// </summary>
     public PurchaseProcessingResult ProcessPurchase(PurchaseEventArgs p_args)
     {
@@ -210,6 +212,10 @@ public class IAPManager : MonoManager<IAPManager>, IStoreListener
         {
             BaseBundledOverlay<FreeSpinOverlay>.Instance.HasRespin = true;
             BaseBundledOverlay<FreeSpinOverlay>.Instance.Open();
+        }
+        else if (productId == VIP_GOLD_PRODUCT_ID)
+        {
+            MonoManager<PlayerVipManager>.Instance.ActivateVIP(VIPType.GOLD);
         }
 
         if (OnPurchaseSucceed != null)

@@ -53,6 +53,8 @@ public class PlayerVipManager : MonoManager<PlayerVipManager>
 			if(PlayerPrefs.GetInt("isVIP", 0) >= 1)
 			{
 				isShowExpire = true;
+				// The notice names the membership that ended.
+				vipType = (VIPType)System.Enum.Parse(typeof(VIPType), PlayerPrefs.GetString("VIPtype"));
 				PlayerPrefs.SetInt("isVIP", 0);
 				PlayerPrefs.SetInt("VipMultiplier", 1);
 			}

@@ -1,5 +1,9 @@
+using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using UnityEngine;
+using UnityEngine.Purchasing;
 using Xunit;
 
 namespace Casino.Tests
@@ -83,6 +87,65 @@ namespace Casino.Tests
             Assert.Contains("Title: Marathon\n  Desc: Spin any slot machine 1,000 times\n  Progress: 11/1,000", boards[2]);
             Assert.Contains("Title: Mansion Task 2-1", boards[3]);
             Assert.Contains("Title: Mansion Task 2-3", boards[3]);
+        }
+    }
+
+    /// <summary>Jobs that start in this process (a purchase the test lets the store take as paid)
+    /// and go on through the host's later starts of the same player.</summary>
+    public class ProgressLobbyTests : EngineTest, IDisposable
+    {
+        private readonly GameServer.GameServer m_server = GameServer.GameServer.Start(0);
+
+        public ProgressLobbyTests()
+        {
+            Environment.SetEnvironmentVariable("CASINO_SERVER_URL", m_server.BaseUrl);
+            EngineLoop.SceneBuilder = Host.BootScene.Build;
+            EngineLoop.Boot(0);
+            Pump(600);
+            UnityEngine.Object.FindObjectOfType<AgeRangeOverlay>().Close();
+            Pump(300);
+            for (int i = 0; i < 10; i++) { UnityEngine.Object.FindObjectOfType<TutorialOverlay>().NextScreen(); Pump(60); }
+            Pump(300);
+        }
+
+        private static void Pump(int p_frames) { EngineLoop.RunUntil(() => false, p_frames); }
+
+        public new void Dispose()
+        {
+            UnityPurchasing.PaysForTest = false;
+            m_server.Dispose();
+            Environment.SetEnvironmentVariable("CASINO_SERVER_URL", null);
+            base.Dispose();
+        }
+
+        [Fact]
+        public void AVipMembershipPaysItsDailyCoinsOnceADayUntilItExpires()
+        {
+            UnityPurchasing.PaysForTest = true;
+            MonoManager<IAPManager>.Instance.Purchase("com.meldazo.glamourcasinohd.vipgold");
+            Pump(120);
+            Assert.Equal("GOLD", PlayerPrefs.GetString("VIPtype"));
+            DateTime expiry = DateTime.Parse(PlayerPrefs.GetString("VIPexpiration"));
+            Assert.InRange(expiry, DateTime.Now.AddDays(7).AddMinutes(-5), DateTime.Now.AddDays(7));
+            Assert.Equal("500,000", GameObject.Find("m_txtCoins").GetComponent<UnityEngine.UI.Text>().text);
+            ulong coins = MonoManager<PlayerDataManager>.Instance.Coins;
+            BaseCanvas<PromptVIPOverlay>.Instance.OnClickCollect();
+            Pump(60);
+            // The day's coins, and the gold briefcase the membership's reward opens.
+            string briefcase = BaseBundledOverlay<GachaOverlay>.Instance.GetComponentsInChildren<UnityEngine.UI.Text>(true).First(t => t.name == "m_coinText").text;
+            Assert.Equal(briefcase, Tools.ConvertChips(MonoManager<PlayerDataManager>.Instance.Coins - coins - 500000));
+            EngineLoop.Quit();
+
+            // The same day's next start pays nothing more.
+            string sameDay = HostRun.Run(DataDir, m_server.BaseUrl, "frames 300", "show");
+            Assert.DoesNotContain("[PromptVIPOverlay]", sameDay);
+
+            // Once the expiry has passed, the next start ends the membership and says so.
+            string prefs = Path.Combine(DataDir, "prefs.json");
+            File.WriteAllText(prefs, File.ReadAllText(prefs).Replace("\"VIPexpiration\":\"" + expiry.ToString("yyyy-MM-dd HH:mm:ss"),
+                "\"VIPexpiration\":\"" + DateTime.Now.AddDays(-1).ToString("yyyy-MM-dd HH:mm:ss")));
+            string expired = HostRun.Run(DataDir, m_server.BaseUrl, "frames 300", "show");
+            Assert.Contains("m_txtTitle: VIP Expired\n  m_txtVIPType: GOLD VIP", expired);
         }
     }
 }
