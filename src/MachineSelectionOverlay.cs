@@ -224,6 +224,8 @@ public class MachineSelectionOverlay : BaseOverlay<MachineSelectionOverlay> {
     public void InitializeTournamentData(TournamentItem tourney) {  
 
         m_tournamentItem = tourney;
+        // The shown tournament's place in the list, whose pot SetPotValue reads.
+        m_tournamentIndex = PlayerDataManager.Instance.PlayerTournaments.IndexOf(tourney.Tournament);
         UpdateTimeText();
         UpdatePrizeAndActivePlayersText();
     }
