@@ -88,6 +88,26 @@ namespace Casino.Tests
             Assert.Contains("Title: Mansion Task 2-1", boards[3]);
             Assert.Contains("Title: Mansion Task 2-3", boards[3]);
         }
+
+        [Fact]
+        public void TheProfilesRankingTitleFollowsTheServersRankingLevels()
+        {
+            // The server's own ranking settings, with the second title from level 2.
+            string seed = Path.Combine(m_dataDir + "-seed.json");
+            File.WriteAllText(seed, File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "seed.json"))
+                .Replace("\"rankinglevel\": 10, \"rankingtitle\": \"Amateur\"", "\"rankinglevel\": 2, \"rankingtitle\": \"Amateur\""));
+            using (GameServer.GameServer server = GameServer.GameServer.Start(0, seed))
+            {
+                string output = HostRun.Run(m_dataDir, server.BaseUrl, HostRun.ToLobby.Concat(new[] { "call MainMenuOverlay.OnClickProfile",
+                    "frames 60", "show", "call ProfileOverlay.OnClickClose" }).Concat(s_maxBetSushiRoll).Concat(new[] { "call SlotsHUD.OnClickSpin",
+                    "frames 600", "call LevelUpOverlay.OnClickClose", "call TopBarHUD.OnClickBack", "frames 200", "call TopBarHUD.OnClickBack",
+                    "frames 200", "call MainMenuOverlay.OnClickProfile", "frames 60", "show" }).ToArray());
+                File.Delete(seed);
+                string[] profiles = output.Split("[ProfileOverlay]").Skip(1).ToArray();
+                Assert.Contains("m_levelText: 1\n  m_rankingTitleText: Rookie", profiles[0]);
+                Assert.Contains("m_levelText: 2\n  m_rankingTitleText: Amateur", profiles[1]);
+            }
+        }
     }
 
     /// <summary>Jobs that start in this process (a purchase the test lets the store take as paid)
