@@ -1924,7 +1924,9 @@ public class SlotsGameController : MonoManager<SlotsGameController>
             }
         }
 
-        MonoManager<PlayerDataManager>.Instance.SetStatistics(totalBet, 0);
+        // A paying spin is counted once, with its gain, below.
+        if (m_totalWin <= 0)
+            MonoManager<PlayerDataManager>.Instance.SetStatistics(totalBet, 0);
 
         if (m_totalWin > 0)
         {
@@ -1944,9 +1946,8 @@ public class SlotsGameController : MonoManager<SlotsGameController>
             NonMonoManager<DailyChallengesManager>.Instance.TriggerChallenge(ChallengeGameMode.Slots, (int)DailyChallenge_Slots.Win, 1, true);
             NonMonoManager<DailyChallengesManager>.Instance.TriggerChallenge(ChallengeGameMode.Slots, (int)DailyChallenge_Slots.WinningSpin, (int)m_totalWin, true);                                                                                                                                               
             NonMonoManager<DailyChallengesManager>.Instance.TriggerChallenge(ChallengeGameMode.Slots, (int)DailyChallenge_Slots.UniqueCoinEarned, (int)m_totalWin, false);
-            // Net gain is computed with unsigned values, so it is only meaningful when the win is
-            // at least the total bet.
-            MonoManager<PlayerDataManager>.Instance.SetStatistics(totalBet, (ulong)m_totalWin - (ulong)totalBet);
+            // The net gain; a win below the total bet gains nothing.
+            MonoManager<PlayerDataManager>.Instance.SetStatistics(totalBet, m_totalWin > totalBet ? (ulong)m_totalWin - (ulong)totalBet : 0);
             yield return ShowWinningLines();
         }
         else

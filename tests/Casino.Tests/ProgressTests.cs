@@ -108,6 +108,24 @@ namespace Casino.Tests
                 Assert.Contains("m_levelText: 2\n  m_rankingTitleText: Amateur", profiles[1]);
             }
         }
+
+        [Fact]
+        public void ABriefcasesCollectibleShowsInTheCollectionsAndTheBoardsAndProfileShowThePlayersFigures()
+        {
+            // The quest's bronze briefcase holds one collectible (seed 7: the third crown).
+            string output = PlayAgain(Spins(11).Concat(new[] { "call TopBarHUD.OnClickQuest", "click QuestClaim2", "frames 60",
+                "call GachaOverlay.Close", "call QuestOverlay.OnClickClose", "call TopBarHUD.OnClickCollections", "frames 60", "show",
+                "call CollectionOverlay.Close", "call TopBarHUD.OnClickBack", "frames 200", "call TopBarHUD.OnClickBack", "frames 200",
+                "call TopBarHUD.OnClickLeaderboard", "frames 120", "show", "call LeaderboardsOverlay.OnClickClose",
+                "call MainMenuOverlay.OnClickProfile", "frames 60", "show", "call PlayerDataManager.get_Coins" }).ToArray());
+            string collections = output.Substring(output.IndexOf("[CollectionOverlay]"));
+            Assert.Contains("CrownsCompleted: TIMES COMPLETED: 0\n  Crowns0Count:  x0\n  Crowns1Count:  x0\n  Crowns2Count:  x1", collections);
+            string coins = Tools.ConvertChips(ulong.Parse(HostRun.Value(output, "PlayerDataManager.get_Coins")));
+            Assert.Contains("m_nameColumn: Guest1001\n  m_valueColumn: " + coins, output.Substring(output.IndexOf("[LeaderboardsOverlay]")));
+            // Eleven spins, one paying more than the bet.
+            Assert.Contains("m_levelText: 5\n  m_rankingTitleText: Rookie\n  m_vipLevelText: 0\n  m_coinsText: " + coins
+                + "\n  m_diamondsText: 14\n  m_totalGamesText: 11\n  m_totalWinsText: 1\n  m_amountWonText: 172,000", output.Substring(output.IndexOf("[ProfileOverlay]")));
+        }
     }
 
     /// <summary>Jobs that start in this process (a purchase the test lets the store take as paid)
