@@ -86,7 +86,7 @@ namespace Casino.Tests
             string output = RunHost(lines.ToArray());
 
             long[] coins = HostRun.Values(output, "PlayerDataManager.get_Coins").Select(long.Parse).ToArray();
-            Assert.Equal(10000000 - 100000, coins[1]);
+            Assert.Equal(10000000 - 100000 + 20000, coins[1]);   // the spin brings level 2 and its 20,000 reward
             ClassicSlotsHUD hud = BaseCanvas<ClassicSlotsHUD>.Instance;
             ClassicSlotSymbol[,] reels = Field<ClassicSlotSymbol[,]>(MonoManager<ClassicSlotsGameController>.Instance, "m_reels");
             string[] line = { reels[0, 1].ToString(), reels[1, 1].ToString(), reels[2, 1].ToString() };
@@ -94,7 +94,7 @@ namespace Casino.Tests
             Assert.Equal(new[] { "Low1", "Low1", "Low0" }, line);
             Assert.Equal(6, pays);
             Assert.Equal(100000, hud.BetValue);
-            Assert.Equal(coins[7] - 100000 + pays * hud.BetValue, coins[8]);
+            Assert.Equal(coins[7] - 100000 + pays * hud.BetValue + 40000, coins[8]);   // with level 4's reward
             Assert.Contains("m_totalWinLabel: 600,000", output.Substring(output.LastIndexOf("> show")));
             Assert.DoesNotContain("BigWinOverlay", output);
         }

@@ -88,7 +88,7 @@ namespace Casino.Tests
             string claimed = After(output, "call MysteryGiftUnlockPopupOverlay.OnTapClaim");
             Assert.Contains("m_amountText: 2.25M", claimed);
             long briefcaseCoins = long.Parse(claimed.Split('\n').First(l => l.Contains("m_coinText:")).Split(':')[1].Trim().Replace(",", ""));
-            Assert.Equal((10000000 + 2250000 + briefcaseCoins).ToString(), HostRun.Value(output, "PlayerDataManager.get_Coins"));
+            Assert.Equal((10000000 + 2250000 + 100000 + briefcaseCoins).ToString(), HostRun.Value(output, "PlayerDataManager.get_Coins"));   // with level 10's reward
         }
     }
 
