@@ -185,5 +185,23 @@ namespace Casino.Tests
             string expired = HostRun.Run(DataDir, m_server.BaseUrl, "frames 300", "show");
             Assert.Contains("m_txtTitle: VIP Expired\n  m_txtVIPType: GOLD VIP", expired);
         }
+
+        [Fact]
+        public void AFullCollectionIsExchangedForItsCoinsAndCountedOnce()
+        {
+            // The stones' five items, as five slot drops add them.
+            for (int i = 0; i < 5; i++) MonoManager<CollectiblesManager>.Instance.AddCollectible(CollectiblesType.Stones, i, 1);
+            BaseCanvas<TopBarHUD>.Instance.OnClickCollections();
+            Pump(60);
+            ulong coins = MonoManager<PlayerDataManager>.Instance.Coins;
+            UnityEngine.UI.Button claim = GameObject.Find("StonesClaim").GetComponent<UnityEngine.UI.Button>();
+            Assert.True(claim.interactable);
+            claim.onClick.Invoke();
+            Pump(60);
+            Assert.Equal(coins + 100000, MonoManager<PlayerDataManager>.Instance.Coins);
+            Assert.Equal("TIMES COMPLETED: 1", GameObject.Find("StonesCompleted").GetComponent<UnityEngine.UI.Text>().text);
+            Assert.Equal(" x0", GameObject.Find("Stones4Count").GetComponent<UnityEngine.UI.Text>().text);
+            Assert.False(claim.interactable);
+        }
     }
 }
