@@ -77,6 +77,9 @@ public class TournamentLobby : BaseOverlay<TournamentLobby>
         playerData.CurrentTournament = JsonUtility.FromJson<Tournaments>(JsonUtility.ToJson(current));
 
         int theme = NonMonoManager<SlotsDataManager>.Instance.GetThemeLevelByIndex(current.themeIndex);
+        // The machine selection starts the theme through the themes overlay, open beneath it as
+        // in the slots menu.
+        BaseCanvas<ThemesOverlay>.Instance.Open();
         BaseCanvas<MachineSelectionOverlay>.Instance.Open(theme);
         BaseCanvas<MachineSelectionOverlay>.Instance.InitializeTournamentData(p_item);
     }
