@@ -126,6 +126,31 @@ namespace Casino.Tests
             Assert.Contains("m_levelText: 5\n  m_rankingTitleText: Rookie\n  m_vipLevelText: 0\n  m_coinsText: " + coins
                 + "\n  m_diamondsText: 14\n  m_totalGamesText: 11\n  m_totalWinsText: 1\n  m_amountWonText: 172,000", output.Substring(output.IndexOf("[ProfileOverlay]")));
         }
+
+        [Fact]
+        public void TournamentsOpenAtLevelSixAndTheFirstCardsTournamentStartsItsSlotsWithItsPots()
+        {
+            // Twenty-two spins at SushiRoll's biggest bet (level 6); the back key twice leads to the lobby. Seed 7: the first card is JewelRush.
+            string newPlayer = HostRun.Run(m_dataDir + "-new", m_server.BaseUrl, HostRun.ToLobby.Append("call MainMenuOverlay.OnClickTournament").Append("show").ToArray());
+            Directory.Delete(m_dataDir + "-new", true);
+            Assert.Contains("m_txtMessage: You have to be level 6 to unlock this feature.", newPlayer);
+            string output = Play(Spins(22).Concat(new[] { "call TopBarHUD.OnClickBack",
+                "frames 200", "call TopBarHUD.OnClickBack", "frames 200", "call MainMenuOverlay.OnClickTournament", "frames 200", "show",
+                "click TournamentCard(Clone)", "frames 100", "show",
+                // The card's theme's first tier is unlocked with diamonds (two taps), downloaded, then started.
+                "call MachineSelectionOverlay.OnTapCategory 0", "call MachineSelectionOverlay.OnTapCategory 0", "frames 600",
+                "call MachineSelectionOverlay.OnTapCategory 0", "frames 600", "call MachineSelectionOverlay.OnTapCategory 0", "frames 600",
+                "show", "call Profile.GetOnTournament" }).ToArray());
+            string[] lobby = output.Substring(output.IndexOf("[TournamentLobby]")).Split('\n');
+            Assert.Equal(4, lobby.TakeWhile(l => !l.StartsWith(">")).Count(l => l.Contains("m_themeNameText:")));
+            // The first card's pool over the three tiers.
+            long pool = long.Parse(lobby.First(l => l.Contains("m_prizePoolText:")).Split(':')[1].Replace(",", ""));
+            string machines = output.Substring(output.IndexOf("[MachineSelectionOverlay]"));
+            Assert.Contains("m_potValue: " + (pool / 500).ToString("N0"), machines);
+            Assert.Contains("m_potValue: " + (pool / 10).ToString("N0"), machines);
+            Assert.Contains("[SlotsHUD]", output.Substring(output.LastIndexOf("> show")));
+            Assert.Equal("1", HostRun.Value(output, "Profile.GetOnTournament"));
+        }
     }
 
     /// <summary>Jobs that start in this process (a purchase the test lets the store take as paid)
