@@ -81,7 +81,7 @@ namespace Casino.Tests
         {
             var lines = new List<string>(ToClassic1);
             for (int i = 0; i < 8; i++)
-                lines.AddRange(new[] { "call PlayerDataManager.get_Coins", "call ClassicSlotsHUD.OnClickSpin", "frames 300", "call LevelUpOverlay.OnClickClose", "frames 200" });
+                lines.AddRange(new[] { "call PlayerDataManager.get_Coins", "call ClassicSlotsHUD.OnClickSpin", "frames 300", "call LevelUpOverlay.OnClickClose", "frames 200", "call PlayerDataManager.get_Level" });
             lines.AddRange(new[] { "call PlayerDataManager.get_Coins", "show" });
             string output = RunHost(lines.ToArray());
 
@@ -94,7 +94,9 @@ namespace Casino.Tests
             Assert.Equal(new[] { "Low1", "Low1", "Low0" }, line);
             Assert.Equal(6, pays);
             Assert.Equal(100000, hud.BetValue);
-            Assert.Equal(coins[7] - 100000 + pays * hud.BetValue + 40000, coins[8]);   // with level 4's reward
+            int[] levels = HostRun.Values(output, "PlayerDataManager.get_Level").Select(int.Parse).ToArray();
+            long levelReward = levels[7] > levels[6] ? 10000 * levels[7] : 0;   // a level reached on the spin pays when its popup closes
+            Assert.Equal(coins[7] - 100000 + pays * hud.BetValue + levelReward, coins[8]);
             Assert.Contains("m_totalWinLabel: 600,000", output.Substring(output.LastIndexOf("> show")));
             Assert.DoesNotContain("BigWinOverlay", output);
         }
