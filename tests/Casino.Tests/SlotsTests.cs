@@ -1,5 +1,8 @@
 using System;
+using System.IO;
 using System.Linq;
+using System.Reflection;
+using UnityEngine;
 using Xunit;
 
 namespace Casino.Tests
@@ -172,6 +175,65 @@ namespace Casino.Tests
             Assert.Contains("m_titleText: GOAL REACHED", after);
             Assert.Contains("You've won 552,000 Coins", after); // the pot with the paying spin's own 8,000 share
             Assert.Contains("[CumulativeOverlay]\n  m_rewardText: 8,000", after);
+        }
+    }
+
+    /// <summary>A jackpot line of the five-reel machine, played in this process so the landed reels can
+    /// be set (five Mega on a payline are about one spin in a million).</summary>
+    public class SlotsJackpotTests : EngineTest, IDisposable
+    {
+        private readonly GameServer.GameServer m_server = GameServer.GameServer.Start(0);
+
+        void IDisposable.Dispose()
+        {
+            Dispose();
+            Environment.SetEnvironmentVariable("CASINO_SERVER_URL", null);
+            m_server.Dispose();
+        }
+
+        [Fact]
+        public void FiveMegaOnALinePayThePoolAndTheServerNamesTheWinner()
+        {
+            Environment.SetEnvironmentVariable("CASINO_SERVER_URL", m_server.BaseUrl);
+            UnityEngine.Random.InitState(7);
+            TextReader input = Console.In;
+            TextWriter output = Console.Out;
+            Console.SetIn(new StringReader(string.Join("\n", HostRun.ToLobby.Concat(new[] { "call MainMenuOverlay.OnClickSlots",
+                "call ThemesOverlay.OnTapTheme PirateQuest", "frames 120", "call ThemesOverlay.OnTapTheme PirateQuest",
+                "call MachineSelectionOverlay.OnTapCategory 0", "frames 200" })) + "\n"));
+            Console.SetOut(new StringWriter());
+            try { Host.Program.Main(new string[0]); }
+            finally { Console.SetIn(input); Console.SetOut(output); }
+
+            // The reels as SpinWheelSequence leaves them (row cells 2 to 4, read from cell 3): five Mega
+            // across the middle, the rows above and below matching nothing.
+            SlotsGameController controller = MonoManager<SlotsGameController>.Instance;
+            SlotSymbol[,] rows = { { SlotSymbol.A, SlotSymbol.K, SlotSymbol.Q, SlotSymbol.J, SlotSymbol.Ten },
+                { SlotSymbol.Mega, SlotSymbol.Mega, SlotSymbol.Mega, SlotSymbol.Mega, SlotSymbol.Mega },
+                { SlotSymbol.Apple, SlotSymbol.Lemon, SlotSymbol.Star, SlotSymbol.Seven, SlotSymbol.Diamond } };
+            for (int reel = 0; reel < 5; reel++)
+            {
+                SlotsWheelSpin wheel = (SlotsWheelSpin)typeof(SlotsGameController).GetField("m_spinWheel" + (reel + 1), BindingFlags.Instance | BindingFlags.NonPublic).GetValue(controller);
+                for (int row = 0; row < 3; row++) wheel.ReelWheel.m_cells[2 + row].SetSymbol(rows[row, reel]);
+            }
+            PlayerDataManager player = MonoManager<PlayerDataManager>.Instance;
+            ProgressiveJackpotManager jackpots = MonoManager<ProgressiveJackpotManager>.Instance;
+            long pool = jackpots.GetJackpotSlotsDataPrize(Themes.PirateQuest, BettingTier.Beginner, PrizeType.Mega).CurrentPrize;
+            long betValue = (long)BaseCanvas<SlotsHUD>.Instance.BetValue;
+            ulong before = player.Coins;
+            typeof(SlotsGameController).GetMethod("CheckIfWon", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(controller, new object[] { new[] { 3, 3, 3, 3, 3 } });
+            controller.StartCoroutine("ShowResultSequence");
+            Assert.True(EngineLoop.RunUntil(() => BaseBundledOverlay<MegaJackpotOverlay>.Exist() != null && BaseBundledOverlay<MegaJackpotOverlay>.Exist().isActiveAndEnabled, 900));
+
+            Assert.Equal(10000000, pool);
+            Assert.Equal(before + (ulong)(pool / betValue * betValue), player.Coins);
+            // The machine's jackpot board names this player as the Mega's winner.
+            Assert.Equal(player.PlayerName, ((UnityEngine.UI.Text)typeof(ProgressiveOverlay).GetField("m_megaWinnerText", BindingFlags.Instance | BindingFlags.NonPublic)
+                .GetValue(BaseBundledOverlay<ProgressiveOverlay>.Exist())).text);
+            // The pool reported won: the next load names the player and the pool starts again from its seeded prize.
+            jackpots.LoadSlotsJackpot(Themes.PirateQuest);
+            Assert.True(EngineLoop.RunUntil(() => jackpots.GetJackpotSlotsDataPrize(Themes.PirateQuest, BettingTier.Beginner, PrizeType.Mega).WinnerName == player.PlayerName, 600));
+            Assert.Equal(10000000, jackpots.GetJackpotSlotsDataPrize(Themes.PirateQuest, BettingTier.Beginner, PrizeType.Mega).CurrentPrize);
         }
     }
 }
