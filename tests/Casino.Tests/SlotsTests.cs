@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using Xunit;
 
@@ -14,6 +15,18 @@ namespace Casino.Tests
         private string Play(params string[] p_lines)
         {
             return HostRun.Run(m_dataDir, m_server.BaseUrl, HostRun.ToLobby.Concat(p_lines).ToArray());
+        }
+
+        /// <summary>The bonus game seed 7 brings: SushiRoll's WasabiBlitz, over after its first ten tiles.</summary>
+        private static readonly string[] s_playBonus = Enumerable.Range(0, 10)
+            .Select(i => "call WasabiBlitzController.OnItemSelected m_item" + i).Append("frames 300").ToArray();
+
+        /// <summary>Auto spins at the lowest bet, p_blocks times 600 frames, the player playing the
+        /// bonus game seed 7 brings up after the first block.</summary>
+        private static string[] AutoSpinBlocks(int p_blocks)
+        {
+            return s_openSushiRoll.Append("call SlotsHUD.OnClickAutoSpin").Concat(Enumerable.Range(1, p_blocks).SelectMany(b =>
+                new[] { "frames 600" }.Concat(b == 1 ? s_playBonus : new string[0]))).ToArray();
         }
 
         [Fact]
@@ -44,6 +57,121 @@ namespace Casino.Tests
             ulong win = ulong.Parse(hud.Split('\n').First(l => l.Contains("m_totalWinLabel:")).Split(':')[1].Replace(",", ""));
             Assert.True(win > 0);
             Assert.Equal(coins[0] - 1000 + win, coins[1]);
+        }
+            [Fact]
+        public void AutoSpinRunsUntilStoppedOrOutOfCoins()
+        {
+            string first = Play(s_openSushiRoll.Concat(new[] { "call PlayerDataManager.get_Coins", "call SlotsHUD.OnClickAutoSpin", "frames 1800",
+                "call SlotsHUD.OnClickStop", "frames 600", "call PlayerDataManager.get_Coins", "frames 1200", "call PlayerDataManager.get_Coins" }).ToArray());
+            ulong[] coins = HostRun.Values(first, "PlayerDataManager.get_Coins").Select(ulong.Parse).ToArray();
+            // Several spins of 1,000 ran, none after the stop.
+            Assert.NotEqual(coins[0], coins[1]);
+            Assert.Equal(coins[1], coins[2]);
+
+            // A new player (10,024,940 coins after the tutorial) with 150,000 left (spent as any coin purchase
+            // spends them) raising the bet to 200,000.
+            string second = HostRun.Run(System.IO.Path.Combine(m_dataDir, "poor"), m_server.BaseUrl, HostRun.ToLobby.Concat(new[] {
+                "call PlayerDataManager.DeductPlayerCoins 9874940 Slots" }).Concat(s_openSushiRoll).Concat(Enumerable.Repeat(
+                "call SlotsHUD.OnClickAddBet", 9)).Concat(new[] { "call SlotsHUD.OnClickAutoSpin", "frames 300", "show" }).ToArray());
+            Assert.Contains("m_totalBetLabel: 200,000", second);
+            Assert.Contains("[GetGoldOverlay]", second);
+            Assert.Contains("(button) m_autoSpinButton", second.Substring(second.LastIndexOf("[SlotsHUD]")));
+            Assert.Contains("m_coinsText: 150,000", second);
+        }
+            [Fact]
+        public void ThreeBonusSymbolsOpenTheThemesBonusGameAndItsWinIsCreditedOnce()
+        {
+            // On seed 7 the first block's last spin shows three bonus symbols.
+            string output = Play(AutoSpinBlocks(0).Concat(new[] { "frames 600", "show", "call SlotsHUD.OnClickStop",
+                "call PlayerDataManager.get_Coins" }).Concat(s_playBonus).Concat(new[] { "show", "call PlayerDataManager.get_Coins" }).ToArray());
+            Assert.Contains("[level9_minigame]", output);
+            ulong[] coins = HostRun.Values(output, "PlayerDataManager.get_Coins").Select(ulong.Parse).ToArray();
+            string result = output.Substring(output.LastIndexOf("[ResultOverlay]"));
+            ulong bonus = ulong.Parse(result.Split("You've won ")[1].Split(' ')[0].Replace(",", ""));
+            Assert.True(bonus > 0);
+            Assert.Equal(coins[0] + bonus, coins[1]);
+        }
+
+        [Fact]
+        public void ThreeScattersAwardFreeSpinsThatCostNothing()
+        {
+            // On seed 7 three scatters land in the seventh block; the overlay's animation end credits the spins.
+            string output = Play(AutoSpinBlocks(7).Concat(new[] { "call SlotsHUD.OnClickStop", "show", "call PlayerDataManager.get_Coins",
+                "call AdditionalSpinOverlay.OnAnimationEnded", "call SlotsGameController.get_FreeSpinCounter", "frames 100",
+                "call PlayerDataManager.get_Coins", "frames 400", "call PlayerDataManager.get_Coins",
+                "call SlotsGameController.get_FreeSpinCounter", "frames 600", "call PlayerDataManager.get_Coins" }).ToArray());
+            Assert.Contains("[AdditionalSpinOverlay]", output);
+            Assert.Equal(new[] { "5", "0" }, HostRun.Values(output, "SlotsGameController.get_FreeSpinCounter"));
+            ulong[] coins = HostRun.Values(output, "PlayerDataManager.get_Coins").Select(ulong.Parse).ToArray();
+            for (int i = 1; i < coins.Length; i++) Assert.True(coins[i] >= coins[i - 1]);
+            Assert.True(coins[3] > coins[0]);
+        }
+            [Fact]
+        public void ThePaytableShowsTheMachinesPayoutsAndHidesUnpaidRows()
+        {
+            string output = Play(s_openSushiRoll.Concat(new[] { "show", "call SlotsHUD.OnClickPaytable", "show" }).ToArray());
+            string before = output.Substring(output.IndexOf("[SlotsHUD]"));
+            Assert.DoesNotContain("m_payoutDiamondTexts0", before.Substring(0, before.IndexOf("> call SlotsHUD.OnClickPaytable")));
+            string table = output.Substring(output.LastIndexOf("[SlotsHUD]"));
+            // SushiRoll's machine (SlotsData/Machine6): Diamond pays 800, 250, 50 and 5 for five to two; two A pay nothing.
+            Assert.Contains("m_payoutDiamondTexts0: 800\n  m_payoutDiamondTexts1: 250\n  m_payoutDiamondTexts2: 50\n  m_payoutDiamondTexts3: 5", table);
+            Assert.Contains("m_payoutATexts2: 10", table);
+            Assert.DoesNotContain("m_payoutATexts3", table);
+            Assert.Contains("m_bonusText: Get 3 or more bonus symbols to play Wasabi Blitz!", table);
+        }
+            [Fact]
+        public void TheTutorialsSpinsAreSpinsOfTheFirstThemesMachine()
+        {
+            // The start's lines with a look during and after each tutorial spin.
+            var lines = HostRun.ToLobby.SelectMany(l => l == "frames 900"
+                ? new[] { "frames 300", "show", "frames 600", "show", "call PlayerDataManager.get_Experience" } : new[] { l });
+            string output = HostRun.Run(m_dataDir, m_server.BaseUrl, lines.Append("call PlayerDataManager.get_TutorialDone").ToArray());
+            string[] looks = output.Split("> call SlotsHUD.OnClickSpin").Skip(1).ToArray();
+            Assert.Equal(3, looks.Length);
+            // Screen 2's fixed reels pay nothing: the bet is taken and the tutorial moves on to screen 3.
+            Assert.Contains("m_coinsText: 9,999,000", looks[0]);
+            Assert.Contains("m_txtDialog: You won! A line pays", looks[0]);
+            Assert.Contains("m_linesLabel: 50", looks[0]);
+            // Screen 5's wilds pay 22,640 on the 1,000 bet: a big win.
+            Assert.Contains("m_totalWinLabel: 22,640", looks[1]);
+            Assert.Contains("[BigWinOverlay]", looks[1]);
+            Assert.Contains("m_txtDialog: Nice win!", looks[1]);
+            // Each tutorial spin gives 20 experience; the third's 60 reach level 2.
+            Assert.Equal(new[] { "20", "40" }, HostRun.Values(output, "PlayerDataManager.get_Experience").Take(2));
+            Assert.Contains("[LevelUpOverlay]", looks[2]);
+            Assert.Contains("m_coinsText: 10,024,940", looks[2]);
+            Assert.Contains("[MainMenuOverlay]", output.Substring(output.LastIndexOf("> show")));
+            Assert.DoesNotContain("[SlotsHUD]", output.Substring(output.LastIndexOf("> show")));
+            Assert.Equal("True", HostRun.Value(output, "PlayerDataManager.get_TutorialDone"));
+        }
+            [Fact]
+        public void TheServersJackpotPoolsShowAndTheCumulativeMeterPaysItsPot()
+        {
+            Func<int, string[]> blocks = n => Enumerable.Repeat("frames 600", n).ToArray();
+            string[] levelUp = { "call LevelUpOverlay.OnClickClose" };
+            // Seed 7: SushiRoll at the highest Beginner bet reaches level 4 (WildWest's) in four blocks, its bonus game on the way.
+            var lines = s_openSushiRoll.Concat(new[] { "call SlotsHUD.OnClickMaxBet", "call SlotsHUD.OnClickAutoSpin" })
+                .Concat(blocks(1)).Concat(levelUp).Concat(blocks(1)).Append("call SpecialOfferOverlay.OnClickClose").Concat(blocks(1))
+                .Concat(Enumerable.Range(0, 11).Select(i => "call WasabiBlitzController.OnItemSelected m_item" + i)).Append("frames 300")
+                .Concat(blocks(1)).Concat(levelUp).Append("call SlotsHUD.OnClickStop").Concat(blocks(1))
+                .Concat(new[] { "call SpecialOfferOverlay.OnClickClose", "frames 300", "call TopBarHUD.OnClickBack", "frames 120", "show",
+                    "call ThemesOverlay.OnTapTheme WildWest", "frames 120", "call ThemesOverlay.OnTapTheme WildWest",
+                    "call MachineSelectionOverlay.OnTapCategory 0", "frames 200", "call SlotsHUD.OnClickMaxBet", "call SlotsHUD.OnClickAutoSpin" })
+                // WildWest's meter fills with the K symbols collected; the level-ups and the level-5 gift wait for the player.
+                .Concat(blocks(2)).Concat(levelUp).Concat(blocks(1)).Append("call MysteryGiftUnlockPopupOverlay.Close").Concat(blocks(6))
+                .Concat(levelUp).Concat(blocks(7)).Concat(levelUp).Concat(blocks(10)).Concat(levelUp).Concat(blocks(7)).Append("show")
+                .Concat(blocks(1)).Append("show");
+            string output = Play(lines.ToArray());
+            string menu = output.Substring(output.IndexOf("> call TopBarHUD.OnClickBack"));
+            menu = menu.Substring(0, menu.IndexOf("> call ThemesOverlay.OnTapTheme WildWest"));
+            // PirateQuest's, JewelRush's and SugarLand's Mega pools at Beginner, as the server's seed holds them.
+            Assert.Equal(3, menu.Split("m_jackpotText: 10,000,000").Length - 1);
+            string before = output.Substring(output.LastIndexOf("> show", output.LastIndexOf("> show") - 1));
+            Assert.Contains("[CumulativeOverlay]\n  m_rewardText: 544,000", before);
+            string after = output.Substring(output.LastIndexOf("> show"));
+            Assert.Contains("m_titleText: GOAL REACHED", after);
+            Assert.Contains("You've won 552,000 Coins", after); // the pot with the paying spin's own 8,000 share
+            Assert.Contains("[CumulativeOverlay]\n  m_rewardText: 8,000", after);
         }
     }
 }
