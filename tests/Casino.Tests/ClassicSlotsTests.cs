@@ -86,12 +86,15 @@ namespace Casino.Tests
         {
             var lines = new List<string>(ToClassic1);
             for (int i = 0; i < 7; i++)
-                lines.AddRange(new[] { "call PlayerDataManager.get_Coins", "call ClassicSlotsHUD.OnClickSpin", "frames 300", "call LevelUpOverlay.OnClickClose", "frames 200" });
-            lines.AddRange(new[] { "call PlayerDataManager.get_Coins", "show" });
+                lines.AddRange(new[] { "call PlayerDataManager.get_Level", "call PlayerDataManager.get_Coins", "call ClassicSlotsHUD.OnClickSpin", "frames 300", "call LevelUpOverlay.OnClickClose", "frames 200" });
+            lines.AddRange(new[] { "call PlayerDataManager.get_Level", "call PlayerDataManager.get_Coins", "show" });
             string output = RunHost(lines.ToArray());
 
             long[] coins = HostRun.Values(output, "PlayerDataManager.get_Coins").Select(long.Parse).ToArray();
-            Assert.Equal(coins[0] - 100000, coins[1]);
+            int[] levels = HostRun.Values(output, "PlayerDataManager.get_Level").Select(int.Parse).ToArray();
+            // A level reached on spin i pays its reward (the level x 10,000) when its popup closes.
+            Func<int, long> levelReward = i => levels[i] > levels[i - 1] ? 10000 * levels[i] : 0;
+            Assert.Equal(coins[0] - 100000 + levelReward(1), coins[1]);
             ClassicSlotsHUD hud = BaseCanvas<ClassicSlotsHUD>.Instance;
             ClassicSlotSymbol[,] reels = Field<ClassicSlotSymbol[,]>(MonoManager<ClassicSlotsGameController>.Instance, "m_reels");
             string[] line = { reels[0, 1].ToString(), reels[1, 1].ToString(), reels[2, 1].ToString() };
@@ -99,7 +102,7 @@ namespace Casino.Tests
             Assert.Equal(new[] { "Low1", "Low1", "Low0" }, line);
             Assert.Equal(6, pays);
             Assert.Equal(100000, hud.BetValue);
-            Assert.Equal(coins[6] - 100000 + pays * hud.BetValue, coins[7]);
+            Assert.Equal(coins[6] - 100000 + pays * hud.BetValue + levelReward(7), coins[7]);
             Assert.Contains("m_totalWinLabel: 600,000", output.Substring(output.LastIndexOf("> show")));
             Assert.DoesNotContain("BigWinOverlay", output);
         }

@@ -42,22 +42,24 @@ namespace Casino.Tests
         [Fact]
         public void ASpinsExperienceRaisesTheLevelAndItsRewardIsCredited()
         {
-            string output = Play("call SlotsHUD.OnClickSpin", "frames 600", "show", "call PlayerDataManager.get_Coins",
+            string output = Play("call SlotsHUD.OnClickSpin", "frames 600", "show", "call PlayerDataManager.get_Coins", "call PlayerDataManager.get_Diamonds",
                 "call LevelUpOverlay.OnClickClose", "call PlayerDataManager.get_Coins", "call PlayerDataManager.get_Diamonds");
-            // 200,000 bet: 200 experience, past level 2's 50.
+            // The tutorial left level 2; 200,000 bet: 200 experience, past level 3's 150.
             string levelUp = output.Substring(output.IndexOf("[LevelUpOverlay]"));
-            Assert.Contains("m_txtLevel: 2\n  m_txtCoins: 20,000\n  m_txtDiamonds: 2", levelUp);
-            Assert.Contains("m_levelText: 2", output);
+            Assert.Contains("m_txtLevel: 3\n  m_txtCoins: 30,000\n  m_txtDiamonds: 2", levelUp);
+            Assert.Contains("m_levelText: 3", output);
             ulong[] coins = HostRun.Values(output, "PlayerDataManager.get_Coins").Select(ulong.Parse).ToArray();
-            Assert.Equal(coins[0] + 20000, coins[1]);
-            Assert.Equal("7", HostRun.Value(output, "PlayerDataManager.get_Diamonds"));
+            Assert.Equal(coins[0] + 30000, coins[1]);
+            int[] diamonds = HostRun.Values(output, "PlayerDataManager.get_Diamonds").Select(int.Parse).ToArray();
+            Assert.Equal(diamonds[0] + 2, diamonds[1]);
         }
 
         [Fact]
         public void SpinsFillTheDaysSlotsChallengeWhichIsClaimedOnce()
         {
-            // Seed 7 draws the slots' biggest single win (250,000) first; the sixth spin wins 292,000.
-            string output = Play(Spins(6).Concat(new[] { "call DailyChallengesOverlay.Open", "show",
+            // Seed 7 draws fifty slot spins first (50,000 chips): fifty spins at SushiRoll's first bet.
+            string output = HostRun.Run(m_dataDir, m_server.BaseUrl, HostRun.ToLobby.Concat(s_maxBetSushiRoll.Take(4)).Concat(Spins(50))
+                .Concat(new[] { "call DailyChallengesOverlay.Open", "show",
                 "call PlayerDataManager.get_Coins", "click Claim0", "click Claim0", "show", "call PlayerDataManager.get_Coins" }).ToArray());
             string before = output.Substring(output.IndexOf("[DailyChallengesOverlay]"));
             Assert.Contains("Mode0: SLOTS", before);
@@ -65,7 +67,7 @@ namespace Casino.Tests
             Assert.Contains("(button) Claim0", before);
             Assert.Contains("Progress0: CLAIMED", output.Substring(output.LastIndexOf("[DailyChallengesOverlay]")));
             ulong[] coins = HostRun.Values(output, "PlayerDataManager.get_Coins").Select(ulong.Parse).ToArray();
-            Assert.Equal(coins[0] + 100000, coins[1]);
+            Assert.Equal(coins[0] + 50000, coins[1]);
         }
     
 
@@ -92,10 +94,10 @@ namespace Casino.Tests
         [Fact]
         public void TheProfilesRankingTitleFollowsTheServersRankingLevels()
         {
-            // The server's own ranking settings, with the second title from level 2.
+            // The server's own ranking settings, with the second title from level 3 (the tutorial left level 2).
             string seed = Path.Combine(m_dataDir + "-seed.json");
             File.WriteAllText(seed, File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "seed.json"))
-                .Replace("\"rankinglevel\": 10, \"rankingtitle\": \"Amateur\"", "\"rankinglevel\": 2, \"rankingtitle\": \"Amateur\""));
+                .Replace("\"rankinglevel\": 10, \"rankingtitle\": \"Amateur\"", "\"rankinglevel\": 3, \"rankingtitle\": \"Amateur\""));
             using (GameServer.GameServer server = GameServer.GameServer.Start(0, seed))
             {
                 string output = HostRun.Run(m_dataDir, server.BaseUrl, HostRun.ToLobby.Concat(new[] { "call MainMenuOverlay.OnClickProfile",
@@ -104,8 +106,8 @@ namespace Casino.Tests
                     "frames 200", "call MainMenuOverlay.OnClickProfile", "frames 60", "show" }).ToArray());
                 File.Delete(seed);
                 string[] profiles = output.Split("[ProfileOverlay]").Skip(1).ToArray();
-                Assert.Contains("m_levelText: 1\n  m_rankingTitleText: Rookie", profiles[0]);
-                Assert.Contains("m_levelText: 2\n  m_rankingTitleText: Amateur", profiles[1]);
+                Assert.Contains("m_levelText: 2\n  m_rankingTitleText: Rookie", profiles[0]);
+                Assert.Contains("m_levelText: 3\n  m_rankingTitleText: Amateur", profiles[1]);
             }
         }
 
@@ -166,9 +168,17 @@ namespace Casino.Tests
             EngineLoop.Boot(0);
             Pump(600);
             UnityEngine.Object.FindObjectOfType<AgeRangeOverlay>().Close();
-            Pump(300);
-            for (int i = 0; i < 10; i++) { UnityEngine.Object.FindObjectOfType<TutorialOverlay>().NextScreen(); Pump(60); }
-            Pump(300);
+            Pump(360);
+            // HostRun.ToLobby's lines: the tutorial's three spins on the first theme's machine, the level-up, then the lobby.
+            for (int i = 0; i < 3; i++)
+            {
+                UnityEngine.Object.FindObjectOfType<TutorialOverlay>().OnClickNext(); Pump(60);
+                UnityEngine.Object.FindObjectOfType<TutorialOverlay>().OnClickNext(); Pump(60);
+                UnityEngine.Object.FindObjectOfType<SlotsHUD>().OnClickSpin(); Pump(960);
+            }
+            UnityEngine.Object.FindObjectOfType<LevelUpOverlay>().OnClickClose(); Pump(60);
+            UnityEngine.Object.FindObjectOfType<ThemePopupOverlay>().Close(); Pump(360);
+            UnityEngine.Object.FindObjectOfType<TutorialOverlay>().OnClickNext(); Pump(360);
         }
 
         private static void Pump(int p_frames) { EngineLoop.RunUntil(() => false, p_frames); }
@@ -199,15 +209,16 @@ namespace Casino.Tests
             Assert.Equal(briefcase, Tools.ConvertChips(MonoManager<PlayerDataManager>.Instance.Coins - coins - 500000));
             EngineLoop.Quit();
 
-            // The same day's next start pays nothing more.
-            string sameDay = HostRun.Run(DataDir, m_server.BaseUrl, "frames 300", "show");
+            // The same day's next start pays nothing more (after the start's bundle banner, closed).
+            string sameDay = HostRun.Run(DataDir, m_server.BaseUrl, "frames 300", "call WelcomeOverlay.Close", "frames 60", "show");
             Assert.DoesNotContain("[PromptVIPOverlay]", sameDay);
 
             // Once the expiry has passed, the next start ends the membership and says so.
             string prefs = Path.Combine(DataDir, "prefs.json");
             File.WriteAllText(prefs, File.ReadAllText(prefs).Replace("\"VIPexpiration\":\"" + expiry.ToString("yyyy-MM-dd HH:mm:ss"),
                 "\"VIPexpiration\":\"" + DateTime.Now.AddDays(-1).ToString("yyyy-MM-dd HH:mm:ss")));
-            string expired = HostRun.Run(DataDir, m_server.BaseUrl, "frames 300", "show");
+            // The welcome screens queue the notice after the bundle and (for a non-VIP) annuity banners.
+            string expired = HostRun.Run(DataDir, m_server.BaseUrl, "frames 300", "call WelcomeOverlay.Close", "frames 60", "call WelcomeOverlay.Close", "frames 60", "show");
             Assert.Contains("m_txtTitle: VIP Expired\n  m_txtVIPType: GOLD VIP", expired);
         }
 

@@ -95,7 +95,8 @@ namespace Casino.Tests
             Assert.Contains("m_amountText: 2.25M", claimed);
             long briefcaseCoins = long.Parse(claimed.Split('\n').First(l => l.Contains("m_coinText:")).Split(':')[1].Trim().Replace(",", ""));
             long[] coins = HostRun.Values(output, "PlayerDataManager.get_Coins").Select(long.Parse).ToArray();
-            Assert.Equal(coins[0] + 2250000 + briefcaseCoins, coins[1]);
+            // Level 10's reward (10 x 10,000), paid when its popup closes, with the gift's.
+            Assert.Equal(coins[0] + 100000 + 2250000 + briefcaseCoins, coins[1]);
         }
 
         [Fact]
@@ -233,13 +234,14 @@ namespace Casino.Tests
         [Fact]
         public void BriefcaseOnAFixedSeedGrantsFurnitureACollectibleAndCoins()
         {
+            int diamonds = Player.Diamonds;
             BaseCanvas<TopBarHUD>.Instance.OnClickGiftCase();
             UnityEngine.Random.InitState(7);
             UnityEngine.Object.FindObjectOfType<GachaShop>().BuyGacha(1);
             BaseBundledOverlay<GachaConfirmOverlay>.Instance.OnClickBuy();
             int furniture = Player.FurnitureCount.Values.SelectMany(c => c.Values).Sum();
             int collectibles = Player.Collectibles.Values.SelectMany(c => c.Values).Sum();
-            Assert.Equal((1, 1, m_startCoins - 200000UL + 50000UL, 5), (furniture, collectibles, Player.Coins, Player.Diamonds));
+            Assert.Equal((1, 1, m_startCoins - 200000UL + 50000UL, diamonds), (furniture, collectibles, Player.Coins, Player.Diamonds));
         }
 
         [Fact]

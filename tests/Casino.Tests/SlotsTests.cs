@@ -68,10 +68,10 @@ namespace Casino.Tests
             Assert.NotEqual(coins[0], coins[1]);
             Assert.Equal(coins[1], coins[2]);
 
-            // A new player (10,024,940 coins after the tutorial) with 150,000 left (spent as any coin purchase
+            // A new player (10,044,940 coins after the tutorial and level 2's reward) with 150,000 left (spent as any coin purchase
             // spends them) raising the bet to 200,000.
             string second = HostRun.Run(System.IO.Path.Combine(m_dataDir, "poor"), m_server.BaseUrl, HostRun.ToLobby.Concat(new[] {
-                "call PlayerDataManager.DeductPlayerCoins 9874940 Slots" }).Concat(s_openSushiRoll).Concat(Enumerable.Repeat(
+                "call PlayerDataManager.DeductPlayerCoins 9894940 Slots" }).Concat(s_openSushiRoll).Concat(Enumerable.Repeat(
                 "call SlotsHUD.OnClickAddBet", 9)).Concat(new[] { "call SlotsHUD.OnClickAutoSpin", "frames 300", "show" }).ToArray());
             Assert.Contains("m_totalBetLabel: 200,000", second);
             Assert.Contains("[GetGoldOverlay]", second);

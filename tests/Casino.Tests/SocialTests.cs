@@ -134,10 +134,11 @@ namespace Casino.Tests
         [Fact]
         public void AvatarBoughtWithDiamondsIsStillInUseAfterARestart()
         {
-            string first = Run(HostRun.ToLobby.Concat(new[] { "call TopBarHUD.OnClickAvatar", "click Avatar4", "show", "call ConfirmAvatar.OnTapConfirm",
-                "call PlayerDataManager.get_Diamonds" }).ToArray());
+            string first = Run(HostRun.ToLobby.Concat(new[] { "call PlayerDataManager.get_Diamonds", "call TopBarHUD.OnClickAvatar", "click Avatar4", "show",
+                "call ConfirmAvatar.OnTapConfirm", "call PlayerDataManager.get_Diamonds" }).ToArray());
             Assert.Contains("Buy this avatar for 3 DIAMONDS?", first);
-            Assert.Equal("2", HostRun.Value(first, "PlayerDataManager.get_Diamonds"));
+            int[] diamonds = HostRun.Values(first, "PlayerDataManager.get_Diamonds").Select(int.Parse).ToArray();
+            Assert.Equal(diamonds[0] - 3, diamonds[1]);
             string second = Run("call TopBarHUD.OnClickAvatar", "show", "call PlayerDataManager.get_Avatar");
             Assert.Contains("m_priceText: IN USE", second);
             Assert.Equal("face_croupier", HostRun.Value(second, "PlayerDataManager.get_Avatar"));

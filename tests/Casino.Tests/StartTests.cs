@@ -15,8 +15,9 @@ namespace Casino.Tests
             string first = HostRun.Run(m_dataDir, HostRun.OwnServer, HostRun.ToLobby.Concat(new[] { "call PlayerDataManager.AddPlayerCoins 1234 test", "call SettingsOverlay.OnToggleMusic false" }).ToArray());
             Assert.Contains("[AgeRangeOverlay]", first);
             Assert.Contains("[MainMenuOverlay]", first);
-            // The tutorial's three spins (won 24,940 net, 60 experience) come before the lobby.
-            Assert.Contains("m_coinsText: 10,024,940", first);
+            // The tutorial's three spins (won 24,940 net) and level 2's reward (20,000, 2 diamonds) come before the lobby.
+            Assert.Contains("m_coinsText: 10,044,940", first);
+            Assert.Contains("m_diamondsText: 7", first);
             Assert.Contains("m_levelText: 2", first);
             string id = HostRun.Value(first, "PlayerDataManager.get_GetUserId");
             Assert.False(string.IsNullOrEmpty(id));
@@ -26,7 +27,7 @@ namespace Casino.Tests
             Assert.DoesNotContain("[TutorialOverlay]", second);
             Assert.Contains("[MainMenuOverlay]", second);
             Assert.Equal(id, HostRun.Value(second, "PlayerDataManager.get_GetUserId"));
-            Assert.Equal("10026174", HostRun.Value(second, "PlayerDataManager.get_Coins"));
+            Assert.Equal("10046174", HostRun.Value(second, "PlayerDataManager.get_Coins"));
             Assert.Equal("False", HostRun.Value(second, "PlayerDataManager.get_IsMusicEnable"));
         }
 
