@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -46,6 +47,48 @@ namespace Casino.Tests
             Environment.SetEnvironmentVariable("CASINO_DATA_DIR", null);
             if (Directory.Exists(DataDir)) Directory.Delete(DataDir, true);
             Assert.Empty(thrown);
+        }
+    }
+
+    /// <summary>A test in this process from the boot scene to the lobby, as HostRun.ToLobby's lines
+    /// go, against its own server stand-in: for purchases the test itself lets the store take as paid,
+    /// and what the host cannot type or read.</summary>
+    public abstract class LobbyTest : EngineTest, IDisposable
+    {
+        protected readonly GameServer.GameServer m_server = GameServer.GameServer.Start(0);
+
+        protected LobbyTest()
+        {
+            Environment.SetEnvironmentVariable("CASINO_SERVER_URL", m_server.BaseUrl);
+            // A start is a new process: the game's plain singletons are not yet made (an earlier test's paid booster kept its multiplier).
+            foreach (Type t in typeof(GameLoader).Assembly.GetTypes().Where(t => t.BaseType != null && t.BaseType.IsGenericType && t.BaseType.GetGenericTypeDefinition() == typeof(NonMonoManager<>)))
+                t.BaseType.GetField("s_instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+            EngineLoop.SceneBuilder = Host.BootScene.Build;
+            EngineLoop.Boot(0);
+            Pump(600);
+            UnityEngine.Object.FindObjectOfType<AgeRangeOverlay>().Close();
+            Pump(360);
+            // HostRun.ToLobby's lines: the tutorial's three spins on the first theme's machine, the level-up, then the lobby.
+            for (int i = 0; i < 3; i++)
+            {
+                UnityEngine.Object.FindObjectOfType<TutorialOverlay>().OnClickNext(); Pump(60);
+                UnityEngine.Object.FindObjectOfType<TutorialOverlay>().OnClickNext(); Pump(60);
+                UnityEngine.Object.FindObjectOfType<SlotsHUD>().OnClickSpin(); Pump(960);
+            }
+            UnityEngine.Object.FindObjectOfType<LevelUpOverlay>().OnClickClose(); Pump(60);
+            UnityEngine.Object.FindObjectOfType<ThemePopupOverlay>().Close(); Pump(360);
+            UnityEngine.Object.FindObjectOfType<TutorialOverlay>().OnClickNext(); Pump(360);
+            Assert.True(MonoManager<PlayerDataManager>.Instance.TutorialDone);
+        }
+
+        protected static void Pump(int p_frames) { EngineLoop.RunUntil(() => false, p_frames); }
+
+        public new void Dispose()
+        {
+            UnityEngine.Purchasing.UnityPurchasing.PaysForTest = false;
+            m_server.Dispose();
+            Environment.SetEnvironmentVariable("CASINO_SERVER_URL", null);
+            base.Dispose();
         }
     }
 }

@@ -157,40 +157,8 @@ namespace Casino.Tests
 
     /// <summary>Jobs that start in this process (a purchase the test lets the store take as paid)
     /// and go on through the host's later starts of the same player.</summary>
-    public class ProgressLobbyTests : EngineTest, IDisposable
+    public class ProgressLobbyTests : LobbyTest
     {
-        private readonly GameServer.GameServer m_server = GameServer.GameServer.Start(0);
-
-        public ProgressLobbyTests()
-        {
-            Environment.SetEnvironmentVariable("CASINO_SERVER_URL", m_server.BaseUrl);
-            EngineLoop.SceneBuilder = Host.BootScene.Build;
-            EngineLoop.Boot(0);
-            Pump(600);
-            UnityEngine.Object.FindObjectOfType<AgeRangeOverlay>().Close();
-            Pump(360);
-            // HostRun.ToLobby's lines: the tutorial's three spins on the first theme's machine, the level-up, then the lobby.
-            for (int i = 0; i < 3; i++)
-            {
-                UnityEngine.Object.FindObjectOfType<TutorialOverlay>().OnClickNext(); Pump(60);
-                UnityEngine.Object.FindObjectOfType<TutorialOverlay>().OnClickNext(); Pump(60);
-                UnityEngine.Object.FindObjectOfType<SlotsHUD>().OnClickSpin(); Pump(960);
-            }
-            UnityEngine.Object.FindObjectOfType<LevelUpOverlay>().OnClickClose(); Pump(60);
-            UnityEngine.Object.FindObjectOfType<ThemePopupOverlay>().Close(); Pump(360);
-            UnityEngine.Object.FindObjectOfType<TutorialOverlay>().OnClickNext(); Pump(360);
-        }
-
-        private static void Pump(int p_frames) { EngineLoop.RunUntil(() => false, p_frames); }
-
-        public new void Dispose()
-        {
-            UnityPurchasing.PaysForTest = false;
-            m_server.Dispose();
-            Environment.SetEnvironmentVariable("CASINO_SERVER_URL", null);
-            base.Dispose();
-        }
-
         [Fact]
         public void AVipMembershipPaysItsDailyCoinsOnceADayUntilItExpires()
         {

@@ -135,49 +135,17 @@ namespace Casino.Tests
 
     /// <summary>Jobs run in this process from the boot scene to the lobby: purchases the test itself lets
     /// the store take as paid, and what the host cannot type or read.</summary>
-    public class ShopLobbyTests : EngineTest, IDisposable
+    public class ShopLobbyTests : LobbyTest
     {
-        private readonly GameServer.GameServer m_server = GameServer.GameServer.Start(0);
-
         public ShopLobbyTests()
         {
-            Environment.SetEnvironmentVariable("CASINO_SERVER_URL", m_server.BaseUrl);
-            // A start is a new process: the game's plain singletons are not yet made (an earlier test's paid booster kept its multiplier).
-            foreach (Type t in typeof(GameLoader).Assembly.GetTypes().Where(t => t.BaseType != null && t.BaseType.IsGenericType && t.BaseType.GetGenericTypeDefinition() == typeof(NonMonoManager<>)))
-                t.BaseType.GetField("s_instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
-            EngineLoop.SceneBuilder = Host.BootScene.Build;
-            EngineLoop.Boot(0);
-            Pump(600);
-            UnityEngine.Object.FindObjectOfType<AgeRangeOverlay>().Close();
-            Pump(360);
-            // HostRun.ToLobby's lines: the tutorial's three spins on the first theme's machine, the level-up, then the lobby.
-            for (int i = 0; i < 3; i++)
-            {
-                UnityEngine.Object.FindObjectOfType<TutorialOverlay>().OnClickNext(); Pump(60);
-                UnityEngine.Object.FindObjectOfType<TutorialOverlay>().OnClickNext(); Pump(60);
-                UnityEngine.Object.FindObjectOfType<SlotsHUD>().OnClickSpin(); Pump(960);
-            }
-            UnityEngine.Object.FindObjectOfType<LevelUpOverlay>().OnClickClose(); Pump(60);
-            UnityEngine.Object.FindObjectOfType<ThemePopupOverlay>().Close(); Pump(360);
-            UnityEngine.Object.FindObjectOfType<TutorialOverlay>().OnClickNext(); Pump(360);
-            Assert.True(Player.TutorialDone);
             m_startCoins = Player.Coins;
         }
 
         /// <summary>The coins the lobby was reached with (the tutorial's spins changed the start's).</summary>
         private readonly ulong m_startCoins;
 
-        private static void Pump(int p_frames) { EngineLoop.RunUntil(() => false, p_frames); }
-
         private static PlayerDataManager Player { get { return MonoManager<PlayerDataManager>.Instance; } }
-
-        public new void Dispose()
-        {
-            UnityPurchasing.PaysForTest = false;
-            m_server.Dispose();
-            Environment.SetEnvironmentVariable("CASINO_SERVER_URL", null);
-            base.Dispose();
-        }
 
         [Fact]
         public void PaidShopPackCreditsChipsTimesTierMultiplierAndSavesThem()
