@@ -77,42 +77,27 @@ namespace Casino.Tests
         }
     }
 
-    /// <summary>The analytics the lobby's jobs send, and the scene's effects and log viewer, in this
-    /// process.</summary>
-    public class ExtrasEngineTests : EngineTest
+    /// <summary>The analytics the lobby's jobs send, in this process.</summary>
+    public class ExtrasLobbyTests : LobbyTest
     {
-        private static void Pump(int p_frames) { EngineLoop.RunUntil(() => false, p_frames); }
-
         [Fact]
         public void NewsTapIsRecordedByDeltaDnaAndAppsFlyer()
         {
-            using (GameServer.GameServer server = GameServer.GameServer.Start(0))
-            {
-                Environment.SetEnvironmentVariable("CASINO_SERVER_URL", server.BaseUrl);
-                try
-                {
-                    EngineLoop.SceneBuilder = Host.BootScene.Build;
-                    EngineLoop.Boot(0);
-                    Pump(600);
-                    UnityEngine.Object.FindObjectOfType<AgeRangeOverlay>().Close();
-                    Pump(300);
-                    for (int i = 0; i < 10; i++) { UnityEngine.Object.FindObjectOfType<TutorialOverlay>().NextScreen(); Pump(60); }
-                    Pump(300);
-                    int events = DDNA.Instance.RecordedEvents.Count, tracked = AppsFlyer.TrackedEvents.Count;
-                    BaseCanvas<TopBarHUD>.Instance.ComingSoon();
-                    Pump(60);
-                    NewsOverlay.Instance.Link(3);
-                    Pump(60);
-                    GameEvent news = DDNA.Instance.RecordedEvents.Skip(events).Single(e => e.Name == "newsTracking");
-                    Assert.Equal(4, news.Parameters["newsBannerPos"]);
-                    Assert.Contains(AppsFlyer.TrackedEvents.Skip(tracked), e => e.Name == "Location: Slots Menu" && e.Values["From"] == "MainMenu");
-                }
-                finally
-                {
-                    Environment.SetEnvironmentVariable("CASINO_SERVER_URL", null);
-                }
-            }
+            int events = DDNA.Instance.RecordedEvents.Count, tracked = AppsFlyer.TrackedEvents.Count;
+            BaseCanvas<TopBarHUD>.Instance.ComingSoon();
+            Pump(60);
+            NewsOverlay.Instance.Link(3);
+            Pump(60);
+            GameEvent news = DDNA.Instance.RecordedEvents.Skip(events).Single(e => e.Name == "newsTracking");
+            Assert.Equal(4, news.Parameters["newsBannerPos"]);
+            Assert.Contains(AppsFlyer.TrackedEvents.Skip(tracked), e => e.Name == "Location: Slots Menu" && e.Values["From"] == "MainMenu");
         }
+    }
+
+    /// <summary>The scene's effects and log viewer, in this process.</summary>
+    public class ExtrasEngineTests : EngineTest
+    {
+        private static void Pump(int p_frames) { EngineLoop.RunUntil(() => false, p_frames); }
 
         [Fact]
         public void LogViewerDrawsEachFrameAndSpaceBarTogglesRainAndWind()
