@@ -860,6 +860,11 @@ namespace UnityEngine
             if (p_type == typeof(GameObject) || typeof(Component).IsAssignableFrom(p_type))
             {
                 if (p_owner == null) return null;
+                // A reference back to the prefab part holding this one (a type an ancestor holds)
+                // is that ancestor's, as the prefab's editor wired it.
+                if (typeof(MonoBehaviour).IsAssignableFrom(p_type))
+                    for (Transform t = p_owner.transform.parent; t != null; t = t.parent)
+                        if (t.gameObject.GetComponent(p_type) is Component enclosing) return enclosing;
                 var child = new GameObject(p_name, p_owner.m_isAsset);
                 child.transform.SetParent(p_owner.transform, false);
                 if (p_type == typeof(GameObject)) return child;
