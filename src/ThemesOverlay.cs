@@ -382,13 +382,10 @@ public class ThemesOverlay : BaseOverlay<ThemesOverlay>
             MonoManager<SlotsGameController>.Create(transform.parent);
         }
         MonoManager<SlotsGameController>.Instance.init();
-        // A tournament's slots get its HUD (clock, pot, ranking) over the slots HUD, made anew for
-        // each tournament entered.
+        // A tournament's slots get its HUD (clock, pot, ranking) over the slots HUD, which it
+        // leaves with.
         if (Profile.GetOnTournament() == 1)
         {
-            TournamentHUD previous = BaseCanvas<SlotsHUD>.Instance.GetComponentInChildren<TournamentHUD>(true);
-            if (previous != null)
-                Destroy(previous.gameObject);
             Tools.InstantiateCanvas<TournamentHUD>("TournamentHUD", BaseCanvas<SlotsHUD>.Instance.transform);
         }
         // The menu closes only after the slot game is set up behind the loading overlay.

@@ -26,6 +26,7 @@ public class TournamentLobby : BaseOverlay<TournamentLobby>
 
     private readonly List<TournamentItem> m_items = new List<TournamentItem>();
     private TournamentItem m_selectedItem;
+    private static PlayerDataManager s_listsReadFor;
     #endregion
 
     #region Public methods
@@ -38,9 +39,15 @@ public class TournamentLobby : BaseOverlay<TournamentLobby>
         base.Open();
 
         PlayerDataManager playerData = MonoManager<PlayerDataManager>.Instance;
-        playerData.LoadTournamentList();
-        playerData.LoadTournamentsJoined();
-        playerData.LoadTournamentsHistory();
+        // The saved lists are read once a start: after that the lists in memory are the ones play
+        // changes (a tournament's HUD saves its rows only as it closes, after this opens).
+        if (s_listsReadFor != playerData)
+        {
+            s_listsReadFor = playerData;
+            playerData.LoadTournamentList();
+            playerData.LoadTournamentsJoined();
+            playerData.LoadTournamentsHistory();
+        }
 
         RefreshTournaments();
         SettleEndedTournament();
