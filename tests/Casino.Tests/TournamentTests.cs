@@ -1,0 +1,75 @@
+using System.Collections.Generic;
+using System.Linq;
+using Xunit;
+
+namespace Casino.Tests
+{
+    /// <summary>A slot tournament from the lobby (level 6 reached on SushiRoll's biggest bet):
+    /// the first card's Beginner tier, its spins scored and ranked against the server's players.</summary>
+    public class TournamentTests : HostTest
+    {
+        private static readonly string[] s_toTournament = { "call MainMenuOverlay.OnClickSlots",
+            "call ThemesOverlay.OnTapTheme SushiRoll", "call MachineSelectionOverlay.OnTapCategory 0", "frames 200",
+            "call SlotsHUD.OnClickMaxBet" };
+
+        /// <summary>The first card's tournament, its first tier (unlocked with diamonds and
+        /// downloaded the first time).</summary>
+        private static readonly string[] s_firstCard = { "call MainMenuOverlay.OnClickTournament", "frames 200",
+            "click TournamentCard(Clone)", "frames 100", "call MachineSelectionOverlay.OnTapCategory 0",
+            "call MachineSelectionOverlay.OnTapCategory 0", "frames 600", "call MachineSelectionOverlay.OnTapCategory 0",
+            "frames 600", "call MachineSelectionOverlay.OnTapCategory 0", "frames 600" };
+
+        private static IEnumerable<string> Spin(string p_after)
+        {
+            return new[] { "call SlotsHUD.OnClickSpin", "frames 600", p_after };
+        }
+
+        /// <summary>The ranking's rows shown last: rank, name (none for the player's) and score.</summary>
+        private static List<(int rank, string name, long score)> Rows(string p_output)
+        {
+            var rows = new List<(int, string, long)>();
+            string name = null;
+            int rank = 0;
+            foreach (string line in p_output.Substring(p_output.LastIndexOf("[SlotsHUD]")).Split('\n').Select(l => l.Trim()))
+            {
+                if (line.StartsWith("m_rankText: ")) { rank = int.Parse(line.Substring(12)); name = null; }
+                else if (line.StartsWith("m_nameText: ")) name = line.Substring(12);
+                else if (line.StartsWith("m_scoreText: ")) rows.Add((rank, name, long.Parse(line.Substring(13).Replace(",", ""))));
+            }
+            return rows;
+        }
+
+        [Fact]
+        public void ATournamentsSpinsScoreThePlayerWhoIsRankedAmongTheServersPlayers()
+        {
+            // 22 spins reach level 6; the back key twice leads to the lobby.
+            IEnumerable<string> toLevelSix = Enumerable.Range(0, 22).SelectMany(i => new[] { "call SlotsHUD.OnClickSpin", "frames 600",
+                "call LevelUpOverlay.OnClickClose", "call SpecialOfferOverlay.OnClickClose", "call MysteryGiftUnlockPopupOverlay.Close" })
+                .Concat(new[] { "call TopBarHUD.OnClickBack", "frames 200", "call TopBarHUD.OnClickBack", "frames 200" });
+            // Three spins in the tournament; back to the tournament lobby and into the same tournament again.
+            string output = HostRun.Run(m_dataDir, m_server.BaseUrl, HostRun.ToLobby.Concat(s_toTournament).Concat(toLevelSix)
+                .Concat(s_firstCard).Concat(new[] { "show", "call PlayerDataManager.get_Coins" })
+                .Concat(Spin("call PlayerDataManager.get_Coins")).Concat(Spin("call PlayerDataManager.get_Coins")).Concat(Spin("call PlayerDataManager.get_Coins"))
+                .Concat(new[] { "call TopBarHUD.OnClickBack", "frames 300" }).Concat(s_firstCard.Skip(2).Take(3)).Concat(new[] { "frames 600", "show" }).ToArray());
+
+            // On entering: ten rows, nine of the server's players (names of its avatars) and the player last at 0.
+            List<(int rank, string name, long score)> first = Rows(output.Substring(0, output.IndexOf("> call PlayerDataManager.get_Coins")));
+            Assert.Equal(Enumerable.Range(1, 10), first.Select(r => r.rank));
+            Assert.Equal(9, first.Count(r => r.name != null));
+            Assert.Equal((10, (string)null, 0L), first[9]);
+
+            // The score is each win in coins over the Beginner tier's 1,000 (a spin's win is its
+            // change of coins plus the 200,000 bet).
+            long[] coins = HostRun.Values(output, "PlayerDataManager.get_Coins").Select(long.Parse).ToArray();
+            long score = Enumerable.Range(1, 3).Sum(i => (coins[i] - coins[i - 1] + 200000) / 1000);
+            Assert.True(score > 0);
+            List<(int rank, string name, long score)> again = Rows(output);
+            (int rank, string name, long score) player = again.Single(r => r.name == null);
+            Assert.Equal(score, player.score);
+            // Ranked by score, highest first, the rows numbered 1 to 10.
+            Assert.Equal(Enumerable.Range(1, 10), again.Select(r => r.rank));
+            Assert.Equal(again.Select(r => r.score).OrderByDescending(s => s), again.Select(r => r.score));
+            Assert.True(player.rank < 10);
+        }
+    }
+}
