@@ -149,6 +149,8 @@ public class TournamentHUD : MonoBehaviour
         // second past expiry.
         if((int)m_span.TotalSeconds < 0 && !BaseCanvas<SlotsHUD>.Instance.freeSpinActive && !BaseCanvas<SlotsHUD>.Instance.minigameActive)
         {
+            // The tick stops here, so the results (which wait for open popups) start once.
+            CancelInvoke("DecreaseTime");
             StartCoroutine("CheckResults");
         }
         else
