@@ -11,44 +11,12 @@ namespace Casino.Tests
 {
     /// <summary>The classic three-reel slots: lobby, theme, spin, pay, auto-spin. The start's lines
     /// are the host's own, run in this process on seed 7 so the reels can be read afterwards.</summary>
-    public class ClassicSlotsTests : EngineTest, IDisposable
+    public class ClassicSlotsTests : InProcessHostTest
     {
-        private readonly GameServer.GameServer m_server = GameServer.GameServer.Start(0);
-
-        void IDisposable.Dispose()
-        {
-            Dispose();
-            Environment.SetEnvironmentVariable("CASINO_SERVER_URL", null);
-            m_server.Dispose();
-        }
-
         /// <summary>The lines from the lobby's classic entry to the machine of that theme (the first
         /// click downloads the theme, the second plays it).</summary>
         private static readonly string[] ToClassic1 = { "call TopBarHUD.OnClickClassicSlots", "frames 120",
             "call ClassicThemeOverlay.OnClickSlotsTheme Classic1", "call ClassicThemeOverlay.OnClickSlotsTheme Classic1", "frames 200" };
-
-        private string RunHost(params string[] p_lines)
-        {
-            Environment.SetEnvironmentVariable("CASINO_SERVER_URL", m_server.BaseUrl);
-            UnityEngine.Random.InitState(7);
-            TextReader input = Console.In;
-            TextWriter output = Console.Out;
-            var printed = new StringWriter();
-            Console.SetIn(new StringReader(string.Join("\n", HostRun.ToLobby.Concat(p_lines)) + "\n"));
-            Console.SetOut(printed);
-            try
-            {
-                Host.Program.Main(new string[0]);
-            }
-            finally
-            {
-                Console.SetIn(input);
-                Console.SetOut(output);
-            }
-            string[] lines = printed.ToString().Split('\n');
-            Assert.Empty(lines.Where((l, i) => i > 0 && lines[i - 1].StartsWith("> call") && l.StartsWith("  ") && !l.StartsWith("  = ")));
-            return printed.ToString();
-        }
 
         private static T Field<T>(object p_target, string p_name)
         {

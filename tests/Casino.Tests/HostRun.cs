@@ -83,4 +83,43 @@ namespace Casino.Tests
             if (Directory.Exists(m_dataDir)) Directory.Delete(m_dataDir, true);
         }
     }
+
+    /// <summary>A test that runs the host's own Main in this process on seed 7, against its own server
+    /// stand-in, so what the game holds afterwards can be read or set (as a landed reel).</summary>
+    public abstract class InProcessHostTest : EngineTest, IDisposable
+    {
+        protected readonly GameServer.GameServer m_server = GameServer.GameServer.Start(0);
+
+        void IDisposable.Dispose()
+        {
+            Dispose();
+            Environment.SetEnvironmentVariable("CASINO_SERVER_URL", null);
+            m_server.Dispose();
+        }
+
+        /// <summary>The start's lines to the lobby, then these; what the host printed. No `call` line
+        /// may report an error.</summary>
+        protected string RunHost(params string[] p_lines)
+        {
+            Environment.SetEnvironmentVariable("CASINO_SERVER_URL", m_server.BaseUrl);
+            UnityEngine.Random.InitState(7);
+            TextReader input = Console.In;
+            TextWriter output = Console.Out;
+            var printed = new StringWriter();
+            Console.SetIn(new StringReader(string.Join("\n", HostRun.ToLobby.Concat(p_lines)) + "\n"));
+            Console.SetOut(printed);
+            try
+            {
+                Host.Program.Main(new string[0]);
+            }
+            finally
+            {
+                Console.SetIn(input);
+                Console.SetOut(output);
+            }
+            string[] lines = printed.ToString().Split('\n');
+            Xunit.Assert.Empty(lines.Where((l, i) => i > 0 && lines[i - 1].StartsWith("> call") && l.StartsWith("  ") && !l.StartsWith("  = ")));
+            return printed.ToString();
+        }
+    }
 }

@@ -180,30 +180,13 @@ namespace Casino.Tests
 
     /// <summary>A jackpot line of the five-reel machine, played in this process so the landed reels can
     /// be set (five Mega on a payline are about one spin in a million).</summary>
-    public class SlotsJackpotTests : EngineTest, IDisposable
+    public class SlotsJackpotTests : InProcessHostTest
     {
-        private readonly GameServer.GameServer m_server = GameServer.GameServer.Start(0);
-
-        void IDisposable.Dispose()
-        {
-            Dispose();
-            Environment.SetEnvironmentVariable("CASINO_SERVER_URL", null);
-            m_server.Dispose();
-        }
-
         [Fact]
         public void FiveMegaOnALinePayThePoolAndTheServerNamesTheWinner()
         {
-            Environment.SetEnvironmentVariable("CASINO_SERVER_URL", m_server.BaseUrl);
-            UnityEngine.Random.InitState(7);
-            TextReader input = Console.In;
-            TextWriter output = Console.Out;
-            Console.SetIn(new StringReader(string.Join("\n", HostRun.ToLobby.Concat(new[] { "call MainMenuOverlay.OnClickSlots",
-                "call ThemesOverlay.OnTapTheme PirateQuest", "frames 120", "call ThemesOverlay.OnTapTheme PirateQuest",
-                "call MachineSelectionOverlay.OnTapCategory 0", "frames 200" })) + "\n"));
-            Console.SetOut(new StringWriter());
-            try { Host.Program.Main(new string[0]); }
-            finally { Console.SetIn(input); Console.SetOut(output); }
+            RunHost("call MainMenuOverlay.OnClickSlots", "call ThemesOverlay.OnTapTheme PirateQuest", "frames 120",
+                "call ThemesOverlay.OnTapTheme PirateQuest", "call MachineSelectionOverlay.OnTapCategory 0", "frames 200");
 
             // The reels as SpinWheelSequence leaves them (row cells 2 to 4, read from cell 3): five Mega
             // across the middle, the rows above and below matching nothing.
