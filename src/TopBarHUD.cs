@@ -1718,6 +1718,7 @@ public class TopBarHUD : BaseOverlay<TopBarHUD>
 			MonoManager<PlayerDataManager>.Instance.SetXPMultiplier(false);
 			CancelInvoke("UpdateXPBooster");		
 			NonMonoManager<BoosterManager>.Instance.hasExpBoost = false;
+			NonMonoManager<BoosterManager>.Instance.expMultiplier = 1;
 		}
 		else
 		{

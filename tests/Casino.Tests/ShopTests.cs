@@ -233,6 +233,15 @@ namespace Casino.Tests
             EngineLoop.Quit();
             string second = HostRun.Run(DataDir, m_server.BaseUrl, "call PlayerDataManager.get_XPBoosterExpirationDate");
             Assert.Equal(expiry.ToString(), HostRun.Value(second, "PlayerDataManager.get_XPBoosterExpirationDate"));
+
+            // A start a minute before the expiry doubles; once the top bar's countdown passes it, gains are single again.
+            string prefs = Path.Combine(DataDir, "prefs.json");
+            File.WriteAllText(prefs, File.ReadAllText(prefs).Replace("\"expExpirationDate\":\"" + expiry.ToString("yyyy-MM-dd HH:mm:ss"),
+                "\"expExpirationDate\":\"" + DateTime.Now.AddMinutes(1).ToString("yyyy-MM-dd HH:mm:ss")));
+            string last = HostRun.Run(DataDir, m_server.BaseUrl, "call PlayerDataManager.get_Experience", "call PlayerDataManager.AddPlayerExp 10 spin",
+                "call PlayerDataManager.get_Experience", "frames 4200", "call PlayerDataManager.AddPlayerExp 10 spin", "call PlayerDataManager.get_Experience");
+            long[] gains = HostRun.Values(last, "PlayerDataManager.get_Experience").Select(long.Parse).ToArray();
+            Assert.Equal((20L, 10L), (gains[1] - gains[0], gains[2] - gains[1]));
         }
 
         [Fact]
