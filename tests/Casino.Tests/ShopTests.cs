@@ -245,6 +245,24 @@ namespace Casino.Tests
         }
 
         [Fact]
+        public void BrokenStreakIsRefreshedByAnAdAndTheWheelPaysItsPrizeTimesTheStreak()
+        {
+            // A three-day streak, last played three days ago (saved on the server by the game's own setters).
+            Player.DailyLogin = 3;
+            Player.LastLoginDate = DateTime.Now.AddDays(-3);
+            Pump(60);
+            EngineLoop.Quit();
+            // The start's wheel pays ×1 (the streak broken); the ad brings the streak back and the wheel's total is its prize ×3.
+            string output = HostRun.Run(DataDir, m_server.BaseUrl, "frames 300", "show", "call FreeSpinOverlay.TryRefreshStreak", "frames 60", "show",
+                "call PlayerDataManager.get_Coins", "call FreeSpinOverlay.CollectButton", "call PlayerDataManager.get_Coins", "call PlayerDataManager.get_DailyLogin");
+            string[] totals = output.Split('\n').Where(l => l.Contains("m_totalText:")).Select(l => l.Split(':')[1].Trim().Replace(",", "")).ToArray();
+            long[] coins = HostRun.Values(output, "PlayerDataManager.get_Coins").Select(long.Parse).ToArray();
+            Assert.Contains("m_dailyText: 1x", output.Substring(0, output.IndexOf("> call FreeSpinOverlay.TryRefreshStreak")));
+            Assert.Equal(long.Parse(totals[0]) * 3, long.Parse(totals[1]));
+            Assert.Equal((coins[0] + long.Parse(totals[1]), "3"), (coins[1], HostRun.Value(output, "PlayerDataManager.get_DailyLogin")));
+        }
+
+        [Fact]
         public void BonusChestPaysItsClassicRewardOnce()
         {
             Profile.SetGameMode(GameMode.Classic);
