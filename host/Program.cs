@@ -128,15 +128,9 @@ namespace Host
             object target = (method?.IsStatic ?? field.IsStatic) ? null : Object.FindObjectsOfType<MonoBehaviour>().FirstOrDefault(type.IsInstanceOfType)
                 ?? type.GetProperty("Instance", BindingFlags.Static | BindingFlags.Public | BindingFlags.FlattenHierarchy)?.GetValue(null)
                 ?? throw new ArgumentException("no live " + typeName);
-            if (field != null)
-            {
-                object read = field.GetValue(target);
-                Console.WriteLine("  = " + (read is System.Collections.ICollection list ? string.Join(", ", list.Cast<object>()) : read));
-                return;
-            }
-            object[] values = method.GetParameters().Select((p, i) => Convert(p_args[i], p.ParameterType)).ToArray();
-            object result = method.Invoke(target, values);
-            if (method.ReturnType != typeof(void))
+            object result = field != null ? field.GetValue(target)
+                : method.Invoke(target, method.GetParameters().Select((p, i) => Convert(p_args[i], p.ParameterType)).ToArray());
+            if (field != null || method.ReturnType != typeof(void))
                 Console.WriteLine("  = " + (result is System.Collections.ICollection items ? string.Join(", ", items.Cast<object>()) : result));
         }
 
