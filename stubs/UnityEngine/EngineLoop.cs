@@ -634,10 +634,9 @@ namespace UnityEngine
                     var placeholders = Array.CreateInstance(elementType, elements?.Count ?? (int)value.Value);
                     for (int i = 0; i < placeholders.Length; i++)
                     {
-                        // A name instead of an element: the object of that name this prefab already holds.
-                        Transform named = elements?[i].Type == Newtonsoft.Json.Linq.JTokenType.String ? owner.transform.Find((string)elements[i]) : null;
-                        Object element = named == null ? Placeholder(elementType, field.Name + i, ParentOf(p_component, p_holder, elements?[i]))
-                            : elementType == typeof(GameObject) ? named.gameObject : (Object)named.GetComponent(elementType);
+                        // A path instead of an element: the object this prefab already holds there.
+                        Object element = elements != null && Reference(elements[i], elementType, owner, p_file, out object named) ? (Object)named
+                            : Placeholder(elementType, field.Name + i, ParentOf(p_component, p_holder, elements?[i]));
                         placeholders.SetValue(element, i);
                         if (elements?[i] is Newtonsoft.Json.Linq.JObject elementData && !ReferenceEquals(element, null)) ApplyPlaceholder(element, elementData, p_file, owner);
                     }
