@@ -21,6 +21,8 @@ namespace Host
     ///   touch &lt;object name&gt; [dx dy] a finger goes down on that object, moves by dx, dy (world
     ///                              units) and lifts, a frame each
     ///   frames &lt;n&gt;                 n frames pass (60 frames = one second)
+    ///   wait &lt;seconds&gt;            that many seconds of the real clock pass, 60 frames each (the
+    ///                              game's clock, as a tournament's end, is the real one)
     ///   show                       the active canvases and their visible texts
     ///   quit
     /// Options: --offline (no internet), --verbose (the game's log on stderr). The server stand-in
@@ -73,6 +75,7 @@ namespace Host
                 case "quit": return false;
                 case "show": Show(); return true;
                 case "frames": Pump(int.Parse(p_words[1])); return true;
+                case "wait": Wait(int.Parse(p_words[1])); return true;
                 case "key":
                     Input.Press((KeyCode)Enum.Parse(typeof(KeyCode), p_words[1], true));
                     break;
@@ -90,6 +93,18 @@ namespace Host
         private static void Pump(int p_frames)
         {
             EngineLoop.RunUntil(() => EngineLoop.QuitRequested, p_frames);
+        }
+
+        /// <summary>Frames pass at the real clock's pace, a second's frames each second.</summary>
+        private static void Wait(int p_seconds)
+        {
+            DateTime start = DateTime.Now;
+            for (int second = 1; second <= p_seconds && !EngineLoop.QuitRequested; second++)
+            {
+                Pump(60);
+                TimeSpan ahead = start.AddSeconds(second) - DateTime.Now;
+                if (ahead > TimeSpan.Zero) System.Threading.Thread.Sleep(ahead);
+            }
         }
 
         private static void Click(string p_name)
@@ -125,11 +140,16 @@ namespace Host
             // With no such method, a public field of that name (with no arguments) is read.
             FieldInfo field = method == null && p_args.Length == 0 ? type.GetField(methodName, BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public) : null;
             if (method == null && field == null) throw new ArgumentException("no method " + p_target + " taking " + p_args.Length + " arguments");
+            MethodInfo exist = type.GetMethod("Exist", BindingFlags.Static | BindingFlags.Public | BindingFlags.FlattenHierarchy, Type.EmptyTypes);
+            bool existed = exist == null || exist.Invoke(null, null) != null;
             object target = (method?.IsStatic ?? field.IsStatic) ? null : Object.FindObjectsOfType<MonoBehaviour>().FirstOrDefault(type.IsInstanceOfType)
                 ?? type.GetProperty("Instance", BindingFlags.Static | BindingFlags.Public | BindingFlags.FlattenHierarchy)?.GetValue(null)
                 ?? throw new ArgumentException("no live " + typeName);
             object result = field != null ? field.GetValue(target)
                 : method.Invoke(target, method.GetParameters().Select((p, i) => Convert(p_args[i], p.ParameterType)).ToArray());
+            // An overlay the call made and left closed was never on screen: no button of it was
+            // there to press, so none is left behind (a hidden one would count as open).
+            if (!existed && target is MonoBehaviour made && made != null && !made.gameObject.activeSelf) Object.Destroy(made.gameObject);
             if (field != null || method.ReturnType != typeof(void))
                 Console.WriteLine("  = " + (result is System.Collections.ICollection items ? string.Join(", ", items.Cast<object>()) : result));
         }
