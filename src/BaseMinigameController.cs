@@ -106,6 +106,7 @@ public class BaseMinigameController<T> : MonoBehaviour where T : MonoBehaviour
 
   public virtual void GameOver(long p_amount)
   {
+    BaseCanvas<SlotsHUD>.Instance.minigameActive = false;
     // Casting to ulong wraps a negative amount into a huge value.
     BaseBundledOverlay<ResultOverlay>.Instance.Open("NICE GAME", "You've won " + Tools.ConvertChips((ulong)p_amount) + " Coins");
     MonoManager<SlotsGameController>.Instance.ApplyBonusWin(1, p_amount);
