@@ -691,10 +691,16 @@ namespace UnityEngine
             if (parent == null) return p_holder;
             FieldInfo field = SerializedFields(p_component.GetType()).FirstOrDefault(f => f.Name == parent);
             if (field != null) return field.GetValue(p_component) as GameObject ?? ((Component)field.GetValue(p_component)).gameObject;
-            Transform row = p_holder.transform.Find(parent);
-            if (row != null) return row.gameObject;
-            var child = new GameObject(parent, p_holder.m_isAsset);
-            child.transform.SetParent(p_holder.transform, false);
+            return Container(p_holder, parent);
+        }
+
+        /// <summary>The child object of that name (made if missing): a row or a container of parts.</summary>
+        private static GameObject Container(GameObject p_under, string p_name)
+        {
+            Transform found = p_under.transform.Find(p_name);
+            if (found != null) return found.gameObject;
+            var child = new GameObject(p_name, p_under.m_isAsset);
+            child.transform.SetParent(p_under.transform, false);
             return child;
         }
 
@@ -767,14 +773,7 @@ namespace UnityEngine
         /// that name (made if missing), as a prefab groups its parts in containers.</summary>
         private static void PlaceUnder(GameObject p_holder, string p_parent)
         {
-            Transform parent = p_holder.transform.parent;
-            Transform container = parent.Find(p_parent);
-            if (container == null)
-            {
-                container = new GameObject(p_parent, p_holder.m_isAsset).transform;
-                container.SetParent(parent, false);
-            }
-            p_holder.transform.SetParent(container, false);
+            p_holder.transform.SetParent(Container(p_holder.transform.parent.gameObject, p_parent).transform, false);
         }
 
         /// <summary>A scene-bound call: "$onClick" (or "$onValueChanged" ...) names the event of a
