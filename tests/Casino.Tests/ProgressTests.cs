@@ -33,7 +33,7 @@ namespace Casino.Tests
 
         /// <summary>The spin's lines, then the level-up popups' close buttons (the level's, the
         /// booster offer's of levels 3 and 4, the mystery gift's of level 5).</summary>
-        private static IEnumerable<string> Spins(int p_count)
+        internal static IEnumerable<string> Spins(int p_count)
         {
             return Enumerable.Range(0, p_count).SelectMany(i => new[] { "call SlotsHUD.OnClickSpin", "frames 600",
                 "call LevelUpOverlay.OnClickClose", "call SpecialOfferOverlay.OnClickClose", "call MysteryGiftUnlockPopupOverlay.Close" });

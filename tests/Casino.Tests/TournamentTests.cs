@@ -50,10 +50,9 @@ namespace Casino.Tests
         {
             // 22 spins reach level 6 (the third opens WasabiBlitz, played to its end); the back key
             // twice leads to the lobby.
-            IEnumerable<string> toLevelSix = Enumerable.Range(0, 22).SelectMany(i => new[] { "call SlotsHUD.OnClickSpin", "frames 600",
-                "call LevelUpOverlay.OnClickClose", "call SpecialOfferOverlay.OnClickClose", "call MysteryGiftUnlockPopupOverlay.Close" }
-                .Concat(i == 2 ? Enumerable.Range(0, 10).Select(n => "call WasabiBlitzController.OnItemSelected m_item" + n)
-                    .Concat(new[] { "call ResultOverlay.Close", "call ShareSideOverlay.OnClickClose" }) : new string[0]))
+            IEnumerable<string> toLevelSix = ProgressTests.Spins(3)
+                .Concat(Enumerable.Range(0, 10).Select(n => "call WasabiBlitzController.OnItemSelected m_item" + n))
+                .Concat(new[] { "call ResultOverlay.Close", "call ShareSideOverlay.OnClickClose" }).Concat(ProgressTests.Spins(19))
                 .Concat(new[] { "call TopBarHUD.OnClickBack", "frames 200", "call TopBarHUD.OnClickBack", "frames 200" });
             // Six spins in the tournament; back to the tournament lobby and into the same tournament
             // again; its end, collected; the profile.
