@@ -1,12 +1,14 @@
 // Stand-in for the Facebook SDK's FB class. There is no Facebook: Init always succeeds, login gives a
 // local test profile (settings CASINO_FB_USER_ID and CASINO_FB_USER_NAME, defaults "10000001" and
 // "Test Player"), Graph calls are answered from that profile (its friends are the setting
-// CASINO_FB_FRIENDS, "id:name,id:name", none by default; it has no app requests), and dialogs (app
-// requests, shares) report success and change nothing else. The app was opened from the link the
-// setting CASINO_FB_APP_LINK names, else from none.
+// CASINO_FB_FRIENDS, "id:name,id:name", none by default; the app requests it received are the setting
+// CASINO_FB_REQUESTS, see Requests; a Graph DELETE of one removes it), and dialogs (app requests,
+// shares) report success and change nothing else (an app request sent is logged). The app was opened
+// from the link the setting CASINO_FB_APP_LINK names, else from none.
 // Every callback runs at the start of the next frame, as the SDK answers later than the call.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 
@@ -73,8 +75,8 @@ namespace Facebook.Unity
         }
 
         /// <summary>A Graph call, answered from the test profile on the next frame: "me" (or the
-        /// profile's id) gives the profile, its friends / invitable_friends / apprequests edges an
-        /// empty data list, anything else an empty object.</summary>
+        /// profile's id) gives the profile, its friends / invitable_friends / apprequests edges their
+        /// data list, a DELETE of a received request's id removes it, anything else an empty object.</summary>
         public static void API(string p_query, HttpMethod p_method, FacebookDelegate<IGraphResult> p_callback = null, IDictionary<string, string> p_formData = null)
         {
             Answer(p_callback, () => Graph(p_query, p_method));
@@ -101,11 +103,15 @@ namespace Facebook.Unity
             if (p_method == HttpMethod.GET && ofUser && parts.Length == 2 && (parts[1] == "friends" || parts[1] == "invitable_friends"))
                 return FacebookResult.Success(new Dictionary<string, object> { { "data", Profile.Friends().Select(f => (object)f.ToDictionary()).ToList() } });
             if (p_method == HttpMethod.GET && ofUser && parts.Length == 2 && parts[1] == "apprequests")
-                return FacebookResult.Success(new Dictionary<string, object> { { "data", new List<object>() } });
+                return FacebookResult.Success(new Dictionary<string, object> { { "data", Requests.Received(token.UserId) } });
+            if (p_method == HttpMethod.DELETE && parts.Length == 1)
+                return Requests.Delete(parts[0]) ? FacebookResult.Success(new Dictionary<string, object> { { "success", true } })
+                    : FacebookResult.Failure("Unknown object " + parts[0]);
             return FacebookResult.Success(new Dictionary<string, object>());
         }
 
-        /// <summary>An app request dialog that the player sends: a new request id for these recipients.</summary>
+        /// <summary>An app request dialog that the player sends: a new request id for these recipients,
+        /// logged.</summary>
         public static void AppRequest(string p_message, OGActionType? p_actionType, string p_objectId, IEnumerable<string> p_to,
             string p_data = "", string p_title = "", FacebookDelegate<IAppRequestResult> p_callback = null)
         {
@@ -114,6 +120,7 @@ namespace Facebook.Unity
             {
                 if (!IsLoggedIn) return FacebookResult.Failure("Not logged in to Facebook");
                 string id = NewId();
+                Debug.Log("FB.AppRequest " + id + " to " + string.Join(",", to) + ": " + p_message);
                 FacebookResult result = FacebookResult.Success(new Dictionary<string, object> { { "request", id }, { "to", to } });
                 result.RequestID = id;
                 result.To = to;
@@ -201,6 +208,59 @@ namespace Facebook.Unity
         private static string NewId()
         {
             return (100000000000000L + s_nextId++).ToString();
+        }
+
+        /// <summary>The app requests the profile received: the setting CASINO_FB_REQUESTS,
+        /// "from:object,from:object" (the sender's id, named as in CASINO_FB_FRIENDS, and the id of the
+        /// object sent); the n-th is the request "n_&lt;profile id&gt;". When each first arrived and which
+        /// were deleted is kept in facebook.json in the data folder, so a deleted one stays deleted.</summary>
+        private static class Requests
+        {
+            private static string FilePath { get { return Path.Combine(Application.persistentDataPath, "facebook.json"); } }
+
+            /// <summary>Each request id seen: its created_time, or null once deleted.</summary>
+            private static Dictionary<string, object> Load()
+            {
+                return (File.Exists(FilePath) ? global::MiniJSON.JsonCodec.Decode(File.ReadAllText(FilePath)) as Dictionary<string, object> : null)
+                    ?? new Dictionary<string, object>();
+            }
+
+            public static List<object> Received(string p_userId)
+            {
+                Dictionary<string, object> kept = Load();
+                string[] sends = (Environment.GetEnvironmentVariable("CASINO_FB_REQUESTS") ?? string.Empty).Split(',', StringSplitOptions.RemoveEmptyEntries);
+                var data = new List<object>();
+                for (int i = 0; i < sends.Length; i++)
+                {
+                    string[] send = sends[i].Split(':');
+                    string id = (i + 1) + "_" + p_userId;
+                    if (!kept.ContainsKey(id)) kept[id] = DateTime.UtcNow.ToString("yyyy-MM-dd'T'HH:mm:ss'+0000'");
+                    if (kept[id] == null) continue;
+                    string fromId = send[0].Trim();
+                    Profile from = Profile.Friends().FirstOrDefault(f => f.Id == fromId) ?? new Profile { Id = fromId, Name = fromId };
+                    data.Add(new Dictionary<string, object>
+                    {
+                        { "id", id },
+                        { "from", new Dictionary<string, object> { { "id", from.Id }, { "name", from.Name }, { "picture", from.ToDictionary()["picture"] } } },
+                        { "object", new Dictionary<string, object> { { "id", send.Length > 1 ? send[1].Trim() : string.Empty } } },
+                        { "data", string.Empty },
+                        { "message", string.Empty },
+                        { "created_time", kept[id] },
+                    });
+                }
+                File.WriteAllText(FilePath, global::MiniJSON.JsonCodec.Encode(kept));
+                return data;
+            }
+
+            /// <summary>False when no such request is held.</summary>
+            public static bool Delete(string p_id)
+            {
+                Dictionary<string, object> kept = Load();
+                if (!kept.ContainsKey(p_id) || kept[p_id] == null) return false;
+                kept[p_id] = null;
+                File.WriteAllText(FilePath, global::MiniJSON.JsonCodec.Encode(kept));
+                return true;
+            }
         }
 
         /// <summary>The local test profile, read from the settings at each use.</summary>
