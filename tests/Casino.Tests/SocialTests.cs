@@ -1,5 +1,7 @@
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using Newtonsoft.Json.Linq;
 using Xunit;
 
 namespace Casino.Tests
@@ -45,6 +47,23 @@ namespace Casino.Tests
             Assert.Contains("Received <i>100,000</i> coins from <i>[Admin] Refer a Friend</i>", claimed);
             Assert.Equal(new long[] { 5000000, 1600000 }, CoinSteps(output));
             Assert.DoesNotContain("m_name:", output.Substring(output.IndexOf("> call AcceptGifts.CloseResult")));
+        }
+
+        [Fact]
+        public void FriendsChipRequestsArePaidSentBackAndStayDeletedOnTheNextStart()
+        {
+            var settings = new Dictionary<string, string> { ["CASINO_FB_FRIENDS"] = "20000011:Bob Stone,20000012:Cara Diaz",
+                ["CASINO_FB_REQUESTS"] = "20000011:" + AcceptGifts.SEND_CHIPS_ID + ",20000012:" + AcceptGifts.SEND_CHIPS_ID };
+            string first = HostRun.Run(m_dataDir, HostRun.OwnServer, settings, ToFacebook.Concat(new[] { "call TopBarHUD.OnClickGifts",
+                "call AcceptGifts.ClaimSendAll", "show", "call PlayerDataManager.get_Coins" }).ToArray());
+            string claimed = first.Substring(first.IndexOf("> call AcceptGifts.ClaimSendAll"));
+            Assert.Contains("Received <i>5,000</i> coins from <i>Bob Stone</i>", claimed);
+            Assert.Contains("Received <i>5,000</i> coins from <i>Cara Diaz</i>", claimed);
+            Assert.Equal(new long[] { 5000000, 1610000 }, CoinSteps(first));
+            var friends = JObject.Parse(File.ReadAllText(Path.Combine(m_dataDir, "server.json")))["friends"];
+            Assert.Equal(new long[] { 3, 4 }, friends.Where(f => (string)f["tag"] == "gifted").Select(f => (long)f["friend_id"]).ToArray());
+            string second = HostRun.Run(m_dataDir, HostRun.OwnServer, settings, "call TopBarHUD.OnClickGifts", "show");
+            Assert.DoesNotContain("m_name:", second.Substring(second.IndexOf("> call TopBarHUD.OnClickGifts")));
         }
 
         [Fact]
