@@ -778,8 +778,8 @@ namespace UnityEngine
 
         /// <summary>A scene-bound call: "$onClick" (or "$onValueChanged" ...) names the event of a
         /// component on the object, and its value "Method" or "Type.Method" the handler, on the
-        /// prefab's component, the element itself when it is of that type, or the live object of that
-        /// type; "$arg" is the call's argument, else the
+        /// prefab's component, the element's own of that type or its nearest parent's (its row), or the
+        /// live object of that type; "$arg" is the call's argument, else the
         /// event's own value, else the placeholder component when the handler takes it.</summary>
         private static void BindPersistentCall(GameObject p_holder, Component p_element, Newtonsoft.Json.Linq.JProperty p_call, Component p_owner, string p_file)
         {
@@ -796,8 +796,7 @@ namespace UnityEngine
             int dot = p_call.Handler.LastIndexOf('.');
             string typeName = dot < 0 ? null : p_call.Handler.Substring(0, dot), methodName = p_call.Handler.Substring(dot + 1);
             Component target = typeName == null || p_call.Owner.GetType().Name == typeName ? p_call.Owner
-                : p_call.Element?.GetType().Name == typeName ? p_call.Element
-                : s_behaviours.FirstOrDefault(b => !b.m_destroyed && b.GetType().Name == typeName);
+                : Enclosing(p_call.Element, typeName) ?? s_behaviours.FirstOrDefault(b => !b.m_destroyed && b.GetType().Name == typeName);
             Type type = target?.GetType() ?? AppDomain.CurrentDomain.GetAssemblies().SelectMany(a => a.GetTypes()).First(t => t.Name == typeName);
             MethodInfo method = type.GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)
                 .First(m => m.Name == methodName && m.GetParameters().Length <= 1 && (m.IsStatic || target != null));
@@ -805,6 +804,15 @@ namespace UnityEngine
             object value = parameters.Length == 0 ? null : p_call.Argument != null ? ArgumentValue(p_call, parameters[0].ParameterType)
                 : p_args.Length > 0 ? p_args[0] : p_call.Element;
             method.Invoke(method.IsStatic ? null : target, parameters.Length == 0 ? null : new[] { value });
+        }
+
+        /// <summary>The component of that type on the element's object or the nearest above it: the
+        /// row a button sits in, as the prefab's editor wired each row's button to its own row.</summary>
+        private static Component Enclosing(Component p_element, string p_typeName)
+        {
+            for (Transform t = p_element?.transform; t != null; t = t.parent)
+                if (t.gameObject.m_components.FirstOrDefault(c => !c.m_destroyed && c.GetType().Name == p_typeName) is Component found) return found;
+            return null;
         }
 
         /// <summary>"$arg": a value, or for an engine object the prefab component's field holding it,

@@ -193,18 +193,19 @@ namespace Casino.Tests
         [Fact]
         public void AFullCollectionIsExchangedForItsCoinsAndCountedOnce()
         {
-            // The stones' five items, as five slot drops add them.
-            for (int i = 0; i < 5; i++) MonoManager<CollectiblesManager>.Instance.AddCollectible(CollectiblesType.Stones, i, 1);
+            // The shells' five items, as five slot drops add them; the claim is the shells row's own (not the first row's).
+            for (int i = 0; i < 5; i++) MonoManager<CollectiblesManager>.Instance.AddCollectible(CollectiblesType.Shells, i, 1);
             BaseCanvas<TopBarHUD>.Instance.OnClickCollections();
             Pump(60);
             ulong coins = MonoManager<PlayerDataManager>.Instance.Coins;
-            UnityEngine.UI.Button claim = GameObject.Find("StonesClaim").GetComponent<UnityEngine.UI.Button>();
+            UnityEngine.UI.Button claim = GameObject.Find("ShellsClaim").GetComponent<UnityEngine.UI.Button>();
             Assert.True(claim.interactable);
             claim.onClick.Invoke();
             Pump(60);
             Assert.Equal(coins + 100000, MonoManager<PlayerDataManager>.Instance.Coins);
-            Assert.Equal("TIMES COMPLETED: 1", GameObject.Find("StonesCompleted").GetComponent<UnityEngine.UI.Text>().text);
-            Assert.Equal(" x0", GameObject.Find("Stones4Count").GetComponent<UnityEngine.UI.Text>().text);
+            Assert.Equal("TIMES COMPLETED: 1", GameObject.Find("ShellsCompleted").GetComponent<UnityEngine.UI.Text>().text);
+            Assert.Equal(" x0", GameObject.Find("Shells4Count").GetComponent<UnityEngine.UI.Text>().text);
+            Assert.Equal(0, MonoManager<CollectiblesManager>.Instance.GetCollectionCompleted(CollectiblesType.Stones));
             Assert.False(claim.interactable);
         }
     }

@@ -61,7 +61,8 @@ namespace UnityEngine.Events
     }
 
     /// <summary>A call the scene or prefab set up: the handler ("Method" on Owner, or "Type.Method"
-    /// on the live object of that type), its fixed argument, and the component it was set on.</summary>
+    /// on the element's row or the live object of that type), its fixed argument, and the component it
+    /// was set on.</summary>
     internal sealed class PersistentCall
     {
         internal Component Owner;
