@@ -777,10 +777,11 @@ namespace UnityEngine
         }
 
         /// <summary>A scene-bound call: "$onClick" (or "$onValueChanged" ...) names the event of a
-        /// component on the object, and its value "Method" or "Type.Method" the handler, on the
-        /// prefab's component, the element's own of that type or its nearest parent's (its row), or the
-        /// live object of that type; "$arg" is the call's argument, else the
-        /// event's own value, else the placeholder component when the handler takes it.</summary>
+        /// component on the object, and its value "Method" or "Type.Method" the handler (an array of
+        /// them: several listeners, called in turn), on the prefab's component, the element's own of
+        /// that type or its nearest parent's (its row), or the live object of that type; "$arg" is the
+        /// call's argument, else the event's own value, else the placeholder component when the
+        /// handler takes it.</summary>
         private static void BindPersistentCall(GameObject p_holder, Component p_element, Newtonsoft.Json.Linq.JProperty p_call, Component p_owner, string p_file)
         {
             string eventName = p_call.Name.Substring(1);
@@ -788,7 +789,8 @@ namespace UnityEngine
             Events.UnityEventBase unityEvent = p_holder.m_components.Select(c =>
                     (c.GetType().GetProperty(eventName)?.GetValue(c) ?? c.GetType().GetField(eventName)?.GetValue(c)) as Events.UnityEventBase)
                 .FirstOrDefault(e => e != null) ?? throw new InvalidDataException(p_file + ": " + p_holder.name + " has no event " + eventName);
-            unityEvent.m_persistentCalls.Add(new Events.PersistentCall { Owner = p_owner, Element = p_element, Handler = (string)p_call.Value, Argument = arg });
+            foreach (string handler in p_call.Value is Newtonsoft.Json.Linq.JArray handlers ? handlers.Values<string>() : new[] { (string)p_call.Value })
+                unityEvent.m_persistentCalls.Add(new Events.PersistentCall { Owner = p_owner, Element = p_element, Handler = handler, Argument = arg });
         }
 
         internal static void InvokePersistentCall(Events.PersistentCall p_call, object[] p_args)

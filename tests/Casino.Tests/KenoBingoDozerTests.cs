@@ -229,22 +229,18 @@ namespace Casino.Tests
 
     /// <summary>The pusher's round report and its save on pause, in-process: the report is an
     /// analytics event kept in memory, and the host has no pause.</summary>
-    public class DozerRoundTests : EngineTest
+    public class DozerRoundTests : InProcessHostTest
     {
         [Fact]
-        public void ShakesAndWallsAreCountedAndLeavingReportsTheRoundAndZeroesThem()
+        public void ShakesAndWallsAreCountedAndTheLobbyButtonReportsTheRoundZeroesThemAndLeaves()
         {
-            Spawn<UnityEngine.Camera>("Main Camera").tag = "MainCamera";
-            DozerUI ui = Spawn<DozerUI>();
-            EngineLoop.Frames(2);
-            foreach (string button in new[] { "Shake", "Shake", "Wall" })
-                ui.transform.Find(button).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
-            Assert.Equal(new[] { 2, 1 }, new[] { ui.shakeTimes, ui.wallTimes });
-            ui.transform.Find("Lobby").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+            string output = RunHost("call MainMenuOverlay.OnClickDozer", "frames 120", "click City1", "frames 120",
+                "click Shake", "click Shake", "click Wall", "click Lobby", "call Profile.GetGameMode");
             DeltaDNA.GameEvent round = DeltaDNA.DDNA.Instance.RecordedEvents.Last(e => e.Name == "dozerRoundPlayed");
             Assert.Equal(2, round.Parameters["noOfShake"]);
             Assert.Equal(1, round.Parameters["noOfWall"]);
-            Assert.Equal(new[] { 0, 0 }, new[] { ui.shakeTimes, ui.wallTimes });
+            Assert.Equal(new[] { 0, 0 }, new[] { DozerUI.instance.shakeTimes, DozerUI.instance.wallTimes });
+            Assert.Equal("DozerMenu", HostRun.Value(output, "Profile.GetGameMode"));
         }
 
         [Fact]
