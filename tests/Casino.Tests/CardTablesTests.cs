@@ -38,14 +38,19 @@ namespace Casino.Tests
         }
 
         [Fact]
-        public void BlackjackSurrenderReturnsHalfOnlyWhileTheSettingsAllowIt()
+        public void BlackjackSurrenderReturnsHalfOnlyWhileTheSettingsAllowItAndTheirPagesTurnFromTheFirst()
         {
+            // Prev is not interactable on the first page: the press is refused; Next twice reaches the last page.
             string output = Play(s_toBlackjack.Concat(new[] { "click Chip1", "click Deal", "frames 180", "click Surrender", "frames 180",
-                "call PlayerDataManager.get_Coins", "call BlackjackSettingsOverlay.Open", "click IncreaseDeck", "click SurrenderToggle",
-                "show", "call BlackjackSettingsOverlay.OnClickClose", "click Deal", "frames 180", "show" }).ToArray());
+                "call PlayerDataManager.get_Coins", "call BlackjackSettingsOverlay.Open", "click Prev", "click Next", "click Next",
+                "click IncreaseDeck", "click SurrenderToggle", "show", "call BlackjackSettingsOverlay.OnClickClose", "click Deal", "frames 180", "show" }).ToArray());
             Assert.Equal(new long[] { -10000 }, Changes(output));
             Assert.Contains("Message: SURRENDER", output);
-            Assert.Contains("DeckCount: 2", output);
+            Assert.Contains("> click Prev\n  no active button named Prev", output);
+            string settings = output.Split("> show")[2];
+            Assert.Contains("DeckCount: 2", settings);
+            Assert.Contains("(button) Prev", settings);
+            Assert.DoesNotContain("(button) Next", settings);
             string nextHand = output.Substring(output.LastIndexOf("> show"));
             Assert.Contains("(button) Stand", nextHand);
             Assert.DoesNotContain("(button) Surrender", nextHand);
