@@ -2604,7 +2604,7 @@ public class PlayerDataManager : MonoManager<PlayerDataManager>
 
     public void ExtractGamePrefFromJson(string p_strGamePref, ref PlayerDataManager.GamePref p_gamePref)
     {
-        p_gamePref = new PlayerDataManager.GamePref();
+        SetGamePref(ref p_gamePref, JsonMapper.ToObject(p_strGamePref)[p_gamePref.gameName]);
     }
 
     public int GetMusic()
@@ -3055,6 +3055,7 @@ public class PlayerDataManager : MonoManager<PlayerDataManager>
                                 m_blackJackParis.gamePlayed = m_gamesPlayed;
                                 m_blackJackParis.gameBet = m_amountBet;
                                 m_blackJackParis.gameAmountWon = m_amountWon;
+                                SaveGamePref(m_blackJackParis);
                             }
                             break;
 
@@ -3063,6 +3064,7 @@ public class PlayerDataManager : MonoManager<PlayerDataManager>
                                 m_blackJackSingapore.gamePlayed = m_gamesPlayed;
                                 m_blackJackSingapore.gameBet = m_amountBet;
                                 m_blackJackSingapore.gameAmountWon = m_amountWon;
+                                SaveGamePref(m_blackJackSingapore);
                             }
                             break;
 
@@ -3071,6 +3073,7 @@ public class PlayerDataManager : MonoManager<PlayerDataManager>
                                 m_blackJackSydney.gamePlayed = m_gamesPlayed;
                                 m_blackJackSydney.gameBet = m_amountBet;
                                 m_blackJackSydney.gameAmountWon = m_amountWon;
+                                SaveGamePref(m_blackJackSydney);
                             }
                             break;
 
@@ -3079,6 +3082,7 @@ public class PlayerDataManager : MonoManager<PlayerDataManager>
                                 m_blackJackLondon.gamePlayed = m_gamesPlayed;
                                 m_blackJackLondon.gameBet = m_amountBet;
                                 m_blackJackLondon.gameAmountWon = m_amountWon;
+                                SaveGamePref(m_blackJackLondon);
                             }
                             break;
 
@@ -3087,6 +3091,7 @@ public class PlayerDataManager : MonoManager<PlayerDataManager>
                                 m_blackJackMacau.gamePlayed = m_gamesPlayed;
                                 m_blackJackMacau.gameBet = m_amountBet;
                                 m_blackJackMacau.gameAmountWon = m_amountWon;
+                                SaveGamePref(m_blackJackMacau);
                             }
                             break;
 
@@ -3095,6 +3100,7 @@ public class PlayerDataManager : MonoManager<PlayerDataManager>
                                 m_blackJackLasVegas.gamePlayed = m_gamesPlayed;
                                 m_blackJackLasVegas.gameBet = m_amountBet;
                                 m_blackJackLasVegas.gameAmountWon = m_amountWon;
+                                SaveGamePref(m_blackJackLasVegas);
                             }
                             break;
                     }
@@ -3111,6 +3117,7 @@ public class PlayerDataManager : MonoManager<PlayerDataManager>
                                 m_rouletteParis.gamePlayed = m_gamesPlayed;
                                 m_rouletteParis.gameBet = m_amountBet;
                                 m_rouletteParis.gameAmountWon = m_amountWon;
+                                SaveGamePref(m_rouletteParis);
 
                             }
                             break;
@@ -3120,6 +3127,7 @@ public class PlayerDataManager : MonoManager<PlayerDataManager>
                                 m_rouletteSingapore.gamePlayed = m_gamesPlayed;
                                 m_rouletteSingapore.gameBet = m_amountBet;
                                 m_rouletteSingapore.gameAmountWon = m_amountWon;
+                                SaveGamePref(m_rouletteSingapore);
                             }
                             break;
 
@@ -3128,6 +3136,7 @@ public class PlayerDataManager : MonoManager<PlayerDataManager>
                                 m_rouletteSydney.gamePlayed = m_gamesPlayed;
                                 m_rouletteSydney.gameBet = m_amountBet;
                                 m_rouletteSydney.gameAmountWon = m_amountWon;
+                                SaveGamePref(m_rouletteSydney);
                             }
                             break;
 
@@ -3136,6 +3145,7 @@ public class PlayerDataManager : MonoManager<PlayerDataManager>
                                 m_rouletteLondon.gamePlayed = m_gamesPlayed;
                                 m_rouletteLondon.gameBet = m_amountBet;
                                 m_rouletteLondon.gameAmountWon = m_amountWon;
+                                SaveGamePref(m_rouletteLondon);
                             }
                             break;
 
@@ -3144,6 +3154,7 @@ public class PlayerDataManager : MonoManager<PlayerDataManager>
                                 m_rouletteMacau.gamePlayed = m_gamesPlayed;
                                 m_rouletteMacau.gameBet = m_amountBet;
                                 m_rouletteMacau.gameAmountWon = m_amountWon;
+                                SaveGamePref(m_rouletteMacau);
                             }
                             break;
 
@@ -3152,6 +3163,7 @@ public class PlayerDataManager : MonoManager<PlayerDataManager>
                                 m_rouletteLasVegas.gamePlayed = m_gamesPlayed;
                                 m_rouletteLasVegas.gameBet = m_amountBet;
                                 m_rouletteLasVegas.gameAmountWon = m_amountWon;
+                                SaveGamePref(m_rouletteLasVegas);
                             }
                             break;
                     }
@@ -3168,6 +3180,7 @@ public class PlayerDataManager : MonoManager<PlayerDataManager>
                                 m_baccaratParis.gamePlayed = m_gamesPlayed;
                                 m_baccaratParis.gameBet = m_amountBet;
                                 m_baccaratParis.gameAmountWon = m_amountWon;
+                                SaveGamePref(m_baccaratParis);
                             }
                             break;
 
@@ -3176,6 +3189,7 @@ public class PlayerDataManager : MonoManager<PlayerDataManager>
                                 m_baccaratSingapore.gamePlayed = m_gamesPlayed;
                                 m_baccaratSingapore.gameBet = m_amountBet;
                                 m_baccaratSingapore.gameAmountWon = m_amountWon;
+                                SaveGamePref(m_baccaratSingapore);
                             }
                             break;
 
@@ -3184,6 +3198,7 @@ public class PlayerDataManager : MonoManager<PlayerDataManager>
                                 m_baccaratSydney.gamePlayed = m_gamesPlayed;
                                 m_baccaratSydney.gameBet = m_amountBet;
                                 m_baccaratSydney.gameAmountWon = m_amountWon;
+                                SaveGamePref(m_baccaratSydney);
                             }
                             break;
 
@@ -3192,6 +3207,7 @@ public class PlayerDataManager : MonoManager<PlayerDataManager>
                                 m_baccaratLondon.gamePlayed = m_gamesPlayed;
                                 m_baccaratLondon.gameBet = m_amountBet;
                                 m_baccaratLondon.gameAmountWon = m_amountWon;
+                                SaveGamePref(m_baccaratLondon);
                             }
                             break;
 
@@ -3200,6 +3216,7 @@ public class PlayerDataManager : MonoManager<PlayerDataManager>
                                 m_baccaratMacau.gamePlayed = m_gamesPlayed;
                                 m_baccaratMacau.gameBet = m_amountBet;
                                 m_baccaratMacau.gameAmountWon = m_amountWon;
+                                SaveGamePref(m_baccaratMacau);
                             }
                             break;
                         case Location.Vegas:
@@ -3207,6 +3224,7 @@ public class PlayerDataManager : MonoManager<PlayerDataManager>
                                 m_baccaratLasVegas.gamePlayed = m_gamesPlayed;
                                 m_baccaratLasVegas.gameBet = m_amountBet;
                                 m_baccaratLasVegas.gameAmountWon = m_amountWon;
+                                SaveGamePref(m_baccaratLasVegas);
                             }
                             break;
                     }
@@ -3223,6 +3241,7 @@ public class PlayerDataManager : MonoManager<PlayerDataManager>
                                 m_videoPokerTripleDouble.gamePlayed = m_gamesPlayed;
                                 m_videoPokerTripleDouble.gameBet = m_amountBet;
                                 m_videoPokerTripleDouble.gameAmountWon = m_amountWon;
+                                SaveGamePref(m_videoPokerTripleDouble);
                             }
                             break;
 
@@ -3231,6 +3250,7 @@ public class PlayerDataManager : MonoManager<PlayerDataManager>
                                 m_videoPokerJackOrBetter.gamePlayed = m_gamesPlayed;
                                 m_videoPokerJackOrBetter.gameBet = m_amountBet;
                                 m_videoPokerJackOrBetter.gameAmountWon = m_amountWon;
+                                SaveGamePref(m_videoPokerJackOrBetter);
                             }
                             break;
 
@@ -3239,6 +3259,7 @@ public class PlayerDataManager : MonoManager<PlayerDataManager>
                                 m_videoPokerDuecesWild.gamePlayed = m_gamesPlayed;
                                 m_videoPokerDuecesWild.gameBet = m_amountBet;
                                 m_videoPokerDuecesWild.gameAmountWon = m_amountWon;
+                                SaveGamePref(m_videoPokerDuecesWild);
                             }
                             break;
                     }
@@ -3335,6 +3356,17 @@ public class PlayerDataManager : MonoManager<PlayerDataManager>
                 break;
         }
 
+    }
+
+    /// <summary>
+    /// A table's or city's statistics go to the cloud save under its name, where
+    /// ExtractDownloadUserData reads them back at the next start.
+    /// </summary>
+    void SaveGamePref(PlayerDataManager.GamePref p_gamePref)
+    {
+        if (Tools.CheckForInternet())
+            FalconClient.Falcon.UserSetting.Save(p_gamePref.gameName, GamePrefDataToString(p_gamePref),
+                (p_callback) => { SaveSettingsCallback(p_callback); });
     }
     #endregion
 

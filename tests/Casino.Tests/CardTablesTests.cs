@@ -38,6 +38,17 @@ namespace Casino.Tests
         }
 
         [Fact]
+        public void BlackjackCityStatisticsComeBackAtTheNextStart()
+        {
+            string[] figures = { "PlayerDataManager.get_GamesPlayed", "PlayerDataManager.get_AmountBet", "PlayerDataManager.get_AmountWon" };
+            string[] read = figures.Select(f => "call " + f).ToArray();
+            string first = Play(s_toBlackjack.Concat(new[] { "click Chip1", "click Deal", "frames 180", "click Stand", "frames 300" }).Concat(read).ToArray());
+            string second = HostRun.Run(m_dataDir, m_server.BaseUrl, s_toBlackjack.Concat(read).ToArray());
+            Assert.Equal(new[] { "1", "20000", "20000" }, figures.Select(f => HostRun.Value(first, f)));
+            Assert.Equal(figures.Select(f => HostRun.Value(first, f)), figures.Select(f => HostRun.Value(second, f)));
+        }
+
+        [Fact]
         public void BlackjackSurrenderReturnsHalfOnlyWhileTheSettingsAllowIt()
         {
             string output = Play(s_toBlackjack.Concat(new[] { "click Chip1", "click Deal", "frames 180", "click Surrender", "frames 180",
