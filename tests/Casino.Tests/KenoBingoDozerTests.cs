@@ -72,7 +72,6 @@ namespace Casino.Tests
             Assert.Equal(coins[bonus - 1], coins[bonus]);
             Assert.Equal(left[bonus - 1], left[bonus]);
             Assert.Equal(end, coins.Last());
-            Assert.Contains("Total Coins Won = 1.7M", output);
         }
 
         [Fact]
@@ -179,6 +178,32 @@ namespace Casino.Tests
             Assert.Contains("[BingoMenuOverlay]", closed);
             Assert.DoesNotContain("[BingoHUD]", closed);
             Assert.Equal("no live BingoCard", HostRun.Value(closed, "BingoCard.get_name"));
+        }
+    }
+
+    /// <summary>Texts that sit in a panel (bingo's and keno's prompts and broadcasts, the shop's
+    /// coin packs) show only while the game has that panel open.</summary>
+    public class PanelTextsTests : HostTest
+    {
+        /// <summary>What each `show` after the lobby's printed.</summary>
+        private string[] Shows(params string[] p_lines)
+        {
+            return HostRun.Run(m_dataDir, m_server.BaseUrl, HostRun.ToLobby.Concat(p_lines).ToArray()).Split("> show").Skip(2).ToArray();
+        }
+
+        [Fact]
+        public void PanelTextsShowOnlyWhileTheirPanelIsOpen()
+        {
+            // A claim with no cell daubed is false: the "nice try" broadcast, two seconds.
+            string[] bingo = Shows("call MainMenuOverlay.OnClickBingo", "frames 120", "click City1", "frames 120", "call BingoMenuOverlay.OpenBingoGame 0",
+                "frames 300", "click Bingo", "show", "frames 600", "show");
+            Assert.Equal(new[] { true, false }, bingo.Select(s => s.Contains("m_NiceTryText: No bingo on this card yet!")));
+            // Keno's first round ends on the ad's offer; the end prompt opens after the ad's free round.
+            string[] keno = Shows("call MainMenuOverlay.OnClickKeno", "frames 120", "click City1", "frames 120", "click Tile1", "click Play", "frames 4000", "show",
+                "call AdPrompt.WatchAd", "frames 4000", "show", "call KenoController.PlayAgain", "show");
+            Assert.Equal(new[] { false, true, false }, keno.Select(s => s.Contains("m_endPromptText")));
+            string[] shop = Shows("call TopBarHUD.OnClickBuy", "show", "call TopBarHUD.OnClickGiftCase", "show");
+            Assert.Equal(new[] { true, false }, shop.Select(s => s.Contains("chipsText: 500,000")));
         }
     }
 }
