@@ -616,6 +616,12 @@ namespace UnityEngine
                 if (value.Name.StartsWith("$")) continue;
                 FieldInfo field = SerializedFields(p_component.GetType()).FirstOrDefault(f => f.Name == value.Name && (p_declaring == null || f.DeclaringType.IsAssignableFrom(p_declaring)))
                     ?? throw new InvalidDataException(p_file + ": " + p_component.GetType().Name + " has no serialized field " + value.Name);
+                // A UnityEvent field's "Method" or "Type.Method": the call the editor wired to it, as "$onClick".
+                if (field.GetValue(p_component) is Events.UnityEventBase wired && value.Value.Type == Newtonsoft.Json.Linq.JTokenType.String)
+                {
+                    wired.m_persistentCalls.Add(new Events.PersistentCall { Owner = owner, Element = p_component as Component, Handler = (string)value.Value });
+                    continue;
+                }
                 if (Reference(value.Value, field.FieldType, owner, p_file, out object reference))
                 {
                     field.SetValue(p_component, reference);
@@ -721,6 +727,7 @@ namespace UnityEngine
             foreach (Newtonsoft.Json.Linq.JProperty call in p_data.Properties().Where(p => p.Name.StartsWith("$on")))
                 BindPersistentCall(holder, p_placeholder as Component, call, p_owner, p_file);
             if (p_data["$group"] != null) BindToggleGroup(holder, (string)p_data["$group"], p_owner);
+            if (p_data["$interactable"] != null) foreach (UI.Selectable selectable in holder.GetComponents<UI.Selectable>()) selectable.interactable = (bool)p_data["$interactable"];
             // An element already made under its "$parent" (ParentOf) stays there.
             if (p_data["$parent"] != null && holder.transform.parent?.name != (string)p_data["$parent"]) PlaceUnder(holder, (string)p_data["$parent"]);
             if (p_data["$active"] != null) holder.SetActive((bool)p_data["$active"]);
