@@ -63,6 +63,17 @@ namespace Casino.Tests
         }
 
         [Fact]
+        public void LobbysGameButtonDownloadsItsGameOnTheFirstTapAndOpensItOnTheNext()
+        {
+            // A news slide linking to roulette opens the table games and taps its button: the download.
+            var settings = new System.Collections.Generic.Dictionary<string, string> { ["CASINO_REMOTE_SETTINGS"] = "NewsLink=NONE_Roulette_NONE_NONE_NONE" };
+            string output = HostRun.Run(m_dataDir, m_server.BaseUrl, settings, HostRun.ToLobby.Concat(new[] { "call TopBarHUD.ComingSoon", "call NewsOverlay.Link 1",
+                "call Profile.GetGameMode", "click m_rouletteButton", "call Profile.GetGameMode", "call TopBarHUD.OnClickBack",
+                "click m_kenoButton", "call Profile.GetGameMode", "click m_kenoButton", "call Profile.GetGameMode" }).ToArray());
+            Assert.Equal(new[] { "TableGamesSubLobby", "RouletteMenu", "TableGamesSubLobby", "KenoMenu" }, HostRun.Values(output, "Profile.GetGameMode"));
+        }
+
+        [Fact]
         public void SpinSimulatorPrintsTheMachinesPayoutRate()
         {
             string output = Play(HostRun.ToLobby.Concat(new[] { "call MainMenuOverlay.OnClickSlots", "call ThemesOverlay.OnTapTheme SushiRoll",
