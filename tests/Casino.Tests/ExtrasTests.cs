@@ -19,7 +19,7 @@ namespace Casino.Tests
         [Fact]
         public void WelcomeOffersOpenInTurnAfterALoginAndATapBuysUnpaid()
         {
-            string first = Play(HostRun.ToLobby.Concat(new[] { "call FacebookLoginOverlay.Open", "call FacebookLoginOverlay.OnClickAccept", "frames 600",
+            string first = Play(HostRun.ToLobby.Concat(new[] { "call FacebookLoginOverlay.Open", "click fbbtn", "frames 600",
                 "call PlayerDataManager.get_Coins" }).ToArray());
             // The next start: the bundle campaign, the annuity (each tap a purchase that is not paid), then the
             // inbox notice of a Facebook player.

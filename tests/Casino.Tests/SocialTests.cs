@@ -10,7 +10,7 @@ namespace Casino.Tests
     {
         /// <summary>From the lobby, the Facebook login overlay's accept button.</summary>
         private static readonly string[] ToFacebook = HostRun.ToLobby.Concat(new[] { "call PlayerDataManager.get_Coins", "call FacebookLoginOverlay.Open",
-            "call FacebookLoginOverlay.OnClickAccept", "frames 600", "call PlayerDataManager.get_Coins" }).ToArray();
+            "click fbbtn", "frames 600", "call PlayerDataManager.get_Coins" }).ToArray();
 
         private string Run(params string[] p_script)
         {
@@ -33,6 +33,20 @@ namespace Casino.Tests
             Assert.Equal(HostRun.Values(first, "PlayerDataManager.get_Coins").Last(), HostRun.Value(second, "PlayerDataManager.get_Coins"));
             Assert.Equal(HostRun.Values(first, "PlayerDataManager.get_GetUserId").Last(), HostRun.Value(second, "PlayerDataManager.get_GetUserId"));
             Assert.Equal("10000001", HostRun.Value(second, "PlayerDataManager.get_LinkedFacebookID"));
+        }
+
+        [Fact]
+        public void GuestButtonClosesTheLoginAndABannedDevicesButtonsAreRefused()
+        {
+            string guest = Run(HostRun.ToLobby.Concat(new[] { "call FacebookLoginOverlay.Open", "click guestbtn", "show" }).ToArray());
+            Assert.DoesNotContain("[FacebookLoginOverlay]", guest.Substring(guest.LastIndexOf("> show")));
+            string banned = System.IO.Path.Combine(m_dataDir, "banned");
+            System.IO.Directory.CreateDirectory(banned);
+            System.IO.File.WriteAllText(System.IO.Path.Combine(banned, "device-id"), "banned-device-0001");
+            string output = HostRun.Run(banned, m_server.BaseUrl, ToFacebook.Append("click guestbtn").ToArray());
+            Assert.Contains("> click fbbtn\n  no active button named fbbtn", output);
+            Assert.Contains("> click guestbtn\n  no active button named guestbtn", output);
+            Assert.Equal(new long[] { 0 }, CoinSteps(output));
         }
 
         [Fact]
