@@ -16,7 +16,7 @@ namespace Casino.Tests
         /// <summary>The lines from the lobby's classic entry to the machine of that theme (the first
         /// click downloads the theme, the second plays it).</summary>
         private static readonly string[] ToClassic1 = { "call TopBarHUD.OnClickClassicSlots", "frames 120",
-            "call ClassicThemeOverlay.OnClickSlotsTheme Classic1", "call ClassicThemeOverlay.OnClickSlotsTheme Classic1", "frames 200" };
+            "click Classic1", "click Classic1", "frames 200" };
 
         private static T Field<T>(object p_target, string p_name)
         {
@@ -31,15 +31,17 @@ namespace Casino.Tests
         }
 
         [Fact]
-        public void TheLobbysClassicEntryOpensTheThemesAndAThemeItsMachineWithItsLineCount()
+        public void TheLobbysClassicEntryOpensTheThemesAndAnOpenThemeItsMachineWithItsLineCount()
         {
-            string output = RunHost("call TopBarHUD.OnClickClassicSlots", "frames 120", "show",
-                "call ClassicThemeOverlay.OnClickSlotsTheme Classic2", "call ClassicThemeOverlay.OnClickSlotsTheme Classic2", "frames 200", "show",
+            // Two themes are open at the first visit; a locked one's button is not.
+            string output = RunHost("call TopBarHUD.OnClickClassicSlots", "frames 120", "show", "click Classic4",
+                "click Classic2", "click Classic2", "frames 200", "show",
                 "call Profile.GetLineCount", "call Profile.GetCurrentChapter", "call Profile.GetGameMode");
 
             string themes = output.Substring(output.IndexOf("> call TopBarHUD.OnClickClassicSlots"));
             Assert.Contains("[ClassicThemeOverlay]", themes);
             Assert.Contains("(button) Classic2", themes);
+            Assert.Contains("> click Classic4\n  no active button named Classic4", themes);
             string machine = output.Substring(output.LastIndexOf("> show"));
             Assert.Contains("[ClassicSlotsHUD]", machine);
             Assert.Contains("m_totalBetLabel: 100,000", machine);
