@@ -73,11 +73,21 @@ namespace Casino.Tests
         }
 
         [Fact]
+        public void TopBarsFreeSpinButtonOpensTheWheelOnceItsTwoHoursHavePassed()
+        {
+            // The start's spin claimed three hours ago, as a player back after that long.
+            Run("call PlayerDataManager.set_FreeSpinClaimed " + DateTime.Now.AddHours(-3).ToString("s"));
+            string output = HostRun.Run(m_dataDir, m_server.BaseUrl, "frames 300", "click m_freeSpinButton", "show");
+            Assert.Contains("[FreeSpinOverlay]", After(output, "click m_freeSpinButton"));
+            Assert.Contains("m_countdownText: 01:59:5", After(output, "click m_freeSpinButton"));
+        }
+
+        [Fact]
         public void HourlyBonusCountsDownOnTheTopBarAndCollectCreditsIt()
         {
-            string output = Run("call PlayerDataManager.get_Coins", "call FreeCoinsButton.OnTapFreeCoins", "call PlayerDataManager.get_Coins", "show",
+            string output = Run("call PlayerDataManager.get_Coins", "click m_button", "call PlayerDataManager.get_Coins", "show",
                 "call CollectCoinOverlay.Open", "show", "frames 216000", "show", "call CollectCoinOverlay.OnClickOK", "call PlayerDataManager.get_Coins");
-            Assert.Contains("m_countdownText: 00:59:5", After(output, "call FreeCoinsButton.OnTapFreeCoins"));
+            Assert.Contains("m_countdownText: 00:59:5", After(output, "click m_button"));
             Assert.Contains("YOUR COIN BONUS IS COMING SOON!", After(output, "call CollectCoinOverlay.Open"));
             Assert.Contains("NOW GET YOUR COIN BONUS!", After(output, "frames 216000"));
             long[] coins = HostRun.Values(output, "PlayerDataManager.get_Coins").Select(long.Parse).ToArray();
