@@ -99,6 +99,15 @@ namespace Casino.Tests
         }
 
         [Fact]
+        public void VideoPokerBackDuringAHandAsksBeforeForfeitingTheBet()
+        {
+            string output = Play("call MainMenuOverlay.OnClickVideoPoker", "frames 120", "click JacksOrBetter", "frames 120", "click Deal",
+                "call LevelUpOverlay.OnClickClose", "call SpecialOfferOverlay.OnClickClose", "key Escape", "show", "call Profile.GetGameMode");
+            Assert.Contains("m_txtTitle: LEAVING?", output.Substring(output.LastIndexOf("> key Escape")));
+            Assert.Equal("VideoPoker", HostRun.Value(output, "Profile.GetGameMode"));
+        }
+
+        [Fact]
         public void VideoPokerWinIsDoubledOrLostOnHiLo()
         {
             string output = Play(s_twoPairsHeld.Concat(new[] { "click DoubleUp", "show", "call VideoPokerHilo.OnClickLow",
