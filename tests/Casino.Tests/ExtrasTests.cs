@@ -19,7 +19,7 @@ namespace Casino.Tests
         [Fact]
         public void WelcomeOffersOpenInTurnAfterALoginAndATapBuysUnpaid()
         {
-            string first = Play(HostRun.ToLobby.Concat(new[] { "call FacebookLoginOverlay.Open", "call FacebookLoginOverlay.OnClickAccept", "frames 600",
+            string first = Play(HostRun.ToLobby.Concat(new[] { "call FacebookLoginOverlay.Open", "click fbbtn", "frames 600",
                 "call PlayerDataManager.get_Coins" }).ToArray());
             // The next start: the bundle campaign, the annuity (each tap a purchase that is not paid), then the
             // inbox notice of a Facebook player.
@@ -60,6 +60,17 @@ namespace Casino.Tests
             Assert.Contains("[NewsOverlay]\n  (button) m_next", output);
             Assert.Equal("SushiRoll", HostRun.Value(output, "Profile.GetTheme"));
             Assert.Equal("Slots", HostRun.Value(output, "Profile.GetGameMode"));
+        }
+
+        [Fact]
+        public void LobbysGameButtonDownloadsItsGameOnTheFirstTapAndOpensItOnTheNext()
+        {
+            // A news slide linking to roulette opens the table games and taps its button: the download.
+            var settings = new System.Collections.Generic.Dictionary<string, string> { ["CASINO_REMOTE_SETTINGS"] = "NewsLink=NONE_Roulette_NONE_NONE_NONE" };
+            string output = HostRun.Run(m_dataDir, m_server.BaseUrl, settings, HostRun.ToLobby.Concat(new[] { "call TopBarHUD.ComingSoon", "call NewsOverlay.Link 1",
+                "call Profile.GetGameMode", "click m_rouletteButton", "call Profile.GetGameMode", "call TopBarHUD.OnClickBack",
+                "click m_kenoButton", "call Profile.GetGameMode", "click m_kenoButton", "call Profile.GetGameMode" }).ToArray());
+            Assert.Equal(new[] { "TableGamesSubLobby", "RouletteMenu", "TableGamesSubLobby", "KenoMenu" }, HostRun.Values(output, "Profile.GetGameMode"));
         }
 
         [Fact]
