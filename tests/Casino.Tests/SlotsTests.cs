@@ -180,13 +180,12 @@ namespace Casino.Tests
 
     /// <summary>A jackpot line of the five-reel machine, played in this process so the landed reels can
     /// be set (five Mega on a payline are about one spin in a million).</summary>
-    public class SlotsJackpotTests : InProcessHostTest
+    public class SlotsJackpotTests : InProcessMachineTest
     {
         [Fact]
         public void FiveMegaOnALinePayThePoolAndTheServerNamesTheWinner()
         {
-            RunHost("call MainMenuOverlay.OnClickSlots", "call ThemesOverlay.OnTapTheme PirateQuest", "frames 120",
-                "call ThemesOverlay.OnTapTheme PirateQuest", "call MachineSelectionOverlay.OnTapCategory 0", "frames 200");
+            SlotsWheelSpin[] reels = OpenMachine("PirateQuest");
 
             // The reels as SpinWheelSequence leaves them (row cells 2 to 4, read from cell 3): five Mega
             // across the middle, the rows above and below matching nothing.
@@ -195,10 +194,7 @@ namespace Casino.Tests
                 { SlotSymbol.Mega, SlotSymbol.Mega, SlotSymbol.Mega, SlotSymbol.Mega, SlotSymbol.Mega },
                 { SlotSymbol.Apple, SlotSymbol.Lemon, SlotSymbol.Star, SlotSymbol.Seven, SlotSymbol.Diamond } };
             for (int reel = 0; reel < 5; reel++)
-            {
-                SlotsWheelSpin wheel = (SlotsWheelSpin)typeof(SlotsGameController).GetField("m_spinWheel" + (reel + 1), BindingFlags.Instance | BindingFlags.NonPublic).GetValue(controller);
-                for (int row = 0; row < 3; row++) wheel.ReelWheel.m_cells[2 + row].SetSymbol(rows[row, reel]);
-            }
+                for (int row = 0; row < 3; row++) reels[reel].ReelWheel.m_cells[2 + row].SetSymbol(rows[row, reel]);
             PlayerDataManager player = MonoManager<PlayerDataManager>.Instance;
             ProgressiveJackpotManager jackpots = MonoManager<ProgressiveJackpotManager>.Instance;
             long pool = jackpots.GetJackpotSlotsDataPrize(Themes.PirateQuest, BettingTier.Beginner, PrizeType.Mega).CurrentPrize;
@@ -217,6 +213,38 @@ namespace Casino.Tests
             jackpots.LoadSlotsJackpot(Themes.PirateQuest);
             Assert.True(EngineLoop.RunUntil(() => jackpots.GetJackpotSlotsDataPrize(Themes.PirateQuest, BettingTier.Beginner, PrizeType.Mega).WinnerName == player.PlayerName, 600));
             Assert.Equal(10000000, jackpots.GetJackpotSlotsDataPrize(Themes.PirateQuest, BettingTier.Beginner, PrizeType.Mega).CurrentPrize);
+        }
+    }
+
+    /// <summary>A five-reel machine opened in this process, so what its reels hold can be read or set.</summary>
+    public abstract class InProcessMachineTest : InProcessHostTest
+    {
+        /// <summary>The theme's Beginner machine from the lobby (the first tap downloads the theme); its five reels.</summary>
+        protected SlotsWheelSpin[] OpenMachine(string p_theme)
+        {
+            RunHost("call MainMenuOverlay.OnClickSlots", "call ThemesOverlay.OnTapTheme " + p_theme, "frames 120",
+                "call ThemesOverlay.OnTapTheme " + p_theme, "call MachineSelectionOverlay.OnTapCategory 0", "frames 200");
+            return Enumerable.Range(1, 5).Select(reel => (SlotsWheelSpin)typeof(SlotsGameController).GetField("m_spinWheel" + reel,
+                BindingFlags.Instance | BindingFlags.NonPublic).GetValue(MonoManager<SlotsGameController>.Instance)).ToArray();
+        }
+    }
+
+    /// <summary>The five-reel machine's reels, in this process.</summary>
+    public class InProcessSlotsTests : InProcessMachineTest
+    {
+        [Fact]
+        public void AStuckWildStaysOnItsOwnCellThroughTheFreeSpins()
+        {
+            SlotsCell[] cells = OpenMachine("BeachParty").SelectMany(reel => reel.ReelWheel.m_cells.Skip(2).Take(3)).ToArray();
+            // A wild lands on reel 2's middle row and sticks (BeachParty is a sticky-wild theme); the other cells land A.
+            cells[4].SetSymbol(SlotSymbol.Wild);
+            foreach (SlotsCell cell in cells.Where(c => c != cells[4])) cell.SetSymbol(SlotSymbol.A);
+            Assert.Equal(new[] { cells[4] }, cells.Where(c => c.Symbol == SlotSymbol.Wild));
+            // The first visit's free spins keep it on that cell; the others show what the strips draw.
+            BaseBundledOverlay<FreeSpinConfirmOverlay>.Instance.OnSpin();
+            EngineLoop.Frames(1200);
+            Assert.Equal(SlotSymbol.Wild, cells[4].Symbol);
+            Assert.Contains(cells, c => c.Symbol != SlotSymbol.Wild);
         }
     }
 }
