@@ -246,5 +246,18 @@ namespace Casino.Tests
             Assert.Equal(SlotSymbol.Wild, cells[4].Symbol);
             Assert.Contains(cells, c => c.Symbol != SlotSymbol.Wild);
         }
+
+        [Fact]
+        public void FairyClashAndDetectiveStakeScreensReadTheirThemesPools()
+        {
+            // Their stake screens treat them as jackpot themes and read their Mega pools while open (a first tap may download).
+            RunHost(new[] { "Fairy", "Clash", "Detective" }.SelectMany(theme => new[] { "call ThemesOverlay.OnTapTheme " + theme, "frames 120",
+                "call ThemesOverlay.OnTapTheme " + theme, "frames 120", "call MachineSelectionOverlay.Close" }).SkipLast(1).Prepend("call MainMenuOverlay.OnClickSlots").ToArray());
+            Assert.Empty(EngineLoop.Exceptions);
+            var indicators = (ProgressiveJackpotIndicator[])typeof(MachineSelectionOverlay).GetField("m_jackpotIndicator", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(BaseCanvas<MachineSelectionOverlay>.Instance);
+            FieldInfo text = typeof(ProgressiveJackpotIndicator).GetField("m_jackpotText", BindingFlags.Instance | BindingFlags.NonPublic);
+            // The server's seeded Beginner Mega pool (the indicators stay hidden: MachineSelectionOverlay.Init hides them).
+            Assert.All(indicators, i => Assert.Equal("Detective 10,000,000", i.m_theme + " " + ((UnityEngine.UI.Text)text.GetValue(i)).text));
+        }
     }
 }
