@@ -694,14 +694,21 @@ namespace UnityEngine
             return Container(p_holder, parent);
         }
 
-        /// <summary>The child object of that name (made if missing): a row or a container of parts.</summary>
+        /// <summary>The child object of that name (made if missing): a row or a container of parts; a
+        /// path ("Page/Row") finds or makes each level.</summary>
         private static GameObject Container(GameObject p_under, string p_name)
         {
-            Transform found = p_under.transform.Find(p_name);
-            if (found != null) return found.gameObject;
-            var child = new GameObject(p_name, p_under.m_isAsset);
-            child.transform.SetParent(p_under.transform, false);
-            return child;
+            foreach (string part in p_name.Split('/'))
+            {
+                Transform found = p_under.transform.Find(part);
+                if (found == null)
+                {
+                    found = new GameObject(part, p_under.m_isAsset).transform;
+                    found.SetParent(p_under.transform, false);
+                }
+                p_under = found.gameObject;
+            }
+            return p_under;
         }
 
         private static void ApplyPlaceholder(Object p_placeholder, Newtonsoft.Json.Linq.JObject p_data, string p_file, Component p_owner)
@@ -722,7 +729,7 @@ namespace UnityEngine
                 BindPersistentCall(holder, p_placeholder as Component, call, p_owner, p_file);
             if (p_data["$group"] != null) BindToggleGroup(holder, (string)p_data["$group"], p_owner);
             // An element already made under its "$parent" (ParentOf) stays there.
-            if (p_data["$parent"] != null && holder.transform.parent?.name != (string)p_data["$parent"]) PlaceUnder(holder, (string)p_data["$parent"]);
+            if (p_data["$parent"] != null && holder.transform.parent?.name != ((string)p_data["$parent"]).Split('/').Last()) PlaceUnder(holder, (string)p_data["$parent"]);
             if (p_data["$active"] != null) holder.SetActive((bool)p_data["$active"]);
             if (p_data["$prefab"] != null && (bool)p_data["$prefab"])
             {

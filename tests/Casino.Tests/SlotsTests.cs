@@ -110,17 +110,23 @@ namespace Casino.Tests
             Assert.True(coins[3] > coins[0]);
         }
             [Fact]
-        public void ThePaytableShowsTheMachinesPayoutsAndHidesUnpaidRows()
+        public void ThePaytablesPagesShowThePayoutsTheBonusAndTheLinesAndHideUnpaidRows()
         {
-            string output = Play(s_openSushiRoll.Concat(new[] { "show", "call SlotsHUD.OnClickPaytable", "show" }).ToArray());
+            string output = Play(s_openSushiRoll.Concat(new[] { "show", "call SlotsHUD.OnClickPaytable", "show",
+                "call SlotsPaytable.OnRightClick", "show", "call SlotsPaytable.OnRightClick", "show" }).ToArray());
             string before = output.Substring(output.IndexOf("[SlotsHUD]"));
             Assert.DoesNotContain("m_payoutDiamondTexts0", before.Substring(0, before.IndexOf("> call SlotsHUD.OnClickPaytable")));
-            string table = output.Substring(output.LastIndexOf("[SlotsHUD]"));
+            string[] pages = output.Split("> call SlotsPaytable.OnRightClick");
+            string table = pages[0].Substring(pages[0].LastIndexOf("[SlotsHUD]"));
             // SushiRoll's machine (SlotsData/Machine6): Diamond pays 800, 250, 50 and 5 for five to two; two A pay nothing.
             Assert.Contains("m_payoutDiamondTexts0: 800\n  m_payoutDiamondTexts1: 250\n  m_payoutDiamondTexts2: 50\n  m_payoutDiamondTexts3: 5", table);
             Assert.Contains("m_payoutATexts2: 10", table);
             Assert.DoesNotContain("m_payoutATexts3", table);
-            Assert.Contains("m_bonusText: Get 3 or more bonus symbols to play Wasabi Blitz!", table);
+            // Each page shows its own rows: the payouts, then the bonus game, then the paylines (no texts).
+            Assert.DoesNotContain("m_bonusText", table);
+            Assert.Contains("m_bonusText: Get 3 or more bonus symbols to play Wasabi Blitz!", pages[1]);
+            Assert.DoesNotContain("m_payoutDiamondTexts", pages[1] + pages[2]);
+            Assert.DoesNotContain("m_bonusText", pages[2]);
         }
             [Fact]
         public void TheTutorialsSpinsAreSpinsOfTheFirstThemesMachine()
