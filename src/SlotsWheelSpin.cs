@@ -203,11 +203,11 @@ public class SlotsWheelSpin: MonoBehaviour
 				int tableStart = Random.Range(0, tableIterations);
 				for (int i = 0; i < 3; i++)
 				{
-					// Wraps at the end of the strip by zeroing the start, so the index becomes i.
-					// With a length of 20 and a start of 19, the reads are 19, 1, 2.
+					// Wraps at the end of the strip by moving the start back a strip's length, so the
+					// read goes on from position 0: with a length of 20 and a start of 19, 19, 0, 1.
 					if (tableStart + i >= tableIterations)
 					{
-						tableStart = 0;
+						tableStart -= tableIterations;
 					}
 
 					SlotSymbol symbol = m_stripData.m_mainSymbolStrip[m_reelNumber - 1].Table[tableStart + i];
@@ -253,7 +253,7 @@ public class SlotsWheelSpin: MonoBehaviour
 				{
 					if (tableStart + i >= tableIterations)
 					{
-						tableStart = 0;
+						tableStart -= tableIterations;
 					}
 					SlotSymbol symbol = m_stripData.m_mainSymbolStrip[m_reelNumber - 1].Table[tableStart + i];
 					ReelWheel.m_cells[i + m_startTarget].SetSymbol(symbol);

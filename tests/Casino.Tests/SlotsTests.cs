@@ -254,6 +254,18 @@ namespace Casino.Tests
         }
 
         [Fact]
+        public void AReelThatReachesItsStripsEndGoesOnFromItsStart()
+        {
+            SlotsWheelSpin reel = OpenMachine("SushiRoll")[0];
+            SlotSymbol[] strip = MonoManager<SlotsGameController>.Instance.m_dataHolder.m_mainSymbolStrip[0].Table;
+            // A draw of the strip's last position for the top row (the spin's first draw).
+            int seed = Enumerable.Range(0, 1000).First(s => { UnityEngine.Random.InitState(s); return UnityEngine.Random.Range(0, strip.Length) == strip.Length - 1; });
+            UnityEngine.Random.InitState(seed);
+            reel.RandomizeSymbols();
+            Assert.Equal(new[] { strip[strip.Length - 1], strip[0], strip[1] }, reel.ReelWheel.m_cells.Skip(2).Take(3).Select(c => c.Symbol));
+        }
+
+        [Fact]
         public void FairyClashAndDetectiveStakeScreensReadTheirThemesPools()
         {
             // Their stake screens treat them as jackpot themes and read their Mega pools while open (a first tap may download).
