@@ -110,17 +110,23 @@ namespace Casino.Tests
             Assert.True(coins[3] > coins[0]);
         }
             [Fact]
-        public void ThePaytableShowsTheMachinesPayoutsAndHidesUnpaidRows()
+        public void ThePaytablesPagesShowThePayoutsTheBonusAndTheLinesAndHideUnpaidRows()
         {
-            string output = Play(s_openSushiRoll.Concat(new[] { "show", "call SlotsHUD.OnClickPaytable", "show" }).ToArray());
+            string output = Play(s_openSushiRoll.Concat(new[] { "show", "call SlotsHUD.OnClickPaytable", "show",
+                "call SlotsPaytable.OnRightClick", "show", "call SlotsPaytable.OnRightClick", "show" }).ToArray());
             string before = output.Substring(output.IndexOf("[SlotsHUD]"));
             Assert.DoesNotContain("m_payoutDiamondTexts0", before.Substring(0, before.IndexOf("> call SlotsHUD.OnClickPaytable")));
-            string table = output.Substring(output.LastIndexOf("[SlotsHUD]"));
+            string[] pages = output.Split("> call SlotsPaytable.OnRightClick");
+            string table = pages[0].Substring(pages[0].LastIndexOf("[SlotsHUD]"));
             // SushiRoll's machine (SlotsData/Machine6): Diamond pays 800, 250, 50 and 5 for five to two; two A pay nothing.
             Assert.Contains("m_payoutDiamondTexts0: 800\n  m_payoutDiamondTexts1: 250\n  m_payoutDiamondTexts2: 50\n  m_payoutDiamondTexts3: 5", table);
             Assert.Contains("m_payoutATexts2: 10", table);
             Assert.DoesNotContain("m_payoutATexts3", table);
-            Assert.Contains("m_bonusText: Get 3 or more bonus symbols to play Wasabi Blitz!", table);
+            // Each page shows its own rows: the payouts, then the bonus game, then the paylines (no texts).
+            Assert.DoesNotContain("m_bonusText", table);
+            Assert.Contains("m_bonusText: Get 3 or more bonus symbols to play Wasabi Blitz!", pages[1]);
+            Assert.DoesNotContain("m_payoutDiamondTexts", pages[1] + pages[2]);
+            Assert.DoesNotContain("m_bonusText", pages[2]);
         }
             [Fact]
         public void TheTutorialsSpinsAreSpinsOfTheFirstThemesMachine()
@@ -180,13 +186,12 @@ namespace Casino.Tests
 
     /// <summary>A jackpot line of the five-reel machine, played in this process so the landed reels can
     /// be set (five Mega on a payline are about one spin in a million).</summary>
-    public class SlotsJackpotTests : InProcessHostTest
+    public class SlotsJackpotTests : InProcessMachineTest
     {
         [Fact]
         public void FiveMegaOnALinePayThePoolAndTheServerNamesTheWinner()
         {
-            RunHost("call MainMenuOverlay.OnClickSlots", "call ThemesOverlay.OnTapTheme PirateQuest", "frames 120",
-                "call ThemesOverlay.OnTapTheme PirateQuest", "call MachineSelectionOverlay.OnTapCategory 0", "frames 200");
+            SlotsWheelSpin[] reels = OpenMachine("PirateQuest");
 
             // The reels as SpinWheelSequence leaves them (row cells 2 to 4, read from cell 3): five Mega
             // across the middle, the rows above and below matching nothing.
@@ -195,10 +200,7 @@ namespace Casino.Tests
                 { SlotSymbol.Mega, SlotSymbol.Mega, SlotSymbol.Mega, SlotSymbol.Mega, SlotSymbol.Mega },
                 { SlotSymbol.Apple, SlotSymbol.Lemon, SlotSymbol.Star, SlotSymbol.Seven, SlotSymbol.Diamond } };
             for (int reel = 0; reel < 5; reel++)
-            {
-                SlotsWheelSpin wheel = (SlotsWheelSpin)typeof(SlotsGameController).GetField("m_spinWheel" + (reel + 1), BindingFlags.Instance | BindingFlags.NonPublic).GetValue(controller);
-                for (int row = 0; row < 3; row++) wheel.ReelWheel.m_cells[2 + row].SetSymbol(rows[row, reel]);
-            }
+                for (int row = 0; row < 3; row++) reels[reel].ReelWheel.m_cells[2 + row].SetSymbol(rows[row, reel]);
             PlayerDataManager player = MonoManager<PlayerDataManager>.Instance;
             ProgressiveJackpotManager jackpots = MonoManager<ProgressiveJackpotManager>.Instance;
             long pool = jackpots.GetJackpotSlotsDataPrize(Themes.PirateQuest, BettingTier.Beginner, PrizeType.Mega).CurrentPrize;
@@ -217,6 +219,63 @@ namespace Casino.Tests
             jackpots.LoadSlotsJackpot(Themes.PirateQuest);
             Assert.True(EngineLoop.RunUntil(() => jackpots.GetJackpotSlotsDataPrize(Themes.PirateQuest, BettingTier.Beginner, PrizeType.Mega).WinnerName == player.PlayerName, 600));
             Assert.Equal(10000000, jackpots.GetJackpotSlotsDataPrize(Themes.PirateQuest, BettingTier.Beginner, PrizeType.Mega).CurrentPrize);
+        }
+    }
+
+    /// <summary>A five-reel machine opened in this process, so what its reels hold can be read or set.</summary>
+    public abstract class InProcessMachineTest : InProcessHostTest
+    {
+        /// <summary>The theme's Beginner machine from the lobby (the first tap downloads the theme); its five reels.</summary>
+        protected SlotsWheelSpin[] OpenMachine(string p_theme)
+        {
+            RunHost("call MainMenuOverlay.OnClickSlots", "call ThemesOverlay.OnTapTheme " + p_theme, "frames 120",
+                "call ThemesOverlay.OnTapTheme " + p_theme, "call MachineSelectionOverlay.OnTapCategory 0", "frames 200");
+            return Enumerable.Range(1, 5).Select(reel => (SlotsWheelSpin)typeof(SlotsGameController).GetField("m_spinWheel" + reel,
+                BindingFlags.Instance | BindingFlags.NonPublic).GetValue(MonoManager<SlotsGameController>.Instance)).ToArray();
+        }
+    }
+
+    /// <summary>The five-reel machine's reels, in this process.</summary>
+    public class InProcessSlotsTests : InProcessMachineTest
+    {
+        [Fact]
+        public void AStuckWildStaysOnItsOwnCellThroughTheFreeSpins()
+        {
+            SlotsCell[] cells = OpenMachine("BeachParty").SelectMany(reel => reel.ReelWheel.m_cells.Skip(2).Take(3)).ToArray();
+            // A wild lands on reel 2's middle row and sticks (BeachParty is a sticky-wild theme); the other cells land A.
+            cells[4].SetSymbol(SlotSymbol.Wild);
+            foreach (SlotsCell cell in cells.Where(c => c != cells[4])) cell.SetSymbol(SlotSymbol.A);
+            Assert.Equal(new[] { cells[4] }, cells.Where(c => c.Symbol == SlotSymbol.Wild));
+            // The first visit's free spins keep it on that cell; the others show what the strips draw.
+            BaseBundledOverlay<FreeSpinConfirmOverlay>.Instance.OnSpin();
+            EngineLoop.Frames(1200);
+            Assert.Equal(SlotSymbol.Wild, cells[4].Symbol);
+            Assert.Contains(cells, c => c.Symbol != SlotSymbol.Wild);
+        }
+
+        [Fact]
+        public void AReelThatReachesItsStripsEndGoesOnFromItsStart()
+        {
+            SlotsWheelSpin reel = OpenMachine("SushiRoll")[0];
+            SlotSymbol[] strip = MonoManager<SlotsGameController>.Instance.m_dataHolder.m_mainSymbolStrip[0].Table;
+            // A draw of the strip's last position for the top row (the spin's first draw).
+            int seed = Enumerable.Range(0, 1000).First(s => { UnityEngine.Random.InitState(s); return UnityEngine.Random.Range(0, strip.Length) == strip.Length - 1; });
+            UnityEngine.Random.InitState(seed);
+            reel.RandomizeSymbols();
+            Assert.Equal(new[] { strip[strip.Length - 1], strip[0], strip[1] }, reel.ReelWheel.m_cells.Skip(2).Take(3).Select(c => c.Symbol));
+        }
+
+        [Fact]
+        public void FairyClashAndDetectiveStakeScreensReadTheirThemesPools()
+        {
+            // Their stake screens treat them as jackpot themes and read their Mega pools while open (a first tap may download).
+            RunHost(new[] { "Fairy", "Clash", "Detective" }.SelectMany(theme => new[] { "call ThemesOverlay.OnTapTheme " + theme, "frames 120",
+                "call ThemesOverlay.OnTapTheme " + theme, "frames 120", "call MachineSelectionOverlay.Close" }).SkipLast(1).Prepend("call MainMenuOverlay.OnClickSlots").ToArray());
+            Assert.Empty(EngineLoop.Exceptions);
+            var indicators = (ProgressiveJackpotIndicator[])typeof(MachineSelectionOverlay).GetField("m_jackpotIndicator", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(BaseCanvas<MachineSelectionOverlay>.Instance);
+            FieldInfo text = typeof(ProgressiveJackpotIndicator).GetField("m_jackpotText", BindingFlags.Instance | BindingFlags.NonPublic);
+            // The server's seeded Beginner Mega pool (the indicators stay hidden: MachineSelectionOverlay.Init hides them).
+            Assert.All(indicators, i => Assert.Equal("Detective 10,000,000", i.m_theme + " " + ((UnityEngine.UI.Text)text.GetValue(i)).text));
         }
     }
 }
