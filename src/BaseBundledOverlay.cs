@@ -48,7 +48,9 @@ public abstract class BaseBundledOverlay<T> : SerializedMonoBehaviour
 	}
 	protected virtual void OnDestroy()
 	{
-		s_instance = null;
+		// OnClose clears the reference before Destroy, so by now it may hold a newer overlay.
+		if (s_instance == this as T)
+			s_instance = null;
 	}
 	public virtual void Open()
 	{

@@ -47,7 +47,10 @@ public abstract class BaseCanvas<T> : MonoBehaviour where T : MonoBehaviour
 
     protected virtual void OnDestroy()
     {
-        s_instance = null;
+        if (s_instance == this as T)
+        {
+            s_instance = null;
+        }
     }
 
     public virtual void Open()
