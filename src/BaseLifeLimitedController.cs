@@ -31,7 +31,7 @@ public class BaseLifeLimitedController<T> : BaseMinigameController<BaseLifeLimit
 
 	protected List<int> prizesLeft;
 
-	public virtual void Open(int bonusCount, ulong bet)
+	public override void Open(int bonusCount, ulong bet)
 	{
 		base.Open(bonusCount, bet);
 		LoadImages();
