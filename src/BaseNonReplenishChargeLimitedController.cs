@@ -47,6 +47,8 @@ public class BaseNonReplenishChargeLimitedController<T> : BaseMinigameController
 	public override void Open(int bonusCount, ulong bet)
 	{
 		base.Open(bonusCount, bet);
+		if (bonusCount < 3)
+			return;
 		LoadImages();
 		ResetValues(bonusCount);
 	}
@@ -68,7 +70,7 @@ public class BaseNonReplenishChargeLimitedController<T> : BaseMinigameController
 			items[x].ToggleImageTexts(false);
 		}
 
-		initialMultiplier = initialMultipliers[bonusCount - 3];
+		initialMultiplier = initialMultipliers[Mathf.Clamp(bonusCount - 3, 0, initialMultipliers.Count - 1)];
 		charges = 4;
 		multiplierCount = 0;
 		firstItemCount = 3;
