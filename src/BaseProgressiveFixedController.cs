@@ -27,6 +27,9 @@ public class BaseProgressiveFixedController<T> : BaseMinigameController<BaseProg
 	public override void Open(int bonusCount, ulong bet)
 	{
 		base.Open(bonusCount, bet);
+		if (bonusCount < 3)
+			return;
+		bonusCount = Mathf.Min(bonusCount, 5);
 		LoadImages();
 		ResetValues(bonusCount);
 	}
