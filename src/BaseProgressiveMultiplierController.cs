@@ -141,9 +141,9 @@ public class BaseProgressiveMultiplierController<T> : BaseMinigameController<Bas
                 }
                 else
                 {
-                    // Values from the prize count up to the prize count plus deathCount end the
-                    // game; higher values pay the whole row.
-                    if (rnd <= secondRoundPrizes.Count + deathCount[1])
+                    // The deathCount values from the prize count on end the game; the
+                    // specialPrizeCount values above them pay the whole row.
+                    if (rnd < secondRoundPrizes.Count + deathCount[1])
                     {
                         StartCoroutine(ShowResults());
                         // Returning here skips RevealOtherPrizes, so the row stays as it is.
@@ -166,7 +166,7 @@ public class BaseProgressiveMultiplierController<T> : BaseMinigameController<Bas
                 }
                 else
                 {
-                    if (rnd <= thirdRoundPrizes.Count + deathCount[2])
+                    if (rnd < thirdRoundPrizes.Count + deathCount[2])
                     {
                         StartCoroutine(ShowResults());
                         return;
@@ -188,7 +188,7 @@ public class BaseProgressiveMultiplierController<T> : BaseMinigameController<Bas
                 }
                 else
                 {
-                    if (rnd <= fourthRoundPrizes.Count + deathCount[3])
+                    if (rnd < fourthRoundPrizes.Count + deathCount[3])
                     {
                         StartCoroutine(ShowResults());
                         return;
