@@ -111,6 +111,7 @@ public class BingoController : MonoBehaviour {
 
     public bool autoDaub = false;
     public bool endGame = false;
+    private bool m_roundOver = false;
 
     //numbers for deltaDNA
     private ulong daubPrice;
@@ -162,6 +163,7 @@ public class BingoController : MonoBehaviour {
         EnablePrompts(false);
 
         endGame = false;
+        m_roundOver = false;
         m_broadcast.gameObject.SetActive(false);
         m_NiceTryBroadcast.gameObject.SetActive(false);
 
@@ -387,6 +389,7 @@ public class BingoController : MonoBehaviour {
                 #endregion
                
                 EnableButtons(false);
+                m_roundOver = true;
                 break;
             }
 
@@ -411,8 +414,7 @@ public class BingoController : MonoBehaviour {
     }
 
     public void Stop() {
-        StopCoroutine(BingoStart());
-        StopCoroutine(BingoFlow());
+        StopAllCoroutines();
     }
     #endregion
 
@@ -623,8 +625,11 @@ public class BingoController : MonoBehaviour {
     /// Cancel exiting the bingo game
     /// </summary>
     public void OnCancelExit() {
+        // A round that ended under the prompt keeps its end prompt; there is nothing to resume.
+        if (m_roundOver) {
+            return;
+        }
         EnablePrompts(false);
-        endGame = false;
 
         Continue(true);
     }

@@ -252,6 +252,22 @@ namespace Casino.Tests
         }
     }
 
+    public class BingoExitTests : InProcessHostTest
+    {
+        [Fact]
+        public void CancellingTheExitAfterTheRoundEndedUnderItReportsTheRoundOnceAndKeepsItsEnd()
+        {
+            // The exit prompt pauses the draw; a claim (a nice try) resumes it under the prompt, so
+            // the round ends there.
+            int before = DeltaDNA.DDNA.Instance.RecordedEvents.Count(e => e.Name == "bingoRoundPlayed");
+            string output = RunHost("call MainMenuOverlay.OnClickBingo", "frames 120", "click City1", "frames 120",
+                "call BingoMenuOverlay.OpenBingoGame 0", "frames 400", "call BingoHUD.Close", "click Bingo", "frames 7200",
+                "call ConfirmationOverlay.OnClickNo", "frames 900", "show");
+            Assert.Equal(before + 1, DeltaDNA.DDNA.Instance.RecordedEvents.Count(e => e.Name == "bingoRoundPlayed"));
+            Assert.Contains("(button) m_adBtn", output.Substring(output.IndexOf("> call ConfirmationOverlay.OnClickNo")));
+        }
+    }
+
     /// <summary>The pusher's round report and its save on pause, in-process: the report is an
     /// analytics event kept in memory, and the host has no pause.</summary>
     public class DozerRoundTests : InProcessHostTest
