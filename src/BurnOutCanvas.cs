@@ -38,17 +38,16 @@ public class BurnOutCanvas : BaseOverlay<BurnOutCanvas>
      this.m_callback();
      this.m_callback = null;
    }
+   if ((UnityEngine.Object) MonoManager<SlotsGameController>.Instance != (UnityEngine.Object) null)
+    MonoManager<SlotsGameController>.Instance.IsInBonusOverlay = false;
+   else if (BaseBundledOverlay<RouletteHUD>.Exist() && (UnityEngine.Object) BaseBundledOverlay<RouletteHUD>.Instance != (UnityEngine.Object) null)
+    BaseBundledOverlay<RouletteHUD>.Instance.ResumeTween();
+   if ((UnityEngine.Object) MonoManager<ClassicSlotsGameController>.Instance != (UnityEngine.Object) null)
+    MonoManager<ClassicSlotsGameController>.Instance.IsInLevelUp = false;
    // The banner offer is created under the same parent when needed and always opened after this
    // closes.
    if ((UnityEngine.Object) BaseCanvas<BurnOutBannerOffer>.Instance == (UnityEngine.Object) null)
     BaseCanvas<BurnOutBannerOffer>.Create(this.transform.parent);
    BaseCanvas<BurnOutBannerOffer>.Instance.Open();
-   if ((UnityEngine.Object) MonoManager<SlotsGameController>.Instance != (UnityEngine.Object) null)
-    MonoManager<SlotsGameController>.Instance.IsInBonusOverlay = false;
-   else if (BaseBundledOverlay<RouletteHUD>.Exist() && (UnityEngine.Object) BaseBundledOverlay<RouletteHUD>.Instance != (UnityEngine.Object) null)
-    BaseBundledOverlay<RouletteHUD>.Instance.ResumeTween();
-   if (!((UnityEngine.Object) MonoManager<ClassicSlotsGameController>.Instance != (UnityEngine.Object) null))
-    return;
-   MonoManager<ClassicSlotsGameController>.Instance.IsInLevelUp = false;
  }
 }

@@ -49,11 +49,13 @@ namespace Casino.Tests
             string output = Run("call FreeSpinOverlay.NotNowButton", "call TopBarHUD.OnClickBuy", "call ShopOverlay.OnClickClose", "show",
                 "call ExitOfferOverlay.BuyCoins", "show", "call PromptOverlay.OnClickOkay", "call ExitOfferOverlay.Close",
                 "call PlayerDataManager.get_Coins", "call PlayerDataManager.DeductPlayerCoins 9500000 bet", "call BurnOutManager.CheckBurnOut", "show",
-                "call BurnOutCanvas.Close", "call PlayerDataManager.get_Coins", "show", "call BurnOutBannerOffer.BuyCoins", "show", "call PlayerDataManager.get_Coins");
+                "call BurnOutCanvas.Close", "call SlotsGameController.get_IsInBonusOverlay", "call PlayerDataManager.get_Coins", "show", "call BurnOutBannerOffer.BuyCoins", "show", "call PlayerDataManager.get_Coins");
             Assert.Contains("m_chipsText: 5,400,000", After(output, "call ShopOverlay.OnClickClose"));
             Assert.Contains("m_txtMessage: Purchase Failed.", After(output, "call ExitOfferOverlay.BuyCoins"));
             Assert.Contains("[BurnOutCanvas]", After(output, "call BurnOutManager.CheckBurnOut"));
             Assert.Contains("[BurnOutBannerOffer]", After(output, "call BurnOutCanvas.Close"));
+            // The banner offer keeps the games paused while it is open.
+            Assert.Equal("True", HostRun.Value(output, "SlotsGameController.get_IsInBonusOverlay"));
             Assert.Contains("m_txtMessage: Purchase Failed.", After(output, "call BurnOutBannerOffer.BuyCoins"));
             long[] coins = HostRun.Values(output, "PlayerDataManager.get_Coins").Select(long.Parse).ToArray();
             Assert.Equal(new[] { coins[0] - 9500000 + 500000, coins[0] - 9500000 + 500000 }, coins.Skip(1));
