@@ -201,8 +201,8 @@ public class CasinoQuestManager : MonoManager<CasinoQuestManager>
 
     private IEnumerator FillDailyWait()
     {
-        // isDailyQuestLoaded turns true only after three daily quest responses, so a failed lookup
-        // keeps this waiting forever.
+        // isDailyQuestLoaded turns true only after three daily quest responses, successful or
+        // not.
         while (!isDailyQuestLoaded)
         {
             yield return null;
@@ -213,6 +213,7 @@ public class CasinoQuestManager : MonoManager<CasinoQuestManager>
 
     public void FillWeeklyQuest(string[] ids)
     {
+        weeklyQuestIds.Clear();
         for (int i = 0; i < ids.Length; i++)
         {
             // Throws FormatException if any id in the server list is not an integer.
@@ -356,11 +357,11 @@ public class CasinoQuestManager : MonoManager<CasinoQuestManager>
                 quest.progress = 0;
                 playerQuest.Add(quest);
             }
-            dailyquestCallbackCounter++;
-            // Three responses are expected, one per id in the daily list.
-            if (dailyquestCallbackCounter > 2)
-                isDailyQuestLoaded = true;
         }
+        dailyquestCallbackCounter++;
+        // Three responses are expected, one per id in the daily list.
+        if (dailyquestCallbackCounter > 2)
+            isDailyQuestLoaded = true;
     }
 
     private void LoadWeeklyQuestsIdCallback(FalconCallbackReturn p_ret)
@@ -426,17 +427,18 @@ public class CasinoQuestManager : MonoManager<CasinoQuestManager>
                 quest.progress = 0;
                 playerQuest.Add(quest);
             }
-            weeklyquestCallbackCounter++;
-            // All weekly ids fetched: mark loaded and persist; otherwise chain the next request.
-            if (weeklyquestCallbackCounter >= weeklyQuestIds.Count)
-            {
-                isWeeklyQuestLoaded = true;
-                MonoManager<PlayerDataManager>.Instance.SaveQuestProgress();
-            }
-            else
-            {
-                Falcon.Quests.GetQuestbyId(weeklyQuestIds[weeklyquestCallbackCounter], LoadWeeklyQuestsCallback);
-            }
+        }
+        weeklyquestCallbackCounter++;
+        // All weekly ids answered, successfully or not: mark loaded and persist; otherwise chain
+        // the next request.
+        if (weeklyquestCallbackCounter >= weeklyQuestIds.Count)
+        {
+            isWeeklyQuestLoaded = true;
+            MonoManager<PlayerDataManager>.Instance.SaveQuestProgress();
+        }
+        else
+        {
+            Falcon.Quests.GetQuestbyId(weeklyQuestIds[weeklyquestCallbackCounter], LoadWeeklyQuestsCallback);
         }
     }
 
@@ -540,20 +542,21 @@ public class CasinoQuestManager : MonoManager<CasinoQuestManager>
                 quest.progress = 0;
                 playerQuest.Add(quest);
             }
-            isQued = false;
-            falconLoopCounter++;
-            // Three responses complete one mansion row.
-            if (falconLoopCounter > 2)
-                isQuestLoaded = true;
         }
+        isQued = false;
+        falconLoopCounter++;
+        // Three responses complete one mansion row.
+        if (falconLoopCounter > 2)
+            isQuestLoaded = true;
     }
 
     private void LoadRepeatedMansionQuestsCallback(FalconCallbackReturn p_ret)
     {
+        // Counted before parsing, so the counter advances even if the item list is empty or the
+        // lookup failed.
+        falconLoopCounter++;
         if (p_ret.GetCallbackType() == CallbackType.SUCCESS)
         {
-            // Counted before parsing, so the counter advances even if the item list is empty.
-            falconLoopCounter++;
             foreach (FalconCallbackReturn item in p_ret.GetItems())
             {
                 Quest quest = new Quest();
@@ -574,10 +577,10 @@ public class CasinoQuestManager : MonoManager<CasinoQuestManager>
                 quest.progress = 0;
                 playerQuest.Add(quest);
             }
-            isQued = false;
-            if (falconLoopCounter > 2)
-                UpdateMansionReward();
         }
+        isQued = false;
+        if (falconLoopCounter > 2)
+            UpdateMansionReward();
     }
 
     private void UpdateMansionReward()

@@ -9,6 +9,22 @@ namespace Casino.Tests
     public class SdkJobsTests : EngineTest
     {
         [Fact]
+        public void FailedQuestLookupsStillCountTowardsTheirRows()
+        {
+            CasinoQuestManager quests = Spawn<CasinoQuestManager>();
+            EngineLoop.Frames(1);
+            var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+            object failed = typeof(FalconClient.FalconCallbackReturn).GetMethod("FromJson", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic)
+                .Invoke(null, new object[] { "{\"status\":\"FAIL\",\"error\":\"lookup failed\"}" });
+            for (int i = 0; i < 3; i++) typeof(CasinoQuestManager).GetMethod("LoadDailyQuestsCallback", flags).Invoke(quests, new[] { failed });
+            Assert.True((bool)typeof(CasinoQuestManager).GetField("isDailyQuestLoaded", flags).GetValue(quests));
+            Set(quests, "isQued", true);
+            typeof(CasinoQuestManager).GetMethod("LoadMansionQuestsCallback", flags).Invoke(quests, new[] { failed });
+            Assert.False((bool)typeof(CasinoQuestManager).GetField("isQued", flags).GetValue(quests));
+            Assert.Equal(1, (int)typeof(CasinoQuestManager).GetField("falconLoopCounter", flags).GetValue(quests));
+        }
+
+        [Fact]
         public void ClassicPayoutTableSurvivesItsJsonAndPaysTheBestMatch()
         {
             var table = new ClassicPayoutTable { m_wild2Multiplier = 5 };
