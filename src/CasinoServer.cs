@@ -596,8 +596,7 @@ public class CasinoServer : MonoManager<CasinoServer>
     /// <summary>
     /// Only one request can be in flight at a time. A new one is accepted only from
     /// Empty_RequestState. Otherwise the call returns false and callers return without starting a
-    /// coroutine. The result is true whenever the state is Inprogress, and that includes an already
-    /// running request of another type.
+    /// coroutine. The result is true only when this call started the request.
     /// </summary>
     private bool SendRequestType(RequestType p_requestType)
     {
@@ -614,7 +613,7 @@ public class CasinoServer : MonoManager<CasinoServer>
         {
             Debug.LogError("Request state was blocked because the current state is " + m_requestState);
         }
-        return m_requestState == RequestState.Inprogress_RequestState ? true : false;
+        return !_isRequestDone;
     }
     private void ResetRequestStateAndType()
     {
@@ -765,13 +764,16 @@ public class CasinoServer : MonoManager<CasinoServer>
             }
         }
         
-        // Only Failed_RequestState falls back to guest login here. Timeout_RequestState set by a
-        // Falcon callback matches neither branch, so the coroutine ends with the state left at
-        // Timeout. After that, every later SendRequestType is blocked until something resets it.
+        // Failed_RequestState falls back to guest login here. Timeout_RequestState set by a
+        // Falcon callback is handled by RequestTimeout, so the state does not stay at Timeout.
         if (m_requestState == RequestState.Failed_RequestState)
         {
             Debug.Log("Stop Coroutine RequestType:" + m_requestType + " ResultType:" + m_resultType);
             FailedRequest();
+        }
+        else if (m_requestState == RequestState.Timeout_RequestState)
+        {
+            RequestTimeout();
         }
     }
     #endregion // Private Game Flow Method
