@@ -26,6 +26,7 @@ public class ChargeLimitedController : MonoManager<ChargeLimitedController>
         m_Charges = 4;
         m_InitialMultilplier = p_Multiplier;
         m_BettingValue = p_Bet;
+        m_EndMultiplier = 0;
        
         m_Prizes = new List<string>{ "pick", "up", "25", "50", "75", "100", "125", "150", "175", "200" };
         AssignValues();
