@@ -164,10 +164,15 @@ public class CitiesOverlay : BaseBundledOverlay<CitiesOverlay>
         if (m_currentCity > 0)
         {
             // The tween toward scroll value 1 ends in EndUpdateScroll, which adds one back. The
-            // carousel then settles on the best city. City 0 is not stepped back, so it rolls on
-            // to city 1.
+            // carousel then settles on the best city. City 0 steps back to the last city, and
+            // EndUpdateScroll wraps it back to city 0.
             m_currentCity = m_currentCity - 1; 
         }
+        else
+        {
+            m_currentCity = 5;
+        }
+        m_goingRight = false;
         AnimateCitiesEndScroll();
     }
 

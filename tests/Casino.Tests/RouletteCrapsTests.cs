@@ -54,6 +54,16 @@ namespace Casino.Tests
         }
 
         [Fact]
+        public void TheBestCityTheCoinsCoverIsCentredAndOpensAtTheFirstClick()
+        {
+            // 500,000 coins cover Paris (city 0) alone.
+            string output = Run("call PlayerDataManager.DeductPlayerCoins 9500000 bet", "call MainMenuOverlay.OnClickRoulette", "frames 120",
+                "click City0", "frames 120", "call Profile.GetLocation", "show");
+            Assert.Equal("Paris", HostRun.Value(output, "Profile.GetLocation"));
+            Assert.Contains("[RouletteHUD]", output.Substring(output.IndexOf("> click City0")));
+        }
+
+        [Fact]
         public void RouletteChipsStopAtTheTableMaximumAndATouchTakesTheLastBack()
         {
             string output = Run(new[] { "call MainMenuOverlay.OnClickRoulette", "click City1" }
