@@ -358,7 +358,7 @@ public class ClassicThemeOverlay : BaseOverlay<ClassicThemeOverlay>
 
 		if(unlockSlots < ThemeButtons.Length - 1)
 		{
-			ThemeButtons[unlockSlots + 1].SetText(ClassicSlot2TimeSpan.Hours.ToString("D2") + ":" + ClassicSlot2TimeSpan.Minutes.ToString("D2") + ":" + ClassicSlot2TimeSpan.Seconds.ToString("D2"));
+			ThemeButtons[unlockSlots + 1].SetText(((int)ClassicSlot2TimeSpan.TotalHours).ToString("D2") + ":" + ClassicSlot2TimeSpan.Minutes.ToString("D2") + ":" + ClassicSlot2TimeSpan.Seconds.ToString("D2"));
 		}
 	}
 
