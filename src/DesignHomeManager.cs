@@ -100,9 +100,8 @@ public class DesignHomeManager : BundledManager<DesignHomeManager>
 
             default:
             // Holiday themes start at enum value 5, so subtracting 5 gives the HOLIDAY_NAME index.
-            // The name comes from the remote theme, not from p_type. Parse throws if
-            // FurnitureTheme is not a FurnitureType name, for example "none".
-            t_name = string.Empty + SlotsConstants.HOLIDAY_NAME[((int)(FurnitureType)Enum.Parse(typeof(FurnitureType), RemoteSettingsManager.FurnitureTheme)) - 5] + " " + className;
+            // The name comes from p_type, so it matches the item's own holiday.
+            t_name = string.Empty + SlotsConstants.HOLIDAY_NAME[((int)p_type) - 5] + " " + className;
             break;
         }
 
@@ -136,9 +135,8 @@ public class DesignHomeManager : BundledManager<DesignHomeManager>
             break;
 
             default:
-            // Same holiday lookup as the full name: it uses the remote theme minus 5, and Parse
-            // throws on "none".
-            t_descript = "A limited edition " + className + " from the " + SlotsConstants.HOLIDAY_NAME[((int)(FurnitureType)Enum.Parse(typeof(FurnitureType), RemoteSettingsManager.FurnitureTheme)) - 5] + " collection.";
+            // Same holiday lookup as the full name: it uses p_type minus 5.
+            t_descript = "A limited edition " + className + " from the " + SlotsConstants.HOLIDAY_NAME[((int)p_type) - 5] + " collection.";
             break;
         }
 

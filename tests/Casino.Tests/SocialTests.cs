@@ -165,6 +165,14 @@ namespace Casino.Tests
         }
 
         [Fact]
+        public void HolidayFurnitureIsNamedAfterItsOwnHoliday()
+        {
+            string output = Run("call DesignHomeManager.GetFurnitureFullName 5 Sofa", "call DesignHomeManager.GetFurnitureDescription 6 Sofa");
+            Assert.Equal("Halloween sofa", HostRun.Value(output, "DesignHomeManager.GetFurnitureFullName 5 Sofa"));
+            Assert.Equal("A limited edition sofa from the Thanksgiving collection.", HostRun.Value(output, "DesignHomeManager.GetFurnitureDescription 6 Sofa"));
+        }
+
+        [Fact]
         public void AvatarBoughtWithDiamondsIsStillInUseAfterARestart()
         {
             string first = Run(HostRun.ToLobby.Concat(new[] { "call PlayerDataManager.get_Diamonds", "call TopBarHUD.OnClickAvatar", "click Avatar4", "show",
