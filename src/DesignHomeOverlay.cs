@@ -445,9 +445,8 @@ public class DesignHomeOverlay : BaseBundledOverlay<DesignHomeOverlay> {
 
         //create texture
         Texture2D tex = new Texture2D((int)width, (int)height, TextureFormat.RGB24, false);
-        // Reads a rect anchored at the top-left of the screen with the room's size, not at
-        // minPoint. This assumes the room sits in the top-left corner.
-        tex.ReadPixels(new Rect(0, Screen.height - height, width, height), 0, 0);
+        // Reads the room's rect starting at minPoint, wherever the room sits on screen.
+        tex.ReadPixels(new Rect(minPoint.x, minPoint.y, width, height), 0, 0);
         tex.Apply();
 
         BaseCanvas<ShareRoomOverlay>.Instance.Open(tex, TakeAndUploadScreenshot);
@@ -459,7 +458,8 @@ public class DesignHomeOverlay : BaseBundledOverlay<DesignHomeOverlay> {
 
             for (int i = 0; i < (BundledManager<DesignHomeManager>.Instance.GetFurnitureHistory().Count-1); i++ ){
                 // Shifts each room's shared flag down one slot, matching a history that dropped
-                // its oldest entry. The last slot keeps its old value.
+                // its oldest entry. The new room is already in the list, so the last slot written
+                // (the new room's) takes the flag of the slot past it, which is never set: 0.
                 PlayerPrefs.SetInt(CURRENT_GALLERY_ROOM + i, PlayerPrefs.GetInt(CURRENT_GALLERY_ROOM + (i + 1)));
             }
         }
@@ -502,7 +502,7 @@ public class DesignHomeOverlay : BaseBundledOverlay<DesignHomeOverlay> {
 
         //create texture
         Texture2D tex = new Texture2D((int)width, (int)height, TextureFormat.RGB24, false);
-        tex.ReadPixels(new Rect(0, Screen.height - height, width, height), 0, 0);
+        tex.ReadPixels(new Rect(minPoint.x, minPoint.y, width, height), 0, 0);
         tex.Apply();
 
         ToggleRoomBackground(true);
