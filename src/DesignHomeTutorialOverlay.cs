@@ -281,13 +281,13 @@ public class DesignHomeTutorialOverlay : BaseBundledOverlay<DesignHomeTutorialOv
         // 3 and 7.
         if (m_zoe.activeSelf)
         {
-            I2.Loc.LocalizationManager.TryGetTranslation("HomeTutorial/" + m_zoeDialog.text, out finalTranslatedDialog);
-            m_zoeDialog.text = finalTranslatedDialog;
+            if (I2.Loc.LocalizationManager.TryGetTranslation("HomeTutorial/" + m_zoeDialog.text, out finalTranslatedDialog) && finalTranslatedDialog != null)
+                m_zoeDialog.text = finalTranslatedDialog;
         }
         else
         {
-            I2.Loc.LocalizationManager.TryGetTranslation("HomeTutorial/" + m_zoeMiniDialog.text, out finalTranslatedDialog);
-            m_zoeMiniDialog.text = finalTranslatedDialog;
+            if (I2.Loc.LocalizationManager.TryGetTranslation("HomeTutorial/" + m_zoeMiniDialog.text, out finalTranslatedDialog) && finalTranslatedDialog != null)
+                m_zoeMiniDialog.text = finalTranslatedDialog;
         }
     }
 }
