@@ -49,9 +49,9 @@ public class FreeSpinButton : MonoBehaviour
         // Cancels any earlier DecreaseTime repeat so a second UpdateFreeSpin does not tick twice
         // per second.
         CancelInvoke();
-        // The first delay is the span's Milliseconds component (0 to 999), read as seconds, then
-        // it repeats every second.
-        InvokeRepeating("DecreaseTime", m_span.Milliseconds, 1);
+        // The first delay is the span's Milliseconds component (0 to 999), read as milliseconds,
+        // then it repeats every second.
+        InvokeRepeating("DecreaseTime", m_span.Milliseconds / 1000f, 1);
         UpdateText();
 
         // Waits one frame before the main menu overlay calls that follow.
