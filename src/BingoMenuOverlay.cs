@@ -93,6 +93,8 @@ public class BingoMenuOverlay : BaseBundledOverlay<BingoMenuOverlay>
         AudioManager.Instance.PlaySound("tapbt");
         // Handlers are attached for each request and removed again in both AdDaubSuccess and
         // AdDaubFail.
+        AdManager.OnRewardedAdSuccess -= AdDaubSuccess;
+        AdManager.OnRewardedAdFail -= AdDaubFail;
         AdManager.OnRewardedAdSuccess += AdDaubSuccess;
         AdManager.OnRewardedAdFail += AdDaubFail;
         AdManager.Instance.RequestRewardedAd(null);

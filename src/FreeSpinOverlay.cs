@@ -124,6 +124,7 @@ public class FreeSpinOverlay : BaseBundledOverlay<FreeSpinOverlay>
     long[] m_prizePool = { 250000, 270000, 300000, 10000, 30000, 50000, 80000, 100000, 120000, 150000, 180000, 220000 };
 
     long m_totalSpin;
+    long m_baseSpin;
     /// <summary>
     /// Indexed by shop tier minus one, so the tier must be 1 to 3.
     /// </summary>
@@ -185,6 +186,7 @@ public class FreeSpinOverlay : BaseBundledOverlay<FreeSpinOverlay>
             int rando = UnityEngine.Random.Range(0,12);
 
             m_totalSpin = m_prizePool[rando];
+            m_baseSpin = m_totalSpin;
 
             iTween.RotateAdd(m_spinWheel, iTween.Hash("z", 30, "time", 1, "easetype", iTween.EaseType.easeOutCubic));
             // The first turn adds 30 degrees; the second turns back -1890 plus 30 per index, so
@@ -236,8 +238,8 @@ public class FreeSpinOverlay : BaseBundledOverlay<FreeSpinOverlay>
 
         long temp = m_totalSpin;
 
-        // The total is multiplied in place, so calling this again from RefreshStreak multiplies an
-        // already multiplied value.
+        // The total is multiplied in place, so RefreshStreak restores the base prize before calling
+        // this again.
         m_totalSpin *= daily;
 
         m_totalText.text = ((ulong)m_totalSpin).ConvertChips();
@@ -408,6 +410,7 @@ public class FreeSpinOverlay : BaseBundledOverlay<FreeSpinOverlay>
         loginCount.text = "LOGIN COUNT: " + MonoManager<PlayerDataManager>.Instance.DailyLogin;
         
         this.previousLoginStreak = 0;
+        m_totalSpin = m_baseSpin;
         OpenCollect();
     }
 
@@ -416,6 +419,8 @@ public class FreeSpinOverlay : BaseBundledOverlay<FreeSpinOverlay>
     /// result triggers one refresh.
     /// </summary>
     public void TryRefreshStreak() {
+        AdManager.OnRewardedAdSuccess -= AdVideoSuccess;
+        AdManager.OnRewardedAdFail -= AdVideoFail;
         AdManager.OnRewardedAdSuccess += AdVideoSuccess;
         AdManager.OnRewardedAdFail += AdVideoFail;
         MonoManager<AdManager>.Instance.RequestRewardedAd ();

@@ -174,6 +174,8 @@ public class PopUpOverlay : BaseOverlay<PopUpOverlay> {
 	public void OnClickAd()
 	{
 		MonoManager<AudioManager>.Instance.PlaySound ("tapbt");
+		AdManager.OnRewardedAdSuccess -= AdDoubleSuccess;
+		AdManager.OnRewardedAdFail -= AdDoubleFail;
 		AdManager.OnRewardedAdSuccess += AdDoubleSuccess;
 		AdManager.OnRewardedAdFail += AdDoubleFail;
 		MonoManager<AdManager>.Instance.RequestRewardedAd ();
