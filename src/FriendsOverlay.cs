@@ -26,11 +26,12 @@ public class FriendsOverlay : MonoBehaviour
     // Use this for initialization
     void Start ()
     {
-        // A second copy destroys itself, but instance is still overwritten with the new component
-        // below, so the static then points at the object being destroyed.
+        // A second copy destroys itself and returns, so the static keeps pointing at the first
+        // instance.
         if(instance != null)
         {
             Destroy(gameObject);
+            return;
         }
         instance = this;
     }
@@ -41,9 +42,14 @@ public class FriendsOverlay : MonoBehaviour
     /// </summary>
     void InvitableFriendsCallback(IGraphResult p_result)
     {
-        // Expects the Graph response shape {"data":[{id,name,picture:{data:{url}}}]}; a missing
-        // key or an error body throws here before loading is turned off.
+        // Expects the Graph response shape {"data":[{id,name,picture:{data:{url}}}]}; an error
+        // body or a missing data key turns loading off and stops here.
         Dictionary<string, object> resultJson = Json.Deserialize(p_result.RawResult) as Dictionary<string, object>;
+        if (resultJson == null || !resultJson.ContainsKey("data"))
+        {
+            InboxOverlay.Instance.OffLoading();
+            return;
+        }
 
         List<object> data = resultJson["data"] as List<object>;
         // Holder size and scroll state are set from the result count before any item exists, so
@@ -68,8 +74,8 @@ public class FriendsOverlay : MonoBehaviour
 
             m_inviteItems.Add(inviteFriendItem.GetComponent<InviteFriendItem>());
         }
-        // Loading is only turned off on a successful parse; an exception above leaves the inbox in
-        // its loading state.
+        // Loading is turned off here once the items are built; an exception while building them
+        // leaves the inbox in its loading state.
         InboxOverlay.Instance.OffLoading();
     }
 
@@ -116,7 +122,7 @@ public class FriendsOverlay : MonoBehaviour
     {
         // m_activeIds keeps its previous contents when there are no items, so a send-all after an
         // empty load reuses the last list.
-        if (m_inviteItems.Count <= 0) return;
+        if (m_inviteItems == null || m_inviteItems.Count <= 0) return;
 
         m_activeIds = new List<string>();
         foreach (InviteFriendItem invite in m_inviteItems)
@@ -163,8 +169,8 @@ public class FriendsOverlay : MonoBehaviour
     {
         MonoManager<AudioManager>.Instance.PlaySound("tapbt");
         GetAllIDs();
-        // Throws if m_inviteItems was never loaded, since GetAllIDs reads its Count first.
-        if (m_activeIds.Count > 0)
+        // Nothing is sent if no ids have been collected yet.
+        if (m_activeIds != null && m_activeIds.Count > 0)
         {
             FB.AppRequest(SEND_INVITE_MESSAGE, OGActionType.SEND, SEND_INVITE_ID, m_activeIds, string.Empty, SEND_INVITE_TITLE, AppRequestCallback);
         }
@@ -172,7 +178,7 @@ public class FriendsOverlay : MonoBehaviour
 
     public void OnTapClear()
     {
-        if (m_inviteItems.Count <= 0) return;
+        if (m_inviteItems == null || m_inviteItems.Count <= 0) return;
 
         foreach (InviteFriendItem invite in m_inviteItems)
         {
