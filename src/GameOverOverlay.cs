@@ -19,6 +19,7 @@ public class GameOverOverlay : BaseOverlay<GameOverOverlay>
         Open();
         m_titleText.text = p_title;
         m_winAmount = p_amount;
+        m_amountText.text = Tools.ConvertChips((ulong)p_amount);
         m_Callback = p_Callback;
 
         System.Collections.Generic.Dictionary<string, string> properties = new System.Collections.Generic.Dictionary<string, string>();
