@@ -51,9 +51,9 @@ public class LifeLimitedController : MonoManager<LifeLimitedController>
                 }
                 else
                 {
-                    // Range with an int max excludes the max, so the last prize in the list is
-                    // never picked.
-                    rand = UnityEngine.Random.Range(0, prizes.Count - 1);
+                    // Range with an int max excludes the max, so passing the count lets every
+                    // prize in the list be picked.
+                    rand = UnityEngine.Random.Range(0, prizes.Count);
                     obj.GetComponent<MinigamePrizes>().SetGamePrize(prizes[rand]);
                     // Removing the used prize keeps values unique; a board with more non-snake
                     // tiles than prizes runs the list empty.
@@ -63,7 +63,7 @@ public class LifeLimitedController : MonoManager<LifeLimitedController>
             }
             else
             {
-                int rand = UnityEngine.Random.Range(0, prizes.Count - 1);
+                int rand = UnityEngine.Random.Range(0, prizes.Count);
                 obj.GetComponent<MinigamePrizes>().SetGamePrize(prizes[rand]);
                 prizes.RemoveAt(rand);
                 prizes.TrimExcess();
