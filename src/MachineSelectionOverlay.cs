@@ -65,6 +65,7 @@ public class MachineSelectionOverlay : BaseOverlay<MachineSelectionOverlay> {
             {
                 machineParent.position = new Vector3(machineParent.position.x, machineParent.position.y + 2, machineParent.position.z);
                 popupObject.position = new Vector3(popupObject.position.x, popupObject.position.y + 2, popupObject.position.z);
+                oneTimeOnly = true;
             }     
         } else {
             if (!oneTimeOnly && Profile.GetGameMode() != GameMode.TournamentLobby) {
