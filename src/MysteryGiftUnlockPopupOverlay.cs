@@ -110,6 +110,7 @@ public class MysteryGiftUnlockPopupOverlay : BaseBundledOverlay<MysteryGiftUnloc
 		// Subscribes before requesting, so a success callback raised during the request is still
 		// caught.
 		AdManager.OnRewardedAdSuccess += VideoAdCallback;
+		AdManager.OnRewardedAdFail += VideoAdFailed;
 		MonoManager<AdManager>.Instance.RequestRewardedAd ();
 	}
 
@@ -126,6 +127,7 @@ public class MysteryGiftUnlockPopupOverlay : BaseBundledOverlay<MysteryGiftUnloc
 	{
 		// Unsubscribes first so that a later ad success does not open the gift again.
 		AdManager.OnRewardedAdSuccess -= VideoAdCallback;
+		AdManager.OnRewardedAdFail -= VideoAdFailed;
 		// At level 1 the gift is only flagged in PlayerPrefs and nothing is shown.
 		if (MonoManager<PlayerDataManager>.Instance.Level == 1) {
 			PlayerPrefs.SetString ("MysteryGiftLevelIdle", "true");
@@ -134,6 +136,15 @@ public class MysteryGiftUnlockPopupOverlay : BaseBundledOverlay<MysteryGiftUnloc
 		}
 		m_fromLevelUp = false;
 		base.Close ();
+	}
+
+	/// <summary>
+	/// A declined or failed ad takes both handlers off, so a later ad elsewhere does not open the gift.
+	/// </summary>
+	private void VideoAdFailed ()
+	{
+		AdManager.OnRewardedAdSuccess -= VideoAdCallback;
+		AdManager.OnRewardedAdFail -= VideoAdFailed;
 	}
 
 	#endregion
