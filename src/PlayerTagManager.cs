@@ -302,6 +302,7 @@ public class PlayerTagManager : MonoBehaviour {
 				}
 
 				Debug.LogError ("offer count = " + OfferCount);
+				PlayerPrefs.SetInt (OfferKey, OfferCount);
 
 			} else {
 				// A purchase moves the player up one tier; a killer whale stays at the final
