@@ -22,6 +22,7 @@ public class PopUpOverlay : BaseOverlay<PopUpOverlay> {
 	ulong coins;
 	int diamonds;
 	private CollectiblesType collectible;
+	private bool collectiblePending;
 
 	#region PUBLIC_METHODS
 
@@ -40,6 +41,7 @@ public class PopUpOverlay : BaseOverlay<PopUpOverlay> {
 		coinTxt.text = Tools.ConvertChips (coins);
 		diamondTxt.text = diamonds.ToString ();
 		withDiamonds = true;
+		collectiblePending = false;
 		Debug.LogError ("coins = " + coins);
 		Debug.LogError ("diamonds = " + diamonds);
 
@@ -83,6 +85,7 @@ public class PopUpOverlay : BaseOverlay<PopUpOverlay> {
 		}
 
 		collectible = collectionTitle;
+		collectiblePending = true;
 		title.SetActive(true);
 		if (collectionTitle == CollectiblesType.Stones) {
 			titleTxt.text = "Gems";
@@ -108,8 +111,8 @@ public class PopUpOverlay : BaseOverlay<PopUpOverlay> {
 
 	public void AnimateCoins()
 	{
-		// Cancelled first, because the auto-close path can schedule this method again; the rewards
-		// are granted on each call.
+		// Cancelled first, so the auto-close Invoke set by OpenCollection or OpenSuccess does not
+		// grant the rewards again after a tap.
 		CancelInvoke ("AnimateCoins");
 		Debug.Log ("AnimateCoins");
 		if (withDiamonds) {
@@ -118,11 +121,6 @@ public class PopUpOverlay : BaseOverlay<PopUpOverlay> {
 		MonoManager<PlayerDataManager>.Instance.AddPlayerCoins (coins,"2x Reward");
 		BaseCanvas<TopBarHUD>.Instance.SpawnCoins (coinTxt.transform.position, 10, OnClickClaim, 1);
 		claim.interactable = false;
-
-		if (GameLoader.Instance.isAutoClose)
-		{
-			Invoke ("AnimateCoins", GameLoader.Instance.delayClose);
-		}
 	}
 
 	public void OnClickClaim()
@@ -160,10 +158,13 @@ public class PopUpOverlay : BaseOverlay<PopUpOverlay> {
 
 		if(MonoManager<ClassicSlotsGameController>.Instance != null)
 			MonoManager<ClassicSlotsGameController>.Instance.IsInLevelUp = false;
-		// The completed collectible is exchanged and recorded on every claim, including after a
-		// success screen.
-		MonoManager<CollectiblesManager>.Instance.ExchangeCollectibles(collectible, 1, true);
-		MonoManager<CollectiblesManager>.Instance.AddCollectionCompleted (collectible, 1);
+		// The completed collectible is exchanged and recorded on claims that follow a collection,
+		// including after the doubled success screen.
+		if (collectiblePending) {
+			MonoManager<CollectiblesManager>.Instance.ExchangeCollectibles(collectible, 1, true);
+			MonoManager<CollectiblesManager>.Instance.AddCollectionCompleted (collectible, 1);
+			collectiblePending = false;
+		}
 		CancelInvoke ();
 		Close ();
 	}
