@@ -32,6 +32,7 @@ public class ProgressiveFixedController : MonoManager<ProgressiveFixedController
             m_Life = 5;
         }
         m_CurrentRound = 0;
+        enemyTick = 0;
         // Starts at 2 and rises by one on rounds 0, 2, 4, 6 and 8, so round 0 allows up to 3 reds.
         enemyBaseCount = 2;
         NextRound();
@@ -81,13 +82,13 @@ public class ProgressiveFixedController : MonoManager<ProgressiveFixedController
         if(p_Prize.prize == "Red")
         {
             m_Life--;
-            if(m_Life <= 0)
+            if(m_Life < 0)
             {
                 ProcessResult();
                 return;
             }
         }
-        // A green pick, or a red one that leaves lives, moves to the next round.
+        // A green pick, or a red one absorbed by a life, moves to the next round.
         m_CurrentRound++;
         NextRound();
     }
