@@ -156,7 +156,7 @@ public class ProgressiveJackpotManager : MonoManager<ProgressiveJackpotManager>
 
                             if (sub_mode == "777Deluxe")
                             {
-                                return;
+                                continue;
                             }
                             else
                             {
@@ -230,10 +230,10 @@ public class ProgressiveJackpotManager : MonoManager<ProgressiveJackpotManager>
                                 m_slotsJackpot[theme].Add(tier, new Dictionary<PrizeType, JackpotSlotsData>());
                             }
 
-                            // The entry for this prize must already exist from an earlier load. It
-                            // is compared before the overwrite below so that a change of winner
+                            // The entry for this prize, if stored by an earlier load, is compared
+                            // before the overwrite below so that a change of winner
                             // name can be detected.
-                            if (m_slotsJackpot[theme][tier][prize].WinnerName != slotsJackpot.WinnerName)
+                            if (m_slotsJackpot[theme][tier].ContainsKey(prize) && m_slotsJackpot[theme][tier][prize].WinnerName != slotsJackpot.WinnerName)
                             {
                                 switch (prize)
                                 {
