@@ -55,7 +55,7 @@ public class ProgressiveMultiplierController : MonoManager<ProgressiveMultiplier
         };
         foreach (Transform item in m_PlayingField[0])
         {
-            int rand = Random.Range(0, prize1Values.Count - 1);
+            int rand = Random.Range(0, prize1Values.Count);
             item.GetComponent<MinigamePrizes>().SetGamePrize(prize1Values[rand]);
             prize1Values.RemoveAt(rand);
             prize1Values.TrimExcess();
@@ -71,7 +71,7 @@ public class ProgressiveMultiplierController : MonoManager<ProgressiveMultiplier
 
         foreach (Transform item in m_PlayingField[1])
         {
-            int rand = Random.Range(0, prize1Values.Count - 1);
+            int rand = Random.Range(0, prize1Values.Count);
             item.GetComponent<MinigamePrizes>().SetGamePrize(prize1Values[rand]);
             prize1Values.RemoveAt(rand);
             prize1Values.TrimExcess();
@@ -85,7 +85,7 @@ public class ProgressiveMultiplierController : MonoManager<ProgressiveMultiplier
         };
         foreach (Transform item in m_PlayingField[2])
         {
-            int rand = Random.Range(0, prize1Values.Count - 1);
+            int rand = Random.Range(0, prize1Values.Count);
             item.GetComponent<MinigamePrizes>().SetGamePrize(prize1Values[rand]);
             prize1Values.RemoveAt(rand);
             prize1Values.TrimExcess();
@@ -98,7 +98,7 @@ public class ProgressiveMultiplierController : MonoManager<ProgressiveMultiplier
         };
         foreach (Transform item in m_PlayingField[3])
         {
-            int rand = Random.Range(0, prize1Values.Count - 1);
+            int rand = Random.Range(0, prize1Values.Count);
             item.GetComponent<MinigamePrizes>().SetGamePrize(prize1Values[rand]);
             prize1Values.RemoveAt(rand);
             prize1Values.TrimExcess();
@@ -215,6 +215,7 @@ public class ProgressiveMultiplierController : MonoManager<ProgressiveMultiplier
             foreach (Transform obj in item)
             {
                 obj.GetComponent<MinigamePrizes>().SetGamePrize(string.Empty);
+                obj.gameObject.SetActive(item == m_PlayingField[0]);
             }
         }
     }
