@@ -89,6 +89,7 @@ public class RouletteGameController : BaseBundledOverlay<RouletteGameController>
 	{
 		// Clearing the rebet lists means a new session starts with nothing to repeat.
 		m_rebetChips.Clear ();
+		m_rebetChipParents.Clear ();
 		Reset();
 		MonoManager<AudioManager>.Instance.StopMusic();
 		MonoManager<AudioManager>.Instance.PlayMusic("home",true);
@@ -482,6 +483,7 @@ public class RouletteGameController : BaseBundledOverlay<RouletteGameController>
                 ClearExtraChips();
                 m_bChipOnHand = false;
                 m_chip = null;
+                RouletteHUD.Instance.AllowInput(true);
                 return;
             }
 

@@ -170,4 +170,16 @@ namespace Casino.Tests
                 Assert.Equal(pocket == 0 || pocket == 37 ? 0 : 3, points.Count(p => p.Rate == 1 && p.m_betNumbers.Contains(pocket)));
         }
     }
+    public class RouletteGoldOfferTests : InProcessHostTest
+    {
+        [Fact]
+        public void AChipTheCoinsDoNotCoverOpensTheGoldOfferAndLeavesTheChipsUsable()
+        {
+            RunHost("call MainMenuOverlay.OnClickRoulette", "click City1", "call PlayerDataManager.ForceSetCoins 5000",
+                "call RouletteHUD.OnClickChip 0", "touch Red", "call GetGoldOverlay.Close");
+            var group = (CanvasGroup)typeof(RouletteHUD).GetField("m_inputGroup", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                .GetValue(BaseBundledOverlay<RouletteHUD>.Exist());
+            Assert.True(group.interactable);
+        }
+    }
 }
