@@ -2,6 +2,7 @@ using FalconClient;
 using MiniJSON;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 public class SlotsDataManager : NonMonoManager<SlotsDataManager>
 {
     const string SLOTS_FIRST_OPENED_TAG = "SlotsFirstOpened";
@@ -52,8 +53,8 @@ public class SlotsDataManager : NonMonoManager<SlotsDataManager>
 
     void SlotsDataCallback(FalconCallbackReturn p_callback)
     {
-        // When the request fails, nothing is stored and no error is raised, so GetData will later
-        // throw for every theme.
+        // When the request fails, nothing is stored and only an error is logged, so GetData will
+        // later throw for every theme.
         if (!p_callback.HasError())
         {
             //loop items
@@ -78,9 +79,9 @@ public class SlotsDataManager : NonMonoManager<SlotsDataManager>
                     {
                         Dictionary<string, object> json = list[j] as Dictionary<string, object>;
                         SymbolProbability probability = new SymbolProbability();
-                        // float.Parse follows the current culture, so the decimal separator in the
-                        // data has to match it.
-                        probability.Probabilty = float.Parse(json[SlotsConstants.PROBABILITY_TAG].ToString());
+                        // A JSON number or a string with a decimal point, read the same in every
+                        // culture.
+                        probability.Probabilty = Convert.ToSingle(json[SlotsConstants.PROBABILITY_TAG], CultureInfo.InvariantCulture);
                         // Unlike the theme parses above, this parse is case-sensitive.
                         probability.Symbol = (SlotSymbol)Enum.Parse(typeof(SlotSymbol), json[SlotsConstants.SYMBOL_TAG].ToString());
                         reelTarget.Add(probability);
@@ -105,6 +106,10 @@ public class SlotsDataManager : NonMonoManager<SlotsDataManager>
             }
 
             
+        }
+        else
+        {
+            UnityEngine.Debug.LogError("SlotsDataManager: failed to load slots settings.");
         }
 
     }
