@@ -347,6 +347,7 @@ public class SlotsPaytable : MonoBehaviour
 			SetPayoutText(m_payoutDiamondTexts, SlotSymbol.Diamond);
 			SetPayoutText(m_payoutSevenTexts, SlotSymbol.Seven);
 			SetPayoutText(m_payoutStarTexts, SlotSymbol.Star);
+			SetPayoutText(m_payoutLemonTexts, SlotSymbol.Lemon);
 			SetPayoutText(m_payoutAppleTexts, SlotSymbol.Apple);
 			SetPayoutText(m_payoutATexts, SlotSymbol.A);
 			SetPayoutText(m_payoutKTexts, SlotSymbol.K);

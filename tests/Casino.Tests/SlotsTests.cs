@@ -121,6 +121,7 @@ namespace Casino.Tests
             // SushiRoll's machine (SlotsData/Machine6): Diamond pays 800, 250, 50 and 5 for five to two; two A pay nothing.
             Assert.Contains("m_payoutDiamondTexts0: 800\n  m_payoutDiamondTexts1: 250\n  m_payoutDiamondTexts2: 50\n  m_payoutDiamondTexts3: 5", table);
             Assert.Contains("m_payoutATexts2: 10", table);
+            Assert.Contains("m_payoutLemonTexts0: 250\n  m_payoutLemonTexts1: 100\n  m_payoutLemonTexts2: 15\n  m_payoutLemonTexts3: 2", table);
             Assert.DoesNotContain("m_payoutATexts3", table);
             // Each page shows its own rows: the payouts, then the bonus game, then the paylines (no texts).
             Assert.DoesNotContain("m_bonusText", table);
