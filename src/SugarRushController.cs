@@ -13,6 +13,8 @@ public class SugarRushController : BaseNonReplenishChargeLimitedController<Sugar
     [SerializeField] private Sprite specialFadedImage;
     [Header("Multiplier Texts")]
     private List<Sprite> displayNumberStrip = new List<Sprite>();
+    // Indices into items of the specials revealed so far, so a later special leaves their art.
+    private List<int> revealedSpecials = new List<int>();
 
     #region OVERRIDES
 
@@ -77,6 +79,7 @@ public class SugarRushController : BaseNonReplenishChargeLimitedController<Sugar
             // A special adds a charge and moves every unrevealed item up one tier. tierImages and
             // tierFadedImages therefore need at least multiplierCount + 1 entries.
             specialItemCount--;
+            revealedSpecials.Add(items.IndexOf(item));
             charges++;
             multiplierCount++;
             item.DisplayImage = specialSprite;
@@ -87,7 +90,7 @@ public class SugarRushController : BaseNonReplenishChargeLimitedController<Sugar
                 {
                     // Items already showing numbers keep them. Only items still hidden get the new
                     // tier art.
-                    if (!items[i].chestAnimator.GetBool("ClickToNumbers"))
+                    if (!items[i].chestAnimator.GetBool("ClickToNumbers") && !revealedSpecials.Contains(i))
                     {
                         items[i].chestAnimator.Play("Transition");
                         items[i].DisplayImage = tierImages[multiplierCount];
@@ -188,6 +191,7 @@ public class SugarRushController : BaseNonReplenishChargeLimitedController<Sugar
     protected override void ResetValues(int bonusCount)
     {
         base.ResetValues(bonusCount);
+        revealedSpecials.Clear();
         // Digits are hidden and ClickToNumbers is cleared so that every item counts as unrevealed
         // for the next tier transition.
         for (int i = 0; i < items.Count; i++)

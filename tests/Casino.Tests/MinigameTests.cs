@@ -139,6 +139,17 @@ namespace Casino.Tests
         }
 
         [Fact]
+        public void SugarRushKeepsTheFirstSpecialsArtWhenTheSecondIsFound()
+        {
+            Run run = Play(10, 4, 4);
+
+            Assert.Equal(2, run.Int("multiplierCount"));
+            var specials = run.Tapped.Cast<ChargeLimitedItem>().Where(i => !i.chestAnimator.GetBool("ClickToNumbers")).ToList();
+            Assert.Equal(2, specials.Count);
+            Assert.All(specials, i => Assert.Equal(run.End["specialSprite"], i.DisplayImage));
+        }
+
+        [Fact]
         public void HighNoonPaysTheRoundReachedWhenTheLivesRunOut()
         {
             Run run = Play(2, 3);
