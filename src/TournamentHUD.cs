@@ -33,6 +33,7 @@ public class TournamentHUD : MonoBehaviour
     int timeElasped = 0;
     TimeSpan m_lossTime;
     double incrementTimeLoss;
+    bool resultsStarted = false;
 
     [SerializeField] private TextMeshProUGUI[] topPrizes;
 
@@ -151,6 +152,7 @@ public class TournamentHUD : MonoBehaviour
         {
             // The tick stops here, so the results (which wait for open popups) start once.
             CancelInvoke("DecreaseTime");
+            resultsStarted = true;
             StartCoroutine("CheckResults");
         }
         else
@@ -216,8 +218,8 @@ public class TournamentHUD : MonoBehaviour
         else
         {
             // On regaining focus, Init reparses the expiry and restarts the one-second tick. This
-            // happens only while time remains, so an expired tournament is not re-initialised.
-            if (m_span >= TimeSpan.Zero)
+            // happens while time remains or while the results are still waiting to start.
+            if (m_span >= TimeSpan.Zero || !resultsStarted)
                 Init();
         }
     }
