@@ -56,6 +56,10 @@ public class TournamentRankingHolder : MonoBehaviour
 
     private double incrementTimeLoss;
 
+    private DateTime m_lastCreditTime;
+
+    private int m_avatarRetries;
+
     private SlotsDataHolder m_dataHolder;
 
     private int loadImageCounter;
@@ -317,8 +321,14 @@ public class TournamentRankingHolder : MonoBehaviour
 
         // Bots earn for time spent away at one increment per 20 seconds since lastLogin, fractions
         // kept here; each bot draws its own random increment, then multiplies it by the away time.
-        // lastLogin is not changed here, so each time focus returns the full gap is counted again.
-        m_lossTime = System.DateTime.Now - DateTime.Parse(PlayerDataManager.Instance.CurrentTournament.lastLogin);
+        // lastLogin is not changed here; time already credited in this session is not counted again.
+        DateTime creditFrom = DateTime.Parse(PlayerDataManager.Instance.CurrentTournament.lastLogin);
+        if (m_lastCreditTime > creditFrom)
+        {
+            creditFrom = m_lastCreditTime;
+        }
+        m_lastCreditTime = System.DateTime.Now;
+        m_lossTime = m_lastCreditTime - creditFrom;
 
         incrementTimeLoss = m_lossTime.TotalSeconds / 20d;
 
@@ -585,6 +595,13 @@ public class TournamentRankingHolder : MonoBehaviour
             currentUrlAvatars.Add(baseURL + p_ret["url"].ToString());
             currentAvatarNames.Add(p_ret["name"].ToString());
         }
+        else if (m_avatarRetries < 10)
+        {
+            // A failed request is sent again, at most ten times in all, so a server that keeps
+            // failing is not asked again every frame.
+            m_avatarRetries++;
+            FalconClient.Falcon.Jackpot.GetRandomAvatar(GetRandomAvatarCallback);
+        }
         // Checked even on a failed callback, so a list already holding ten URLs could run
         // AssignUrlAvatar again.
         if(currentUrlAvatars.Count == 10)
@@ -698,6 +715,8 @@ public class TournamentRankingHolder : MonoBehaviour
         if (p_isFocused == false)
         {
             CancelInvoke();
+            // The live ticks have credited the time up to here; only the time away is added back.
+            m_lastCreditTime = System.DateTime.Now;
         }
         else
         {
