@@ -466,6 +466,8 @@ public class WelcomeOverlay : BaseOverlay<WelcomeOverlay>
             case WelcomeType.FREE_COINS:
             case WelcomeType.REDIRECTION:
                 m_showLocalPrice = false;
+                m_bundleCoinText.gameObject.SetActive(false);
+                m_bundleDiamondText.gameObject.SetActive(false);
                 m_priceText.gameObject.SetActive(false);
                 m_prizeText.gameObject.SetActive(false);
                 m_bundleBoosterText.gameObject.SetActive(false);
@@ -495,7 +497,7 @@ public class WelcomeOverlay : BaseOverlay<WelcomeOverlay>
 
             case WelcomeType.BUNDLE:
             case WelcomeType.PROMO:
-                // bannerMultipler is not reset between banners, so a banner without this key keeps
+                // bannerMultipler is not reset for bundle banners, so one without this key keeps
                 // the previous banner's value.
                 if (m_parameters.ContainsKey("bannerMultiplier"))
                 {
@@ -505,6 +507,10 @@ public class WelcomeOverlay : BaseOverlay<WelcomeOverlay>
                 m_vipCoinText.gameObject.SetActive(false);
                 m_vipBriefcaseText.gameObject.SetActive(false);
                 m_vipBoosterText.gameObject.SetActive(false);
+                m_bundleCoinText.gameObject.SetActive(false);
+                m_bundleDiamondText.gameObject.SetActive(false);
+                m_bundleBriefcaseText.gameObject.SetActive(false);
+                m_bundleBoosterText.gameObject.SetActive(false);
                 if (m_parameters.ContainsKey("coinsAwarded"))
                 {
                     m_coinsReward = (long)m_parameters["coinsAwarded"];
@@ -568,10 +574,17 @@ public class WelcomeOverlay : BaseOverlay<WelcomeOverlay>
                 m_prizeText.gameObject.SetActive(false);
                 m_bundleBoosterText.gameObject.SetActive(false);
                 m_bundleBriefcaseText.gameObject.SetActive(false);
+                m_vipCoinText.gameObject.SetActive(false);
+                m_vipBriefcaseText.gameObject.SetActive(false);
+                m_vipBoosterText.gameObject.SetActive(false);
 
                 if (m_parameters.ContainsKey("bannerMultiplier"))
                 {
                     bannerMultipler = int.Parse(m_parameters["bannerMultiplier"].ToString());
+                }
+                else
+                {
+                    bannerMultipler = 1;
                 }
                 if (m_parameters.ContainsKey("coinsAwarded"))
                 {
@@ -635,6 +648,7 @@ public class WelcomeOverlay : BaseOverlay<WelcomeOverlay>
             {
                 m_model = null;
                 Close();
+                yield break;
             }
             // Redirection banners are shown only in classic mode.
             if (Profile.GetGameMode() != Defs.GAME_MODE.CLASSIC && m_type == WelcomeType.REDIRECTION)
