@@ -54,6 +54,16 @@ namespace Casino.Tests
         }
 
         [Fact]
+        public void TheBestCityTheCoinsCoverIsCentredAndOpensAtTheFirstClick()
+        {
+            // 500,000 coins cover Paris (city 0) alone.
+            string output = Run("call PlayerDataManager.DeductPlayerCoins 9500000 bet", "call MainMenuOverlay.OnClickRoulette", "frames 120",
+                "click City0", "frames 120", "call Profile.GetLocation", "show");
+            Assert.Equal("Paris", HostRun.Value(output, "Profile.GetLocation"));
+            Assert.Contains("[RouletteHUD]", output.Substring(output.IndexOf("> click City0")));
+        }
+
+        [Fact]
         public void RouletteChipsStopAtTheTableMaximumAndATouchTakesTheLastBack()
         {
             string output = Run(new[] { "call MainMenuOverlay.OnClickRoulette", "click City1" }
@@ -158,6 +168,18 @@ namespace Casino.Tests
             // Each pocket is covered by the even-money spots of its colour, parity and half once each (none for 0 and 00).
             foreach (int pocket in Enumerable.Range(0, 38))
                 Assert.Equal(pocket == 0 || pocket == 37 ? 0 : 3, points.Count(p => p.Rate == 1 && p.m_betNumbers.Contains(pocket)));
+        }
+    }
+    public class RouletteGoldOfferTests : InProcessHostTest
+    {
+        [Fact]
+        public void AChipTheCoinsDoNotCoverOpensTheGoldOfferAndLeavesTheChipsUsable()
+        {
+            RunHost("call MainMenuOverlay.OnClickRoulette", "click City1", "call PlayerDataManager.ForceSetCoins 5000",
+                "call RouletteHUD.OnClickChip 0", "touch Red", "call GetGoldOverlay.Close");
+            var group = (CanvasGroup)typeof(RouletteHUD).GetField("m_inputGroup", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                .GetValue(BaseBundledOverlay<RouletteHUD>.Exist());
+            Assert.True(group.interactable);
         }
     }
 }
