@@ -48,11 +48,11 @@ public class BurnOutBannerOffer : BaseOverlay<BurnOutBannerOffer>
      this.coinsAwarded = MonoManager<IAPManager>.Instance.GetChips("com.meldazo.glamourcasinohd.3000000") * (ulong) NonMonoManager<SettingsManager>.Instance.GetShopTierData(MonoManager<PlayerDataManager>.Instance.ShopTier).Multiplier * 5UL;
    }
    // Pauses whichever game is active so it does not play on under the banner.
-   if ((UnityEngine.Object) MonoManager<SlotsGameController>.Instance != (UnityEngine.Object) null)
+   if (MonoManager<SlotsGameController>.Instance != null)
     MonoManager<SlotsGameController>.Instance.IsInBonusOverlay = true;
-   if ((UnityEngine.Object) MonoManager<ClassicSlotsGameController>.Instance != (UnityEngine.Object) null)
+   if (MonoManager<ClassicSlotsGameController>.Instance != null)
     MonoManager<ClassicSlotsGameController>.Instance.IsInLevelUp = true;
-   if (!BaseBundledOverlay<RouletteHUD>.Exist() || !((UnityEngine.Object) BaseBundledOverlay<RouletteHUD>.Instance != (UnityEngine.Object) null))
+   if (!BaseBundledOverlay<RouletteHUD>.Exist() || !(BaseBundledOverlay<RouletteHUD>.Instance != null))
     return;
    BaseBundledOverlay<RouletteHUD>.Instance.PauseTween();
  }
@@ -104,11 +104,11 @@ public class BurnOutBannerOffer : BaseOverlay<BurnOutBannerOffer>
    MonoManager<AudioManager>.Instance.PlaySound("tapbt");
    base.Close();
    // Roulette only resumes when no slots controller exists.
-   if ((UnityEngine.Object) MonoManager<SlotsGameController>.Instance != (UnityEngine.Object) null)
+   if (MonoManager<SlotsGameController>.Instance != null)
     MonoManager<SlotsGameController>.Instance.IsInBonusOverlay = false;
-   else if (BaseBundledOverlay<RouletteHUD>.Exist() && (UnityEngine.Object) BaseBundledOverlay<RouletteHUD>.Instance != (UnityEngine.Object) null)
+   else if (BaseBundledOverlay<RouletteHUD>.Exist() && BaseBundledOverlay<RouletteHUD>.Instance != null)
     BaseBundledOverlay<RouletteHUD>.Instance.ResumeTween();
-   if ((UnityEngine.Object) MonoManager<ClassicSlotsGameController>.Instance != (UnityEngine.Object) null)
+   if (MonoManager<ClassicSlotsGameController>.Instance != null)
     MonoManager<ClassicSlotsGameController>.Instance.IsInLevelUp = false;
    
    // After closing, the tier becomes 3, so later opens show no offer and BuyCoins does nothing.

@@ -20,11 +20,11 @@ public class BurnOutCanvas : BaseOverlay<BurnOutCanvas>
    this.m_thresholds[p_threshold - 1].SetActive(true);
    this.m_callback = p_callback;
    base.Open();
-   if ((UnityEngine.Object) MonoManager<SlotsGameController>.Instance != (UnityEngine.Object) null)
+   if (MonoManager<SlotsGameController>.Instance != null)
     MonoManager<SlotsGameController>.Instance.IsInBonusOverlay = true;
-   if ((UnityEngine.Object) MonoManager<ClassicSlotsGameController>.Instance != (UnityEngine.Object) null)
+   if (MonoManager<ClassicSlotsGameController>.Instance != null)
     MonoManager<ClassicSlotsGameController>.Instance.IsInLevelUp = true;
-   if (!BaseBundledOverlay<RouletteHUD>.Exist() || !((UnityEngine.Object) BaseBundledOverlay<RouletteHUD>.Instance != (UnityEngine.Object) null))
+   if (!BaseBundledOverlay<RouletteHUD>.Exist() || !(BaseBundledOverlay<RouletteHUD>.Instance != null))
     return;
    BaseBundledOverlay<RouletteHUD>.Instance.PauseTween();
  }
@@ -38,15 +38,15 @@ public class BurnOutCanvas : BaseOverlay<BurnOutCanvas>
      this.m_callback();
      this.m_callback = null;
    }
-   if ((UnityEngine.Object) MonoManager<SlotsGameController>.Instance != (UnityEngine.Object) null)
+   if (MonoManager<SlotsGameController>.Instance != null)
     MonoManager<SlotsGameController>.Instance.IsInBonusOverlay = false;
-   else if (BaseBundledOverlay<RouletteHUD>.Exist() && (UnityEngine.Object) BaseBundledOverlay<RouletteHUD>.Instance != (UnityEngine.Object) null)
+   else if (BaseBundledOverlay<RouletteHUD>.Exist() && BaseBundledOverlay<RouletteHUD>.Instance != null)
     BaseBundledOverlay<RouletteHUD>.Instance.ResumeTween();
-   if ((UnityEngine.Object) MonoManager<ClassicSlotsGameController>.Instance != (UnityEngine.Object) null)
+   if (MonoManager<ClassicSlotsGameController>.Instance != null)
     MonoManager<ClassicSlotsGameController>.Instance.IsInLevelUp = false;
    // The banner offer is created under the same parent when needed and always opened after this
    // closes.
-   if ((UnityEngine.Object) BaseCanvas<BurnOutBannerOffer>.Instance == (UnityEngine.Object) null)
+   if (BaseCanvas<BurnOutBannerOffer>.Instance == null)
     BaseCanvas<BurnOutBannerOffer>.Create(this.transform.parent);
    BaseCanvas<BurnOutBannerOffer>.Instance.Open();
  }

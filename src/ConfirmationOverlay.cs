@@ -23,7 +23,7 @@ public class ConfirmationOverlay : BaseOverlay<ConfirmationOverlay>
   public void Open(string p_title, string p_message, Action p_positiveCallback, Action p_negativeCallback = null)
   {
     string Translation = string.Empty;
-    if ((UnityEngine.Object) this.m_txtTitle != (UnityEngine.Object) null)
+    if (this.m_txtTitle != null)
     {
       // Looks up the key built from the given text and falls back to the raw text when there is no
       // translation.
@@ -32,7 +32,7 @@ public class ConfirmationOverlay : BaseOverlay<ConfirmationOverlay>
       else
         this.m_txtTitle.text = p_title;
     }
-    if ((UnityEngine.Object) this.m_txtMessage != (UnityEngine.Object) null)
+    if (this.m_txtMessage != null)
     {
       if (LocalizationManager.TryGetTranslation("ConfirmationOverlay_MSG/" + p_message, out Translation, true, 0, true, false, (string) null, (string) null))
         this.m_txtMessage.text = Translation;
