@@ -56,9 +56,9 @@ public class MonsterHatchController : BaseGroupedController<MonsterHatchControll
     {
         m_revealedMultiplier = 1;
         bonusMultiplier = m_bonusMultipliers[p_bonus-3];
-        // Counters start at 3, so the first icon of a kind lights counter slot 3 (0-based). Each
-        // counter list needs at least as many images as the final count, or the index runs past
-        // the end.
+        // Counts start at 3, the icons of each kind that RandomizeModel deals after this; it counts
+        // them down to 0, so the first icon of a kind found lights counter slot 0. Each counter
+        // list needs at least as many images as the final count, or the index runs past the end.
         m_firstIconCount = 3;
         m_secondIconCount = 3;
         m_thirdIconCount = 3;
