@@ -125,8 +125,8 @@ public class AcceptGifts : MonoBehaviour
 		List<FriendChipSent> friendIds = new List<FriendChipSent>();
 		foreach (object item in listData) {
 			Dictionary<string, object> itemData = (Dictionary<string, object>)item;
-			Dictionary<string, object> obj1 = itemData["object"] as Dictionary<string, object>;
-			if (obj1["id"].ToString()==SEND_CHIPS_ID)
+			Dictionary<string, object> requestObject = itemData["object"] as Dictionary<string, object>;
+			if (requestObject["id"].ToString()==SEND_CHIPS_ID)
 			{
 				Dictionary<string, object> from = (Dictionary<string, object>)itemData["from"];
 				
@@ -184,10 +184,10 @@ public class AcceptGifts : MonoBehaviour
 	private void AddItem(FriendChipSent p_friend, long p_gift, GiftTypeEnum p_type)
 	{
 		GameObject item = (GameObject)Instantiate(m_giftItem, Vector3.zero, Quaternion.identity);
-		AcceptGiftsItem item1 = item.GetComponent<AcceptGiftsItem>();
+		AcceptGiftsItem giftItem = item.GetComponent<AcceptGiftsItem>();
 		
-		m_giftModels.Add(item1);
-		item1.BindData(p_friend, p_gift, p_type);
+		m_giftModels.Add(giftItem);
+		giftItem.BindData(p_friend, p_gift, p_type);
 		item.transform.SetParent(this.m_instance.Holder.transform);
 		item.transform.localPosition = Vector3.zero;
 		item.transform.localScale = new Vector3(1, 1, 1);
@@ -244,18 +244,18 @@ public class AcceptGifts : MonoBehaviour
 	/// Increments the count and saves it along with today's date. Example: a stored 9 saves 10 and
 	/// returns true; a stored 10 returns false and warns.
 	/// </summary>
-	private bool AcceptGift(int m_giftAccepted, bool p_popupShow = true)
+	private bool AcceptGift(int p_giftAccepted, bool p_popupShow = true)
 	{
-		if (m_giftAccepted < 10)
+		if (p_giftAccepted < 10)
 		{
-			m_giftAccepted++;
-			PlayerPrefs.SetInt(PLAYER_GIFT_CLAIMED, m_giftAccepted);
+			p_giftAccepted++;
+			PlayerPrefs.SetInt(PLAYER_GIFT_CLAIMED, p_giftAccepted);
 
 			PlayerPrefs.SetString(PLAYER_LAST_CLAIMED, DateTime.Today.ToShortDateString());
 			return true;
 		}
 		else
-			if (m_giftAccepted >= 10)
+			if (p_giftAccepted >= 10)
 		{
 			if(p_popupShow){
 				BaseCanvas<PromptOverlay>.Instance.Open("Warning", "You already accepted 10 gifts today!", GetGifts);
