@@ -75,27 +75,25 @@ public class LinkData
 		this.URL = url;
 		if (!string.IsNullOrEmpty (url)) 
 		{
-			string tmp = url.Replace ("%3F", "?");
-			string[] getlink = tmp.Split ('?');
+			string decodedUrl = url.Replace ("%3F", "?");
+			string[] getlink = decodedUrl.Split ('?');
 
 			foreach (string getprize in getlink) {
 				if (getprize.Contains ("sub1")) {
-					string tmp2 = getprize.Replace ("%3D", "=");
-					string[] getid = tmp2.Split ('=');
+					string decodedParam = getprize.Replace ("%3D", "=");
+					string[] getid = decodedParam.Split ('=');
 
 					prize_id = getid [1];
 				} else if (getprize.Contains ("redirect")) {
-					string tmp2 = getprize.Replace ("%3D", "=");
-					string[] getredirection = tmp2.Split ('=');
+					string decodedParam = getprize.Replace ("%3D", "=");
+					string[] getredirection = decodedParam.Split ('=');
 
 					redirection = getredirection [1];
 				}
 			}
 			if (!string.IsNullOrEmpty (prize_id) && prize_id.Contains ("friend")) {
-				string tmp1 = prize_id.Replace ("%2F", "/");
-				prize_id = tmp1;
-				tmp1 = prize_id.Replace ("%3A", ":");
-				prize_id = tmp1;
+				prize_id = prize_id.Replace ("%2F", "/");
+				prize_id = prize_id.Replace ("%3A", ":");
 			}
 		}
 
