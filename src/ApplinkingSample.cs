@@ -12,7 +12,7 @@ public class ApplinkingSample : MonoBehaviour {
 
 	public void FBApplinkCallback(IAppLinkResult result)
 	{
-		Applinking video_clip = new Applinking(result,installrewardCallback);
+		Applinking applinking = new Applinking(result,installrewardCallback);
 	}
 
 	public void applinkcallback(RewardData data)
@@ -62,7 +62,7 @@ public class ApplinkingSample : MonoBehaviour {
 	{
 		if (!string.IsNullOrEmpty(onInstallId)) 
 		{
-            Applinking video_clip = new Applinking(onInstallId, true, applinkcallback);
+            Applinking applinking = new Applinking(onInstallId, true, applinkcallback);
 		} 
 		else 
 		{
