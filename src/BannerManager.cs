@@ -208,12 +208,11 @@ public class BannerManager : MonoManager<BannerManager>
 	{
 		Debug.Log("Downloading Welcome: " +p_url);
 
-		WWW m_www = new WWW(p_url);
-        yield return m_www;
-        if (m_www.error == null)
+		WWW www = new WWW(p_url);
+        yield return www;
+        if (www.error == null)
         {
-        	Sprite l_dImage = new Sprite();
-        	l_dImage = Sprite.Create(m_www.texture, new Rect(0, 0, m_www.texture.width, m_www.texture.height), Vector2.zero);
+        	Sprite l_dImage = Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height), Vector2.zero);
 			m_welcomeData[p_priority][p_position].Image = l_dImage;
         }
 
