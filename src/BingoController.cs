@@ -128,7 +128,7 @@ public class BingoController : MonoBehaviour {
 
         // Stake is the per-location card price times the card count; the BingoCards value is
         // zero-based, so ONE_CARD adds 1. Example: price 500 with three cards gives a bet of 1500.
-        ulong bet = (ulong)Constants.bingoCardPrice[(int)Profile.GetLocation()] * ((ulong)Profile.GetBingoCards() + 1);
+        ulong bet = Constants.bingoCardPrice[(int)Profile.GetLocation()] * ((ulong)Profile.GetBingoCards() + 1);
         // Signed difference so a win larger than the bet goes negative instead of wrapping around
         // as an unsigned value.
         long netLoss = (long)bet - (long)reward;
@@ -293,18 +293,18 @@ public class BingoController : MonoBehaviour {
             // The draw ends when the set is empty, the ball budget is used up, or endGame was set
             // elsewhere, for example when all cards have a bingo or the player exits.
             if (m_set.Count != 0 && m_drawCounter != 0 && !endGame) {
-                BingoModel nav = m_set.Draw();
+                BingoModel ball = m_set.Draw();
 
-                m_models.Add(nav);
-                m_ballController.Draw(nav);
-                m_historyController.AddHistory(nav);
+                m_models.Add(ball);
+                m_ballController.Draw(ball);
+                m_historyController.AddHistory(ball);
 
-                SingleDrawCheck(nav);
+                SingleDrawCheck(ball);
 
                 if(autoDaub) {
                     // Only cells drawn in this step are auto-marked; cards that already have a
                     // bingo are left alone.
-                    SingleModelCheck(nav);
+                    SingleModelCheck(ball);
                 }
 
                 m_drawCounter--;
@@ -641,8 +641,8 @@ public class BingoController : MonoBehaviour {
 
         // The replay costs the same stake as FireDeltaDNAEvent reports; without enough coins the
         // get-gold overlay opens instead.
-        if ((ulong)Constants.bingoCardPrice[(int)Profile.GetLocation()] * ((ulong)Profile.GetBingoCards() + 1) <= PlayerDataManager.Instance.Coins) {
-            PlayerDataManager.Instance.DeductPlayerCoins((ulong)Constants.bingoCardPrice[(int)Profile.GetLocation()] * ((ulong)Profile.GetBingoCards() + 1), "play again");
+        if (Constants.bingoCardPrice[(int)Profile.GetLocation()] * ((ulong)Profile.GetBingoCards() + 1) <= PlayerDataManager.Instance.Coins) {
+            PlayerDataManager.Instance.DeductPlayerCoins(Constants.bingoCardPrice[(int)Profile.GetLocation()] * ((ulong)Profile.GetBingoCards() + 1), "play again");
 
             Initialize();
             Run();
