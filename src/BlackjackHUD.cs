@@ -338,13 +338,13 @@ public class BlackjackHUD : BaseBundledOverlay<BlackjackHUD>
         SetActions(false, false, false, false, false);
 
         // The dealer only draws when some hand is still standing.
-        bool drawFor = false;
+        bool anyHandStanding = false;
         for (int h = 0; h < m_hands.Count; h++)
         {
             bool soft;
-            drawFor |= Card.BlackjackTotal(CardsOf(m_hands[h]), out soft) <= 21;
+            anyHandStanding |= Card.BlackjackTotal(CardsOf(m_hands[h]), out soft) <= 21;
         }
-        StartCoroutine(DealerTurn(drawFor));
+        StartCoroutine(DealerTurn(anyHandStanding));
     }
 
     private void UpdateActions()
