@@ -50,10 +50,10 @@ public class BlackjackSettingsOverlay : BaseOverlay<BlackjackSettingsOverlay>
    this.soundEffectsToggle.isOn = MonoManager<PlayerDataManager>.Instance.isSFXEnable;
    this.backgroundSoundsToggle.isOn = MonoManager<PlayerDataManager>.Instance.IsMusicEnable;
    // Deck count defaults to 1 when unset and the buttons keep it within 1 to 6.
-   int num = PlayerPrefs.GetInt("BJDeckCount", 1);
-   this.decreaseDeckButton.interactable = num > 1;
-   this.increaseDeckButton.interactable = num < 6;
-   this.deckCountText.text = num.ToString();
+   int deckCount = PlayerPrefs.GetInt("BJDeckCount", 1);
+   this.decreaseDeckButton.interactable = deckCount > 1;
+   this.increaseDeckButton.interactable = deckCount < 6;
+   this.deckCountText.text = deckCount.ToString();
    // Options are stored as 0 or 1; a missing key reads as 1, so dealer mode, insurance and
    // surrender start on.
    this.dealerModeToggle.isOn = PlayerPrefs.GetInt("BJDealerMode", 1) > 0;
@@ -160,8 +160,8 @@ public class BlackjackSettingsOverlay : BaseOverlay<BlackjackSettingsOverlay>
  public void DecreaseDeck()
  {
    MonoManager<AudioManager>.Instance.PlaySound("tapbt");
-   int num = PlayerPrefs.GetInt("BJDeckCount", 1);
-   int count = num - 1;
+   int deckCount = PlayerPrefs.GetInt("BJDeckCount", 1);
+   int count = deckCount - 1;
    // Decrease is disabled once the count reaches 1, e.g. going from 2 to 1.
    this.decreaseDeckButton.interactable = count > 1;
    this.increaseDeckButton.interactable = true;
@@ -172,8 +172,8 @@ public class BlackjackSettingsOverlay : BaseOverlay<BlackjackSettingsOverlay>
  public void IncreaseDeck()
  {
    MonoManager<AudioManager>.Instance.PlaySound("tapbt");
-   int num = PlayerPrefs.GetInt("BJDeckCount", 1);
-   int count = num + 1;
+   int deckCount = PlayerPrefs.GetInt("BJDeckCount", 1);
+   int count = deckCount + 1;
    // Increase is disabled once the count reaches 6, e.g. going from 5 to 6.
    this.increaseDeckButton.interactable = count < 6;
    this.decreaseDeckButton.interactable = true;
