@@ -600,20 +600,20 @@ public class CasinoServer : MonoManager<CasinoServer>
     /// </summary>
     private bool SendRequestType(RequestType p_requestType)
     {
-        bool _isRequestDone = true;
+        bool isBlocked = true;
         Debug.Log("Before Request SendRequest RS:" + m_requestState);
         if (m_requestState == RequestState.Empty_RequestState)
         {
             m_requestState = RequestState.Inprogress_RequestState;
             m_requestType = p_requestType;
-            _isRequestDone = false;
+            isBlocked = false;
         }
-        Debug.Log("SendRequest RS:" + m_requestState + " RequestType" + p_requestType + " IsRequestEmpty:" + _isRequestDone);
-        if (_isRequestDone)
+        Debug.Log("SendRequest RS:" + m_requestState + " RequestType" + p_requestType + " IsRequestEmpty:" + isBlocked);
+        if (isBlocked)
         {
             Debug.LogError("Request state was blocked because the current state is " + m_requestState);
         }
-        return !_isRequestDone;
+        return !isBlocked;
     }
     private void ResetRequestStateAndType()
     {
