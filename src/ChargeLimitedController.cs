@@ -34,9 +34,9 @@ public class ChargeLimitedController : MonoManager<ChargeLimitedController>
 
     private void AssignValues()
     {
-        foreach (Transform pGo in m_PlayingField)
+        foreach (Transform slot in m_PlayingField)
         {
-            GameObject go = pGo.gameObject;
+            GameObject go = slot.gameObject;
             // Each listed prize is handed out at most once; after all ten are placed, remaining
             // slots get "pick" or "up" at even odds.
             if( m_Prizes.Count > 0 )
@@ -119,9 +119,9 @@ public class ChargeLimitedController : MonoManager<ChargeLimitedController>
         m_BettingValue = 0f;
         m_ResultValue = 0f;
 
-        foreach (Transform pGo in m_PlayingField)
+        foreach (Transform slot in m_PlayingField)
         {
-            GameObject go = pGo.gameObject;
+            GameObject go = slot.gameObject;
             go.GetComponent<MinigamePrizes>().SetGamePrize( string.Empty );
         }
     }
