@@ -90,8 +90,8 @@ public class ChargeLimitedItem : MonoBehaviour
         get
         {
            
-                Vector3 temp = new Vector3(displayImage.color.r, displayImage.color.g, displayImage.color.b);
-                if (temp == Vector3.one)
+                Vector3 rgb = new Vector3(displayImage.color.r, displayImage.color.g, displayImage.color.b);
+                if (rgb == Vector3.one)
                 {
                     return true;
                 }
