@@ -54,8 +54,8 @@ public class CitiesOverlay : BaseBundledOverlay<CitiesOverlay>
 
         if (m_cities.Length > 0)
         {
-            // One city cannot give a division, so the default of 1 is kept. m_division is not read
-            // anywhere in this class.
+            // With no cities the default of 1 is kept; one city gives 1/0, infinity. m_division is
+            // not read anywhere in this class.
             m_division = 1f / (m_cities.Length - 1);
         }
 
@@ -522,12 +522,12 @@ public class CitiesOverlay : BaseBundledOverlay<CitiesOverlay>
             to = 0f;
         }
 
-        Hashtable p_hash = iTween.Hash("from", m_scroll.value,
+        Hashtable tweenArgs = iTween.Hash("from", m_scroll.value,
             "to", to,
             "speed", m_speed,
             "onupdate", "UpdateScroll",
             "oncomplete", "EndUpdateScroll");
-        iTween.ValueTo(gameObject, p_hash);
+        iTween.ValueTo(gameObject, tweenArgs);
     }
 
     private void UpdateScroll(float p_value)
