@@ -228,21 +228,21 @@ public class ClassicThemeOverlay : BaseOverlay<ClassicThemeOverlay>
 		List<FalconCallbackReturn> result = p_callback.GetItems();
 		foreach(var item in result)
 		{
-			var p_nowDate = DateTime.Parse(item.Get<string>("now"));
+			var nowDate = DateTime.Parse(item.Get<string>("now"));
 
-			ClassicSlot1TimeSpan = MonoManager<PlayerDataManager>.Instance.ClassicSlot1ExpirationDate - p_nowDate;
-			ClassicSlot2TimeSpan = MonoManager<PlayerDataManager>.Instance.ClassicSlot2ExpirationDate - p_nowDate;
+			ClassicSlot1TimeSpan = MonoManager<PlayerDataManager>.Instance.ClassicSlot1ExpirationDate - nowDate;
+			ClassicSlot2TimeSpan = MonoManager<PlayerDataManager>.Instance.ClassicSlot2ExpirationDate - nowDate;
 
 			if(ClassicSlot1TimeSpan.TotalSeconds <= 0)
 			{
-				MonoManager<PlayerDataManager>.Instance.ClassicSlot1ExpirationDate = p_nowDate;
+				MonoManager<PlayerDataManager>.Instance.ClassicSlot1ExpirationDate = nowDate;
 				MonoManager<PlayerDataManager>.Instance.ClassicSlot1ExpirationDate = MonoManager<PlayerDataManager>.Instance.ClassicSlot1ExpirationDate.Add(new TimeSpan(1, 0, 0, 0));
 
 				if (!is1Timer)
 				{
 					// The second timer is reset to now plus two days, so it stays one day behind
 					// the first.
-					MonoManager<PlayerDataManager>.Instance.ClassicSlot2ExpirationDate = p_nowDate;
+					MonoManager<PlayerDataManager>.Instance.ClassicSlot2ExpirationDate = nowDate;
 					MonoManager<PlayerDataManager>.Instance.ClassicSlot2ExpirationDate = MonoManager<PlayerDataManager>.Instance.ClassicSlot2ExpirationDate.Add(new TimeSpan(2, 0, 0, 0));
 
 					// On the first callback an expired timer unlocks two slots instead of one.
@@ -262,7 +262,7 @@ public class ClassicThemeOverlay : BaseOverlay<ClassicThemeOverlay>
 			// Cleared only after InitialSlots, so buttons are unlocked and cache-checked only on
 			// the first pass.
 			initial = false;
-			UpdateClassicSlotTimer(p_nowDate);
+			UpdateClassicSlotTimer(nowDate);
 		}
 	}
 
