@@ -26,7 +26,7 @@ using UnityEngine.UI;
 
             int hour = BaseBundledOverlay<MainMenuOverlay>.Instance.Hours;
             int min = BaseBundledOverlay<MainMenuOverlay>.Instance.Minutes;
-            int secc = BaseBundledOverlay<MainMenuOverlay>.Instance.Seconds;
+            int sec = BaseBundledOverlay<MainMenuOverlay>.Instance.Seconds;
 
             // Once the time runs out, the label shows the bonus amount, 100, in place of a time.
             if (MonoManager<PlayerDataManager>.Instance.timeLeft <= 0)
@@ -36,7 +36,7 @@ using UnityEngine.UI;
             }
             else
             {
-                timeLabel.text = string.Format("{0:00}:{1:00}:{2:00}", hour, min, secc);
+                timeLabel.text = string.Format("{0:00}:{1:00}:{2:00}", hour, min, sec);
                 titleLabel.text = "YOUR COIN BONUS IS COMING SOON!";
             }
 
