@@ -25,11 +25,11 @@ public class FreeCoinsOverlay : BaseBundledOverlay<FreeCoinsOverlay>
 	/// Binding credits the coins at once, before the overlay is shown, so the reward is paid even
 	/// if it is never closed.
 	/// </summary>
-	public void OpenReward(RewardData RData, LinkData LData, Action m_action)
+	public void OpenReward(RewardData RData, LinkData LData, Action p_callback)
 	{
 		m_linkdata 		= LData;
 		m_rewarddata 	= RData;
-		callback = m_action;
+		callback = p_callback;
 		bindData();
 		Open ();
 	}
@@ -43,13 +43,13 @@ public class FreeCoinsOverlay : BaseBundledOverlay<FreeCoinsOverlay>
 		m_SpecialMultipliertxt.text 	= "x"+m_linkdata.prize_multiplier;
 		m_shopMultipliertxt.text 		= "x"+IAPManager.GetTier();
 
-		long temp1 = (long)baseCoins;
-		long multi1 = IAPManager.GetTier();
-		long multi2 = long.Parse(m_linkdata.prize_multiplier);
+		long baseAmount = (long)baseCoins;
+		long tierMultiplier = IAPManager.GetTier();
+		long linkMultiplier = long.Parse(m_linkdata.prize_multiplier);
 
 		// Total is base times shop tier times link multiplier; for example 1000 at tier 2 with x3
 		// gives 6000. Large inputs can overflow long.
-		long totalCoins = temp1*multi1*multi2;
+		long totalCoins = baseAmount*tierMultiplier*linkMultiplier;
 
 		m_totalCoinstxt.text 			= ulong.Parse(totalCoins.ToString()).ConvertChips();
 
