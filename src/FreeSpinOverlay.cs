@@ -138,7 +138,7 @@ public class FreeSpinOverlay : BaseBundledOverlay<FreeSpinOverlay>
     /// <summary>
     /// Base respin prize per shop tier, indexed by tier minus one.
     /// </summary>
-    double[] m_respinPrize = { (double)500000, (double)5000000, (double)50000000 };
+    double[] m_respinPrize = { 500000, 5000000, 50000000 };
 
     long m_totalRespin;
 
@@ -183,15 +183,15 @@ public class FreeSpinOverlay : BaseBundledOverlay<FreeSpinOverlay>
 			MonoManager<AudioManager>.Instance.PlaySound("spinwheeltap",false);
             m_hasSpin = true;
 
-            int rando = UnityEngine.Random.Range(0,12);
+            int prizeIndex = UnityEngine.Random.Range(0,12);
 
-            m_totalSpin = m_prizePool[rando];
+            m_totalSpin = m_prizePool[prizeIndex];
             m_baseSpin = m_totalSpin;
 
             iTween.RotateAdd(m_spinWheel, iTween.Hash("z", 30, "time", 1, "easetype", iTween.EaseType.easeOutCubic));
             // The first turn adds 30 degrees; the second turns back -1890 plus 30 per index, so
             // index 0 ends at -1860 net, 5 full turns back and 60 degrees short.
-            iTween.RotateAdd(m_spinWheel, iTween.Hash("delay",.8f,"z", -1890+(rando*30), "time", 6f, "easetype", iTween.EaseType.easeOutExpo));
+            iTween.RotateAdd(m_spinWheel, iTween.Hash("delay",.8f,"z", -1890+(prizeIndex*30), "time", 6f, "easetype", iTween.EaseType.easeOutExpo));
 
 			// Seven seconds covers the 0.8-second delay plus the 6-second ease before the collect
 			// panel opens.
@@ -235,8 +235,6 @@ public class FreeSpinOverlay : BaseBundledOverlay<FreeSpinOverlay>
         // The account multiplier is only displayed and is not applied to the total.
         long account = m_multiplier[IAPManager.GetTier()-1];
         m_accountText.text = account + "x";
-
-        long temp = m_totalSpin;
 
         // The total is multiplied in place, so RefreshStreak restores the base prize before calling
         // this again.
@@ -323,7 +321,7 @@ public class FreeSpinOverlay : BaseBundledOverlay<FreeSpinOverlay>
         m_bonusPanel.GetComponent<CanvasGroup>().interactable = true;
 
         float selection = UnityEngine.Random.Range(0f,100f);
-        float temp = 0f;
+        float cumulativeWeight = 0f;
 
         double value = 2d;
 
@@ -331,8 +329,8 @@ public class FreeSpinOverlay : BaseBundledOverlay<FreeSpinOverlay>
         // to the base of 2, so index 10 gives 3.0.
         for (int i = 0; i < m_respinMultiplier.Length; i++)
         {
-            temp += m_respinMultiplier[i];
-            if (selection <= temp)
+            cumulativeWeight += m_respinMultiplier[i];
+            if (selection <= cumulativeWeight)
             {
                 value += .1 * i;
                 break;
