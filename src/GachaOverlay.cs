@@ -183,26 +183,26 @@ public class GachaOverlay : BaseBundledOverlay<GachaOverlay>
                 BundledManager<DesignHomeManager>.Instance.GetFurnitureDescription(FurnitureType.Modern, FurnitureClass.Sofa),
                 0);
 
-            //Collectible
-            int rand2 = Random.Range(0, 5);
-            m_collection.sprite = BundledManager<DesignHomeManager>.Instance.GetFurnitureIcon((FurnitureType)rand2, FurnitureClass.Table);
+            // Slot 1: a table
+            int tableType = Random.Range(0, 5);
+            m_collection.sprite = BundledManager<DesignHomeManager>.Instance.GetFurnitureIcon((FurnitureType)tableType, FurnitureClass.Table);
             m_collectionText.text = "1";
-            BundledManager<DesignHomeManager>.Instance.AddFurniture((FurnitureType)rand2, FurnitureClass.Table);
-            m_prizesImage[1].sprite = BundledManager<DesignHomeManager>.Instance.GetFurnitureIcon((FurnitureType)rand2, FurnitureClass.Table);
+            BundledManager<DesignHomeManager>.Instance.AddFurniture((FurnitureType)tableType, FurnitureClass.Table);
+            m_prizesImage[1].sprite = BundledManager<DesignHomeManager>.Instance.GetFurnitureIcon((FurnitureType)tableType, FurnitureClass.Table);
             BindData(
-                BundledManager<DesignHomeManager>.Instance.GetFurnitureFullName((FurnitureType)rand2, FurnitureClass.Table),
-                BundledManager<DesignHomeManager>.Instance.GetFurnitureDescription((FurnitureType)rand2, FurnitureClass.Table),
+                BundledManager<DesignHomeManager>.Instance.GetFurnitureFullName((FurnitureType)tableType, FurnitureClass.Table),
+                BundledManager<DesignHomeManager>.Instance.GetFurnitureDescription((FurnitureType)tableType, FurnitureClass.Table),
                 1);
 
-            //Coin
-            int rand3 = Random.Range(0, 5);
-            m_coin.sprite = BundledManager<DesignHomeManager>.Instance.GetFurnitureIcon((FurnitureType)rand3, FurnitureClass.Curtain);
+            // Slot 2: a curtain
+            int curtainType = Random.Range(0, 5);
+            m_coin.sprite = BundledManager<DesignHomeManager>.Instance.GetFurnitureIcon((FurnitureType)curtainType, FurnitureClass.Curtain);
             m_coinText.text = "1";
-            BundledManager<DesignHomeManager>.Instance.AddFurniture((FurnitureType)rand3, FurnitureClass.Curtain);
-            m_prizesImage[2].sprite = BundledManager<DesignHomeManager>.Instance.GetFurnitureIcon((FurnitureType)rand3, FurnitureClass.Curtain);
+            BundledManager<DesignHomeManager>.Instance.AddFurniture((FurnitureType)curtainType, FurnitureClass.Curtain);
+            m_prizesImage[2].sprite = BundledManager<DesignHomeManager>.Instance.GetFurnitureIcon((FurnitureType)curtainType, FurnitureClass.Curtain);
             BindData(
-                BundledManager<DesignHomeManager>.Instance.GetFurnitureFullName((FurnitureType)rand3, FurnitureClass.Curtain),
-                BundledManager<DesignHomeManager>.Instance.GetFurnitureDescription((FurnitureType)rand3, FurnitureClass.Curtain),
+                BundledManager<DesignHomeManager>.Instance.GetFurnitureFullName((FurnitureType)curtainType, FurnitureClass.Curtain),
+                BundledManager<DesignHomeManager>.Instance.GetFurnitureDescription((FurnitureType)curtainType, FurnitureClass.Curtain),
                 2);
         }
         else
@@ -366,15 +366,15 @@ public class GachaOverlay : BaseBundledOverlay<GachaOverlay>
         // && binds before ||, so this reads: themes 0-4, or type 5 in a gold box.
         if (furnitureType <= 4 || furnitureType == 5 && m_currentGatchaType == GatchaType.GOLD)
         {
-            int rand = 0;
+            int furnitureClass = 0;
             // Players below level 5 draw furniture classes from a separate rigged pick.
             if (MonoManager<PlayerDataManager>.Instance.Level < 5)
             {
-                rand = (int)BundledManager<DesignHomeManager>.Instance.GetRandomFurnitureClassRig();
+                furnitureClass = (int)BundledManager<DesignHomeManager>.Instance.GetRandomFurnitureClassRig();
             }
             else
             {
-                rand = (int)BundledManager<DesignHomeManager>.Instance.GetRandomFurnitureClass();
+                furnitureClass = (int)BundledManager<DesignHomeManager>.Instance.GetRandomFurnitureClass();
             }
 
             if(furnitureType == 5) 
@@ -384,20 +384,20 @@ public class GachaOverlay : BaseBundledOverlay<GachaOverlay>
                 furnitureType = (int)System.Enum.Parse(typeof(FurnitureType), RemoteSettingsManager.FurnitureTheme);
             }
 
-            m_material.sprite = BundledManager<DesignHomeManager>.Instance.GetFurnitureIcon((FurnitureType)furnitureType, (FurnitureClass)rand);
+            m_material.sprite = BundledManager<DesignHomeManager>.Instance.GetFurnitureIcon((FurnitureType)furnitureType, (FurnitureClass)furnitureClass);
             m_materialText.text = itemCount + "";
-            BundledManager<DesignHomeManager>.Instance.AddFurniture((FurnitureType)furnitureType, (FurnitureClass)rand, itemCount);
-            m_prizesImage[0].sprite = BundledManager<DesignHomeManager>.Instance.GetFurnitureIcon((FurnitureType)furnitureType, (FurnitureClass)rand);
+            BundledManager<DesignHomeManager>.Instance.AddFurniture((FurnitureType)furnitureType, (FurnitureClass)furnitureClass, itemCount);
+            m_prizesImage[0].sprite = BundledManager<DesignHomeManager>.Instance.GetFurnitureIcon((FurnitureType)furnitureType, (FurnitureClass)furnitureClass);
             BindData(
-                BundledManager<DesignHomeManager>.Instance.GetFurnitureFullName((FurnitureType)furnitureType, (FurnitureClass)rand),
-                BundledManager<DesignHomeManager>.Instance.GetFurnitureDescription((FurnitureType)furnitureType, (FurnitureClass)rand),
+                BundledManager<DesignHomeManager>.Instance.GetFurnitureFullName((FurnitureType)furnitureType, (FurnitureClass)furnitureClass),
+                BundledManager<DesignHomeManager>.Instance.GetFurnitureDescription((FurnitureType)furnitureType, (FurnitureClass)furnitureClass),
                 0);
 
             Dictionary<string, string> properties = new Dictionary<string, string>();
             // Event properties are enum names, so renaming a FurnitureType or FurnitureClass value
             // changes the tracked data.
             properties.Add("Type", "" + (FurnitureType)furnitureType);
-            properties.Add("Class", "" + (FurnitureClass)rand);
+            properties.Add("Class", "" + (FurnitureClass)furnitureClass);
             AppsFlyer.trackRichEvent("BriefcaseFurniture", properties);
         }
         else // add points
@@ -548,17 +548,17 @@ public class GachaOverlay : BaseBundledOverlay<GachaOverlay>
                 // Tier 2 picks uid 6-9; the upper bound 10 is exclusive.
                 collectiblesUid = Random.Range(6, 10);
             }
-            int furnitureType = Random.Range(0, 5);
+            int itemIndex = Random.Range(0, CollectiblesManager.ITEMS_PER_COLLECTION);
             // The uid is cast straight to CollectiblesType, so enum values 0-9 must exist in this
             // order.
             CollectiblesType type = (CollectiblesType)(collectiblesUid);
-            m_collection.sprite = MonoManager<CollectiblesManager>.Instance.GetCollectionIcons(type, furnitureType);
+            m_collection.sprite = MonoManager<CollectiblesManager>.Instance.GetCollectionIcons(type, itemIndex);
             m_collectionText.text = itemCount + "";
-            MonoManager<CollectiblesManager>.Instance.AddCollectible(type, furnitureType, itemCount);
-            m_prizesImage[1].sprite = MonoManager<CollectiblesManager>.Instance.GetCollectionIcons(type, furnitureType);
+            MonoManager<CollectiblesManager>.Instance.AddCollectible(type, itemIndex, itemCount);
+            m_prizesImage[1].sprite = MonoManager<CollectiblesManager>.Instance.GetCollectionIcons(type, itemIndex);
             BindData(
-                MonoManager<CollectiblesManager>.Instance.GetCollectionNames(type, furnitureType),
-                MonoManager<CollectiblesManager>.Instance.GetCollectionDescriptions(type, furnitureType),
+                MonoManager<CollectiblesManager>.Instance.GetCollectionNames(type, itemIndex),
+                MonoManager<CollectiblesManager>.Instance.GetCollectionDescriptions(type, itemIndex),
                 1);
         }
         else
