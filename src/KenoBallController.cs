@@ -36,9 +36,9 @@ public class KenoBallController : MonoBehaviour
             m_balls[i].gameObject.GetComponent<CanvasGroup>().alpha = 1f;
         }
 
-        foreach (RectTransform p_obj in history_ball)
+        foreach (RectTransform historyBall in history_ball)
         {
-            p_obj.gameObject.GetComponent<CanvasGroup>().alpha = 0f;
+            historyBall.gameObject.GetComponent<CanvasGroup>().alpha = 0f;
         }
     }
 
@@ -63,22 +63,22 @@ public class KenoBallController : MonoBehaviour
     {
         MonoManager<AudioManager>.Instance.PlaySound("kenoDrawBall", false);
 
-        if (draw_count < 20)
+        if (draw_count < max_draw)
         {
             // The integer overload excludes the upper bound, so this yields 1 to 80.
-            int Temp = UnityEngine.Random.Range(1, 81);
+            int drawnNumber = UnityEngine.Random.Range(1, 81);
             // A repeated number retries by recursion, and each retry plays the draw sound again
             // because the sound plays before this check.
-            if (drawnNumbers.ContainsValue(Temp))
+            if (drawnNumbers.ContainsValue(drawnNumber))
             {
                 draw();
             }
             else
             {
-                drawnNumbers.Add(draw_count, Temp);
-                m_balls[draw_count].GetChild(0).GetComponentInChildren<Text>().text = Temp.ToString();
-                history_ball[draw_count].GetComponentInChildren<Text>().text = Temp.ToString();
-                number = Temp.ToString();
+                drawnNumbers.Add(draw_count, drawnNumber);
+                m_balls[draw_count].GetChild(0).GetComponentInChildren<Text>().text = drawnNumber.ToString();
+                history_ball[draw_count].GetComponentInChildren<Text>().text = drawnNumber.ToString();
+                number = drawnNumber.ToString();
                 // Turning the ball off and on again resets its components, such as the Animator,
                 // before it moves.
                 m_balls[draw_count].gameObject.SetActive(false);
