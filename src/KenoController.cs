@@ -34,16 +34,16 @@ public class KenoController : MonoBehaviour
         }
     }
 
-    private int p_hits;
+    private int hits;
     public int m_hits
     {
         get
         {
-            return p_hits;
+            return hits;
         }
         set
         {
-            p_hits = value;
+            hits = value;
         }
     }
     public ulong m_baseprize;
@@ -916,9 +916,9 @@ public class KenoController : MonoBehaviour
 
     public void ResetPayTable()
     {
-        foreach (PayoutItem _payo in payouts)
+        foreach (PayoutItem payout in payouts)
         {
-            _payo.Reset();
+            payout.Reset();
         }
     }
     public void ResetRound()
@@ -955,20 +955,20 @@ public class KenoController : MonoBehaviour
         // Signed difference; a win larger than the stake goes negative and is reported as a loss
         // of 0.
         long lossAmount = (long)m_totalbets - (long)totalwinnings;
-        string WinningNumbers = string.Empty;
-        foreach(KeyValuePair<string, NumberController> _PlayerNumber in PlayerNumbers)
+        string numbersPicked = string.Empty;
+        foreach(KeyValuePair<string, NumberController> pick in PlayerNumbers)
         {
-            WinningNumbers += _PlayerNumber.Key + ", ";
+            numbersPicked += pick.Key + ", ";
         }
 
         // WRITE DDNA EVENT
         if (lossAmount > 0)
         {
-            MonoManager<DeltaDNAManager>.Instance.KenoRound(Profile.GetGameMode().ToString(), Profile.GetLocation().ToString(), m_totalbets, totalwinnings, (ulong)lossAmount, m_numberOfBets, WinningNumbers, isLuckyPick);
+            MonoManager<DeltaDNAManager>.Instance.KenoRound(Profile.GetGameMode().ToString(), Profile.GetLocation().ToString(), m_totalbets, totalwinnings, (ulong)lossAmount, m_numberOfBets, numbersPicked, isLuckyPick);
         }
         else
         {
-            MonoManager<DeltaDNAManager>.Instance.KenoRound(Profile.GetGameMode().ToString(), Profile.GetLocation().ToString(), m_totalbets, totalwinnings, 0, m_numberOfBets, WinningNumbers, isLuckyPick);
+            MonoManager<DeltaDNAManager>.Instance.KenoRound(Profile.GetGameMode().ToString(), Profile.GetLocation().ToString(), m_totalbets, totalwinnings, 0, m_numberOfBets, numbersPicked, isLuckyPick);
         }
 
         WinMachineAnimator.Play("Keno_Win");
