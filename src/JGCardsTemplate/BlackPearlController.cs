@@ -101,7 +101,7 @@ namespace JGCardsTemplate
 
             // Digits are centred on their own width: two digits sit at ±half a width, three at
             // -width, 0 and +width.
-            float value = item.displayTextOnes.rectTransform.sizeDelta.x;
+            float width = item.displayTextOnes.rectTransform.sizeDelta.x;
             float y = item.displayTextOnes.rectTransform.anchoredPosition.y;
 
             item.ToggleSprite(true);
@@ -116,17 +116,17 @@ namespace JGCardsTemplate
             {
                 item.displayTextTens.enabled = true;
                 item.displayTextTens.sprite = displayNumberStrip[int.Parse(text[text.Length - 2].ToString())];
-                item.displayTextOnes.rectTransform.anchoredPosition = new Vector2(value * 0.5f, y);
-                item.displayTextTens.rectTransform.anchoredPosition = new Vector2(-(value * 0.5f), y);
+                item.displayTextOnes.rectTransform.anchoredPosition = new Vector2(width * 0.5f, y);
+                item.displayTextTens.rectTransform.anchoredPosition = new Vector2(-(width * 0.5f), y);
             }
 
             if (text.Length >= 3)
             {
                 item.displayTextHundreds.enabled = true;
                 item.displayTextHundreds.sprite = displayNumberStrip[int.Parse(text[text.Length - 3].ToString())];
-                item.displayTextOnes.rectTransform.anchoredPosition = new Vector2(value, y);
+                item.displayTextOnes.rectTransform.anchoredPosition = new Vector2(width, y);
                 item.displayTextTens.rectTransform.anchoredPosition = new Vector2(0, y);
-                item.displayTextHundreds.rectTransform.anchoredPosition = new Vector2(-value, y);
+                item.displayTextHundreds.rectTransform.anchoredPosition = new Vector2(-width, y);
             }
         }
         #endregion
