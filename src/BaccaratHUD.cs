@@ -65,7 +65,7 @@ public class BaccaratHUD : BaseBundledOverlay<BaccaratHUD>
     }
     public void Exit()
     {
-        GameMode g_mode = Profile.GetGameMode();
+        GameMode previousMode = Profile.GetGameMode();
         TopBarHUD.Instance.HideFooter(false);
         AudioManager.Instance.StopMusic();
         AudioManager.Instance.PlayMusic("home");
@@ -78,7 +78,7 @@ public class BaccaratHUD : BaseBundledOverlay<BaccaratHUD>
         CitiesOverlay.Instance.Open();
         Close();
         TopBarHUD.Instance.UpdateMode();
-        TopBarHUD.Instance.backButtonTracking(g_mode, Profile.GetGameMode());
+        TopBarHUD.Instance.backButtonTracking(previousMode, Profile.GetGameMode());
         Resources.UnloadUnusedAssets();
         System.GC.Collect();
     }
