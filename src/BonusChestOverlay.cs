@@ -21,7 +21,7 @@ public class BonusChestOverlay : BaseOverlay<BonusChestOverlay>
 
   protected override void Awake()
   {
-    this.m_anim = (Animator) this.GetComponent<Animator>();
+    this.m_anim = this.GetComponent<Animator>();
     base.Awake();
   }
 
@@ -143,7 +143,7 @@ public class BonusChestOverlay : BaseOverlay<BonusChestOverlay>
     while (Time.time < (double) startTime + (double) duration)
     {
       this.m_rewardImage.GetComponent<RectTransform>().localScale = Vector3.Lerp(this.m_rewardImage.GetComponent<RectTransform>().localScale, targetSize, (Time.time - startTime) / duration);
-      yield return (object) null;
+      yield return null;
     }
     this.m_rewardImage.GetComponent<RectTransform>().localScale = targetSize;
     // Leaves the reward on screen for two seconds before closing and paying out.
