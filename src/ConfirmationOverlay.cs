@@ -27,14 +27,14 @@ public class ConfirmationOverlay : BaseOverlay<ConfirmationOverlay>
     {
       // Looks up the key built from the given text and falls back to the raw text when there is no
       // translation.
-      if (LocalizationManager.TryGetTranslation("ConfirmationOverlay_TITLE/" + p_title, out Translation, true, 0, true, false, (string) null, (string) null))
+      if (LocalizationManager.TryGetTranslation("ConfirmationOverlay_TITLE/" + p_title, out Translation, true, 0, true, false, null, null))
         this.m_txtTitle.text = Translation;
       else
         this.m_txtTitle.text = p_title;
     }
     if (this.m_txtMessage != null)
     {
-      if (LocalizationManager.TryGetTranslation("ConfirmationOverlay_MSG/" + p_message, out Translation, true, 0, true, false, (string) null, (string) null))
+      if (LocalizationManager.TryGetTranslation("ConfirmationOverlay_MSG/" + p_message, out Translation, true, 0, true, false, null, null))
         this.m_txtMessage.text = Translation;
       else
         this.m_txtMessage.text = p_message;
