@@ -51,24 +51,18 @@ public class DesignHomeManager : BundledManager<DesignHomeManager>
 
     public Sprite GetFurnitureSprite(FurnitureType p_type, FurnitureClass p_class)
     {
-        Sprite t_sprite = new Sprite();
         // Path is Furnitures/<class>/<type>_<class>.png, so the enum names must match the asset
         // file names exactly.
         string path = ASSET_PATH + "Furnitures/" + p_class.ToString() + "/" + p_type.ToString() + "_" + p_class.ToString() + ".png";
 
-        t_sprite = AssetBundleMngr.GetSprite("manager", path);
-
-        return t_sprite;
+        return AssetBundleMngr.GetSprite("manager", path);
     }
 
     public Sprite GetFurnitureIcon(FurnitureType p_type, FurnitureClass p_class)
     {
-        Sprite t_sprite = new Sprite();
         string path = ASSET_PATH + "FurnitureIcons/" + p_class.ToString() + "/" + p_type.ToString() + "_" + p_class.ToString() + ".png";
 
-        t_sprite = AssetBundleMngr.GetSprite("manager", path);
-
-        return t_sprite;
+        return AssetBundleMngr.GetSprite("manager", path);
     }
 
     public string GetFurnitureFullName(FurnitureType p_type, FurnitureClass p_class)
