@@ -385,24 +385,24 @@ public class DesignHomeOverlay : BaseBundledOverlay<DesignHomeOverlay> {
     }
 
     public void UpdateInfoButtonCount() {
-        infoButtonCount = PlayerPrefs.GetInt("InfoButtonCount");
+        infoButtonCount = PlayerPrefs.GetInt(Constants.INFO_BUTTON_COUNT);
         infoButtonCount++;
-        PlayerPrefs.SetInt("InfoButtonCount", infoButtonCount);
-        MonoManager<DeltaDNAManager>.Instance.ShowRoomInfoTracker(PlayerPrefs.GetInt("InfoButtonCount"), PlayerPrefs.GetInt("FurnitureButtonCount"), PlayerPrefs.GetInt("ShareButtonCount"));
+        PlayerPrefs.SetInt(Constants.INFO_BUTTON_COUNT, infoButtonCount);
+        MonoManager<DeltaDNAManager>.Instance.ShowRoomInfoTracker(PlayerPrefs.GetInt(Constants.INFO_BUTTON_COUNT), PlayerPrefs.GetInt(Constants.FURNITURE_BUTTON_COUNT), PlayerPrefs.GetInt(Constants.SHARE_BUTTON_COUNT));
     }
 
     public void UpdateFurnitureButtonCount() {
-        furnitureButtonCount = PlayerPrefs.GetInt("FurnitureButtonCount");
+        furnitureButtonCount = PlayerPrefs.GetInt(Constants.FURNITURE_BUTTON_COUNT);
         furnitureButtonCount++;
-        PlayerPrefs.SetInt("FurnitureButtonCount", furnitureButtonCount);
-        MonoManager<DeltaDNAManager>.Instance.ShowRoomInfoTracker(PlayerPrefs.GetInt("InfoButtonCount"), PlayerPrefs.GetInt("FurnitureButtonCount"), PlayerPrefs.GetInt("ShareButtonCount"));
+        PlayerPrefs.SetInt(Constants.FURNITURE_BUTTON_COUNT, furnitureButtonCount);
+        MonoManager<DeltaDNAManager>.Instance.ShowRoomInfoTracker(PlayerPrefs.GetInt(Constants.INFO_BUTTON_COUNT), PlayerPrefs.GetInt(Constants.FURNITURE_BUTTON_COUNT), PlayerPrefs.GetInt(Constants.SHARE_BUTTON_COUNT));
     }
 
     public void UpdateShareButtonCount() {
-        shareButtonCount = PlayerPrefs.GetInt("ShareButtonCount");
+        shareButtonCount = PlayerPrefs.GetInt(Constants.SHARE_BUTTON_COUNT);
         shareButtonCount++;
-        PlayerPrefs.SetInt("ShareButtonCount", shareButtonCount);
-        MonoManager<DeltaDNAManager>.Instance.ShowRoomInfoTracker(PlayerPrefs.GetInt("InfoButtonCount"), PlayerPrefs.GetInt("FurnitureButtonCount"), PlayerPrefs.GetInt("ShareButtonCount"));
+        PlayerPrefs.SetInt(Constants.SHARE_BUTTON_COUNT, shareButtonCount);
+        MonoManager<DeltaDNAManager>.Instance.ShowRoomInfoTracker(PlayerPrefs.GetInt(Constants.INFO_BUTTON_COUNT), PlayerPrefs.GetInt(Constants.FURNITURE_BUTTON_COUNT), PlayerPrefs.GetInt(Constants.SHARE_BUTTON_COUNT));
     }
 
     public void ToggleRoomBackground(bool p_activate) {
