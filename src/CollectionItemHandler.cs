@@ -43,8 +43,9 @@ public class CollectionItemHandler : MonoBehaviour
 		MonoManager<CollectiblesManager>.Instance.ExchangeCollectibles(m_collectibleType, 1, false);
 		MonoManager<DeltaDNAManager>.Instance.CollectionTracking(m_collectibleType.ToString());
 
-		// Loops to 5 regardless of m_items.Length, so m_items must hold at least 5 entries.
-		for(int i = 0; i < 5; i++)
+		// Loops to ITEMS_PER_COLLECTION regardless of m_items.Length, so m_items must hold at least 5
+		// entries.
+		for(int i = 0; i < CollectiblesManager.ITEMS_PER_COLLECTION; i++)
 		{
 			m_items[i].UpdateUI();
 		}
@@ -58,7 +59,7 @@ public class CollectionItemHandler : MonoBehaviour
 
     public void AddCollectibles()
     {
-        for(int i = 0; i < 5; i++)
+        for(int i = 0; i < CollectiblesManager.ITEMS_PER_COLLECTION; i++)
         {
             m_items[i].AddCollectibles();
         }
