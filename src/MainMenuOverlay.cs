@@ -535,14 +535,14 @@ public class MainMenuOverlay : BaseBundledOverlay<MainMenuOverlay>
     {
         m_strProfilePicURL = p_url;
         
-        WWW m_www = new WWW(p_url);
-        yield return m_www;
-        if (string.IsNullOrEmpty(m_www.error) || m_www.texture.width > 10)
+        WWW www = new WWW(p_url);
+        yield return www;
+        if (string.IsNullOrEmpty(www.error) || www.texture.width > 10)
         {
-            if(m_www.texture) 
+            if(www.texture) 
             {
                 var sprite = new Sprite();
-                sprite = Sprite.Create(m_www.texture, new Rect(0, 0, m_www.texture.width, m_www.texture.height), Vector2.zero);
+                sprite = Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height), Vector2.zero);
             }
         }
 
