@@ -23,21 +23,21 @@ public class MinigameItem : MonoBehaviour
     /// <summary>
     /// Shows the prize the player won on this tile.
     /// </summary>
-    public void SetSelected(long m_value)
+    public void SetSelected(long p_value)
     {
         m_button.interactable = false;
         m_selectedText.gameObject.SetActive(true);
-        m_selectedText.text = m_value.ToString();
+        m_selectedText.text = p_value.ToString();
     }
 
     /// <summary>
     /// Shows the prize this tile would have paid, in its own text field, so it can be styled apart
     /// from a won prize.
     /// </summary>
-    public void SetNotSelected(long m_value)
+    public void SetNotSelected(long p_value)
     {
         m_button.interactable = false;
         m_notSelectedText.gameObject.SetActive(true);
-        m_notSelectedText.text = m_value.ToString();
+        m_notSelectedText.text = p_value.ToString();
     }
 }
