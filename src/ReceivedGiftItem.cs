@@ -36,12 +36,12 @@ public class ReceivedGiftItem : MonoBehaviour
 
     private IEnumerator LoadAvatar(string p_url)
     {
-        WWW wWW = new WWW(p_url);
-        yield return wWW;
+        WWW www = new WWW(p_url);
+        yield return www;
         // The sprite is only assigned if the entry is still active when the download finishes.
         if (gameObject.activeInHierarchy)
         {
-            avatarImage.sprite = Sprite.Create(wWW.texture, new Rect(0f, 0f, (float)wWW.texture.width, (float)wWW.texture.height), new Vector2(0.5f, 0.5f));
+            avatarImage.sprite = Sprite.Create(www.texture, new Rect(0f, 0f, www.texture.width, www.texture.height), new Vector2(0.5f, 0.5f));
         }
     }
 
