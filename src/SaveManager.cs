@@ -119,7 +119,7 @@ public class SaveManager
                 // Names come from list order, so "Coin 0" is the first coin in CoinsList at save
                 // time.
                 coinData.CoinName = "Coin " + i.ToString();
-                coinData.CoinType = (int)manager.CoinsList[i].coinType;
+                coinData.CoinType = manager.CoinsList[i].coinType;
                 coinData.PrizeType = (int)manager.CoinsList[i].prizeType;
                 coinData.PrizeSubType = (int)manager.CoinsList[i].prizeSubType;                
 
@@ -146,9 +146,9 @@ public class SaveManager
         if (userData != null)                                                                   // Записываем в файл
         {
 
-            var jsonWriter1 = new JsonDataWriter(new JsonWriterSettings { PrettyPrint = true });
+            var jsonWriter = new JsonDataWriter(new JsonWriterSettings { PrettyPrint = true });
             StringWriter stringWriter = new StringWriter();
-            jsonWriter1.Serialize(stringWriter, userData);
+            jsonWriter.Serialize(stringWriter, userData);
 
             string json = stringWriter.ToString();
 
@@ -164,10 +164,7 @@ public class SaveManager
         get
         {
 
-            string path = string.Empty;
-            path = Application.persistentDataPath + "/PlayerPrefs.txt";
-
-            return path;
+            return Application.persistentDataPath + "/PlayerPrefs.txt";
         }
     }
 
@@ -199,10 +196,6 @@ public class SaveManager
     /// </summary>
     private string SaveTime()                                                                   // Время перехода игры в паузу для расчета оффлайн наград
     {
-        string time = string.Empty;
-        
-        time = DateTime.Now.ToString();
-        
-        return time;
+        return DateTime.Now.ToString();
     }
 }
