@@ -1957,13 +1957,13 @@ public class PlayerDataManager : MonoManager<PlayerDataManager>
 
         if (dict.ContainsKey(CUMULATIVE_PROGRESS_TAG))
         {
-            Dictionary<string, object> l_collectibles = (Dictionary<string, object>)Json.Deserialize(dict[CUMULATIVE_PROGRESS_TAG].ToString());
+            Dictionary<string, object> l_cumulativeProgress = (Dictionary<string, object>)Json.Deserialize(dict[CUMULATIVE_PROGRESS_TAG].ToString());
 
             m_cumulativeProgress = new Dictionary<Themes, int>();
 
-            foreach (KeyValuePair<string, object> player in l_collectibles)
+            foreach (KeyValuePair<string, object> entry in l_cumulativeProgress)
             {
-                m_cumulativeProgress.Add((Themes)Enum.Parse(typeof(Themes), player.Key), int.Parse(player.Value.ToString()));
+                m_cumulativeProgress.Add((Themes)Enum.Parse(typeof(Themes), entry.Key), int.Parse(entry.Value.ToString()));
             }
         }
         else
@@ -1974,11 +1974,11 @@ public class PlayerDataManager : MonoManager<PlayerDataManager>
         if (dict.ContainsKey(CUMULATIVE_REWARD_TAG))
         {
 
-            Dictionary<string, object> l_collectiblesReward = (Dictionary<string, object>)Json.Deserialize(dict[CUMULATIVE_REWARD_TAG].ToString());
+            Dictionary<string, object> l_cumulativeReward = (Dictionary<string, object>)Json.Deserialize(dict[CUMULATIVE_REWARD_TAG].ToString());
             m_cumulativeReward = new Dictionary<Themes, long>();
-            foreach (KeyValuePair<string, object> player in l_collectiblesReward)
+            foreach (KeyValuePair<string, object> entry in l_cumulativeReward)
             {
-                m_cumulativeReward.Add((Themes)Enum.Parse(typeof(Themes), player.Key), long.Parse(player.Value.ToString()));
+                m_cumulativeReward.Add((Themes)Enum.Parse(typeof(Themes), entry.Key), long.Parse(entry.Value.ToString()));
             }
         }
         else
@@ -2018,13 +2018,13 @@ public class PlayerDataManager : MonoManager<PlayerDataManager>
             Dictionary<string, object> l_unlockedMachine = (Dictionary<string, object>)Json.Deserialize(dict[UNLOCK_TAG].ToString());
             m_unlockedMachine = new Dictionary<string, List<int>>();
 
-            foreach (KeyValuePair<string, object> player in l_unlockedMachine)
+            foreach (KeyValuePair<string, object> entry in l_unlockedMachine)
             {
-                Debug.LogErrorFormat("Key : {0}, Value: {1}", player.Key, player.Value.ToString());
-                m_unlockedMachine.Add(player.Key, new List<int>());
-                List<int> temp = m_unlockedMachine[player.Key];
+                Debug.LogErrorFormat("Key : {0}, Value: {1}", entry.Key, entry.Value.ToString());
+                m_unlockedMachine.Add(entry.Key, new List<int>());
+                List<int> temp = m_unlockedMachine[entry.Key];
 
-                foreach (object machine in (player.Value as List<object>))
+                foreach (object machine in (entry.Value as List<object>))
                 {
                     Debug.LogError("Value: " + machine.ToString());
                     temp.Add(int.Parse(machine.ToString()));
@@ -2084,13 +2084,13 @@ public class PlayerDataManager : MonoManager<PlayerDataManager>
 
             m_collectibles = new Dictionary<CollectiblesType, Dictionary<int, int>>();
 
-            foreach (KeyValuePair<string, object> player in l_collectibles)
+            foreach (KeyValuePair<string, object> entry in l_collectibles)
             {
-                CollectiblesType type = (CollectiblesType)Enum.Parse(typeof(CollectiblesType), player.Key);
+                CollectiblesType type = (CollectiblesType)Enum.Parse(typeof(CollectiblesType), entry.Key);
 
                 m_collectibles.Add(type, new Dictionary<int, int>());
 
-                foreach (KeyValuePair<string, object> index in (Dictionary<string, object>)player.Value)
+                foreach (KeyValuePair<string, object> index in (Dictionary<string, object>)entry.Value)
                 {
                     m_collectibles[type].Add(int.Parse(index.Key), int.Parse(index.Value.ToString()));
                 }
@@ -2119,9 +2119,9 @@ public class PlayerDataManager : MonoManager<PlayerDataManager>
 
             m_collectibleCompleted = new Dictionary<CollectiblesType, int>();
 
-            foreach (KeyValuePair<string, object> player in l_collectibleCompleted)
+            foreach (KeyValuePair<string, object> entry in l_collectibleCompleted)
             {
-                m_collectibleCompleted.Add((CollectiblesType)Enum.Parse(typeof(CollectiblesType), player.Key), int.Parse(player.Value.ToString()));
+                m_collectibleCompleted.Add((CollectiblesType)Enum.Parse(typeof(CollectiblesType), entry.Key), int.Parse(entry.Value.ToString()));
             }
         }
         else
@@ -2217,12 +2217,12 @@ public class PlayerDataManager : MonoManager<PlayerDataManager>
             m_furnitureCount = new Dictionary<FurnitureType, Dictionary<FurnitureClass, int>>();
             Dictionary<string, object> l_furnitureCount = (Dictionary<string, object>)Json.Deserialize((dict[DESIGNHOME_FURNITURE_TAG].ToString()));
 
-            foreach (KeyValuePair<string, object> player in l_furnitureCount)
+            foreach (KeyValuePair<string, object> entry in l_furnitureCount)
             {
-                FurnitureType type = (FurnitureType)Enum.Parse(typeof(FurnitureType), player.Key);
+                FurnitureType type = (FurnitureType)Enum.Parse(typeof(FurnitureType), entry.Key);
                 m_furnitureCount.Add(type, new Dictionary<FurnitureClass, int>());
 
-                Dictionary<string, object> types = player.Value as Dictionary<string, object>;
+                Dictionary<string, object> types = entry.Value as Dictionary<string, object>;
 
                 foreach (KeyValuePair<string, object> kvp in types)
                 {
@@ -3996,9 +3996,9 @@ public class PlayerDataManager : MonoManager<PlayerDataManager>
 
     public void ComputeExperience(long p_betValue, string p_log)
     {
-        long p_fExperience = p_betValue / 1000;
+        long l_experience = p_betValue / 1000;
 
-        AddPlayerExp(p_fExperience, p_log);
+        AddPlayerExp(l_experience, p_log);
     }
 
     #endregion
