@@ -227,8 +227,8 @@ public class PotionPumpController : BaseGroupedController<PotionPumpController>
 
         // The y position and digit width come from the last image, which every layout step below
         // keeps in use.
-        float xSize = counterStrip[counterStrip.Count - 1].rectTransform.sizeDelta.x;
-        float ySize = counterStrip[counterStrip.Count - 1].rectTransform.anchoredPosition.y;
+        float width = counterStrip[counterStrip.Count - 1].rectTransform.sizeDelta.x;
+        float y = counterStrip[counterStrip.Count - 1].rectTransform.anchoredPosition.y;
 
         for (int i = 0; i < counterStrip.Count; i++)
         {
@@ -237,15 +237,15 @@ public class PotionPumpController : BaseGroupedController<PotionPumpController>
 
         counterStrip[counterStrip.Count - 1].enabled = true;
         counterStrip[counterStrip.Count - 1].sprite = images[int.Parse(text[text.Length - 1].ToString())];
-        counterStrip[counterStrip.Count - 1].rectTransform.anchoredPosition = new Vector2(0.0f, ySize);
+        counterStrip[counterStrip.Count - 1].rectTransform.anchoredPosition = new Vector2(0.0f, y);
 
         if (text.Length >= 2)
         {
             counterStrip[counterStrip.Count - 2].enabled = true;
             counterStrip[counterStrip.Count - 2].sprite = images[int.Parse(text[text.Length - 2].ToString())];
 
-            counterStrip[counterStrip.Count - 1].rectTransform.anchoredPosition = new Vector2(xSize * 0.5f, ySize);
-            counterStrip[counterStrip.Count - 2].rectTransform.anchoredPosition = new Vector2(-(xSize * 0.5f), ySize);
+            counterStrip[counterStrip.Count - 1].rectTransform.anchoredPosition = new Vector2(width * 0.5f, y);
+            counterStrip[counterStrip.Count - 2].rectTransform.anchoredPosition = new Vector2(-(width * 0.5f), y);
         }
 
         if (text.Length >= 3)
@@ -253,9 +253,9 @@ public class PotionPumpController : BaseGroupedController<PotionPumpController>
             counterStrip[counterStrip.Count - 3].enabled = true;
             counterStrip[counterStrip.Count - 3].sprite = images[int.Parse(text[text.Length - 3].ToString())];
 
-            counterStrip[counterStrip.Count - 1].rectTransform.anchoredPosition = new Vector2(xSize, ySize);
-            counterStrip[counterStrip.Count - 2].rectTransform.anchoredPosition = new Vector2(0.0f, ySize);
-            counterStrip[counterStrip.Count - 3].rectTransform.anchoredPosition = new Vector2(-xSize, ySize);
+            counterStrip[counterStrip.Count - 1].rectTransform.anchoredPosition = new Vector2(width, y);
+            counterStrip[counterStrip.Count - 2].rectTransform.anchoredPosition = new Vector2(0.0f, y);
+            counterStrip[counterStrip.Count - 3].rectTransform.anchoredPosition = new Vector2(-width, y);
         }
 
         if (text.Length == 4)
@@ -264,10 +264,10 @@ public class PotionPumpController : BaseGroupedController<PotionPumpController>
             counterStrip[counterStrip.Count - 4].sprite = images[int.Parse(text[text.Length - 4].ToString())];
 
             // With four digits the centres sit at -1.5, -0.5, 0.5 and 1.5 digit widths.
-            counterStrip[counterStrip.Count - 1].rectTransform.anchoredPosition = new Vector2(xSize + xSize * 0.5f, ySize);
-            counterStrip[counterStrip.Count - 2].rectTransform.anchoredPosition = new Vector2(xSize * 0.5f, ySize);
-            counterStrip[counterStrip.Count - 3].rectTransform.anchoredPosition = new Vector2(-(xSize * 0.5f), ySize);
-            counterStrip[counterStrip.Count - 4].rectTransform.anchoredPosition = new Vector2(-(xSize + xSize * 0.5f), ySize);
+            counterStrip[counterStrip.Count - 1].rectTransform.anchoredPosition = new Vector2(width + width * 0.5f, y);
+            counterStrip[counterStrip.Count - 2].rectTransform.anchoredPosition = new Vector2(width * 0.5f, y);
+            counterStrip[counterStrip.Count - 3].rectTransform.anchoredPosition = new Vector2(-(width * 0.5f), y);
+            counterStrip[counterStrip.Count - 4].rectTransform.anchoredPosition = new Vector2(-(width + width * 0.5f), y);
         }
     }
 }
