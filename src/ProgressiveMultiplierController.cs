@@ -49,59 +49,59 @@ public class ProgressiveMultiplierController : MonoManager<ProgressiveMultiplier
     {
         // These are prize codes, not amounts; OnObjectSelected maps each code to its amount. Codes
         // are removed once dealt, so a row never gets more copies of a code than this list holds.
-        List<string> prize1Values = new List<string>()
+        List<string> prizeCodes = new List<string>()
         {
             "-1","1","1","2","3","4","5"
         };
         foreach (Transform item in m_PlayingField[0])
         {
-            int rand = Random.Range(0, prize1Values.Count);
-            item.GetComponent<MinigamePrizes>().SetGamePrize(prize1Values[rand]);
-            prize1Values.RemoveAt(rand);
-            prize1Values.TrimExcess();
+            int rand = Random.Range(0, prizeCodes.Count);
+            item.GetComponent<MinigamePrizes>().SetGamePrize(prizeCodes[rand]);
+            prizeCodes.RemoveAt(rand);
+            prizeCodes.TrimExcess();
         }
 
-        prize1Values.Clear();
+        prizeCodes.Clear();
 
 
-        prize1Values = new List<string>()
+        prizeCodes = new List<string>()
         {
             "-1","6","6","7","0","0","0"
         };
 
         foreach (Transform item in m_PlayingField[1])
         {
-            int rand = Random.Range(0, prize1Values.Count);
-            item.GetComponent<MinigamePrizes>().SetGamePrize(prize1Values[rand]);
-            prize1Values.RemoveAt(rand);
-            prize1Values.TrimExcess();
+            int rand = Random.Range(0, prizeCodes.Count);
+            item.GetComponent<MinigamePrizes>().SetGamePrize(prizeCodes[rand]);
+            prizeCodes.RemoveAt(rand);
+            prizeCodes.TrimExcess();
         }
 
-        prize1Values.Clear();
+        prizeCodes.Clear();
 
-        prize1Values = new List<string>()
+        prizeCodes = new List<string>()
         {
             "-1","8","8","0","0","0","0"
         };
         foreach (Transform item in m_PlayingField[2])
         {
-            int rand = Random.Range(0, prize1Values.Count);
-            item.GetComponent<MinigamePrizes>().SetGamePrize(prize1Values[rand]);
-            prize1Values.RemoveAt(rand);
-            prize1Values.TrimExcess();
+            int rand = Random.Range(0, prizeCodes.Count);
+            item.GetComponent<MinigamePrizes>().SetGamePrize(prizeCodes[rand]);
+            prizeCodes.RemoveAt(rand);
+            prizeCodes.TrimExcess();
         }
-        prize1Values.Clear();
+        prizeCodes.Clear();
 
-        prize1Values = new List<string>()
+        prizeCodes = new List<string>()
         {
             "9","0","0","0","0","0","0"
         };
         foreach (Transform item in m_PlayingField[3])
         {
-            int rand = Random.Range(0, prize1Values.Count);
-            item.GetComponent<MinigamePrizes>().SetGamePrize(prize1Values[rand]);
-            prize1Values.RemoveAt(rand);
-            prize1Values.TrimExcess();
+            int rand = Random.Range(0, prizeCodes.Count);
+            item.GetComponent<MinigamePrizes>().SetGamePrize(prizeCodes[rand]);
+            prizeCodes.RemoveAt(rand);
+            prizeCodes.TrimExcess();
         }
 
     }
