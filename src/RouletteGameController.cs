@@ -285,7 +285,6 @@ public class RouletteGameController : BaseBundledOverlay<RouletteGameController>
 		RouletteHUD.Instance.DisplayResult((int)m_spinValue, m_winAmount);
 		AnnounceResult((int)m_spinValue);
 
-		ulong totalBet = RouletteHUD.Instance.TotalBet;
 		RouletteHUD.Instance.AddHistory ((int)m_spinValue);
 		
 		PreReset();
@@ -314,8 +313,8 @@ public class RouletteGameController : BaseBundledOverlay<RouletteGameController>
         int numberOfOverlappingBets = 0;
 
 		foreach(Transform betPoint in m_betPoints){
-			RouletteBetPoint temp = betPoint.GetComponent<RouletteBetPoint>();
-			if(temp == null || !temp.HasChild()){
+			RouletteBetPoint spot = betPoint.GetComponent<RouletteBetPoint>();
+			if(spot == null || !spot.HasChild()){
 				continue;
 			} else {
 				RouletteHUD.Instance.ChangeTextRebet();
@@ -326,19 +325,19 @@ public class RouletteGameController : BaseBundledOverlay<RouletteGameController>
 
 				// Spots covering up to 6 numbers are logged as type-first-last. Wider spots are
 				// logged by type alone.
-				if (temp.m_betNumbers.Count <= 6) {
-					RouletteHUD.Instance.betTypes += temp.betTypeTrack.ToString () + "-";
-					RouletteHUD.Instance.betTypes += temp.m_betNumbers [0].ToString () + "-";
-					RouletteHUD.Instance.betTypes += temp.m_betNumbers [temp.m_betNumbers.Count - 1].ToString () + ",";
+				if (spot.m_betNumbers.Count <= 6) {
+					RouletteHUD.Instance.betTypes += spot.betTypeTrack.ToString () + "-";
+					RouletteHUD.Instance.betTypes += spot.m_betNumbers [0].ToString () + "-";
+					RouletteHUD.Instance.betTypes += spot.m_betNumbers [spot.m_betNumbers.Count - 1].ToString () + ",";
 				} else {
-					RouletteHUD.Instance.betTypes += temp.betTypeTrack.ToString () + ",";
+					RouletteHUD.Instance.betTypes += spot.betTypeTrack.ToString () + ",";
 				}
 
-                if (temp.m_rateType == RouletteBetPoint.RateType.RATE_TYPE_REDBLACK)
+                if (spot.m_rateType == RouletteBetPoint.RateType.RATE_TYPE_REDBLACK)
                 {
                     // The red/black spot that covers 1, a red number, triggers challenge 1, and
                     // the other spot triggers challenge 2.
-                    if (temp.m_betNumbers.Contains(1))
+                    if (spot.m_betNumbers.Contains(1))
                     {
 						NonMonoManager<DailyChallengesManager>.Instance.TriggerChallenge (ChallengeGameMode.Roulette, 1, 1, true);
                     }
@@ -347,14 +346,14 @@ public class RouletteGameController : BaseBundledOverlay<RouletteGameController>
 						NonMonoManager<DailyChallengesManager>.Instance.TriggerChallenge (ChallengeGameMode.Roulette, 2, 1, true);
                     }
                 }
-				if (!temp.m_betNumbers.Contains(p_value))
+				if (!spot.m_betNumbers.Contains(p_value))
 					continue;
 
-				ResolveHighestRateType(temp.m_rateType);
+				ResolveHighestRateType(spot.m_rateType);
 				// The stake comes back on top of the rate. With a chip value of 100 at rate 35 the
 				// spot returns 3600.
-				m_score += temp.ChipValue*(ulong)temp.Rate + temp.ChipValue;
-				tempBet += temp.ChipValue;
+				m_score += spot.ChipValue*spot.Rate + spot.ChipValue;
+				tempBet += spot.ChipValue;
                 numberOfOverlappingBets++;
 
 			}
@@ -439,12 +438,12 @@ public class RouletteGameController : BaseBundledOverlay<RouletteGameController>
 	{
 		DisableHighlight();
 		if(m_targetChipParent != null) {
-			RouletteBetPoint characteristic = m_targetChipParent.GetComponent<RouletteBetPoint>();
-			for(int i = 0; i < characteristic.m_betNumbers.Count; i++)
+			RouletteBetPoint betPoint = m_targetChipParent.GetComponent<RouletteBetPoint>();
+			for(int i = 0; i < betPoint.m_betNumbers.Count; i++)
 			{
 				// m_highlight is indexed by bet number, so it needs an entry for each number from
 				// 0 to 37.
-				m_highlight[characteristic.m_betNumbers[i]].SetActive(true);
+				m_highlight[betPoint.m_betNumbers[i]].SetActive(true);
 			}
 		}
 	}
@@ -611,11 +610,11 @@ public class RouletteGameController : BaseBundledOverlay<RouletteGameController>
 		// The integer overload excludes its upper bound, so the index is 0 to 37.
 		m_indexOnRoulette = Random.Range(0, 38);
 		m_spinValue = m_rouletteValue[m_indexOnRoulette];
-		float SPIN_VALUE_CALCULATION = 5f;
+		float wheelAngle = 5f;
 		m_spinWheel.localRotation = Quaternion.identity;
 		// 9.473684 is 360/38, one slot's angle. For example, index 19 turns the wheel 180 degrees.
-		SPIN_VALUE_CALCULATION = 9.473684f * m_indexOnRoulette;
-		m_spinWheel.localRotation = Quaternion.Euler(0,0,SPIN_VALUE_CALCULATION);
+		wheelAngle = 9.473684f * m_indexOnRoulette;
+		m_spinWheel.localRotation = Quaternion.Euler(0,0,wheelAngle);
 	}
 
 	public void EndOfPan()
