@@ -315,7 +315,6 @@ public class SlotsGameController : MonoManager<SlotsGameController>
             float s1y = m_BG.sprite.bounds.size.y;
             float w1 = Camera.main.orthographicSize * 2.05f;
             float s1 = w1 / s1y;
-            float s1x = Camera.main.orthographicSize * Camera.main.aspect * 2.8f / m_BG.sprite.bounds.size.x;
             float ws1 = 1.334635f;
             // The first and last children and child 10 are left alone. Children 5 to 9 are spread
             // around child 7: (i - 7) gives -2..2 steps of 1.77 units.
@@ -344,7 +343,6 @@ public class SlotsGameController : MonoManager<SlotsGameController>
             float s1y = m_BG.sprite.bounds.size.y;
             float w1 = Camera.main.orthographicSize * 1.95f;
             float s1 = w1 / s1y;
-            float s1x = Camera.main.orthographicSize * Camera.main.aspect * 2.8f / m_BG.sprite.bounds.size.x;
 
             float ws1 = 1.269531f;
 
@@ -371,11 +369,11 @@ public class SlotsGameController : MonoManager<SlotsGameController>
             // out. Close puts the size back to 5.
             if (Camera.main.aspect < 1.35)
             {
-                if ((Themes)Profile.GetTheme() == Themes.WildWest || (Themes)Profile.GetTheme() == Themes.SugarLand)
+                if (Profile.GetTheme() == Themes.WildWest || Profile.GetTheme() == Themes.SugarLand)
                 {
                     Camera.main.orthographicSize = 5.25f;
                 }
-                else if ((Themes)Profile.GetTheme() == Themes.Camping)
+                else if (Profile.GetTheme() == Themes.Camping)
                 {
                     Camera.main.orthographicSize = 5.6f;
                 }
@@ -776,31 +774,31 @@ public class SlotsGameController : MonoManager<SlotsGameController>
 				BaseCanvas<SlotsHUD>.Instance.AnimateDiamond();
 			}
             {
-                float dropRate = UnityEngine.Random.Range(0f, 1f);
+                float dropRoll = UnityEngine.Random.Range(0f, 1f);
                 int flip = UnityEngine.Random.Range(0, 2);
-                float modifier = 0f;
+                float dropChance = 0f;
 
                 switch (Profile.GetBetCategory())
                 {
                     case 0:
-                        modifier = ((float)(BaseCanvas<SlotsHUD>.Instance.TotalBet / SlotsConstants.SLOTS_BET_VALUES[0, SlotsConstants.SLOTS_BET_VALUES.GetLength(1) - 1]) * 0.05f);
+                        dropChance = ((float)(BaseCanvas<SlotsHUD>.Instance.TotalBet / SlotsConstants.SLOTS_BET_VALUES[0, SlotsConstants.SLOTS_BET_VALUES.GetLength(1) - 1]) * 0.05f);
                         break;
 
                     case 1:
-						modifier = ((float)(BaseCanvas<SlotsHUD>.Instance.TotalBet / SlotsConstants.SLOTS_BET_VALUES[1, SlotsConstants.SLOTS_BET_VALUES.GetLength(1) - 1]) * 0.075f);
+						dropChance = ((float)(BaseCanvas<SlotsHUD>.Instance.TotalBet / SlotsConstants.SLOTS_BET_VALUES[1, SlotsConstants.SLOTS_BET_VALUES.GetLength(1) - 1]) * 0.075f);
                         break;
 
                     case 2:
-						modifier = ((float)(BaseCanvas<SlotsHUD>.Instance.TotalBet / SlotsConstants.SLOTS_BET_VALUES[2, SlotsConstants.SLOTS_BET_VALUES.GetLength(1) - 1]) * 0.1f);
+						dropChance = ((float)(BaseCanvas<SlotsHUD>.Instance.TotalBet / SlotsConstants.SLOTS_BET_VALUES[2, SlotsConstants.SLOTS_BET_VALUES.GetLength(1) - 1]) * 0.1f);
                         break;
                 }
 
                 // Drop chance grows with bet size relative to the tier, then is scaled by the
                 // booster and event multipliers together.
-                modifier *= NonMonoManager<BoosterManager>.Instance.dropMultiplier + RemoteSettingsManager.EventDropMultiplier;
+                dropChance *= NonMonoManager<BoosterManager>.Instance.dropMultiplier + RemoteSettingsManager.EventDropMultiplier;
 
-                Debug.LogError("Checker DropRate = " + modifier);
-                if (dropRate <= modifier)
+                Debug.LogError("Checker DropRate = " + dropChance);
+                if (dropRoll <= dropChance)
                 {
                     // A coin flip chooses furniture or a collectible. Players below level 5 draw
                     // furniture class from the Rig pool.
@@ -898,7 +896,7 @@ public class SlotsGameController : MonoManager<SlotsGameController>
     IEnumerator SpinWheelSequence()
     {
         resultCells = new int[5];
-        bool prevSpin = m_isAutoSpin;
+        bool wasAutoSpin = m_isAutoSpin;
         m_isAutoSpin = false;
 
         // Auto-spin stays on while queued auto spins or free spins remain. Music is restarted only
@@ -906,14 +904,14 @@ public class SlotsGameController : MonoManager<SlotsGameController>
         if (BaseCanvas<SlotsHUD>.Instance.AutoSpinCount + m_freeSpinCounter > 0)
         {
             m_isAutoSpin = true;
-            if (!prevSpin)
+            if (!wasAutoSpin)
             {
                 ResumeMusic();
             }
         }
         else
         {
-            if(prevSpin && !m_isAutoSpin)
+            if(wasAutoSpin && !m_isAutoSpin)
             {
                 ResumeMusic();
             }
@@ -1615,7 +1613,6 @@ public class SlotsGameController : MonoManager<SlotsGameController>
                 }
                 else
                 {
-                    int payoutIndex = System.Array.IndexOf(payout, w1Results[SlotsConstants.LinePatterns[i, 0]]);
                     long prize = m_dataHolder.m_payoutTable.GetPayout(m_spinWheel1.ReelWheel.m_cells[(SlotsConstants.LinePatterns[i, 0] + 2)].Symbol).Payout5 * currentMultiplier[4];
                     
                     if (prize > 0)
@@ -1644,7 +1641,6 @@ public class SlotsGameController : MonoManager<SlotsGameController>
                         // The symbol's ToString name must parse back into SlotSymbol. Renaming an
                         // enum member breaks this lookup.
                         SlotSymbol currentSymbol = (SlotSymbol)System.Enum.Parse(typeof(SlotSymbol), rowString);
-                        int payoutIndex = System.Array.IndexOf(payout, rowString);
                         long prize = m_dataHolder.m_payoutTable.GetPayout(currentSymbol).Payout5 * currentMultiplier[4];
                        
                         if(prize > 0)
@@ -1677,7 +1673,6 @@ public class SlotsGameController : MonoManager<SlotsGameController>
                     m_isPuro = true;
                     Debug.LogError("m_isPuro: " + m_isPuro + " ");
                     m_rewardSounds.Add(SlotReward.FourLines);
-                    int payoutIndex = System.Array.IndexOf(payout, w1Results[SlotsConstants.LinePatterns[i, 0]]);
                     long prize = m_dataHolder.m_payoutTable.GetPayout(m_spinWheel1.ReelWheel.m_cells[(SlotsConstants.LinePatterns[i, 0] + 2)].Symbol).Payout4 * currentMultiplier[3];
                     
                     if(prize > 0)
@@ -1703,7 +1698,6 @@ public class SlotsGameController : MonoManager<SlotsGameController>
                         if (rowString != "Wild")
                         {
                             SlotSymbol currentSymbol = (SlotSymbol)System.Enum.Parse(typeof(SlotSymbol), rowString);
-                            int payoutIndex = System.Array.IndexOf(payout, rowString);
                             long prize = m_dataHolder.m_payoutTable.GetPayout(currentSymbol).Payout4 * currentMultiplier[3];
                            
                             if(prize > 0)
@@ -1740,7 +1734,6 @@ public class SlotsGameController : MonoManager<SlotsGameController>
 
                         m_rewardSounds.Add(SlotReward.Regular);
 
-                        int payoutIndex = System.Array.IndexOf(payout, w1Results[SlotsConstants.LinePatterns[i, 0]]);
                         long prize = m_dataHolder.m_payoutTable.GetPayout(m_spinWheel1.ReelWheel.m_cells[(SlotsConstants.LinePatterns[i, 0] + 2)].Symbol).Payout3 * currentMultiplier[2];
                        
                         if(prize > 0)
@@ -1769,7 +1762,6 @@ public class SlotsGameController : MonoManager<SlotsGameController>
                             if (rowString != "Wild")
                             {
                                 SlotSymbol currentSymbol = (SlotSymbol)System.Enum.Parse(typeof(SlotSymbol), rowString);
-                                int payoutIndex = System.Array.IndexOf(payout, rowString);
                                 long prize = m_dataHolder.m_payoutTable.GetPayout(currentSymbol).Payout3 * currentMultiplier[2];
                                
                                 if(prize > 0)
@@ -1801,7 +1793,6 @@ public class SlotsGameController : MonoManager<SlotsGameController>
                             m_rewardSounds.Add(SlotReward.Regular);
 
                             //2 in a row
-                            int payoutIndex = System.Array.IndexOf(payout, w1Results[SlotsConstants.LinePatterns[i, 0]]);
                             long prize = m_dataHolder.m_payoutTable.GetPayout(m_spinWheel1.ReelWheel.m_cells[(SlotsConstants.LinePatterns[i, 0] + 2)].Symbol).Payout2 * currentMultiplier[1];
                            
                             if(prize > 0)
@@ -1827,7 +1818,6 @@ public class SlotsGameController : MonoManager<SlotsGameController>
                                 if (rowString != "Wild")
                                 {
                                     SlotSymbol currentSymbol = (SlotSymbol)System.Enum.Parse(typeof(SlotSymbol), rowString);
-                                    int payoutIndex = System.Array.IndexOf(payout, rowString);
                                     long prize = m_dataHolder.m_payoutTable.GetPayout(currentSymbol).Payout2 * currentMultiplier[1];
                                     
                                     if(prize > 0)
@@ -2532,108 +2522,108 @@ public class SlotsGameController : MonoManager<SlotsGameController>
 
     public void ResumeMusic()
     {
-        string w = string.Empty;
+        string trackName = string.Empty;
         // Auto and free play use the "auto" version of the theme track. Fall assigns the name
         // directly, so it never has that prefix.
         if (BaseCanvas<SlotsHUD>.Instance.AutoSpinCount + m_freeSpinCounter > 0)
         {
-            w += "auto";
+            trackName += "auto";
         }
         switch (Profile.GetTheme())
         {
             case Themes.WitchForest:
-                w += "WitchForestBGM";
+                trackName += "WitchForestBGM";
                 break;
             case Themes.WildWest:
-                w += "WildWestBGM";
+                trackName += "WildWestBGM";
                 break;
             case Themes.BeachParty:
-                w += "BeachPartyBGM";
+                trackName += "BeachPartyBGM";
                 break;
             case Themes.TreasuresEgypt:
-                w += "TreasuresEgyptBGM";
+                trackName += "TreasuresEgyptBGM";
                 break;
             case Themes.KnightSaga:
-                w += "KnightSagaBGM";
+                trackName += "KnightSagaBGM";
                 break;
             case Themes.PirateQuest:
-                w += "PirateQuestBGM";
+                trackName += "PirateQuestBGM";
                 break;
             case Themes.JewelRush:
-                w += "JewelRushBGM";
+                trackName += "JewelRushBGM";
                 break;
             case Themes.PocketHeroes:
-                w += "PocketHeroesBGM";
+                trackName += "PocketHeroesBGM";
                 break;
             case Themes.SushiRoll:
-                w += "SushiRollBGM";
+                trackName += "SushiRollBGM";
                 break;
             case Themes.SugarLand:
-                w += "SugarLandBGM";
+                trackName += "SugarLandBGM";
                 break;
             case Themes.Fairy:
-                w += "FairyMagicBGM";
+                trackName += "FairyMagicBGM";
                 break;
             case Themes.Viking:
-                w += "VikingWarBGM";
+                trackName += "VikingWarBGM";
                 break;
             case Themes.Clash:
-                w += "RoyalClashBGM";
+                trackName += "RoyalClashBGM";
                 break;
             case Themes.Detective:
-                w += "InspectorWildBGM";
+                trackName += "InspectorWildBGM";
                 break;
             case Themes.Ocean:
-                w += "OceanFunBGM";
+                trackName += "OceanFunBGM";
                 break;
             case Themes.Wolf:
-                w += "RedHoodBGM";
+                trackName += "RedHoodBGM";
                 break;
             case Themes.Easter:
-                w += "EasterBGM";
+                trackName += "EasterBGM";
                 break;
             case Themes.CincoMayo:
-                w += "CincoMayoBGM";
+                trackName += "CincoMayoBGM";
                 break;
             case Themes.Golf:
-                w += "GolfBGM";
+                trackName += "GolfBGM";
                 break;
             case Themes.Halloween:
-                w += "HalloweenBGM";
+                trackName += "HalloweenBGM";
                 break;
             case Themes.Football:
-                w += "FootballBGM";
+                trackName += "FootballBGM";
                 break;
             case Themes.Thanksgiving:
-                w += "ThanksgivingBGM";
+                trackName += "ThanksgivingBGM";
                 break;
             case Themes.Winter:
-                w += "WinterBGM";
+                trackName += "WinterBGM";
                 break;
             case Themes.Spring:
-                w += "SpringBGM";
+                trackName += "SpringBGM";
                 break;
             case Themes.Summer:
-                w += "SummerBGM";
+                trackName += "SummerBGM";
                 break;
             case Themes.Fall:
-                w = "FallBGM";
+                trackName = "FallBGM";
                 break;
             case Themes.Camping:
-                w += "CampingBGM";
+                trackName += "CampingBGM";
                 break;
 			case Themes.Dinosaur:
-                w += "DinosaurBGM";
+                trackName += "DinosaurBGM";
                 break;
 
             default:
-                w += "EasterBGM";
+                trackName += "EasterBGM";
                 break;
         }
 
-        Debug.LogError(w);
+        Debug.LogError(trackName);
         MonoManager<AudioManager>.Instance.StopMusic();
-        MonoManager<AudioManager>.Instance.PlayMusic(w, true);
+        MonoManager<AudioManager>.Instance.PlayMusic(trackName, true);
     }
 
     public void ShowLine(int p_index)
@@ -2680,9 +2670,9 @@ public class SlotsGameController : MonoManager<SlotsGameController>
         m_freeSpinCounter += p_val;
         BaseCanvas<SlotsHUD>.Instance.UpdateFreeSpinLabel(m_freeSpinCounter);
 
-        Dictionary<string, string> d = new Dictionary<string, string>();
-        d.Add("Counter", p_val.ToString());
-        AppsFlyer.trackRichEvent("Free Spin Trigger", d);
+        Dictionary<string, string> eventValue = new Dictionary<string, string>();
+        eventValue.Add("Counter", p_val.ToString());
+        AppsFlyer.trackRichEvent("Free Spin Trigger", eventValue);
     }
 
     /// <summary>
@@ -3099,95 +3089,95 @@ public class SlotsGameController : MonoManager<SlotsGameController>
         if (BaseCanvas<TutorialOverlay>.Exist() && BaseCanvas<TutorialOverlay>.Instance.m_isOnTutorial)
             return;
 
-        string voiceChecker = string.Empty;
+        string voiceClip = string.Empty;
 
         switch (Profile.GetTheme())
         {
             case Themes.BeachParty:
-                voiceChecker = "BeachParty";
+                voiceClip = "BeachParty";
                 break;
 
             case Themes.Clash:
-                voiceChecker = "RoyalClash";
+                voiceClip = "RoyalClash";
                 break;
 
             case Themes.Detective:
-                voiceChecker = "Inspector";
+                voiceClip = "Inspector";
                 break;
 
             case Themes.Fairy:
-                voiceChecker = "Fairy";
+                voiceClip = "Fairy";
                 break;
 
             case Themes.JewelRush:
-                voiceChecker = "Jewel";
+                voiceClip = "Jewel";
                 break;
 
             case Themes.KnightSaga:
-                voiceChecker = "KnightSaga";
+                voiceClip = "KnightSaga";
                 break;
 
             case Themes.Ocean:
-                voiceChecker = "OceanFun";
+                voiceClip = "OceanFun";
                 break;
 
             case Themes.PirateQuest:
-                voiceChecker = "PirateQuest";
+                voiceClip = "PirateQuest";
                 break;
 
             case Themes.PocketHeroes:
-                voiceChecker = "PocketHeroes2";
+                voiceClip = "PocketHeroes2";
                 break;
 
             case Themes.SugarLand:
-                voiceChecker = "SugarLand";
+                voiceClip = "SugarLand";
                 break;
 
             case Themes.SushiRoll:
-                voiceChecker = "SushiRoll";
+                voiceClip = "SushiRoll";
                 break;
 
             case Themes.TreasuresEgypt:
-                voiceChecker = "TreasuresEgypt";
+                voiceClip = "TreasuresEgypt";
                 break;
 
             case Themes.Viking:
-                voiceChecker = "Viking";
+                voiceClip = "Viking";
                 break;
 
             case Themes.WildWest:
-                voiceChecker = "WildWest";
+                voiceClip = "WildWest";
                 break;
 
             case Themes.WitchForest:
-                voiceChecker = "WitchForest";
+                voiceClip = "WitchForest";
                 break;
 
             case Themes.Wolf:
-                voiceChecker = "BigBadWolf";
+                voiceClip = "BigBadWolf";
                 break;
 
             case Themes.Easter:
-                voiceChecker = "Easter";
+                voiceClip = "Easter";
                 break;
 
             case Themes.Spring:
-                voiceChecker = "Spring";
+                voiceClip = "Spring";
                 break;
 
             case Themes.Summer:
-                voiceChecker = "Summer";
+                voiceClip = "Summer";
                 break;
 
             case Themes.Winter:
-                voiceChecker = "Winter";
+                voiceClip = "Winter";
                 break;
 
         }
 
-        if(voiceChecker != string.Empty)
+        if(voiceClip != string.Empty)
         {
-            MonoManager<AudioManager>.Instance.PlaySound(voiceChecker, false);
+            MonoManager<AudioManager>.Instance.PlaySound(voiceClip, false);
         }
     }
 
