@@ -173,7 +173,7 @@ public class SlotsWheelSpin: MonoBehaviour
 	/// Fills the three visible rows (cells 2 to 4) of this reel from its symbol strip and rebuilds
 	/// the bonus, scatter, wild and cumulative state from scratch. The parameter is not read.
 	/// </summary>
-	public void RandomizeSymbols(bool m_isFreeSpin = false)
+	public void RandomizeSymbols(bool p_isFreeSpin = false)
 	{
 		m_cumulativeCount = 0;
 		int totalCells = ReelWheel.m_cells.Length;
@@ -499,10 +499,10 @@ public class SlotsWheelSpin: MonoBehaviour
 	/// </summary>
 	public void Spin(bool p_autoSpin = false, bool p_respin = false, int p_respinCount = 0)
 	{
-		float m_passedSpeed = m_speed;
+		float passedSpeed = m_speed;
 		if (p_autoSpin)
 		{
-			m_passedSpeed = m_speed * 1.3f;
+			passedSpeed = m_speed * 1.3f;
 		}
 
 		iTween.ValueTo(this.gameObject, iTween.Hash("delay", m_readyTime, "from", m_blurDistance, "to", 0, "time", 0.8f * (p_respinCount + 1), "onupdate", "BlurEffect"));
@@ -528,7 +528,7 @@ public class SlotsWheelSpin: MonoBehaviour
 				this.gameObject,
 				iTween.Hash("delay", m_readyTime,
 									"x", m_startPosition.x, "y", m_stopBounceDistance,
-									"speed", m_passedSpeed,
+									"speed", passedSpeed,
 									"oncomplete", "CompleteSpinning",
 									"easetype", iTween.EaseType.linear,
 									"islocal", true
@@ -577,10 +577,10 @@ public class SlotsWheelSpin: MonoBehaviour
 	private IEnumerator Respin()
 	{
 		this.transform.localPosition = new Vector2(m_startPosition.x, m_startPosition.y + m_stopBounceDistance - 0.2f);
-		float m_passedSpeed = m_speed * 1.5f;
+		float passedSpeed = m_speed * 1.5f;
 		iTween.MoveTo(this.gameObject,
 					iTween.Hash("x", m_startPosition.x, "y", m_stopBounceDistance,
-						"speed", m_passedSpeed,
+						"speed", passedSpeed,
 						"oncomplete", "CompleteSpinning",
 						"easetype", iTween.EaseType.linear,
 						"islocal", true
