@@ -34,12 +34,12 @@ public class TavernBrawlController : BaseLifeLimitedController<TavernBrawlContro
         base.ResetValues(bonusCount);
         // Every item is made tappable again and returned to its full-colour idle state with no
         // digits shown.
-        for (int itemGenerations = 0; itemGenerations < items.Count; itemGenerations++)
+        for (int i = 0; i < items.Count; i++)
         {
-            items[itemGenerations].ToggleImageTexts(flag: false , length: 0);
-            items[itemGenerations].ToggleButtonInteractable(flag: true);
-            items[itemGenerations].ToggleSprite(flag: true);
-            items[itemGenerations].animator.Play("Idle");
+            items[i].ToggleImageTexts(flag: false , length: 0);
+            items[i].ToggleButtonInteractable(flag: true);
+            items[i].ToggleSprite(flag: true);
+            items[i].animator.Play("Idle");
         }
         // Both displays are refreshed from the values the base reset has just set.
         SetTotalImageToText(endMultiplier.ToString());
