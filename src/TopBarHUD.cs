@@ -466,7 +466,7 @@ public class TopBarHUD : BaseOverlay<TopBarHUD>
             {
                 BaseCanvas<RateOverlay>.Instance.Close();
             }
-			else if((int) Profile.GetGameMode() != (int) GameMode.Standby)
+			else if(Profile.GetGameMode() != GameMode.Standby)
 			{
                 if(m_backButton.interactable)
 				{
@@ -1073,7 +1073,7 @@ public class TopBarHUD : BaseOverlay<TopBarHUD>
 
 		// The main menu is reopened only when it isn't already active and the player is outside
 		// the lobby.
-		if((int) Profile.GetGameMode() != (int) GameMode.Standby && !BaseBundledOverlay<MainMenuOverlay>.Instance.gameObject.activeSelf)
+		if(Profile.GetGameMode() != GameMode.Standby && !BaseBundledOverlay<MainMenuOverlay>.Instance.gameObject.activeSelf)
 		{
 			BaseBundledOverlay<MainMenuOverlay>.Instance.Open();
 			NewMainMenu.instance.GoToMainLobby();
@@ -1612,7 +1612,7 @@ public class TopBarHUD : BaseOverlay<TopBarHUD>
 
 		if(www.error == null)
 		{
-			Sprite sprite = new Sprite();
+			Sprite sprite;
 			sprite = Sprite.Create(www.texture, new Rect(0,0,www.texture.width,www.texture.height),Vector2.zero);
 			m_avatarImage.sprite = sprite;
 		}
@@ -1912,18 +1912,18 @@ public class TopBarHUD : BaseOverlay<TopBarHUD>
 				Debug.LogWarning("Gab Start: ");
                 string url = _ret.Get<string>("url");
                 string redirect = _ret.Get<string>("redirection");
-                RedirectionNews m_news = new RedirectionNews();
-                m_news.name = redirect;
-                m_news.imageURL = url;
+                RedirectionNews newsItem = new RedirectionNews();
+                newsItem.name = redirect;
+                newsItem.imageURL = url;
                 if (url.Contains("News_EnjoytheGame"))
                 {
-                    m_news.imageURL = url.Replace("News_EnjoytheGame", "GC_News_EnjoytheGame");
+                    newsItem.imageURL = url.Replace("News_EnjoytheGame", "GC_News_EnjoytheGame");
                 }
                 if (url.Contains("News_RateUs"))
                 {
-                    m_news.imageURL = url.Replace("News_RateUs", "GC_News_RateUs");
+                    newsItem.imageURL = url.Replace("News_RateUs", "GC_News_RateUs");
                 }
-                news.Add(m_news);
+                news.Add(newsItem);
             }
 
 			StartCoroutine(NewsIMage());
@@ -2077,8 +2077,8 @@ public class TopBarHUD : BaseOverlay<TopBarHUD>
         {
             foreach (FalconCallbackReturn _ret in p_ret.GetItems())
             {
-                string _isRead = _ret.Get<string>("status");
-                if (_isRead != "read")
+                string status = _ret.Get<string>("status");
+                if (status != "read")
                 {
                     // unread is a field that is never reset here, so each call adds to the count
                     // from earlier calls.
@@ -2177,8 +2177,8 @@ public class TopBarHUD : BaseOverlay<TopBarHUD>
                 int counter = 0;
                 foreach (FalconCallbackReturn _ret in p_ret.GetItems())
 				{
-					string _isRead = _ret.Get<string>("status");
-					if(_isRead != "read")
+					string status = _ret.Get<string>("status");
+					if(status != "read")
 					{
 						counter+=1;
 					}
