@@ -135,14 +135,14 @@ public class TournamentRankingHolder : MonoBehaviour
 
     private IEnumerator LoadImageCoroutine(string url)
     {
-        WWW _WWW = new WWW(url);
+        WWW www = new WWW(url);
 
-        yield return _WWW;
+        yield return www;
 
-        if (_WWW.error == null)
+        if (www.error == null)
         {
-            Sprite _sprite = new Sprite();
-            _sprite = Sprite.Create(_WWW.texture, new Rect(0, 0, _WWW.texture.width, _WWW.texture.height), Vector2.zero);
+            Sprite _sprite;
+            _sprite = Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height), Vector2.zero);
 
             if (PlayerDataManager.Instance.PlayerTournamentRanking.Count < 9)
             {
@@ -638,13 +638,13 @@ public class TournamentRankingHolder : MonoBehaviour
         // Reset first so a failed download shows the default picture rather than the previous
         // row's image.
         m_avatarSprite.sprite = defaultAvatar;
-        WWW _WWW = new WWW(url);
-        yield return _WWW;
+        WWW www = new WWW(url);
+        yield return www;
 
-        if (_WWW.error == null)
+        if (www.error == null)
         {
-            Sprite _sprite = new Sprite();
-            _sprite = Sprite.Create(_WWW.texture, new Rect(0, 0, _WWW.texture.width, _WWW.texture.height), Vector2.zero);
+            Sprite _sprite;
+            _sprite = Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height), Vector2.zero);
             m_avatarSprite.sprite = _sprite;
         }
 
