@@ -434,8 +434,7 @@ public class WelcomeOverlay : BaseOverlay<WelcomeOverlay>
                     // The cast assumes MiniJSON parsed coinsAwarded as a whole number, which it
                     // returns as a long.
                     m_coinsReward = (long)m_parameters["coinsAwarded"];
-                    float m = NonMonoManager<SettingsManager>.Instance.GetShopTierData(MonoManager<PlayerDataManager>.Instance.ShopTier).Multiplier;
-                    m_prizeText.text = (m_coinsReward * m).ToString("N0");
+                    m_prizeText.text = (m_coinsReward * multiplier).ToString("N0");
                     m_prizeText.gameObject.SetActive(true);
                 }
 
@@ -642,7 +641,7 @@ public class WelcomeOverlay : BaseOverlay<WelcomeOverlay>
 
         if (www.texture != null)
         {
-            Sprite sprite = new Sprite();
+            Sprite sprite;
             sprite = Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height), Vector2.zero);
             if (www.texture.width <= 10 && www.texture.height <= 10)
             {
