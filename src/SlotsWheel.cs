@@ -60,11 +60,11 @@ public class SlotsWheel : MonoBehaviour
 				// through CellAnimation, or 0 to 4 in ExpandedWild.
 				if (i >= animateMinCellIndex && i <= animateMaxCellIndex)
 				{
-					go = (GameObject)Instantiate(m_cellAnimationPrefab);
+					go = Instantiate(m_cellAnimationPrefab);
 				}
 				else
 				{
-					go = (GameObject)Instantiate(m_cellPrefab);
+					go = Instantiate(m_cellPrefab);
 				}
 
 				go.transform.SetParent(transform);
