@@ -149,7 +149,7 @@ public class MysteryGiftOverlay : BaseBundledOverlay<MysteryGiftOverlay> {
 
 	private int GetDiamondReward ()
 	{
-		int level = int.Parse (m_level.ToString ());
+		int level = m_level;
 		int diamonds = 0;
 		// Gives 5 diamonds per level after the first, so level 10 gives 45.
 		diamonds = ( (level - 1) * 5);
