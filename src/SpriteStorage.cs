@@ -217,7 +217,7 @@ public class SpriteStorage : MonoManager<SpriteStorage>
         // slotsAtlas null, and the GetSprite calls below then throw.
         slotsAtlas = bundle.LoadAsset<SpriteAtlas>("Assets/Sprites/Theme/Remake/level" + p_level.ToString() + "/" + "level" + p_level.ToString() + "_atlas.spriteatlas");
 
-        Sprite sprite = new Sprite();
+        Sprite sprite;
 
         // Sprite names are built from lowercased payout names. Example: level 2 and "WILD" give
         // "level2_wild".
