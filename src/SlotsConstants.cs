@@ -60,7 +60,7 @@ public static class SlotsConstants
     /// [line, reel] = row (0 top, 1 middle, 2 bottom) of a five-reel payline. The controller
     /// replaces it with the paylines of the machine it loads.
     /// </summary>
-    public static int[,] LinePatterns = BuildLinePatterns(100, 5);
+    public static int[,] LinePatterns = BuildLinePatterns(100, REELS);
 
     /// <summary>
     /// [line, reel] = row (0 top, 1 middle, 2 bottom) of a three-reel classic payline.
