@@ -113,26 +113,26 @@ public class SlotsPaytable : MonoBehaviour
 		}
 
 
-		bonusIcon.sprite = sprites[10];
-		wildIcon.sprite = sprites[11];
-		scatterIcon.sprite =  sprites[12];
+		bonusIcon.sprite = sprites[(int)SlotSymbol.Bonus];
+		wildIcon.sprite = sprites[(int)SlotSymbol.Wild];
+		scatterIcon.sprite =  sprites[(int)SlotSymbol.Scatter];
 
 		// Jackpot icons run in reverse sprite order: icon 0 gets sprite 16, icon 2 gets sprite 14.
-		jackpotIcon [ 0 ].sprite = sprites [ 16 ];
-		jackpotIcon [ 1 ].sprite = sprites [ 15 ];
-		jackpotIcon [ 2 ].sprite = sprites [ 14 ];
+		jackpotIcon [ 0 ].sprite = sprites [ (int)SlotSymbol.Minor ];
+		jackpotIcon [ 1 ].sprite = sprites [ (int)SlotSymbol.Major ];
+		jackpotIcon [ 2 ].sprite = sprites [ (int)SlotSymbol.Mega ];
 		
-		scatterExpandIcon.sprite = sprites[12];
-		wildExpandIcon.sprite = sprites[11];
-		bonusExpandIcon.sprite =sprites[10];
+		scatterExpandIcon.sprite = sprites[(int)SlotSymbol.Scatter];
+		wildExpandIcon.sprite = sprites[(int)SlotSymbol.Wild];
+		bonusExpandIcon.sprite =sprites[(int)SlotSymbol.Bonus];
 
-		wildExpandedScatter.sprite = sprites[12];
+		wildExpandedScatter.sprite = sprites[(int)SlotSymbol.Scatter];
 
-		wildCumulativeIcon.sprite = sprites[11];
-		bonusCumulativeIcon.sprite = sprites[10];
-		scatterCumulativeIcon.sprite = sprites[12];
+		wildCumulativeIcon.sprite = sprites[(int)SlotSymbol.Wild];
+		bonusCumulativeIcon.sprite = sprites[(int)SlotSymbol.Bonus];
+		scatterCumulativeIcon.sprite = sprites[(int)SlotSymbol.Scatter];
 
-		cumulativeIcon.sprite = sprites [ 6 ];
+		cumulativeIcon.sprite = sprites [ (int)SlotSymbol.K ];
 		// Payout texts must be filled before display; SetWildPayOut is not called here and must be
 		// called separately.
 		SetPayoutDescription();
@@ -330,15 +330,15 @@ public class SlotsPaytable : MonoBehaviour
 	{
 		// Index 11 of the payout arrays is the wild entry. Element 0 shows the five-of-a-kind
 		// payout down to element 3 for two of a kind.
-		wildJackpotDesc[0].text = MonoManager<SlotsGameController>.Instance.m_payout5[11].ToString("N0");
-		wildJackpotDesc[1].text = MonoManager<SlotsGameController>.Instance.m_payout4[11].ToString("N0");
-		wildJackpotDesc[2].text = MonoManager<SlotsGameController>.Instance.m_payout3[11].ToString("N0");
-		wildJackpotDesc[3].text = MonoManager<SlotsGameController>.Instance.m_payout2[11].ToString("N0");
+		wildJackpotDesc[0].text = MonoManager<SlotsGameController>.Instance.m_payout5[(int)SlotSymbol.Wild].ToString("N0");
+		wildJackpotDesc[1].text = MonoManager<SlotsGameController>.Instance.m_payout4[(int)SlotSymbol.Wild].ToString("N0");
+		wildJackpotDesc[2].text = MonoManager<SlotsGameController>.Instance.m_payout3[(int)SlotSymbol.Wild].ToString("N0");
+		wildJackpotDesc[3].text = MonoManager<SlotsGameController>.Instance.m_payout2[(int)SlotSymbol.Wild].ToString("N0");
 
-		wildExpandedDesc[0].text = MonoManager<SlotsGameController>.Instance.m_payout5[11].ToString("N0");
-		wildExpandedDesc[1].text = MonoManager<SlotsGameController>.Instance.m_payout4[11].ToString("N0");
-		wildExpandedDesc[2].text = MonoManager<SlotsGameController>.Instance.m_payout3[11].ToString("N0");
-		wildExpandedDesc[3].text = MonoManager<SlotsGameController>.Instance.m_payout2[11].ToString("N0");
+		wildExpandedDesc[0].text = MonoManager<SlotsGameController>.Instance.m_payout5[(int)SlotSymbol.Wild].ToString("N0");
+		wildExpandedDesc[1].text = MonoManager<SlotsGameController>.Instance.m_payout4[(int)SlotSymbol.Wild].ToString("N0");
+		wildExpandedDesc[2].text = MonoManager<SlotsGameController>.Instance.m_payout3[(int)SlotSymbol.Wild].ToString("N0");
+		wildExpandedDesc[3].text = MonoManager<SlotsGameController>.Instance.m_payout2[(int)SlotSymbol.Wild].ToString("N0");
 	}
 
 	private void SetPayoutDescription()
