@@ -1,6 +1,6 @@
 using System.Linq;
 
-//NOTE: Don't change the sorted values because it is according to the 28 themes index.Start from WitchForestId
+//NOTE: Don't change the sorted values because it is according to the 28 themes index.Start from WitchForest
 public enum Themes
 {
     /// <summary>
