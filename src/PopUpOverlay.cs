@@ -171,7 +171,7 @@ public class PopUpOverlay : BaseOverlay<PopUpOverlay> {
 
 
 	#endregion
-	#region Adventure
+	#region Ads
 	public void OnClickAd()
 	{
 		MonoManager<AudioManager>.Instance.PlaySound ("tapbt");
