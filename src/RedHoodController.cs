@@ -344,7 +344,6 @@ public class RedHoodController : BaseProgressiveMultiplierController<RedHoodCont
         }
 
         float xSize = item.displayOnes.rectTransform.sizeDelta.x;
-        float ySize = item.displayOnes.rectTransform.anchoredPosition.y;
 
         item.ToggleDisplayText(true);
 
