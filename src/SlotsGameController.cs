@@ -1527,7 +1527,6 @@ public class SlotsGameController : MonoManager<SlotsGameController>
             }
         }
 
-        string[] payout = SlotsConstants.SLOT_PAYOUT;
         m_isPuro = false;
 
         Debug.LogError("m_totalWin Before Check: " + m_totalWin);
