@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using Newtonsoft.Json.Linq;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using Xunit;
@@ -24,11 +25,20 @@ namespace Casino.Tests
         }
 
         /// <summary>A second start of the same player (the first start's lines run first), to
-        /// the lobby and SushiRoll at its biggest bet, then these lines.</summary>
+        /// the lobby and SushiRoll at its biggest bet, then these lines. The server holds only the
+        /// first three daily and weekly quests, so its rotation deals them on any date.</summary>
         private string PlayAgain(params string[] p_lines)
         {
-            HostRun.Run(m_dataDir, m_server.BaseUrl, HostRun.ToLobby);
-            return HostRun.Run(m_dataDir, m_server.BaseUrl, new[] { "frames 300" }.Concat(s_maxBetSushiRoll).Concat(p_lines).ToArray());
+            string seed = m_dataDir + "-seed.json";
+            JObject data = JObject.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "seed.json")));
+            data["quests"] = new JArray(data["quests"].Where(q => !new[] { 4L, 5L, 6L, 10L, 11L, 12L }.Contains((long)q["id"])));
+            File.WriteAllText(seed, data.ToString());
+            using (GameServer.GameServer server = GameServer.GameServer.Start(0, seed))
+            {
+                File.Delete(seed);
+                HostRun.Run(m_dataDir, server.BaseUrl, HostRun.ToLobby);
+                return HostRun.Run(m_dataDir, server.BaseUrl, new[] { "frames 300" }.Concat(s_maxBetSushiRoll).Concat(p_lines).ToArray());
+            }
         }
 
         /// <summary>The spin's lines, then the level-up popups' close buttons (the level's, the
