@@ -569,13 +569,13 @@ public class MainMenuOverlay : BaseBundledOverlay<MainMenuOverlay>
                 MonoManager<PlayerDataManager>.Instance.FirstLogin = true;
                 PlayerPrefs.SetInt("2xOffer", 1);
                 NonMonoManager<SettingsManager>.Instance.ResolveShopTier();
-                if (MonoManager<PlayerDataManager>.Instance.LastLoginDate.Day == parsedServerTime.Day - 1)
+                if (MonoManager<PlayerDataManager>.Instance.LastLoginDate.Date == parsedServerTime.Date.AddDays(-1))
                 {
                     MonoManager<PlayerDataManager>.Instance.DailyLogin++;
                 }
                 else
                 {
-                    MonoManager<DeltaDNAManager>.Instance.RecordDailySpinReset(MonoManager<PlayerDataManager>.Instance.DailyLogin, parsedServerTime.Day - MonoManager<PlayerDataManager>.Instance.LastLoginDate.Day);
+                    MonoManager<DeltaDNAManager>.Instance.RecordDailySpinReset(MonoManager<PlayerDataManager>.Instance.DailyLogin, (parsedServerTime.Date - MonoManager<PlayerDataManager>.Instance.LastLoginDate.Date).Days);
                     MonoManager<PlayerDataManager>.Instance.DailyLogin = 1;
                 }
 

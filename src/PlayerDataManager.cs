@@ -1986,6 +1986,15 @@ public class PlayerDataManager : MonoManager<PlayerDataManager>
             m_cumulativeReward = new Dictionary<Themes, long>();
         }
 
+        if (dict.ContainsKey("totalGames"))
+            m_totalGamesPlayed = int.Parse(dict["totalGames"].ToString());
+
+        if (dict.ContainsKey("totalWins"))
+            m_totalWins = int.Parse(dict["totalWins"].ToString());
+
+        if (dict.ContainsKey("biggestWin"))
+            m_totalBiggestWin = ulong.Parse(dict["biggestWin"].ToString());
+
         if (dict.ContainsKey(TOTAL_AMOUNT_WON))
             m_totalAmountWon = ulong.Parse(dict[TOTAL_AMOUNT_WON].ToString());
         else
@@ -3849,7 +3858,7 @@ public class PlayerDataManager : MonoManager<PlayerDataManager>
 
         int l_lastExp = 0;
         int l_exp = 0;
-        int l_level = 1;
+        int l_level = 100;
         double l_lastpercent = 0;
 
         for (int i = 1; i <= 100; i++)
@@ -3866,7 +3875,7 @@ public class PlayerDataManager : MonoManager<PlayerDataManager>
 
         if (l_level >= 100)
         {
-            l_level = 100;
+            m_level = 100;
             m_fExpPercent = 0.99999f;
         }
         else
@@ -4264,7 +4273,7 @@ public class PlayerDataManager : MonoManager<PlayerDataManager>
                 {
                     BaseBundledOverlay<FreeSpinOverlay>.Instance.previousLoginStreak = m_dailyLogin;
                     m_dailyLogin = 1;
-                    MonoManager<DeltaDNAManager>.Instance.RecordDailySpinReset(MonoManager<PlayerDataManager>.Instance.DailyLogin, l_currentDate.Day - MonoManager<PlayerDataManager>.Instance.LastLoginDate.Day);
+                    MonoManager<DeltaDNAManager>.Instance.RecordDailySpinReset(MonoManager<PlayerDataManager>.Instance.DailyLogin, (l_currentDate.Date - MonoManager<PlayerDataManager>.Instance.LastLoginDate.Date).Days);
                     m_loginDays = System.DateTime.Today.Day.ToString();
                 }
 

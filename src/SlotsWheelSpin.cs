@@ -271,6 +271,11 @@ public class SlotsWheelSpin: MonoBehaviour
 					{
 						m_cumulativeCount++;
 					}
+					else if (symbol == SlotSymbol.Wild)
+					{
+						m_hasWild = true;
+						m_wildPosition = i + m_startTarget;
+					}
 				}
 				break;
 		}

@@ -53,7 +53,10 @@ namespace Casino.Tests
         public void ASpinsExperienceRaisesTheLevelAndItsRewardIsCredited()
         {
             string output = Play("call SlotsHUD.OnClickSpin", "frames 600", "show", "call PlayerDataManager.get_Coins", "call PlayerDataManager.get_Diamonds",
-                "call LevelUpOverlay.OnClickClose", "call PlayerDataManager.get_Coins", "call PlayerDataManager.get_Diamonds");
+                "call LevelUpOverlay.OnClickClose", "call PlayerDataManager.get_Coins", "call PlayerDataManager.get_Diamonds",
+                "call PlayerDataManager.ForceSetExp 30000000", "call PlayerDataManager.get_Level");
+            // Experience past the forced scale's last step (25,250,000) is its top level.
+            Assert.Equal("100", HostRun.Value(output, "PlayerDataManager.get_Level"));
             // The tutorial left level 2; 200,000 bet: 200 experience, past level 3's 150.
             string levelUp = output.Substring(output.IndexOf("[LevelUpOverlay]"));
             Assert.Contains("m_txtLevel: 3\n  m_txtCoins: 30,000\n  m_txtDiamonds: 2", levelUp);
@@ -124,19 +127,19 @@ namespace Casino.Tests
         [Fact]
         public void ABriefcasesCollectibleShowsInTheCollectionsAndTheBoardsAndProfileShowThePlayersFigures()
         {
-            // The quest's bronze briefcase holds one collectible (seed 7: the third crown).
+            // The quest's bronze briefcase holds one collectible (seed 7: the third watch).
             string output = PlayAgain(Spins(11).Concat(new[] { "call TopBarHUD.OnClickQuest", "click QuestClaim2", "frames 60",
                 "call GachaOverlay.Close", "call QuestOverlay.OnClickClose", "call TopBarHUD.OnClickCollections", "frames 60", "show",
                 "call CollectionOverlay.Close", "call TopBarHUD.OnClickBack", "frames 200", "call TopBarHUD.OnClickBack", "frames 200",
                 "call TopBarHUD.OnClickLeaderboard", "frames 120", "show", "call LeaderboardsOverlay.OnClickClose",
                 "call MainMenuOverlay.OnClickProfile", "frames 60", "show", "call PlayerDataManager.get_Coins" }).ToArray());
             string collections = output.Substring(output.IndexOf("[CollectionOverlay]"));
-            Assert.Contains("CrownsCompleted: TIMES COMPLETED: 0\n  Crowns0Count:  x0\n  Crowns1Count:  x0\n  Crowns2Count:  x1", collections);
+            Assert.Contains("WatchesCompleted: TIMES COMPLETED: 0\n  Watches0Count:  x0\n  Watches1Count:  x0\n  Watches2Count:  x1", collections);
             string coins = Tools.ConvertChips(ulong.Parse(HostRun.Value(output, "PlayerDataManager.get_Coins")));
             Assert.Contains("m_nameColumn: Guest1001\n  m_valueColumn: " + coins, output.Substring(output.IndexOf("[LeaderboardsOverlay]")));
-            // Eleven spins, one paying more than the bet.
+            // The tutorial's three spins, two won, and these eleven, two paying more than the bet.
             Assert.Contains("m_levelText: 5\n  m_rankingTitleText: Rookie\n  m_vipLevelText: 0\n  m_coinsText: " + coins
-                + "\n  m_diamondsText: 14\n  m_totalGamesText: 11\n  m_totalWinsText: 1\n  m_amountWonText: 172,000", output.Substring(output.IndexOf("[ProfileOverlay]")));
+                + "\n  m_diamondsText: 18\n  m_totalGamesText: 14\n  m_totalWinsText: 4\n  m_amountWonText: 897,640", output.Substring(output.IndexOf("[ProfileOverlay]")));
         }
 
         [Fact]

@@ -98,10 +98,10 @@ namespace Casino.Tests
         [Fact]
         public void ThreeScattersAwardFreeSpinsThatCostNothing()
         {
-            // On seed 7 three scatters land in the seventh block; the overlay's animation end credits the spins.
-            string output = Play(AutoSpinBlocks(7).Concat(new[] { "call SlotsHUD.OnClickStop", "show", "call PlayerDataManager.get_Coins",
+            // On seed 7 three scatters land in the fifteenth block; the overlay's animation end credits the spins.
+            string output = Play(AutoSpinBlocks(15).Concat(new[] { "call SlotsHUD.OnClickStop", "show", "call PlayerDataManager.get_Coins",
                 "call AdditionalSpinOverlay.OnAnimationEnded", "call SlotsGameController.get_FreeSpinCounter", "frames 100",
-                "call PlayerDataManager.get_Coins", "frames 400", "call PlayerDataManager.get_Coins",
+                "call PlayerDataManager.get_Coins", "frames 600", "call PlayerDataManager.get_Coins",
                 "call SlotsGameController.get_FreeSpinCounter", "frames 600", "call PlayerDataManager.get_Coins" }).ToArray());
             Assert.Contains("[AdditionalSpinOverlay]", output);
             Assert.Equal(new[] { "5", "0" }, HostRun.Values(output, "SlotsGameController.get_FreeSpinCounter"));
@@ -264,6 +264,13 @@ namespace Casino.Tests
             UnityEngine.Random.InitState(seed);
             reel.RandomizeSymbols();
             Assert.Equal(new[] { strip[strip.Length - 1], strip[0], strip[1] }, reel.ReelWheel.m_cells.Skip(2).Take(3).Select(c => c.Symbol));
+            Assert.False(reel.HasWild);
+            // A draw that lands a wild in the rows: the reel has it (SushiRoll's converter reads it on the middle reel).
+            int wild = Array.IndexOf(strip, SlotSymbol.Wild);
+            seed = Enumerable.Range(0, 1000).First(s => { UnityEngine.Random.InitState(s); return UnityEngine.Random.Range(0, strip.Length) == wild; });
+            UnityEngine.Random.InitState(seed);
+            reel.RandomizeSymbols();
+            Assert.True(reel.HasWild);
         }
 
         [Fact]

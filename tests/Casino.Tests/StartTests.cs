@@ -22,13 +22,17 @@ namespace Casino.Tests
             string id = HostRun.Value(first, "PlayerDataManager.get_GetUserId");
             Assert.False(string.IsNullOrEmpty(id));
 
-            string second = HostRun.Run(m_dataDir, HostRun.OwnServer, "show", "call PlayerDataManager.get_GetUserId", "call PlayerDataManager.get_Coins", "call PlayerDataManager.get_IsMusicEnable");
+            string second = HostRun.Run(m_dataDir, HostRun.OwnServer, "show", "call PlayerDataManager.get_GetUserId", "call PlayerDataManager.get_Coins", "call PlayerDataManager.get_IsMusicEnable",
+                "call PlayerDataManager.get_TotalGamesPlayed", "call PlayerDataManager.get_TotalWins", "call PlayerDataManager.get_TotalBiggestWin");
             Assert.DoesNotContain("[AgeRangeOverlay]", second);
             Assert.DoesNotContain("[TutorialOverlay]", second);
             Assert.Contains("[MainMenuOverlay]", second);
             Assert.Equal(id, HostRun.Value(second, "PlayerDataManager.get_GetUserId"));
             Assert.Equal("10046174", HostRun.Value(second, "PlayerDataManager.get_Coins"));
             Assert.Equal("False", HostRun.Value(second, "PlayerDataManager.get_IsMusicEnable"));
+            // The tutorial's three spins, two of them won, the best 21,640, come back as the profile's figures.
+            Assert.Equal(("3", "2", "21640"), (HostRun.Value(second, "PlayerDataManager.get_TotalGamesPlayed"),
+                HostRun.Value(second, "PlayerDataManager.get_TotalWins"), HostRun.Value(second, "PlayerDataManager.get_TotalBiggestWin")));
         }
 
         [Fact]
