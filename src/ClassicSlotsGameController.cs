@@ -457,6 +457,19 @@ public class ClassicSlotsGameController : MonoManager<ClassicSlotsGameController
             AppsFlyer.trackRichEvent("Big Win Trigger", eventValue);
         }
 
+		// The mega jackpot overlay shows for four seconds before auto-spin goes on, as the next
+		// spin's ResetSpin stops this coroutine and clears the flag.
+		if (m_bIsJackpotMega) {
+			Dictionary<string, string> eventValue = new Dictionary<string, string>();
+			eventValue.Add("Jackpot Type", "Mega");
+			MonoManager<AudioManager>.Instance.PlaySound ("slotsjackpot");
+			BaseBundledOverlay<MegaJackpotOverlay>.Instance.Open();
+			MonoManager<ProgressiveJackpotManager>.Instance.WinClassicSlotsJackpot((ClassicThemes)(Profile.GetCurrentChapter() - 1), (BettingTier)Profile.GetBetCategory());
+            CasinoGPGManager.Instance.UpdatePlayerAchievement("MEGA_JACKPOT_ACHIEVEMENT_ID");
+			yield return new WaitForSeconds (4);
+			BaseBundledOverlay<MegaJackpotOverlay>.Instance.Close ();
+		}
+
         if (BaseCanvas<ClassicSlotsHUD>.Instance.AutoSpinCount <= 0)
         {
             BaseCanvas<ClassicSlotsHUD>.Instance.EnableInput(true);
@@ -536,19 +549,6 @@ public class ClassicSlotsGameController : MonoManager<ClassicSlotsGameController
                 m_totalWin = 0;
             }
         }
-
-		// The mega jackpot overlay is reached only when no earlier branch stopped the coroutine,
-		// and shows for four seconds.
-		if (m_bIsJackpotMega) {
-			Dictionary<string, string> eventValue = new Dictionary<string, string>();
-			eventValue.Add("Jackpot Type", "Mega");
-			MonoManager<AudioManager>.Instance.PlaySound ("slotsjackpot");
-			BaseBundledOverlay<MegaJackpotOverlay>.Instance.Open();
-			MonoManager<ProgressiveJackpotManager>.Instance.WinClassicSlotsJackpot((ClassicThemes)(Profile.GetCurrentChapter() - 1), (BettingTier)Profile.GetBetCategory());
-            CasinoGPGManager.Instance.UpdatePlayerAchievement("MEGA_JACKPOT_ACHIEVEMENT_ID");
-			yield return new WaitForSeconds (4);
-			BaseBundledOverlay<MegaJackpotOverlay>.Instance.Close ();
-		}
 	}
 
 	protected bool CheckIfHighSymbol(ClassicSlotSymbol[] p_set)

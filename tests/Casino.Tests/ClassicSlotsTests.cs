@@ -113,6 +113,14 @@ namespace Casino.Tests
             MonoManager<ProgressiveJackpotManager>.Instance.LoadClassicSlotsJackpot(ClassicThemes.Classic1);
             Assert.True(EngineLoop.RunUntil(() => MonoManager<ProgressiveJackpotManager>.Instance
                 .GetClassicJackpotSlot(ClassicThemes.Classic1, (BettingTier)Profile.GetBetCategory()).WinnerName == player.PlayerName, 600));
+
+            // The same line under auto-spin shows the overlay too, before the next spin starts.
+            Assert.True(EngineLoop.RunUntil(() => BaseBundledOverlay<MegaJackpotOverlay>.Exist() == null, 600));
+            BaseCanvas<ClassicSlotsHUD>.Instance.AutoSpinCount = 2;
+            controller.m_totalWin = 0;
+            checkResult.Invoke(controller, null);
+            controller.StartCoroutine("ShowResultSequence");
+            Assert.True(EngineLoop.RunUntil(() => BaseBundledOverlay<MegaJackpotOverlay>.Exist() != null && BaseBundledOverlay<MegaJackpotOverlay>.Exist().isActiveAndEnabled, 900));
         }
 
         [Fact]
