@@ -127,7 +127,6 @@ public class BaseMinigameController<T> : MonoBehaviour where T : MonoBehaviour
     Close();
 
     MonoManager<AudioManager>.Instance.PlaySound("minigameGameOver", false, 0f);
-    BaseBundledOverlay<ShareSideOverlay>.Instance.Open(ShareType.Minigame);
     if (MonoManager<PlayerDataManager>.Instance.Level > 5 && !BaseCanvas<RateOverlay>.Instance.rated)
     {
       BaseCanvas<RateOverlay>.Instance.shouldOpen = true;

@@ -43,6 +43,9 @@ public class BaseProgressiveMultiplierController<T> : BaseMinigameController<Bas
 	public override void Open(int bonusCount, ulong bet)
 	{
 		base.Open(bonusCount, bet);
+		if (bonusCount < 3)
+			return;
+		bonusCount = Mathf.Min(bonusCount, 5);
 		LoadImages();
 		ResetValues(bonusCount);
         // With roundCount at 0, this opens the first row.

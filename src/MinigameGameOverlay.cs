@@ -163,7 +163,6 @@ public class MinigameGameOverlay : BaseOverlay<MinigameGameOverlay>
         }
         Close();
         MonoManager<AudioManager>.Instance.PlaySound("minigameGameOver");
-        BaseBundledOverlay<ShareSideOverlay>.Instance.Open(ShareType.Minigame);
         if(MonoManager<PlayerDataManager>.Instance.Level > 5)
         {
             if(!BaseCanvas<RateOverlay>.Instance.rated)

@@ -78,6 +78,8 @@ namespace Casino.Tests
             run.Won = MonoManager<PlayerDataManager>.Instance.Coins - coins;
             run.Message = ((Text)Fields(BaseBundledOverlay<ResultOverlay>.Exist()).First(f => f.Name == "m_messageText").GetValue(BaseBundledOverlay<ResultOverlay>.Exist())).text;
             Assert.Equal("You've won " + Tools.ConvertChips(run.Won) + " Coins", run.Message);
+            // Sharing is offered only above level 5.
+            Assert.Null(BaseBundledOverlay<ShareSideOverlay>.Exist());
             return run;
         }
 
@@ -170,6 +172,11 @@ namespace Casino.Tests
             Assert.Equal(rounds == 4 ? 4 : rounds + 1, run.Tapped.Count);
             ulong won = p_level == 14 ? c_bet * (ulong)(2 * run.Int("endMultiplier")) / 50 + c_bet : c_bet / 2 * (ulong)run.Int("endMultiplier");
             Assert.Equal(won, run.Won);
+
+            // Six bonus symbols play as five, the most a machine shows.
+            BaseBundledOverlay<ResultOverlay>.Instance.Close();
+            EngineLoop.Frames(30);
+            Play(p_level, 6);
         }
 
         [Fact]
