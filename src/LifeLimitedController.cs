@@ -39,12 +39,12 @@ public class LifeLimitedController : MonoManager<LifeLimitedController>
         foreach (Transform obj in m_PlayingField)
         {
             // Up to six tiles can become "Snek", each with one-in-two chance while the cap is not
-            // reached.
+            // reached; the last tiles are snakes when fewer than the two lives' worth are placed.
             if(snakeTick < 6)
             {
                 int rand = UnityEngine.Random.Range(0, 2);
 
-                if(rand > 0)
+                if(rand > 0 || m_PlayingField.Count - m_PlayingField.IndexOf(obj) <= 2 - snakeTick)
                 {
                     obj.GetComponent<MinigamePrizes>().SetGamePrize("Snek");
                     snakeTick++;

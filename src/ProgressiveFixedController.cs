@@ -95,8 +95,8 @@ public class ProgressiveFixedController : MonoManager<ProgressiveFixedController
 
     private void ProcessResult()
     {
-        // Pays by rounds cleared, e.g. bet 10 at round 6 gives 500; round 9 matches no case and
-        // leaves the result unchanged.
+        // Pays by rounds cleared, e.g. bet 10 at round 6 gives 500; all nine cleared (round 9) pays
+        // as round 8.
         switch(m_CurrentRound)
         {
             case 0:
@@ -124,6 +124,7 @@ public class ProgressiveFixedController : MonoManager<ProgressiveFixedController
                 m_ResultValue = m_InitialBet * 75;
                 break;
             case 8:
+            case 9:
                 m_ResultValue = m_InitialBet * 100;
                 break;
             default:
