@@ -415,12 +415,12 @@ public class RedHoodController : BaseProgressiveMultiplierController<RedHoodCont
     }
 
     /// <summary>
-    /// Draws the running total. Text longer than four characters is dropped, so the five-digit
-    /// branch below never runs, and totals of 10000 or more leave the old value showing.
+    /// Draws the running total. Text longer than five characters is dropped, and totals of 100000
+    /// or more leave the old value showing.
     /// </summary>
     private void SetTotalImageToText(string text)
     {
-        if (text.Length > 4)
+        if (text.Length > 5)
         {
             return;
         }
@@ -437,8 +437,8 @@ public class RedHoodController : BaseProgressiveMultiplierController<RedHoodCont
 
         float xSize = totalWinImageOnes.rectTransform.sizeDelta.x;
 
-        totalWinImageTenThousands.enabled = false;
-        // The thousands to ones places start visible, then each shorter length turns off the
+        totalWinImageTenThousands.enabled = true;
+        // The ten-thousands to ones places start visible, then each shorter length turns off the
         // places it doesn't use.
         totalWinImageThousands.enabled = true;
         totalWinImageHundreds.enabled = true;

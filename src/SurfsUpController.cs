@@ -343,12 +343,12 @@ public class SurfsUpController : BaseProgressiveMultiplierController<SurfsUpCont
     }
 
     /// <summary>
-    /// Text longer than four characters returns early and leaves the total unchanged. Each
+    /// Text longer than five characters returns early and leaves the total unchanged. Each
     /// character must be a digit 0–9, because it indexes totalNumberStrip.
     /// </summary>
     private void SetTotalImageToText(string text)
     {
-        if (text.Length > 4)
+        if (text.Length > 5)
             return;
 
         if (text == string.Empty)
@@ -361,9 +361,9 @@ public class SurfsUpController : BaseProgressiveMultiplierController<SurfsUpCont
             return;
         }
 
-        // The ten-thousands digit is switched off by default. The cases below switch off the digit
-        // slots that a shorter number does not use.
-        totalImageTenThousands.enabled = false;
+        // Every digit slot starts on. The cases below switch off the digit slots that a shorter
+        // number does not use.
+        totalImageTenThousands.enabled = true;
         totalImageThousands.enabled = true;
         totalImageHundreds.enabled = true;
         totalImageTens.enabled = true;
