@@ -1951,7 +1951,7 @@ public class TopBarHUD : BaseOverlay<TopBarHUD>
                 BaseBundledOverlay<NewsOverlay>.Instance.LoadingNews(true);
                 FalconClient.Falcon.Banner.Load(LoadWelcomeScreensCallback);
                 NewsImage = false;
-                StopCoroutine(NewsIMage());
+                yield break;
             }
             else
             {
