@@ -31,7 +31,7 @@ namespace Casino.Tests
         {
             string seed = m_dataDir + "-seed.json";
             JObject data = JObject.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "seed.json")));
-            data["quests"] = new JArray(data["quests"].Where(q => !new[] { 4L, 5L, 6L, 10L, 11L, 12L }.Contains((long)q["id"])));
+            data["quests"] = new JArray(data["quests"].GroupBy(q => (string)q["quest_mode"]).SelectMany(g => g.Key == "mansion" ? g : g.Take(3)));
             File.WriteAllText(seed, data.ToString());
             using (GameServer.GameServer server = GameServer.GameServer.Start(0, seed))
             {
